@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class GeneralInfoStat
+{
+	public string Left;
+
+	public string Right;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PLGameOverCamera : MonoBehaviour
+{
+	public AudioListener MyAudioListener;
+}

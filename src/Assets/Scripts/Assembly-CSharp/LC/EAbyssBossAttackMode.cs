@@ -1,0 +1,6 @@
+public enum EAbyssBossAttackMode
+{
+	DEFAULT = 0,
+	SPAWNS = 1,
+	FIRE = 2
+}

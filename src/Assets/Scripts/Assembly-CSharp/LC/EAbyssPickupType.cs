@@ -1,0 +1,6 @@
+public enum EAbyssPickupType
+{
+	SCRAP,
+	COOLANT,
+	FUEL
+}

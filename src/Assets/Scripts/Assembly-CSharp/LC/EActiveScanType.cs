@@ -1,0 +1,8 @@
+public enum EActiveScanType
+{
+	EM_SWEEP,
+	QT_SWEEP,
+	TARGETSHIP_LIFEFORMS,
+	TARGETSHIP_COMPONENTS,
+	MAX
+};

@@ -1,0 +1,6 @@
+public enum EAimFireState
+{
+	FRIENDLY,
+	NEUTRAL,
+	ENEMY
+}

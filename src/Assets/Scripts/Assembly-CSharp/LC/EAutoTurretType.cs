@@ -1,0 +1,5 @@
+public enum EAutoTurretType
+{
+	RAILGUN,
+	MAX
+}

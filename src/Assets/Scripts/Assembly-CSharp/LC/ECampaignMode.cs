@@ -1,0 +1,6 @@
+public enum ECampaignMode
+{
+	LOST_COLONY,
+	PT,
+	ABYSS
+}

@@ -1,0 +1,6 @@
+public enum ECloakingSystemType
+{
+	E_NORMAL,
+	E_SYVASSI,
+	E_MAX
+}

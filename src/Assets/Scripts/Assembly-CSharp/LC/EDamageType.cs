@@ -1,0 +1,19 @@
+public enum EDamageType
+{
+	E_NONE					=	0	,
+	E_ENERGY				,	
+	E_PHYSICAL				,	
+	E_COLLISION				,	
+	E_BEAM					,	
+	E_SHIELD_PIERCE_PHYS	,
+	E_REACTOR_TARGETED_PHYS ,
+	E_INFECTED				,
+	E_LIGHTNING				,
+	E_PHASE					,
+	E_FIRE					,
+	E_BIOHAZARD				,
+	E_SEEKERBLADE			,
+	E_ARMOR_PIERCE_PHYS		,
+	E_SYSTEM_DAMAGE			,
+	E_ALL_SYSTEM_DMG		,
+}

@@ -1,0 +1,7 @@
+public enum EDistressSignalType
+{
+	UNION = 0,
+	WD,
+	CIVILIAN,
+	MAX
+}

@@ -1,0 +1,9 @@
+public enum EExtractorType
+{
+	E_STARSALVAGE_E40 = 0,
+	E_STARSALVAGE_E70 = 1,
+	E_MAX = 2,
+	E_AOG_REMOVER = 3,
+	E_STARSALVAGE_E900 = 4,
+	E_PT_EXTRACTOR = 5
+}

@@ -1,0 +1,12 @@
+public enum EFootstepSurfaceType
+{
+	METAL,
+	WOOD,
+	SAND,
+	CARPET,
+	LAVA,
+	SNOW,
+	ROCK,
+	MUD,
+	DIRT
+}

@@ -1,0 +1,5 @@
+public enum EHullPlatingType
+{
+	E_HULLPLATING_CCGE,
+	MAX
+}

@@ -1,0 +1,9 @@
+public enum EInertiaThrusterType
+{
+	E_NORMAL,
+	E_MAX,
+	E_INFECTED,
+	E_SUPER,
+	E_MINI,
+	E_GIMBAL
+}

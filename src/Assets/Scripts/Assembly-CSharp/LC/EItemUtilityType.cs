@@ -1,0 +1,10 @@
+public enum EItemUtilityType
+{
+	E_NONE,
+	E_DAMAGE,
+	E_REPAIR,
+	E_ANTIFIRE,
+	E_SELLING,
+	E_SCANNING,
+	E_HEALING
+}

@@ -1,0 +1,8 @@
+public enum ELiarsDiceSFXType
+{
+	E_NONE,
+	E_BLUFF_SUCCESS,
+	E_BLUFF_FAILURE,
+	E_RAISE,
+	E_CHALLENGE
+}

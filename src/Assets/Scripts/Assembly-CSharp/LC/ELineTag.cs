@@ -1,0 +1,6 @@
+public enum ELineTag
+{
+	LT_NONE,
+	LT_SUCCESS,
+	LT_FAILURE
+}

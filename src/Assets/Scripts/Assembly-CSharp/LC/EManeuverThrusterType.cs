@@ -1,0 +1,7 @@
+public enum EManeuverThrusterType
+{
+	E_NORMAL,
+	E_HEAVY,
+	E_RACING,
+	E_MAX
+}

@@ -1,0 +1,5 @@
+public enum EMissionType
+{
+	E_NONE = -1,
+	E_TESTMISSIONONE
+}

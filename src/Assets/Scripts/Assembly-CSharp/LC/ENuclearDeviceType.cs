@@ -1,0 +1,10 @@
+public enum ENuclearDeviceType
+{
+	WD_SMALL,
+	WD_LARGE,
+	CU_ENFORCER,
+	MAX,
+	CU_PEACEKEEPER,
+	EXP_MEGATON, 
+	WD_TACTICAL
+}

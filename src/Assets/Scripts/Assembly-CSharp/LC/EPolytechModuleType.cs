@@ -1,0 +1,10 @@
+public enum EPolytechModuleType
+{
+	E_SHIELDS,
+	E_DAMAGE,
+	E_PROGRAM_CHARGING,
+	E_RESPAWNING,
+	E_HEALING,
+	E_SPEED,
+	E_MAX
+}

@@ -1,0 +1,4 @@
+public enum ESensorDishType
+{
+	E_NORMAL		
+}

@@ -1,0 +1,8 @@
+public enum EShipActorIDRelationshipType
+{
+	REL_NONE,
+	PLAYERSHIP_FACTION,
+	CREW_FACTION,
+	SECTOR_TYPE,
+	SECTOR_FACTION
+}

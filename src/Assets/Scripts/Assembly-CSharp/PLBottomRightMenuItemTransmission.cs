@@ -1,0 +1,6 @@
+public class PLBottomRightMenuItemTransmission : PLBottomRightMenuItem
+{
+	public PLBottomRightMenuItemTransmission(string inTitle) : base(inTitle)
+	{
+	}
+}

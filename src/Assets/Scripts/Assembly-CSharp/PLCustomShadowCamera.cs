@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class PLCustomShadowCamera : MonoBehaviour
+{
+	public float ShadowDistance;
+
+	private void OnPreRender()
+	{
+	}
+}

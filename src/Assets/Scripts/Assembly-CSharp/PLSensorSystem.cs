@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class PLSensorSystem : PLMainSystem
+{
+	private float ScanProgress;
+
+	private void Update()
+	{
+	}
+}

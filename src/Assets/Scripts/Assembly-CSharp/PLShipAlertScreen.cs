@@ -1,0 +1,8 @@
+public class PLShipAlertScreen : PLUIScreen
+{
+	protected override void Start()
+	{
+		base.Start();
+		ScreenID = 9;
+	}
+}

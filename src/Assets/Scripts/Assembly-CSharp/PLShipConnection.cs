@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PLShipConnection : MonoBehaviour
+{
+	public PLShipInfo MyShip;
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class PLShipElevator : MonoBehaviour
+{
+	public float[] OffsetY;
+
+	public PLShipInfo MyShipInfo;
+
+	private float StartOffsetY;
+
+	private int CurrentFloor;
+
+	private int TargetFloor;
+}

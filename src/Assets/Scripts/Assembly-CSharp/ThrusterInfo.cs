@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ThrusterInfo {
+  public ThrusterInfo() {
+  }
+
+  public ParticleSystem PS;
+  public Light Light;
+  public ParticleSystem.MinMaxGradient OrigColor;
+}

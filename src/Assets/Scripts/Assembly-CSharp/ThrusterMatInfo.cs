@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ThrusterMatInfo {
+  public ThrusterMatInfo() {
+  }
+
+  public Material Mat;
+  public Color OrigColor;
+}

@@ -1,0 +1,11 @@
+#if !STRIP_EDITORCODE
+
+public enum EInvHoverAreas
+{
+	NONE,
+	LOCAL,
+	EQUIPMENT,
+	TARGET_INV
+}
+
+#endif

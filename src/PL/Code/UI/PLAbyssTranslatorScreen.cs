@@ -1,0 +1,7 @@
+using System.Runtime;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public class PLAbyssTranslatorScreen : PLUIScreen
+{
+}

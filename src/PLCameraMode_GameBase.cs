@@ -1,0 +1,2 @@
+public class PLCameraMode_GameBase : PLCameraMode {
+}

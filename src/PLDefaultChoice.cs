@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PLDefaultChoice : PLChoice
+{
+	public PLDefaultChoice(string inType) : base(null)
+	{
+		MyType = inType;
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+public class PLPickupContainer : MonoBehaviour
+{
+	private void Start()
+	{
+	}
+	private void Update()
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PLNeuralRewriter : MonoBehaviour
+{
+    private void Start()
+    {
+    }
+
+    private void Update()
+    {
+    }
+}

@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+public class PLWFURule
+{
+	public List<PLWFURelationRule> RulesForMatch = new List<PLWFURelationRule>();
+	public List<PLWFURelationRule> Right = new List<PLWFURelationRule>();
+	public int GetNumberValueForVarType(PLWFUGraph graph, ref List<int> matches, WFUVariable variableType)
+	{
+		int result = -1;
+		for (int i = 0; i < this.RulesForMatch.Count; i++)
+		{
+			foreach (int index in matches)
+			{
+				if (this.RulesForMatch[i].Left == variableType)
+				{
+					result = graph.Relations[index].Left;
+					break;
+				}
+				if (this.RulesForMatch[i].Right == variableType)
+				{
+					result = graph.Relations[index].Right;
+					break;
+				}
+			}
+		}
+		return result;
+	}
+	public int GetNumberOfVariableInRight(WFUVariable variableType)
+	{
+		int num = 0;
+		for (int i = 0; i < this.Right.Count; i++)
+		{
+			if (this.Right[i].Left == variableType)
+			{
+				num++;
+			}
+			if (this.Right[i].Right == variableType)
+			{
+				num++;
+			}
+		}
+		return num;
+	}
+}

@@ -1,0 +1,7 @@
+public class PLBarrenPlanetEncounter : PLPersistantPlanetEncounterInstance
+{
+	public PLBarrenPlanetEncounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID)
+	{
+		base.LevelID = 31;
+	}
+}

@@ -1,0 +1,7 @@
+public class PLCanyonPlanetEncounter : PLDesertPlanet01Encounter
+{
+	public PLCanyonPlanetEncounter(PLEncounter inEncounter, int inScenarioID) : base(inEncounter, inScenarioID, 11)
+	{
+		base.LevelID = 18;
+	}
+}

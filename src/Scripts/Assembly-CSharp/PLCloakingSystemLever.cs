@@ -1,0 +1,85 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class PLCloakingSystemLever : MonoBehaviour
+{
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+		if (PLNetworkManager.Instance.MyLocalPawn != null && PLNetworkManager.Instance.MyLocalPawn.PawnCamera != null && this.MyShipInfo != null && Vector3.SqrMagnitude(PLNetworkManager.Instance.MyLocalPawn.transform.position - base.transform.position) < 25f && !PLTabMenu.Instance.TabMenuActive && !PLStarmap.Instance.IsActive)
+		{
+			RaycastHit raycastHit = default(RaycastHit);
+			Ray ray;
+			if (PLSteamVR_AllPlatforms.XRSettingsenabled)
+			{
+				ray = new Ray(PLTabMenu.Instance.vrInputModule.rayTransform.position, PLTabMenu.Instance.vrInputModule.rayTransform.forward);
+			}
+			else
+			{
+				ray = PLCameraSystem.GetACamera().ScreenPointToRay(PLStandaloneInputModule.Instance.GetUpdatedMousePosition(true));
+			}
+			if (this.BoxCollider.Raycast(ray, out raycastHit, 8f))
+			{
+				if (PLSteamVR_AllPlatforms.XRSettingsenabled)
+				{
+					OVRGazePointer.instance.SetCursorStartDest(Vector3.zero, raycastHit.point, raycastHit.normal);
+					OVRGazePointer.instance.RequestShow();
+				}
+				if (PLInput.Instance.GetButtonUp(PLInputBase.EInputActionName.UI_AButton) && Time.time - this.LastSwitchPulledTime > 0.25f)
+				{
+					this.LastSwitchPulledTime = Time.time;
+					this.ShouldBeUp = !this.ShouldBeUp;
+					if (!this.ShouldBeUp && !this.MyShipInfo.GetIsCloakingSystemActive() && Time.time - this.MyShipInfo.LastCloakingSystemActivated_LocalTime > 2f)
+					{
+						PLServer.Instance.photonView.RPC("ActivateCloakingSystem", PhotonTargets.MasterClient, new object[]
+						{
+							this.MyShipInfo.ShipID
+						});
+						this.MyShipInfo.LastCloakingSystemActivated_LocalTime = Time.time;
+					}
+				}
+			}
+		}
+		if (Time.time - this.LastSwitchPulledTime > 1f && !this.IsUp)
+		{
+			this.ShouldBeUp = true;
+		}
+		if (!this.ShouldBeUp)
+		{
+			if (this.IsUp)
+			{
+				PLMusic.PostEvent("play_ship_generic_internal_lever_pull", base.gameObject);
+				this.IsUp = false;
+				base.GetComponent<Animation>()[this.AnimationName].speed = 1f;
+				base.GetComponent<Animation>()[this.AnimationName].time = 0f;
+				this.MyAnimation.Play(this.AnimationName);
+				return;
+			}
+		}
+		else if (!this.IsUp)
+		{
+			PLMusic.PostEvent("play_ship_generic_internal_lever_pull", base.gameObject);
+			this.IsUp = true;
+			base.GetComponent<Animation>()[this.AnimationName].speed = -1f;
+			base.GetComponent<Animation>()[this.AnimationName].time = base.GetComponent<Animation>()[this.AnimationName].length;
+			base.GetComponent<Animation>().Play(this.AnimationName);
+		}
+	}
+
+	public PLShipInfo MyShipInfo;
+
+	public Animation MyAnimation;
+
+	public BoxCollider BoxCollider;
+
+	public string AnimationName;
+
+	private float LastSwitchPulledTime;
+
+	private bool ShouldBeUp = true;
+
+	private bool IsUp = true;
+}

@@ -1,0 +1,4 @@
+public class PLLevel
+{
+    public int ID = 0;
+}

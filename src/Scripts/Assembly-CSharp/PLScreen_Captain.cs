@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PLScreen_Captain : MonoBehaviour
+{
+	public PLScreen_Captain()
+	{
+	}
+}

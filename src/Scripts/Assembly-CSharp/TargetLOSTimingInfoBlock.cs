@@ -1,0 +1,8 @@
+public class TargetLOSTimingInfoBlock
+{
+	public float LastSuccessfulLOSTime = float.MinValue;
+
+	public bool Successful;
+
+	public PLCombatTarget OtherTarget;
+}

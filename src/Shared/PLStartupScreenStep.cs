@@ -1,0 +1,9 @@
+internal class PLStartupScreenStep
+{
+	public string Text;
+
+	public PLStartupScreenStep(string inText)
+	{
+		Text = inText;
+	}
+}

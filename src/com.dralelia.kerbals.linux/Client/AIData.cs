@@ -1,0 +1,5 @@
+public class AIData
+{
+    public int Version = 0;
+    public AIDataIndividual[] ClassData = new AIDataIndividual[4];
+}
