@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using PLLogAsGraph;
 
 public class PLAlienTentacleCreatureInfo : PLShipInfoBase {
     public override void SetupShipStats(bool previewStats = false, bool startingPlayerShip = false) {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PLLogAsGraph;
 
 public class PLBountyHunterShipInfo : PLShipInfoBase
 {

@@ -243,7 +243,7 @@ public class PLMusic : MonoBehaviour
         }
     }
 
-    public void PlayMusic(string inMusicString, bool isCombatTrack, bool isPlanetTrack, bool isSpecialTrack = false, bool isLoopingTrack = false)
+    public void PlayMusic(string inMusicString, bool isCombatTrack = false, bool isPlanetTrack = false, bool isSpecialTrack = false, bool isLoopingTrack = false)
     {
         if (!SpecialMusicPlaying || isSpecialTrack)
         {

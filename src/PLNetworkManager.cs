@@ -160,7 +160,7 @@ public partial class PLNetworkManager : MonoBehaviour
 				}
 			}
 		}
-		if (this.IsActiveMenuOpenNow())
+		if (IsActiveMenuOpenNow())
 		{
 			this.LastActiveMenuOpenTime = Time.unscaledTime;
 		}

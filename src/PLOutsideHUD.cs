@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CrewAI;
 using UnityEngine;
 
 public class PLOutsideHUD : MonoBehaviour

@@ -6,7 +6,6 @@ using Pathfinding;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Behave.Runtime;
 using RootMotion.FinalIK;
-using RootMotion.Demos;
 
 /*
  *  Base Player Pawn.

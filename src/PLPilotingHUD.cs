@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using ACTk;
-using CrewAI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -99,7 +99,7 @@ public class PLReactor : PLShipComponent
 		PLPlayer cachedFriendlyPlayerOfClass = PLServer.Instance.GetCachedFriendlyPlayerOfClass(4, inShipInfo);
 		if (cachedFriendlyPlayerOfClass == null || inShipInfo.GetIsPlayerShip())
 		{
-			cachedFriendlyPlayerOfClass = PLServer.Instance.GetCachedFriendlyPlayerOfClass(4, null);
+			cachedFriendlyPlayerOfClass = PLServer.Instance.GetCachedFriendlyPlayerOfClass(4);
 		}
 		float pumpCooling = 0f;
 		if (inShipInfo.ReactorCoolantLevelPercent > 0f)

@@ -862,7 +862,7 @@ public partial class PLServer : PLServerBase
                     {
                         if (itm != null)
                         {
-                            if (itm.GetItemName(ignoreClassification: true) == inItemName || itm.Name == inItemName)
+                            if (itm.GetItemName(true) == inItemName || itm.Name == inItemName)
                                 return true;
                         }
                     }
@@ -881,7 +881,7 @@ public partial class PLServer : PLServerBase
                     {
                         if (itm != null)
                         {
-                            if (itm.GetItemName(ignoreClassification: false) == inItemName || itm.Name == inItemName)
+                            if (itm.GetItemName(false) == inItemName || itm.Name == inItemName)
                                 return true;
                         }
                     }

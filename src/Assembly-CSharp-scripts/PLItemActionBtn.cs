@@ -22,7 +22,7 @@ public class PLItemActionBtn : MonoBehaviour
 		itemIsInLocalInventory = false;
 		if (PLNetworkManager.Instance.LocalPlayer != null)
 		{
-			foreach (System.Collections.Generic.List<PLPawnItem> item in PLNetworkManager.Instance.LocalPlayer.MyInventory.GetAllItems(inOnlyUsableItems: true))
+			foreach (System.Collections.Generic.List<PLPawnItem> item in PLNetworkManager.Instance.LocalPlayer.MyInventory.GetAllItems(true))
 			{
 				if (item.Contains(Item))
 				{

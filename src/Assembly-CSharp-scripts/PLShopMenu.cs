@@ -16,7 +16,7 @@ public class PLItemShopGrid : UIGrid
 			{
 				if (ItemShopMenu.SortMode == 0)
 				{
-					return wareFromTransform.GetItemName(inCheckForDuplicates: false).CompareTo(wareFromTransform2.GetItemName(inCheckForDuplicates: false));
+					return wareFromTransform.GetItemName(false).CompareTo(wareFromTransform2.GetItemName(false));
 				}
 				if (ItemShopMenu.SortMode == 1)
 				{

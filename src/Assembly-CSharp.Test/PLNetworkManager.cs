@@ -12,7 +12,7 @@ public partial class PLNetworkManager : MonoBehaviour
 	{
 		if (PLGlobal.Instance.Galaxy != null && PLServer.Instance != null)
 		{
-			List<EShipType> boardableShipTypesForFactionID = this.GetBoardableShipTypesForFactionID(faction);
+			List<EShipType> boardableShipTypesForFactionID = GetBoardableShipTypesForFactionID(faction);
 			int inID = -1;
 			for (int i = 0; i < PLGlobal.Instance.Galaxy.AllSectorInfos.Count * 8; i++)
 			{

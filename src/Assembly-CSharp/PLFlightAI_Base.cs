@@ -1,17 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngineInternal;
 using Behave.Runtime;
-using Behave.Engine;
-using Behave.Engine.Actions;
-using Behave.Engine.Conditionals;
-using Behave.Engine.Decorators;
-using Behave.Engine.Events;
-using Behave.Engine.Runtimes;
-using Behave.Engine.Tasks;
 using Behave.Runtime;
-using Behave.Utilities;
 
 public class PLFlightAI_Base : BAPilotAI_PilotAI_Blueprint
 {

@@ -1,12 +1,4 @@
-using Behave.Engine;
-using Behave.Engine.Actions;
-using Behave.Engine.Conditionals;
-using Behave.Engine.Decorators;
-using Behave.Engine.Events;
 using Behave.Runtime;
-using Behave.Engine.Runtimes;
-using Behave.Engine.Tasks;
-using Behave.Utilities;
 using UnityEngine;
 
 public class PLFlightAI_Patrol : PLFlightAI_Retreat

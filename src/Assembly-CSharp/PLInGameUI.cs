@@ -23,7 +23,7 @@ public partial class PLInGameUI : MonoBehaviour
 				{
 					if (plspaceTarget.IsVisibleToPlayersInUI())
 					{
-						if (!PLInGameUI.IsDisplayingSpaceTarget(plspaceTarget))
+						if (!this.IsDisplayingSpaceTarget(plspaceTarget))
 						{
 							PLInGameUI.DisplayShipRightInfo displayShipRightInfo = null;
 							GameObject rootinUI = null;
@@ -352,7 +352,7 @@ public partial class PLInGameUI : MonoBehaviour
 								button.colors = colors;
 								button.onClick.AddListener(delegate()
 								{
-									this.SetShipAsTarget(displayShipRightInfo.SpaceTarget);
+									SetShipAsTarget(displayShipRightInfo.SpaceTarget);
 								});
 								this.AllDisplayRightShipRightInfos.Add(displayShipRightInfo);
 								rootinUI.transform.localPosition = Vector3.zero;

@@ -1927,7 +1927,7 @@ public class PLPlayer : PLMonoBehaviour
         return null;
     }
 
-    public T GetPriorityMetadata<T>(EAIPriorityListDisplayed type, int index) where T : PLPriorityMetadata
+    public T GetPriorityMetadata<T>(EAIPriorityListDisplayed type, int index = 0) where T : PLPriorityMetadata
     {
         AIPriority pri = GetAIData().GetMainPriority(type);
         if (pri != null)

@@ -221,7 +221,7 @@ public class PLPawnInventoryBase : PLMonoBehaviour {
     }
 
     [PunRPC]
-    public void UpdateItem(int inNetID, int inType, int inSubType, int inLevel, int inEquipID) {
+    public void UpdateItem(int inNetID, int inType, int inSubType, int inLevel, int inEquipID = -1) {
         PLPawnItem itemAtNetID = GetItemAtNetID(inNetID);
         if (itemAtNetID != null) {
             itemAtNetID.EquipID = inEquipID;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Xml;
 using UnityEngine;
 using UnityEngine.Analytics;

@@ -595,7 +595,7 @@ public partial class PLServer : PLServerBase
 	[PunRPC]
 	public void CaptainFlushAirlockComponent(int inShipID, int inNetID, PhotonMessageInfo pmi)
 	{
-		PLPlayer playerForPhotonPlayer = this.GetPlayerForPhotonPlayer(pmi.sender);
+		PLPlayer playerForPhotonPlayer = GetPlayerForPhotonPlayer(pmi.sender);
 		if (playerForPhotonPlayer == null || playerForPhotonPlayer.GetClassID() != 0)
 		{
 			return;

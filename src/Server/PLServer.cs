@@ -16,7 +16,7 @@ public partial class PLServer : PLServerBase
 		}
 		GameObject gameObject = PhotonNetwork.Instantiate("NetworkPrefabs/" + PLGlobal.Instance.PlayerShipNetworkPrefabNames[PLNetworkManager.Instance.SelectedShipTypeID], vector, Quaternion.identity, 0, null) as GameObject;
 		PLEncounterManager.Instance.PlayerShip = gameObject.GetComponent<PLShipInfo>();
-		PLEncounterManager.Instance.PlayerShip.SetShipID(this.ServerSpaceTargetIDCounter++);
+		PLEncounterManager.Instance.PlayerShip.SetShipID(ServerSpaceTargetIDCounter++);
 		PLEncounterManager.Instance.PlayerShip.TeamID = 0;
 		PLEncounterManager.Instance.PlayerShip.OnIsNewStartingShip();
 		if (!PhotonNetwork.offlineMode)
@@ -171,7 +171,7 @@ public partial class PLServer : PLServerBase
 		string prefabNameForShipType = PLPersistantEncounterInstance.GetPrefabNameForShipType((EShipType)inData.PS_ShipType.GetDecrypted());
 		GameObject gameObject = PhotonNetwork.Instantiate("NetworkPrefabs/" + prefabNameForShipType, vector, Quaternion.identity, 0, null) as GameObject;
 		PLEncounterManager.Instance.PlayerShip = gameObject.GetComponent<PLShipInfo>();
-		PLEncounterManager.Instance.PlayerShip.SetShipID(this.ServerSpaceTargetIDCounter++);
+		PLEncounterManager.Instance.PlayerShip.SetShipID(ServerSpaceTargetIDCounter++);
 		PLEncounterManager.Instance.PlayerShip.TeamID = 0;
 		PLEncounterManager.Instance.PlayerShip.CreatedFromSaveData = inData;
 		this.CrewFactionID = inData.CrewFactionID;
@@ -289,7 +289,7 @@ public partial class PLServer : PLServerBase
 	[PunRPC]
 	public void StartPlayer(int inID)
 	{
-		PLPlayer playerAtID = base.GetPlayerAtID(inID);
+		PLPlayer playerAtID = this.GetPlayerAtID(inID);
 		if (playerAtID != null)
 		{
 			playerAtID.SetHasStarted(true);
@@ -370,12 +370,12 @@ public partial class PLServer : PLServerBase
 		{
 			return;
 		}
-		PLPlayer playerForPhotonPlayer = base.GetPlayerForPhotonPlayer(pmi.sender);
+		PLPlayer playerForPhotonPlayer = GetPlayerForPhotonPlayer(pmi.sender);
 		if (playerForPhotonPlayer != null && playerForPhotonPlayer.GetPlayerID() != playerID)
 		{
 			return;
 		}
-		PLPlayer playerAtID = base.GetPlayerAtID(playerID);
+		PLPlayer playerAtID = this.GetPlayerAtID(playerID);
 		if (playerAtID != null)
 		{
 			bool flag = false;
@@ -394,7 +394,7 @@ public partial class PLServer : PLServerBase
 			if (!flag)
 			{
 				playerAtID.SetClassID(classID);
-				base.ClassChangeMessage(playerAtID.GetPlayerName(false), classID);
+				this.ClassChangeMessage(playerAtID.GetPlayerName(false), classID);
 			}
 		}
 	}

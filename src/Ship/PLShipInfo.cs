@@ -9,7 +9,6 @@ using Photon;
 using Pathfinding;
 using Steamworks;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 using Behave.Runtime;
 using Valve.VR;

@@ -378,7 +378,7 @@ public partial class PLServer : PLServerBase
     [PunRPC]
     private void ClientUpdateMiscInfo(int ID, bool hasPlanet)
     {
-        PLSectorInfo sectorWithID = this.GetSectorWithID(ID);
+        PLSectorInfo sectorWithID = GetSectorWithID(ID);
         if (sectorWithID != null)
         {
             sectorWithID.MySPI.HasPlanet = hasPlanet;
@@ -388,7 +388,7 @@ public partial class PLServer : PLServerBase
     [PunRPC]
     private void ClientUpdateSectorName(int ID, string inSectorName)
     {
-        PLSectorInfo sectorWithID = this.GetSectorWithID(ID);
+        PLSectorInfo sectorWithID = GetSectorWithID(ID);
         if (sectorWithID != null)
         {
             sectorWithID.Name = inSectorName;
@@ -398,7 +398,7 @@ public partial class PLServer : PLServerBase
     [PunRPC]
     private void ClientUpdateSectorName_ToID(int ID)
     {
-        PLSectorInfo sectorWithID = this.GetSectorWithID(ID);
+        PLSectorInfo sectorWithID = GetSectorWithID(ID);
         if (sectorWithID != null)
         {
             sectorWithID.Name = ID.ToString();
@@ -408,7 +408,7 @@ public partial class PLServer : PLServerBase
     [PunRPC]
     private void ClientUpdateSectorBiscuitSoldCount(int ID, int numSold)
     {
-        PLSectorInfo sectorWithID = this.GetSectorWithID(ID);
+        PLSectorInfo sectorWithID = GetSectorWithID(ID);
         if (sectorWithID != null)
         {
             sectorWithID.BiscuitsSoldCounter = numSold;
@@ -418,7 +418,7 @@ public partial class PLServer : PLServerBase
     [PunRPC]
     private void ClientUpdateSectorDistressSignal(int ID, bool inDistressSignal)
     {
-        PLSectorInfo sectorWithID = this.GetSectorWithID(ID);
+        PLSectorInfo sectorWithID = GetSectorWithID(ID);
         if (sectorWithID != null)
         {
             sectorWithID.DistressSignalActive = inDistressSignal;
@@ -428,7 +428,7 @@ public partial class PLServer : PLServerBase
     [PunRPC]
     private void ClientUpdateMissionID(int ID, int inMissionID)
     {
-        PLSectorInfo sectorWithID = this.GetSectorWithID(ID);
+        PLSectorInfo sectorWithID = GetSectorWithID(ID);
         if (sectorWithID != null)
         {
             sectorWithID.MissionSpecificID = inMissionID;
@@ -438,7 +438,7 @@ public partial class PLServer : PLServerBase
     [PunRPC]
     private void ClientUpdateSectorPosition(short id, Vector3 newPos)
     {
-        PLSectorInfo sectorWithID = this.GetSectorWithID((int)id);
+        PLSectorInfo sectorWithID = GetSectorWithID((int)id);
         if (sectorWithID != null)
         {
             sectorWithID.Position = newPos;
@@ -453,7 +453,7 @@ public partial class PLServer : PLServerBase
         uint num2 = (uint)(inSectorData >> 22 & 1);
         uint num3 = (uint)(inSectorData >> 23 & 1);
         uint num4 = (uint)(inSectorData >> 24 & 15);
-        PLSectorInfo sectorWithID = this.GetSectorWithID(inID);
+        PLSectorInfo sectorWithID = GetSectorWithID(inID);
         if (sectorWithID != null)
         {
             sectorWithID.Visited = (num3 == 1u);

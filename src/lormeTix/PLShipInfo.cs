@@ -1,9 +1,6 @@
-using CrewAI;
 using System;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.EventSystems;
-using WingroveAudio;
 using Steamworks;
 
 public partial class PLShipInfo : PLShipInfoBase

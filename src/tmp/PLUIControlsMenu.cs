@@ -884,7 +884,7 @@ public class PLUIControlsMenu : PLUIMenu
 
 	public void ClickResetBindings()
 	{
-		PLInput.Instance.RecreateDefaultBindings(isCalledFromUI: true);
+		PLInput.Instance.RecreateDefaultBindings(true);
 		ResetActiveCategory();
 	}
 

@@ -44,7 +44,7 @@ public partial class PLServer : PLServerBase
 						{
 							this.photonView.RPC("ClientUpdateSectorData", inPlayer, new object[]
 							{
-							this.StarmapDataFromSector(plsectorInfo)
+							StarmapDataFromSector(plsectorInfo)
 							});
 							int num2 = msgCount;
 							msgCount = num2 + 1;
@@ -410,7 +410,7 @@ public partial class PLServer : PLServerBase
             }
             if (PhotonNetwork.isMasterClient && showNotification && (pickupMissionData == null || !pickupMissionData.Hidden) && pmi.sender != null)
             {
-                PLPlayer plplayer = this.GetPlayerForPhotonPlayer(pmi.sender);
+                PLPlayer plplayer = GetPlayerForPhotonPlayer(pmi.sender);
                 if (plplayer != null && (int)plplayer.TeamID == 0 && !plplayer.IsBot)
                 {
                     PLPlayer cachedFriendlyPlayerOfClass = this.GetCachedFriendlyPlayerOfClass(0);
@@ -539,7 +539,7 @@ public partial class PLServer : PLServerBase
                             }
                             this.photonView.RPC("ClientInitialGetSectorData", PhotonTargets.Others, new object[]
                             {
-                                this.StarmapDataFromSector(plsectorInfo),
+                                StarmapDataFromSector(plsectorInfo),
                                 plsectorInfo.Position
                             });
                             this.photonView.RPC("ClientUpdateSectorName", PhotonTargets.Others, new object[]

@@ -143,12 +143,12 @@ public class PLUnseenFighterShipInfo : PLShipInfoBase
 
 	private IEnumerator ExecuteTriAttack()
 	{
-		PLGlobal.SafeGameObjectSetActive(TriAttackWindUp, inActive: true);
-		PLGlobal.SafeGameObjectSetActive(TriAttackMain, inActive: false);
+		PLGlobal.SafeGameObjectSetActive(TriAttackWindUp, true);
+		PLGlobal.SafeGameObjectSetActive(TriAttackMain, false);
 		yield return new WaitForSeconds(5f);
-		PLGlobal.SafeGameObjectSetActive(TriAttackMain, inActive: true);
+		PLGlobal.SafeGameObjectSetActive(TriAttackMain, true);
 		yield return new WaitForSeconds(5f);
-		PLGlobal.SafeGameObjectSetActive(TriAttackWindUp, inActive: false);
-		PLGlobal.SafeGameObjectSetActive(TriAttackMain, inActive: false);
+		PLGlobal.SafeGameObjectSetActive(TriAttackWindUp, false);
+		PLGlobal.SafeGameObjectSetActive(TriAttackMain, false);
 	}
 }

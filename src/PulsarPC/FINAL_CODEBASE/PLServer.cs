@@ -730,9 +730,9 @@ public partial class PLServer : PLServerBase
 			int d = this.IsFragmentCollected(6) ? 2 : 1;
 			this.m_CurrentCrewCredits = (int)this.m_CurrentCrewCredits + biscuitsSold * d * 5;
 			this.m_CurrentCrewCreditsAvailableToCrew = (int)this.m_CurrentCrewCreditsAvailableToCrew + biscuitsSold * d * 5;
-			if (this.GetCurrentSector() != null)
+			if (GetCurrentSector() != null)
 			{
-				this.GetCurrentSector().BiscuitsSoldCounter += Mathf.RoundToInt(0.45f * (float)biscuitsSold);
+				GetCurrentSector().BiscuitsSoldCounter += Mathf.RoundToInt(0.45f * (float)biscuitsSold);
 			}
 			if (!this.PlayersToBiscuitsSoldSinceWarp.ContainsKey(playerID))
 			{

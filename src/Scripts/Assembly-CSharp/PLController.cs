@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Pathfinding;
-using UnityEngine.AI;
 
 public class RootMotionTarget
 {

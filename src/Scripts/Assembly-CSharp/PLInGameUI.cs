@@ -601,7 +601,7 @@ public partial class PLInGameUI : MonoBehaviour
 			if (this.LastDisplayedCaptainsOrdersID != (int)PLServer.Instance.CaptainsOrdersID || UnityEngine.Random.value < 0.01f)
 			{
 				this.LastDisplayedCaptainsOrdersID = (int)PLServer.Instance.CaptainsOrdersID;
-				this.CurrentOrdersLabel.text = PLInGameUI.GetTextOfCaptainOrderID((int)PLServer.Instance.CaptainsOrdersID);
+				this.CurrentOrdersLabel.text = this.GetTextOfCaptainOrderID((int)PLServer.Instance.CaptainsOrdersID);
 			}
 			num8 = Time.time - PLServer.Instance.LastCaptainOrderNetworkSetTime;
 			float num9 = 0f;

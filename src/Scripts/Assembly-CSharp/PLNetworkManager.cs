@@ -94,7 +94,7 @@ public partial class PLNetworkManager : MonoBehaviour
 		if (backToMainMenu)
 		{
 			ConsoleText.Clear();
-			PLNetworkManager.LoadLevel(PLGlobal.MainMenuLevelID);
+			LoadLevel(PLGlobal.MainMenuLevelID);
 			MainMenu.Open();
 			MainMenu.MainMenuEnabled = true;
 		}

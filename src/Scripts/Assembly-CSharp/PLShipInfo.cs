@@ -1,5 +1,4 @@
 using System;
-using ProceduralMusic;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -532,7 +532,7 @@ public class PLUILoadMenu : PLUIMenu
 			}
 			if (DataToLoad == null)
 			{
-				PLGlobal.SafeGameObjectSetActive(GameInfo, inSet: false);
+				PLGlobal.SafeGameObjectSetActive(GameInfo, false);
 				int num4 = 0;
 				foreach (SaveGameDataBasic item in PLSaveGameIO.Instance.SaveGamesBasic)
 				{
@@ -617,7 +617,7 @@ public class PLUILoadMenu : PLUIMenu
 					VeteranGalaxyButton.colors = PLUICreateGameMenu.Instance.GalaxyBtn_Orig;
 				}
 			}
-			PLGlobal.SafeGameObjectSetActive(GameInfo, inSet: true);
+			PLGlobal.SafeGameObjectSetActive(GameInfo, true);
 			PLGlobal.SafeGameObjectSetActive(PassDrawer, IsPrivateGame.isOn);
 			getShipNameAndTypeFromData(DataToLoad, out var shipName, out var _);
 			string text2 = "";
@@ -640,7 +640,7 @@ public class PLUILoadMenu : PLUIMenu
 		}
 		else
 		{
-			PLGlobal.SafeGameObjectSetActive(GameInfo, inSet: false);
+			PLGlobal.SafeGameObjectSetActive(GameInfo, false);
 		}
 	}
 }

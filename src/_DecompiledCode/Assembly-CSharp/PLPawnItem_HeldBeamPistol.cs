@@ -198,7 +198,7 @@ public class PLPawnItem_HeldBeamPistol : PLPawnItem_Gun
 										continue;
 									}
 									float num3 = CalcDamageDone() * (0.1f + ChargeAmount * 2f);
-									combatTarget.TakeDamage(num3, isMine: true, MySetupPawn.CombatTargetID);
+									combatTarget.TakeDamage(num3, true, MySetupPawn.CombatTargetID);
 									combatTarget.LastShouldForceShowInHUDTime = Time.time;
 									PLGlobal.SendNetworkMessageIfNotLocal("TakeDamage", combatTarget.photonView, num3, true, MySetupPawn.CombatTargetID);
 									break;

@@ -41,7 +41,7 @@ public partial class PLServer : PLServerBase
 							int botPlayerID = this.GetLowestAvailableBotPlayerID();
 							PLPlayer botPlayer = PhotonNetwork.Instantiate("NetworkPrefabs/PLPlayer", Vector3.zero, Quaternion.identity, 0, null).GetComponent<PLPlayer>();
 							botPlayer.SetPlayerID(botPlayerID);
-							base.AddPlayer(botPlayer);
+							this.AddPlayer(botPlayer);
 							botPlayer.gameObject.name = "Simple Combat Bot Player";
 							botPlayer.IsBot = true;
 							botPlayer.TeamID = 1;
@@ -393,14 +393,14 @@ public partial class PLServer : PLServerBase
 		}
 		if (backToMainMenu)
 		{
-			foreach (PLPlayer player in base.AllPlayers)
+			foreach (PLPlayer player in this.AllPlayers)
 			{
 				if (player != null)
 				{
 					PhotonNetwork.Destroy(player.photonView);
 				}
 			}
-			base.AllPlayers.Clear();
+			this.AllPlayers.Clear();
 			if (PLEncounterManager.Instance != null)
 			{
 				PLMusic.PostEvent("stop_space_ambience_generic", PLEncounterManager.Instance.gameObject);
@@ -413,7 +413,7 @@ public partial class PLServer : PLServerBase
 			base.StartCoroutine(this.GalaxyPathingBuilder());
 			base.StartCoroutine(this.UpdateSectorInfoFromPEI());
 			base.StartCoroutine(this.UpdateNewPlayerTalentsAndInventoryFromSaveData());
-			foreach (PLPlayer player in base.AllPlayers)
+			foreach (PLPlayer player in this.AllPlayers)
 			{
 				if (player != null)
 				{
@@ -455,20 +455,20 @@ public partial class PLServer : PLServerBase
 		}
 		this.AlreadyAttemptedToStartPickupMissionID.Clear();
 		this.ResearchLockerInventory.Clear();
-		foreach (PLMissionBase mission in base.AllMissions)
+		foreach (PLMissionBase mission in this.AllMissions)
 		{
 			if (mission != null && mission.photonView != null && mission.photonView.isMine)
 			{
 				PhotonNetwork.Destroy(mission.photonView);
 			}
 		}
-		base.AllMissions.Clear();
+		this.AllMissions.Clear();
 		PLInGameUI.Instance.ClearCrewWarnings();
-		base.ShipLog = "";
-		base.ShipLogRight = "";
+		this.ShipLog = "";
+		this.ShipLogRight = "";
 		this.IsReflection = false;
 		this.PTCountdownArmed = false;
-		this.GetCurrentSector_LastID = -1;
+		GetCurrentSector_LastID = -1;
 		this.m_ActiveBountyHunter_TypeID = -1;
 		for (int j = 0; j < 5; j++)
 		{
@@ -482,21 +482,21 @@ public partial class PLServer : PLServerBase
 			}
 			PLTabMenu.Instance.ClearAllLineSpritesForLongRangeWarpNetwork();
 		}
-		base.LastPawnUpdateRecieveTime.Clear();
+		this.LastPawnUpdateRecieveTime.Clear();
 		this.LastShipComponentServerUpdateTimes.Clear();
-		base.LastShipUpdateRecieveTime.Clear();
-		base.LastShipHeartbeatPartOneRecieveTime.Clear();
-		base.LastShipHeartbeatPartTwoRecieveTime.Clear();
-		base.LastTurretUpdateRecieveTime.Clear();
-		base.LastAutoTurretUpdateRecieveTime.Clear();
-		base.LastSwarmCommanderUpdateRecieveTime.Clear();
-		base.LastSpaceTurretUpdateRecieveTime.Clear();
+		this.LastShipUpdateRecieveTime.Clear();
+		this.LastShipHeartbeatPartOneRecieveTime.Clear();
+		this.LastShipHeartbeatPartTwoRecieveTime.Clear();
+		this.LastTurretUpdateRecieveTime.Clear();
+		this.LastAutoTurretUpdateRecieveTime.Clear();
+		this.LastSwarmCommanderUpdateRecieveTime.Clear();
+		this.LastSpaceTurretUpdateRecieveTime.Clear();
 		this.RacesWonBitfield = 0;
 		this.RacesLostBitfield = 0;
 		this.RacesStartedBitfield = 0;
 		this.m_ShipCourseGoals.Clear();
-		base.AllPDAs.Clear();
-		base.AllPSIs.Clear();
+		this.AllPDAs.Clear();
+		this.AllPSIs.Clear();
 		this.ClientHasStarmap = false;
 		this.ClientHasFullStarmap = false;
 		for (int k = 0; k < 6; k++)
@@ -510,7 +510,7 @@ public partial class PLServer : PLServerBase
 			PLTabMenu.Instance.TabMenuActive = false;
 		}
 		this.ProcessedProjIDs.Clear();
-		foreach (PLPlayer player in base.AllPlayers)
+		foreach (PLPlayer player in this.AllPlayers)
 		{
 			if (player != null)
 			{
@@ -567,7 +567,7 @@ public partial class PLServer : PLServerBase
 			this.CreditsSpent_InRun = 0;
 			this.PerfectBiscuitStreak = 0;
 			this.BlindJumpCount = 0;
-			foreach (PLPlayer player in base.AllPlayers)
+			foreach (PLPlayer player in this.AllPlayers)
 			{
 				if (player != null)
 				{

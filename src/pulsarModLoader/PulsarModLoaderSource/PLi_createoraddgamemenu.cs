@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ShipBuilder;
 using Steamworks;
-using TMPro;
 using UnityEngine;
 
 public class PLCreateGameMenu : PLMenu

@@ -78,7 +78,7 @@ public class PLFactionInfo_Infected : PLFactionInfo
 		{
 			for (int i = 0; i < shipCount; i++)
 			{
-				PLServer.Instance.AllPSIs.Add(new PLPersistantShipInfo(EShipType.E_INFECTED_CARRIER, 4, inSector, 0, inIsMissionFlagship: false, inbTempShip: false, inbPersisToConfederacy: false, -1, -1));
+				PLServer.Instance.AllPSIs.Add(new PLPersistantShipInfo(EShipType.E_INFECTED_CARRIER, 4, inSector, 0, false, false, false, -1, -1));
 			}
 		}
 	}

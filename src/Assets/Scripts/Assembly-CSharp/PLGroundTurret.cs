@@ -116,7 +116,7 @@ public class PLGroundTurret : PLCombatTarget
 	{
 		LastFireTime = Time.time;
 		GameObject gameObject = Object.Instantiate(BoltPrefab);
-		gameObject.GetComponent<PLBolt>().Setup(FireLoc.position, aimAtPoint, Vector3.up, Vector3.zero, null, (Owner != null) ? Owner : this, boltID);
+		gameObject.GetComponent<PLBolt>().Setup(FireLoc.position, aimAtPoint, Vector3.up, Vector3.zero, null, (Owner != null) ? Owner : this, boltID, null);
 		Transform[] componentsInChildren = gameObject.GetComponentsInChildren<Transform>();
 		foreach (Transform transform in componentsInChildren)
 		{

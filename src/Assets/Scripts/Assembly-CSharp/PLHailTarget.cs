@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Photon;
 using UnityEngine;
 
 public class PLHailTarget : MonoBehaviour

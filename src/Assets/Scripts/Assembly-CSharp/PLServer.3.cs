@@ -131,7 +131,7 @@ public partial class PLServer : PLServerBase
     [PunRPC]
     public void CombatTargetGeneric_TakeBoltDamage(int damageTakerID, float inDmg, int inBoltID, int pawnBaseID, bool isHeadshot)
     {
-        PLCombatTarget combatTargetWithID = this.GetCombatTargetWithID(damageTakerID);
+        PLCombatTarget combatTargetWithID = GetCombatTargetWithID(damageTakerID);
         if (combatTargetWithID != null && !combatTargetWithID.IsDead)
         {
             combatTargetWithID.TakeBoltDamage(inDmg, inBoltID, pawnBaseID, isHeadshot);

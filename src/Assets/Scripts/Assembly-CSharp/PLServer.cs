@@ -74,9 +74,9 @@ public partial class PLServer : PLServerBase
 		int sectorIDProcessed = -1;
 		while (player != null)
 		{
-			if (this.GetCurrentSector() != null && PLEncounterManager.Instance.GetCPEI() != null && sectorIDProcessed != this.GetCurrentSector().ID)
+			if (GetCurrentSector() != null && PLEncounterManager.Instance.GetCPEI() != null && sectorIDProcessed != GetCurrentSector().ID)
 			{
-				int sectorID = this.GetCurrentSector().ID;
+				int sectorID = GetCurrentSector().ID;
 				sectorIDProcessed = sectorID;
 				List<PLPlayerDroppedItem_WithTLIData> iterableList = new List<PLPlayerDroppedItem_WithTLIData>(PLEncounterManager.Instance.GetCPEI().AllPlayerDroppedItems);
 				base.photonView.RPC("ClearCPEI_PlayerDroppedItemInfo", player, new object[]
@@ -98,7 +98,7 @@ public partial class PLServer : PLServerBase
 						});
 						yield return new WaitForSeconds(0.5f);
 					}
-					if (this.GetCurrentSector() == null || this.GetCurrentSector().ID != sectorID)
+					if (GetCurrentSector() == null || GetCurrentSector().ID != sectorID)
 					{
 						sectorIDProcessed = -1;
 						break;
@@ -299,7 +299,7 @@ public partial class PLServer : PLServerBase
 	public void SpawnHunter()
 	{
 		this.BountyHuntersSpawned++;
-		PLSectorInfo playerSector = this.GetCurrentSector();
+		PLSectorInfo playerSector = GetCurrentSector();
 		int notOrbitingShipCount = 0;
 		foreach (PLPersistantShipInfo persistantShipInfo in this.AllPSIs)
 		{
@@ -359,7 +359,7 @@ public partial class PLServer : PLServerBase
 					{
 						this.BountyHunterInfo.HullPercent = Mathf.Clamp01(this.BountyHunterInfo.HullPercent + 0.33f);
 						this.BountyHunterInfo.ShldPercent = 1f;
-						this.BountyHunterInfo.MyCurrentSector = this.GetSectorWithID(sectorID);
+						this.BountyHunterInfo.MyCurrentSector = GetSectorWithID(sectorID);
 					}
 				};
 				if (this.BountyHunterInfo != null)
@@ -514,11 +514,11 @@ public partial class PLServer : PLServerBase
 
 	private IEnumerator Controlled_SetupNewHunter(int inNewHunterID)
 	{
-		PLCombatTarget newHunterCT = this.GetCombatTargetWithID(inNewHunterID);
+		PLCombatTarget newHunterCT = GetCombatTargetWithID(inNewHunterID);
 		int loops = 0;
 		while (newHunterCT == null && loops < 50 && Application.isPlaying)
 		{
-			newHunterCT = this.GetCombatTargetWithID(inNewHunterID);
+			newHunterCT = GetCombatTargetWithID(inNewHunterID);
 			yield return this.controlledNewHunterWFS;
 			int num = loops;
 			loops = num + 1;
@@ -554,7 +554,7 @@ public partial class PLServer : PLServerBase
 					this.m_ActiveBountyHunter_ProcessedChaosLevel = this.ChaosLevel;
 				}
 				int factionIDWithLowestRep = this.GetFactionIDWithLowestRep();
-				if (factionIDWithLowestRep != -1 && this.RepLevels != null && this.RepLevels.Length > factionIDWithLowestRep && this.GetCurrentSector() != null && (int)this.RepLevels[factionIDWithLowestRep] <= -1)
+				if (factionIDWithLowestRep != -1 && this.RepLevels != null && this.RepLevels.Length > factionIDWithLowestRep && GetCurrentSector() != null && (int)this.RepLevels[factionIDWithLowestRep] <= -1)
 				{
 					float num2 = 0f;
 					for (int i = 0; i < this.RepLevels.Length; i++)
@@ -572,7 +572,7 @@ public partial class PLServer : PLServerBase
 					}
 					if (UnityEngine.Random.value < Mathf.Clamp(num2, 0f, 0.75f))
 					{
-						PLSectorInfo currentSector = this.GetCurrentSector();
+						PLSectorInfo currentSector = GetCurrentSector();
 						List<PLSectorInfo> list = new List<PLSectorInfo>();
 						foreach (PLSectorInfo plsectorInfo in PLGlobal.Instance.Galaxy.AllSectorInfos.Values)
 						{
@@ -619,11 +619,11 @@ public partial class PLServer : PLServerBase
 		if (this.m_ActiveBountyHunter_TypeID != -1)
 		{
 			this.m_ActiveBountyHunter_SecondsSinceWarp += Time.deltaTime;
-			if (this.m_ActiveBountyHunter_SecondsSinceWarp > 90f && this.GetCurrentSector() != null)
+			if (this.m_ActiveBountyHunter_SecondsSinceWarp > 90f && GetCurrentSector() != null)
 			{
 				this.m_ActiveBountyHunter_SecondsSinceWarp = (float)this.ChaosLevel * 5f;
-				PLSectorInfo sectorWithID = this.GetSectorWithID(this.m_ActiveBountyHunter_SectorID);
-				PLSectorInfo currentSector2 = this.GetCurrentSector();
+				PLSectorInfo sectorWithID = GetSectorWithID(this.m_ActiveBountyHunter_SectorID);
+				PLSectorInfo currentSector2 = GetCurrentSector();
 				if (sectorWithID != null && currentSector2 != sectorWithID)
 				{
 					float num4 = Vector3.Magnitude(sectorWithID.Position - currentSector2.Position);

@@ -3,7 +3,6 @@ using Steamworks;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using UnityEngine.InputSystem.Layouts;
 
 public partial class PLShipInfo : PLShipInfoBase
 {

@@ -246,7 +246,7 @@ public partial class PLShipInfo : PLShipInfoBase
 
 	private float TimePassed = 0f;
 
-	private RenderTexture ShipRenderTexture;
+	private static RenderTexture ShipRenderTexture;
 
 	private float LastBlindJumpMetalCreakTime = -999f;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using CodeStage.AntiCheat.ObscuredTypes;
-using DigitalOpus.MB.Core;
 using Photon;
 using UnityEngine;
 
@@ -1041,8 +1040,4 @@ public partial class PLShipInfoBase : PLSpaceTarget
 	public bool Flag_FlyToObjectPriorityInCombat;
 
 	public float DischargeAmount;
-
-	public delegate void OnShipKilled_delegate(PLDamageableSpaceObject dso, PLShipInfoBase attackingShip, string weaponUsed, float damageDealt, bool inflictPhysicalDmg, bool inflictEnergyDmg, bool instantkill);
-
-	public delegate void OnShipWarp_delegate();
 }

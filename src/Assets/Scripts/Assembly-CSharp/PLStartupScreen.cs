@@ -181,11 +181,11 @@ public class PLStartupScreen : PLUIScreen
 			}
 			if (MyScreenHubBase.OptionalShipInfo.StartupSwitchBoard.GetStatus(1) && !MyScreenHubBase.OptionalShipInfo.ShipOSIsBooted)
 			{
-				MyScreenHubBase.OptionalShipInfo.StartupSwitchBoard.SetStatus(1, inStatus: false);
+				MyScreenHubBase.OptionalShipInfo.StartupSwitchBoard.SetStatus(1, false);
 			}
 			if (MyScreenHubBase.OptionalShipInfo.StartupSwitchBoard.GetStatus(2) && !MyScreenHubBase.OptionalShipInfo.WarpDriveIsPrimed)
 			{
-				MyScreenHubBase.OptionalShipInfo.StartupSwitchBoard.SetStatus(2, inStatus: false);
+				MyScreenHubBase.OptionalShipInfo.StartupSwitchBoard.SetStatus(2, false);
 			}
 			if (MyScreenHubBase.OptionalShipInfo.IsShipOSBootingUp && PLServer.Instance.GetEstimatedServerMs() - MyScreenHubBase.OptionalShipInfo.LastStartBootTime > MyScreenHubBase.OptionalShipInfo.NormalBootTimeMs)
 			{

@@ -344,7 +344,7 @@ public partial class PLTabMenu : MonoBehaviour
 								}
 								else
 								{
-									titleObject.transform.localScale = Vector3.one * this.NonExpandedSSTDScale;
+									titleObject.transform.localScale = Vector3.one * NonExpandedSSTDScale;
 								}
 								titleObject.transform.localRotation = Quaternion.identity;
 								titleDisplay.Title = titleObject.AddComponent<Text>();

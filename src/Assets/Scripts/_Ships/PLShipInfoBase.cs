@@ -114,7 +114,7 @@ public partial class PLShipInfoBase : PLSpaceTarget
 		if (flag4)
 		{
 			dmg *= 1f + PLBeaconInfo.GetBeaconStatAdditive(EBeaconType.E_PHYS_DMG_BOOST, false);
-			if (base.GetIsPlayerShip())
+			if (this.GetIsPlayerShip())
 			{
 				dmg *= PLGlobal.Instance.Galaxy.GenerationSettings.Mod_PhysicalDamageBoost_Other;
 			}
@@ -126,7 +126,7 @@ public partial class PLShipInfoBase : PLSpaceTarget
 		else
 		{
 			dmg *= 1f + PLBeaconInfo.GetBeaconStatAdditive(EBeaconType.E_ENERGY_DMG_BOOST, false);
-			if (base.GetIsPlayerShip())
+			if (this.GetIsPlayerShip())
 			{
 				dmg *= PLGlobal.Instance.Galaxy.GenerationSettings.Mod_EnergyDamageBoost_Other;
 			}
@@ -225,7 +225,7 @@ public partial class PLShipInfoBase : PLSpaceTarget
 			{
 				this.AcidicAtmoBoostAlpha += Mathf.Clamp01(num4 * 0.02f);
 			}
-			if (PhotonNetwork.isMasterClient && !base.GetIsPlayerShip() && autoTurretAtID != null && autoTurretAtID.SubType == 16 && Time.time - this.LastServerDroppedScrapperScrap > 20f && UnityEngine.Random.Range(0, 40) == 3)
+			if (PhotonNetwork.isMasterClient && !this.GetIsPlayerShip() && autoTurretAtID != null && autoTurretAtID.SubType == 16 && Time.time - this.LastServerDroppedScrapperScrap > 20f && UnityEngine.Random.Range(0, 40) == 3)
 			{
 				this.LastServerDroppedScrapperScrap = Time.time;
 				PLServer.Instance.photonView.RPC("CreateSpaceScrapAtLocation", PhotonTargets.All, new object[]
@@ -249,7 +249,7 @@ public partial class PLShipInfoBase : PLSpaceTarget
 				}
 				PLServer.Instance.AddToShipLog_FourString("DMG", "<color=white>[STR0]</color> damaged <color=white>[STR1]</color> for [STR2] hull damage[STR3]", Color.red, false, PLReadableStringManager.Instance.GetFormattedResultFromInputString(attackingShip.ShipNameValue), PLReadableStringManager.Instance.GetFormattedResultFromInputString(this.ShipNameValue), num7.ToString("0"), text2, null, null, -1, 0);
 			}
-			if ((PLNetworkManager.Instance.ViewedPawn == null && base.GetIsPlayerShip()) || (PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.CurrentShip != null && PLNetworkManager.Instance.ViewedPawn.CurrentShip == this))
+			if ((PLNetworkManager.Instance.ViewedPawn == null && this.GetIsPlayerShip()) || (PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.CurrentShip != null && PLNetworkManager.Instance.ViewedPawn.CurrentShip == this))
 			{
 				if (num4 > 15f && Time.time - this.LastHullDamageRecievedTime > 0.5f + UnityEngine.Random.Range(0f, 2f))
 				{
@@ -311,7 +311,7 @@ public partial class PLShipInfoBase : PLSpaceTarget
 			}
 			num8 *= 0.5f;
 			num8 *= 0.7f;
-			if (base.GetIsPlayerShip() && PLServer.Instance != null && PLServer.Instance.IsFragmentCollected(9))
+			if (this.GetIsPlayerShip() && PLServer.Instance != null && PLServer.Instance.IsFragmentCollected(9))
 			{
 				num8 *= 2f;
 			}
@@ -459,7 +459,7 @@ public partial class PLShipInfoBase : PLSpaceTarget
 		{
 			return;
 		}
-		if (base.GetIsPlayerShip())
+		if (this.GetIsPlayerShip())
 		{
 			this.AboutToBeDestroyed();
 			PLServer.Instance.photonView.RPC("ClientCreateShipExplosion", PhotonTargets.All, new object[]
@@ -472,7 +472,7 @@ public partial class PLShipInfoBase : PLSpaceTarget
 			PhotonNetwork.Destroy(this.ShipRoot);
 			return;
 		}
-		if (!base.GetIsPlayerShip())
+		if (!this.GetIsPlayerShip())
 		{
 			if (attackingShip != null)
 			{

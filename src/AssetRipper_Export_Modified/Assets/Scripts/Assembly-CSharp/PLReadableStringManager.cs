@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Crosstales.BWF;
-using Crosstales.BWF.Manager;
 using Crosstales.BWF.Model;
 using UnityEngine;
 

@@ -410,21 +410,21 @@ public partial class PLInGameUI : MonoBehaviour
 		default:
 			return "";
 		case 0:
-			return PLLocalize.Localize("At Ease", isUI: false);
+			return PLLocalize.Localize("At Ease", false);
 		case 1:
-			return PLLocalize.Localize("At Attention", isUI: false);
+			return PLLocalize.Localize("At Attention", false);
 		case 2:
-			return PLLocalize.Localize("Hide From Sensors", isUI: false);
+			return PLLocalize.Localize("Hide From Sensors", false);
 		case 3:
-			return PLLocalize.Localize("Stay Close To Captain", isUI: false);
+			return PLLocalize.Localize("Stay Close To Captain", false);
 		case 4:
-			return PLLocalize.Localize("Offensive Attack", isUI: false);
+			return PLLocalize.Localize("Offensive Attack", false);
 		case 5:
-			return PLLocalize.Localize("Abandon Ship", isUI: false);
+			return PLLocalize.Localize("Abandon Ship", false);
 		case 6:
-			return PLLocalize.Localize("Board The Enemy", isUI: false);
+			return PLLocalize.Localize("Board The Enemy", false);
 		case 7:
-			return PLLocalize.Localize("Repel Invaders", isUI: false);
+			return PLLocalize.Localize("Repel Invaders", false);
 		case 8:
 		case 9:
 		case 10:
@@ -488,7 +488,7 @@ public partial class PLInGameUI : MonoBehaviour
 			pawnStatusEffectUIElement.Timer = GetComponentFromChildOfName<Text>(componentFromChildOfName.gameObject, "StatusTime");
 		}
 		pawnStatusEffectUIElement.PSE = pse;
-		pawnStatusEffectUIElement.StatusName.text = PLLocalize.Localize(pse.GetTypeAsString(), isUI: false);
+		pawnStatusEffectUIElement.StatusName.text = PLLocalize.Localize(pse.GetTypeAsString(), false);
 		DisplayedPawnStatusEffectUIElements.Add(pawnStatusEffectUIElement);
 		return pawnStatusEffectUIElement;
 	}

@@ -91,7 +91,7 @@ public class PLInfectedSporeProj : PLProjectile
 		if (Attached && ShipAttachedTo != null && PhotonNetwork.isMasterClient && Time.time - LastShipDamageTime > 4f)
 		{
 			LastShipDamageTime = Time.time;
-			ShipAttachedTo.TakeDamage(50f, showHitmarkerIfPlayer: true, EDamageType.E_INFECTED, 1f, -1, PLEncounterManager.Instance.GetShipFromID(OwnerShipID), TurretID);
+			ShipAttachedTo.TakeDamage(50f, true, EDamageType.E_INFECTED, 1f, -1, PLEncounterManager.Instance.GetShipFromID(OwnerShipID), TurretID);
 		}
 	}
 	public override void EmitExplostionParticleSystem(Vector3 pos, PLShipInfoBase ship = null)

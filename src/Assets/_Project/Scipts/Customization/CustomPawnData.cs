@@ -4,7 +4,7 @@ public class CustomPawnData
         public const int CustomPawnDataCount = 35;
         public float[]  LastUpdatedTime = new float[CustomPawnDataCount];
 
-        public void SetData(int inData, int inIndex, bool LocalUpdate)
+        public void SetData(int inData, int inIndex, bool LocalUpdate = true)
         {
             if (LocalUpdate && Data[inIndex] != inData)
             {

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
-using UnityEngine.Profiling;
 using AdvancedColorPicker;
 
 public class PLUIPawnAppearanceMenu : PLUIMenu

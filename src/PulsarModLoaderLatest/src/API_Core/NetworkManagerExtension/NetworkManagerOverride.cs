@@ -1,9 +1,5 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using Discord;
 using Pathfinding;
-using Photon;
-using PLInput;
-using PotatoLib.Platform.Steam;
 using RestSharp;
 using Steamworks;
 using System;
@@ -12,7 +8,6 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
@@ -28,11 +23,11 @@ public partial class PLNetworkManager : MonoBehaviour
             if (this.CurrentChatText != Environment.NewLine)
             {
                 string text = this.CurrentChatText.Replace(Environment.NewLine, "").Replace("\r", "").ToLower();
-                if (IsInternalBuild && text.StartsWith(this.unflagCmdText))
+                if (IsInternalBuild && text.StartsWith(unflagCmdText))
                 {
                     PLEncounterManager.Instance.PlayerShip.IsFlagged = false;
                 }
-                else if (IsInternalBuild && text.StartsWith(this.skipArenaWaveCmdText))
+                else if (IsInternalBuild && text.StartsWith(skipArenaWaveCmdText))
                 {
                     PLBurrowArena waveArena = UnityEngine.Object.FindObjectOfType<PLBurrowArena>();
                     if (waveArena != null)
@@ -40,11 +35,11 @@ public partial class PLNetworkManager : MonoBehaviour
                         waveArena.NextWave();
                     }
                 }
-                else if (IsInternalBuild && text.StartsWith(this.cycleAllShipDialogue))
+                else if (IsInternalBuild && text.StartsWith(cycleAllShipDialogue))
                 {
                     StartCoroutine(CycleAllShipDialogue());
                 }
-                else if (IsInternalBuild && text.StartsWith(this.skipArenaCmdText))
+                else if (IsInternalBuild && text.StartsWith(skipArenaCmdText))
                 {
                     PLBurrowArena completedArena = UnityEngine.Object.FindObjectOfType<PLBurrowArena>();
                     if (completedArena != null)
@@ -911,7 +906,7 @@ public partial class PLNetworkManager : MonoBehaviour
                 }
                 else if (IsInternalBuild && text.StartsWith("/turretcam"))
                 {
-                    PLNetworkManager.UseOldSmoothTurretRotation_TEMP = !PLNetworkManager.UseOldSmoothTurretRotation_TEMP;
+                    UseOldSmoothTurretRotation_TEMP = !UseOldSmoothTurretRotation_TEMP;
                 }
                 else if (IsInternalBuild && text.StartsWith(warpToCmdText))
                 {

@@ -82,7 +82,7 @@ public class PLUICreateOrEditLanguageMenu : PLUIMenu
 				File.Copy(Application.dataPath + "/StreamingAssets/LanguageDataFiles/version.xml", pchFolder + "/version.xml");
 			}
 		}
-		PLGlobal.SafeGameObjectSetActive(UpgradeLanguageFilesBtn, state: false);
+		PLGlobal.SafeGameObjectSetActive(UpgradeLanguageFilesBtn, false);
 	}
 
 	public void Delete()
@@ -207,7 +207,7 @@ public class PLUICreateOrEditLanguageMenu : PLUIMenu
 			SteamAPICall_t handle = SteamRemoteStorage.UGCDownload(LanguageToEdit.m_hPreviewFile, 10u);
 			DownloadThumbnail_CallResult.Set(handle, DownloadCompleted);
 		}
-		PLGlobal.SafeGameObjectSetActive(UpgradeLanguageFilesBtn, state: false);
+		PLGlobal.SafeGameObjectSetActive(UpgradeLanguageFilesBtn, false);
 		StringBuilder stringBuilder = new StringBuilder();
 		if (LanguageToEdit.Local)
 		{
@@ -219,7 +219,7 @@ public class PLUICreateOrEditLanguageMenu : PLUIMenu
 			PLLocalize.TryGetLTRFromFile(LanguageToEdit.Local_Path + "/version.xml", out language_ltr_layout);
 			if (version < PLLocalize.LanguageVersionCurrent)
 			{
-				PLGlobal.SafeGameObjectSetActive(UpgradeLanguageFilesBtn, state: true);
+				PLGlobal.SafeGameObjectSetActive(UpgradeLanguageFilesBtn, true);
 			}
 			stringBuilder.AppendLine("Local language");
 		}
@@ -245,7 +245,7 @@ public class PLUICreateOrEditLanguageMenu : PLUIMenu
 					PLLocalize.TryGetLTRFromFile(text + "/version.xml", out language_ltr_layout);
 					if (version2 < PLLocalize.LanguageVersionCurrent)
 					{
-						PLGlobal.SafeGameObjectSetActive(UpgradeLanguageFilesBtn, state: true);
+						PLGlobal.SafeGameObjectSetActive(UpgradeLanguageFilesBtn, true);
 					}
 					string[] files = Directory.GetFiles(Content.text);
 					foreach (string path in files)

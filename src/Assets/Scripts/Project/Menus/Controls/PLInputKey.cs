@@ -5,7 +5,6 @@ using System.Linq;
 using System;
 using UnityEngine.XR;
 using UnityEngine.InputSystem;
-using UnityEngine.InputSystem.Utilities;
 using UnityEngine.SpatialTracking;
 using UnityEngine.InputSystem.Controls;
 

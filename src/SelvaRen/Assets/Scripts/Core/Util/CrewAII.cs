@@ -1,5 +1,4 @@
 using System.Security.Policy;
-using Crew;
 using UnityEngine;
 using UnityEngine.UI;
 

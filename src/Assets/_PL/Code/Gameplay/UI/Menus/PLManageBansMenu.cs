@@ -27,7 +27,7 @@ public class PLManageBansMenu : PLMenu
 		PLUIDynamicBasicMenu.Instance.ClearCommands();
 		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Image(new Rect(new Vector2(0f, 0f), new Vector2(600f, 800f)), Color.black, PLUIDynamicBasicMenu.Instance.TabMenuFill, Image.Type.Sliced));
 		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Image(new Rect(new Vector2(0f, 335f), new Vector2(600f, 135f)), new Color(0.25f, 0.25f, 0.25f), PLUIDynamicBasicMenu.Instance.TabMenuFill, Image.Type.Sliced));
-		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Text(new Rect(new Vector2(0f, 335f), new Vector2(600f, 135f)), Color.white, PLLocalize.Localize("Manage Steam Bans"), 36, TextAnchor.MiddleCenter, inLinesWordOverflow: false));
+		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Text(new Rect(new Vector2(0f, 335f), new Vector2(600f, 135f)), Color.white, PLLocalize.Localize("Manage Steam Bans"), 36, TextAnchor.MiddleCenter, false));
 		DBM_Button dBM_Button = new DBM_Button(new Rect(-170f, -350f, 240f, 80f), Color.white, PLLocalize.Localize("Cancel"), ClickCancel, PLUIDynamicBasicMenu.Instance.DefaultButtonColorBlock);
 		PLUIDynamicBasicMenu.Instance.AddCommand(dBM_Button);
 		DBM_Button dBM_Button2 = new DBM_Button(new Rect(240f, -350f, 80f, 80f), Color.white, ">", ClickNext, PLUIDynamicBasicMenu.Instance.DefaultButtonColorBlock);

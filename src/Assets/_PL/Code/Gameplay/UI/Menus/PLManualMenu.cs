@@ -54,7 +54,7 @@ public class PLManualText : PLManualObject
 	{
 		if (Command == null)
 		{
-			Command = new DBM_Text(inRect, Color.white, Text, (int)Size, TextAnchor.MiddleCenter, inLinesWordOverflow: false);
+			Command = new DBM_Text(inRect, Color.white, Text, (int)Size, TextAnchor.MiddleCenter, false);
 			PLUIDynamicBasicMenu.Instance.AddCommand(Command);
 		}
 		DBM_Text dBM_Text = Command as DBM_Text;

@@ -337,7 +337,7 @@ public class PLBGShip : PLSpaceTarget
 			}
 			else
 			{
-				stream.SendNext(value: false);
+				stream.SendNext(false);
 			}
 			if (PLServer.Instance != null)
 			{

@@ -203,7 +203,7 @@ public class PLRepairDroneInfo : PLShipInfoBase
 			{
 				continue;
 			}
-			PLSensorObjectCacheData pLSensorObjectCacheData = value.MySensorObjectShip.IsDetectedBy_CachedInfo(this, freshOnly: true);
+			PLSensorObjectCacheData pLSensorObjectCacheData = value.MySensorObjectShip.IsDetectedBy_CachedInfo(this, true);
 			if (pLSensorObjectCacheData != null && Time.time - pLSensorObjectCacheData.LastDetectedTime < 10f)
 			{
 				float num2 = Vector3.SqrMagnitude(pLSensorObjectCacheData.LastDetectedPosition - Exterior.transform.position);

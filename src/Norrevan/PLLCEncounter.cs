@@ -1,0 +1,7 @@
+public class PLLCEncounter : PLPersistantPlanetEncounterInstance
+{
+	public PLLCEncounter(PLEncounter inEncounter, int inScenarioID)
+		: base(inEncounter, inScenarioID)
+	{
+	}
+}

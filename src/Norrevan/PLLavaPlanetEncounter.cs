@@ -1,0 +1,7 @@
+public class PLLavaPlanetEncounter : PLPersistantPlanetEncounterInstance
+{
+	public PLLavaPlanetEncounter(PLEncounter inEncounter, int inScenarioID)
+		: base(inEncounter, inScenarioID)
+	{
+	}
+}

@@ -1,0 +1,7 @@
+public class PLMedicalSuppliesMissionPlanetEncounter : PLPersistantPlanetEncounterInstance
+{
+	public PLMedicalSuppliesMissionPlanetEncounter(PLEncounter inEncounter, int inScenarioID)
+		: base(inEncounter, inScenarioID)
+	{
+	}
+}

@@ -1,0 +1,7 @@
+public class PLMinefieldEncounter : PLPersistantEncounterInstance
+{
+	public PLMinefieldEncounter(PLEncounter inEncounter, int inScenarioID)
+		: base(inEncounter, inScenarioID)
+	{
+	}
+}

@@ -1,0 +1,7 @@
+public class PLMissionBanditBase1 : PLPersistantPlanetEncounterInstance
+{
+	public PLMissionBanditBase1(PLEncounter inEncounter, int inScenarioID)
+		: base(inEncounter, inScenarioID)
+	{
+	}
+}

@@ -1,0 +1,7 @@
+public class PLMissionFrozenPlanetEncounter : PLPersistantPlanetEncounterInstance
+{
+	public PLMissionFrozenPlanetEncounter(PLEncounter inEncounter, int inScenarioID)
+		: base(inEncounter, inScenarioID)
+	{
+	}
+}

@@ -1,0 +1,7 @@
+public class PLMission_AntColony1Encounter : PLPersistantPlanetEncounterInstance
+{
+	public PLMission_AntColony1Encounter(PLEncounter inEncounter, int inScenarioID)
+		: base(inEncounter, inScenarioID)
+	{
+	}
+}

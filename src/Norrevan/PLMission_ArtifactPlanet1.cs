@@ -1,0 +1,7 @@
+public class PLMission_ArtifactPlanet1 : PLPersistantPlanetEncounterInstance
+{
+	public PLMission_ArtifactPlanet1(PLEncounter inEncounter, int inScenarioID)
+		: base(inEncounter, inScenarioID)
+	{
+	}
+}

@@ -1,0 +1,7 @@
+public class PLMission_ArtifactPlanet4 : PLPersistantPlanetEncounterInstance
+{
+	public PLMission_ArtifactPlanet4(PLEncounter inEncounter, int inScenarioID)
+		: base(inEncounter, inScenarioID)
+	{
+	}
+}

@@ -1,0 +1,7 @@
+public class PLMission_BanditMission1Encounter : PLPersistantPlanetEncounterInstance
+{
+	public PLMission_BanditMission1Encounter(PLEncounter inEncounter, int inScenarioID)
+		: base(inEncounter, inScenarioID)
+	{
+	}
+}

@@ -1,0 +1,7 @@
+public class PLMoltenAsteroidEncounter : PLPersistantEncounterInstance
+{
+	public PLMoltenAsteroidEncounter(PLEncounter inEncounter, int inScenarioID)
+		: base(inEncounter, inScenarioID)
+	{
+	}
+}

@@ -1,0 +1,7 @@
+public class PLRace2Encounter : PLRaceEncounterBase
+{
+	public PLRace2Encounter(PLEncounter inEncounter, int inScenarioID)
+		: base(inEncounter, inScenarioID)
+	{
+	}
+}

@@ -1,0 +1,3 @@
+public class PLMissionObjective_CompleteWithinJumpCount : PLMissionObjective
+{
+}

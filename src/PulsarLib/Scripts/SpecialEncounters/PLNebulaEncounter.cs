@@ -1,0 +1,7 @@
+public class PLNebulaEncounter : PLPersistantEncounterInstance
+{
+	public PLNebulaEncounter(PLEncounter inEncounter, int inScenarioID)
+		: base(inEncounter, inScenarioID)
+	{
+	}
+}

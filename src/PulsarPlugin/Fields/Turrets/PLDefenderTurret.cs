@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PLDefenderTurret : PLTurret
+{
+	public PLDefenderTurret(int inLevel = 0, int inSubTypeData = 0)
+	{
+	}
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class PLSlot : List<PLSlotItem>
+{
+	public ESlotType Type;
+}

@@ -1,0 +1,13 @@
+// Stand-in for the A* Pathfinding Project (Pathfinding.Util): TileHandler, the navmesh-cutting helper of a graph.
+namespace Pathfinding.Util
+{
+    public class TileHandler
+    {
+        public readonly RecastGraph graph;
+
+        public TileHandler(RecastGraph graph) { this.graph = graph; }
+
+        // Tile types are built from the graph's tiles; a graph with no tiles gives none.
+        public void CreateTileTypesFromGraph() { }
+    }
+}

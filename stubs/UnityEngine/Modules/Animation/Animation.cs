@@ -1,0 +1,137 @@
+// Stand-in for the Unity engine (UnityEngine): legacy Animation, AnimationState, AnimationClip, Animator and their records.
+// Clips, states, parameters and play state are held and timed by Time; no pose is ever sampled.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+
+    public class AnimationClip : Object
+    {
+        public float length { get; internal set; }
+        public WrapMode wrapMode { get; set; }
+    }
+
+    public sealed class AnimationState
+    {
+        internal bool m_Playing;
+        internal float m_StartTime, m_TimeAtStart;
+
+        public AnimationClip clip { get; internal set; }
+        public string name { get; set; }
+        public bool enabled { get => m_Playing; set { if (value && !m_Playing) Begin(); m_Playing = value; } }
+        public float weight { get; set; } = 1f;
+        public float speed { get; set; } = 1f;
+        public int layer { get; set; }
+        public float length => clip != null ? clip.length : 0f;
+
+        internal void Begin() { m_Playing = true; m_StartTime = Time.time; m_TimeAtStart = 0f; }
+        public float time
+        {
+            get => m_Playing ? m_TimeAtStart + (Time.time - m_StartTime) * speed : m_TimeAtStart;
+            set { m_TimeAtStart = value; m_StartTime = Time.time; }
+        }
+
+        // A non-looping state ends once its clip has played through.
+        internal bool Running
+        {
+            get
+            {
+                if (!m_Playing) return false;
+                WrapMode w = clip != null ? clip.wrapMode : WrapMode.Default;
+                if (w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever) return true;
+                if (speed >= 0f ? time < length : time > 0f) return true;
+                m_Playing = false;
+                return false;
+            }
+        }
+    }
+
+    public class Animation : Behaviour, IEnumerable
+    {
+        readonly List<AnimationState> m_States = new List<AnimationState>();
+
+        public AnimationClip clip { get; set; }
+
+        public AnimationState this[string name] => m_States.Find(s => s.name == name);
+        public IEnumerator GetEnumerator() => m_States.ToArray().GetEnumerator();
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            m_States.RemoveAll(s => s.name == newName);
+            m_States.Add(new AnimationState { clip = clip, name = newName });
+        }
+
+        public bool isPlaying => m_States.Exists(s => s.Running);
+        public bool IsPlaying(string name) => this[name]?.Running ?? false;
+
+        public bool Play() => clip != null && Play(clip.name);
+        public bool Play(string animation)
+        {
+            var st = this[animation];
+            if (st == null) { Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!"); return false; }
+            foreach (var s in m_States) if (s != st && s.layer == st.layer) s.m_Playing = false;
+            st.Begin();
+            return true;
+        }
+
+        // Without frames of animation to wait on, a queued clip starts at once unless others still run.
+        public AnimationState PlayQueued(string animation)
+        {
+            var st = this[animation];
+            if (st != null && !isPlaying) Play(animation);
+            return st;
+        }
+
+        public void Stop() { foreach (var s in m_States) s.m_Playing = false; }
+        public void Stop(string name) { var s = this[name]; if (s != null) s.m_Playing = false; }
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+    }
+
+    public class Avatar : Object
+    {
+    }
+
+    public struct AnimatorClipInfo
+    {
+        public AnimationClip clip { get; internal set; }
+        public float weight { get; internal set; }
+    }
+
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
+        readonly Dictionary<int, float> m_LayerWeights = new Dictionary<int, float>();
+
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public Avatar avatar { get; set; }
+        public float speed { get; set; } = 1f;
+        public bool applyRootMotion { get; set; }
+        // No pose is evaluated, so root motion never moves.
+        public Vector3 deltaPosition => Vector3.zero;
+        public Quaternion deltaRotation => Quaternion.identity;
+        public int layerCount => runtimeAnimatorController != null ? 1 : 0;
+        string m_State;
+
+        T Get<T>(string name) => m_Params.TryGetValue(name, out var v) && v is T t ? t : default;
+        public void SetFloat(string name, float value) => m_Params[name] = value;
+        public float GetFloat(string name) => Get<float>(name);
+        public void SetBool(string name, bool value) => m_Params[name] = value;
+        public bool GetBool(string name) => Get<bool>(name);
+        public void SetInteger(string name, int value) => m_Params[name] = value;
+        public void SetTrigger(string name) => m_Params[name] = true;
+
+        public void SetLayerWeight(int layerIndex, float weight) => m_LayerWeights[layerIndex] = weight;
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => m_State = stateName;
+
+        // The controller carries no states with clips, so no clip is ever playing.
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
+        public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
+        public int GetCurrentAnimatorClipInfoCount(int layerIndex) => 0;
+    }
+}
