@@ -30,7 +30,7 @@ public class PLOldWarsShip_Human : PLShipInfo
 		MyStats.SetSlotLimit(ESlotType.E_COMP_CAPTAINS_CHAIR, 1);
 		MyStats.SetSlotLimit(ESlotType.E_COMP_SALVAGE_SYSTEM, 1);
 		MyStats.SetSlotLimit(ESlotType.E_COMP_SENSORDISH, 1);
-		MyStats.SetSlot_IsLocked(ESlotType.E_COMP_HULL, state: true);
+		MyStats.SetSlot_IsLocked(ESlotType.E_COMP_HULL, true);
 		NumberOfFuelCapsules = 25;
 		FactionID = -1;
 		MyStats.Mass = 680f;

@@ -11,7 +11,7 @@ using RootMotion.FinalIK;
  *  Base Player Pawn.
  */ 
 
-public class PLPawn : PLPawnBase 
+public partial class PLPawn : PLPawnBase 
 {
 	public int PlayerID = -1;
 	[HideInInspector] public float LastRepairActiveTime = float.MinValue;

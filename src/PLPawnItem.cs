@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 
-public class PLPawnItem : PLWare
+public partial class PLPawnItem : PLWare
 {
 	public PLPawnItem(EPawnItemType inType)
 	{

@@ -2,4 +2,5 @@ using UnityEngine;
 
 public class PLPlanetRoot : MonoBehaviour
 {
+	public bool Enabled;
 }

@@ -349,7 +349,7 @@ public class PLReactor : PLShipComponent
 		return inShipStats.AllPoweredComponents;
 	}
 
-	public PLReactor(EReactorType inType, int inLevel) : base(ESlotType.E_COMP_REACTOR)
+	public PLReactor(EReactorType inType, int inLevel = 0) : base(ESlotType.E_COMP_REACTOR)
 	{
 		this.m_IconTexture = (Resources.Load("Icons/28_Reactor") as Texture2D);
 		this.Level = inLevel;

@@ -67,7 +67,7 @@ public partial class PLServer : PLServerBase
 						break;
 					}
 					bool hasComponent = false;
-					foreach (PLShipComponent component in PLEncounterManager.Instance.PlayerShip.MyStats.GetComponentsOfType((ESlotType)int.Parse(inReq.Data["HasComp_Type"]), includeDefaults: false))
+					foreach (PLShipComponent component in PLEncounterManager.Instance.PlayerShip.MyStats.GetComponentsOfType((ESlotType)int.Parse(inReq.Data["HasComp_Type"]), false))
 					{
 						if (component.SubType == int.Parse(inReq.Data["HasComp_SubType"]))
 						{

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class PLHullPlating : PLShipComponent
 {
-	public PLHullPlating(EHullPlatingType inType, int inLevel) : base(ESlotType.E_COMP_HULLPLATING)
+	public PLHullPlating(EHullPlatingType inType, int inLevel = 0) : base(ESlotType.E_COMP_HULLPLATING)
 	{
 		this.SubType = (int)inType;
 		this.Level = inLevel;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PLManeuverThruster : PLPoweredShipComponent
 {
-	public PLManeuverThruster(EManeuverThrusterType inType, int inLevel) : base(ESlotType.E_COMP_MANEUVER_THRUSTER)
+	public PLManeuverThruster(EManeuverThrusterType inType, int inLevel = 0) : base(ESlotType.E_COMP_MANEUVER_THRUSTER)
 	{
 		this.SubType = (int)inType;
 		this.Level = inLevel;

@@ -519,7 +519,7 @@ public class PLCameraSystem : MonoBehaviour
 
 	private bool IsActiveItemEquipped(bool leftHand)
 	{
-		return !(PLNetworkManager.Instance.LocalPlayer == null) && !(PLNetworkManager.Instance.LocalPlayer.MyInventory == null) && PLNetworkManager.Instance.LocalPlayer.MyInventory.ActiveItem != null && PLNetworkManager.Instance.LocalPlayer.MyInventory.ActiveItem.PawnItemType != PawnItemType.NONE && (PLNetworkManager.Instance.LocalPlayer == null || leftHand == (PLXMLOptionsIO.Instance.CurrentOptions.GetStringValueAsInt("LeftHandEquip") == 1));
+		return !(PLNetworkManager.Instance.LocalPlayer == null) && !(PLNetworkManager.Instance.LocalPlayer.MyInventory == null) && PLNetworkManager.Instance.LocalPlayer.MyInventory.ActiveItem != null && PLNetworkManager.Instance.LocalPlayer.MyInventory.ActiveItem.PawnItemType != EPawnItemType.NONE && (PLNetworkManager.Instance.LocalPlayer == null || leftHand == (PLXMLOptionsIO.Instance.CurrentOptions.GetStringValueAsInt("LeftHandEquip") == 1));
 	}
 
 	private void UpdateChildrenToLayer(Transform target, int layer)

@@ -5,7 +5,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 #pragma warning disable 618, 672
 
-public class PLCombatTarget : PLMonoBehaviour
+public partial class PLCombatTarget : PLMonoBehaviour
 {
 	private bool SetupCombatTargetID;
 	public PLPawnCollisionSphere[] MyCollisionSpheres;

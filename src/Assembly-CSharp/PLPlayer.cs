@@ -10,7 +10,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using Pathfinding;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
-public class PLPlayer : PLMonoBehaviour
+public partial class PLPlayer : PLMonoBehaviour
 {
     public bool RecievedUpdate
     {
@@ -1852,7 +1852,7 @@ public class PLPlayer : PLMonoBehaviour
         if (pilotedShip == null)
             pilotedShip = PLAcademyShipInfo.Instance;
 
-        if (pilotedShip != null && pilotedShip.CaptainsChairPlayerID.GetDecrypted() == GetPlayerID())
+        if (pilotedShip != null && pilotedShip.CaptainsChairPlayerID == GetPlayerID())
             return true;
         return false;
     }
@@ -2264,7 +2264,7 @@ public class PLPlayer : PLMonoBehaviour
 
         if (this.MyPawn != null && this.MyPawn.photonView != null && this.MyPawn.photonView.isMine && 
             PLServer.GetCurrentSector() != null && PLServer.GetCurrentSector().VisualIndication != ESectorVisualIndication.ACADEMY && 
-            this.SpawnedPrefabName != this.GetPawnPrefabName() && !MyPawn.PreviewPawn && this.ClassID != -1 && this.MyPawn.PawnType == PLPawnBase.EPawnType.E_NORMAL)
+            this.SpawnedPrefabName != this.GetPawnPrefabName() && !MyPawn.PreviewPawn && this.ClassID != -1 && this.MyPawn.PawnType == EPawnType.E_CREWMAN)
         {
             Vector3 pos = this.MyPawn.transform.position;
             Quaternion rotation;
@@ -2931,7 +2931,7 @@ public class PLPlayer : PLMonoBehaviour
             !ship.HasBeenDestroyed && 
             ship.AlertLevel > 1 && 
                 (ship.MyStats.HullCurrent < ship.MyStats.HullMax * 0.2f) && 
-                (ship.MyStats.ShieldsCurrent < ship.MyStats.ShieldsMax * 0.3f || (ship.StartupSwitchBoard != null && ship.StartupSwitchBoard.GetLateStatus((int)PLShipStartupSwitchBoard.EStatusID.E_SSID_SHIELDS) == false)))
+                (ship.MyStats.ShieldsCurrent < ship.MyStats.ShieldsMax * 0.3f || (ship.StartupSwitchBoard != null && ship.StartupSwitchBoard.GetLateStatus((int)PLStartupSwitchBoard.EStatusID.E_SSID_SHIELDS) == false)))
         {
             if (!AlarmsArePlayingSFX)
             {

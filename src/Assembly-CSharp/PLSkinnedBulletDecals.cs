@@ -1,5 +1,9 @@
 using UnityEngine;
 
-public class PLSkinnedBulletDecals : MonoBehaviour
+public class PLSkinnedBulletDecals : PLBulletDecals
 {
+	protected override bool ShouldDecalCollider(Collider inCollider)
+	{
+		return inCollider.GetComponentInParent<SkinnedMeshRenderer>() != null;
+	}
 }

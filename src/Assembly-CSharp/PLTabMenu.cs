@@ -84,7 +84,7 @@ public partial class PLTabMenu : MonoBehaviour
 				{
 					if (this.hoverGO == prioritiesDisplay.BG.gameObject)
 					{
-						PLInGameUI.SetTooltipLargeText(prioritiesDisplay.Name.text, prioritiesDisplay.AIPriority.GetTooltipText(), false, false, 0);
+						PLInGameUI.SetTooltipLargeText(prioritiesDisplay.Name.text, prioritiesDisplay.AIPriority.GetTooltipText());
 						this.hoverGO = null;
 						break;
 					}
@@ -93,7 +93,7 @@ public partial class PLTabMenu : MonoBehaviour
 				{
 					if (this.hoverGO == priorityOverrideDisplay.OverrideName.gameObject)
 					{
-						PLInGameUI.SetTooltipLargeText(priorityOverrideDisplay.OverrideName.text, PLAIPriorityOverride.GetTooltipTextForOverride(priorityOverrideDisplay.Override.OverrideType, priorityOverrideDisplay.Override.OverrideSubID, priorityOverrideDisplay.Override), false, false, 0);
+						PLInGameUI.SetTooltipLargeText(priorityOverrideDisplay.OverrideName.text, PLAIPriorityOverride.GetTooltipTextForOverride(priorityOverrideDisplay.Override.OverrideType, priorityOverrideDisplay.Override.OverrideSubID, priorityOverrideDisplay.Override));
 						this.hoverGO = null;
 						break;
 					}
@@ -275,7 +275,7 @@ public partial class PLTabMenu : MonoBehaviour
 						{
 							if (prioritiesDisplay7.AIPriority.Type == AIPriorityType.E_WEAPON || prioritiesDisplay7.AIPriority.Type == AIPriorityType.E_CLASS_MAIN)
 							{
-								PLGlobal.SafeLabelSetText(prioritiesDisplay7.Priority, prioritiesDisplay7.AIPriority.LastCalculated_PriorityValue.ToString("0"), false);
+								PLGlobal.SafeLabelSetText(prioritiesDisplay7.Priority, prioritiesDisplay7.AIPriority.LastCalculated_PriorityValue.ToString("0"));
 								PLGlobal.SafeGameObjectSetActive(prioritiesDisplay7.Priority.gameObject, true);
 							}
 							else

@@ -89,7 +89,7 @@ public class PLCrystalExplosive : MonoBehaviour
                 {
                     if ((this.transform.position + this.RadiusOffset - Pawn.transform.position).sqrMagnitude < this.Radius * this.Radius * 2)
                     {
-                        Pawn.TakeDamage(40, true);
+                        Pawn.TakeDamage(40, true, -1);
                     }
                 }
             }

@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 
 
 
-public class PLEncounterManager : PLLevelSync
+public partial class PLEncounterManager : PLLevelSync
 {
 	public static PLEncounterManager Instance;
 	public PLRand EncounterRand;

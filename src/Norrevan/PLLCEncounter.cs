@@ -3,5 +3,6 @@ public class PLLCEncounter : PLPersistantPlanetEncounterInstance
 	public PLLCEncounter(PLEncounter inEncounter, int inScenarioID)
 		: base(inEncounter, inScenarioID)
 	{
+		LevelID = 121;
 	}
 }

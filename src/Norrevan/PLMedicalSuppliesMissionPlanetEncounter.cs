@@ -3,5 +3,6 @@ public class PLMedicalSuppliesMissionPlanetEncounter : PLPersistantPlanetEncount
 	public PLMedicalSuppliesMissionPlanetEncounter(PLEncounter inEncounter, int inScenarioID)
 		: base(inEncounter, inScenarioID)
 	{
+		LevelID = 20;
 	}
 }

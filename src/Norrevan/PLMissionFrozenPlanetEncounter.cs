@@ -3,5 +3,6 @@ public class PLMissionFrozenPlanetEncounter : PLPersistantPlanetEncounterInstanc
 	public PLMissionFrozenPlanetEncounter(PLEncounter inEncounter, int inScenarioID)
 		: base(inEncounter, inScenarioID)
 	{
+		LevelID = 28;
 	}
 }

@@ -3,5 +3,6 @@ public class PLMission_BanditMission1Encounter : PLPersistantPlanetEncounterInst
 	public PLMission_BanditMission1Encounter(PLEncounter inEncounter, int inScenarioID)
 		: base(inEncounter, inScenarioID)
 	{
+		LevelID = 21;
 	}
 }

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-public class PLPickupRandomComponent : MonoBehaviour
+public partial class PLPickupRandomComponent : MonoBehaviour
 {
 	public void SetupRandComp()
 	{

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class PLStartupSwitchBoard : MonoBehaviour
+public partial class PLStartupSwitchBoard : MonoBehaviour
 {
 	public PLStartupSwitch SwitchOne;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class PLStunGrenadeInstance : PLGrenadeInstance
+public partial class PLStunGrenadeInstance : PLGrenadeInstance
 {
 	public Light MainLight;
 

@@ -135,7 +135,7 @@ public partial class PLServer : PLServerBase
 	public void AddCrewWarning_OneString(string inWarning, Color inColor, int inType, string inStrType, string inString0)
 	{
 		inWarning = PLLocalize.Localize(inWarning, false).Replace("[STR0]", inString0);
-		PLInGameUI.Instance.CrewWarning_TimingInfos.Add(new PLServer.CrewWarningTimingInfo(inWarning.ToUpper(), inColor, (EWarningType)inType, -1));
+		PLInGameUI.Instance.CrewWarning_TimingInfos.Add(new CrewWarningTimingInfo(inWarning.ToUpper(), inColor, (EWarningType)inType, -1));
 		this.AddToShipLog(inStrType, inWarning, inColor, true, null, null, -1, 0);
 	}
 
@@ -143,7 +143,7 @@ public partial class PLServer : PLServerBase
 	public void AddCrewWarning(string inWarning, Color inColor, int inType, string inStrType)
 	{
 		inWarning = PLLocalize.Localize(inWarning, false);
-		PLInGameUI.Instance.CrewWarning_TimingInfos.Add(new PLServer.CrewWarningTimingInfo(inWarning.ToUpper(), inColor, (EWarningType)inType, -1));
+		PLInGameUI.Instance.CrewWarning_TimingInfos.Add(new CrewWarningTimingInfo(inWarning.ToUpper(), inColor, (EWarningType)inType, -1));
 		this.AddToShipLog(inStrType, inWarning, inColor, true, null, null, -1, 0);
 	}
 
@@ -151,7 +151,7 @@ public partial class PLServer : PLServerBase
 	public void AddCrewWarningMeta(string inWarning, Color inColor, int inType, string inStrType, int inMeta)
 	{
 		inWarning = PLLocalize.Localize(inWarning, false);
-		PLInGameUI.Instance.CrewWarning_TimingInfos.Add(new PLServer.CrewWarningTimingInfo(inWarning.ToUpper(), inColor, (EWarningType)inType, inMeta));
+		PLInGameUI.Instance.CrewWarning_TimingInfos.Add(new CrewWarningTimingInfo(inWarning.ToUpper(), inColor, (EWarningType)inType, inMeta));
 		this.AddToShipLog(inStrType, inWarning, inColor, true, null, null, -1, 0);
 	}
 
@@ -234,7 +234,7 @@ public partial class PLServer : PLServerBase
 		PLEncounterManager.Instance.PlayerShip.ShipNameValue = inData.PS_ShipName;
 		PLEncounterManager.Instance.PlayerShip.ShouldCreateDefaultComponents = false;
 		PLEncounterManager.Instance.PlayerShip.SetupShipStats(false, false);
-		PLEncounterManager.Instance.PlayerShip.ReadAdditionalDataFromSaveIO(this.ObscuredByteArrayToByteArray(inData.PS_AdditionalShipData));
+		PLEncounterManager.Instance.PlayerShip.ReadAdditionalDataFromSaveIO(ObscuredByteArrayToByteArray(inData.PS_AdditionalShipData));
 		for (int j = 0; j < inData.PS_ComponentHash.Count; j++)
 		{
 			PLShipComponent plshipComponent = PLShipComponent.CreateShipComponentFromHash((int)inData.PS_ComponentHash[j].GetDecrypted(), inData);

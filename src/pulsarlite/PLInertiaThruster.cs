@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class PLInertiaThruster : PLPoweredShipComponent
 {
-	public PLInertiaThruster(EInertiaThrusterType inType, int inLevel) : base(ESlotType.E_COMP_INERTIA_THRUSTER)
+	public PLInertiaThruster(EInertiaThrusterType inType, int inLevel = 0) : base(ESlotType.E_COMP_INERTIA_THRUSTER)
 	{
 		this.SubType = (int)inType;
 		this.Level = inLevel;

@@ -596,7 +596,7 @@ public class PLUIControlsMenu : PLUIMenu
 	{
 		base.Enter();
 		PLInput.Instance.AllInputControllers.RemoveAll((PLInputController item) => item == null || item.SteamInput);
-		List<InputHandle_t> steamInputHandles = PLInput.Instance.GetSteamInputHandles();
+		InputHandle_t[] steamInputHandles = PLInput.Instance.GetSteamInputHandles();
 		foreach (InputHandle_t item in steamInputHandles)
 		{
 			ESteamInputType inputTypeFromHandle = PLInput.Instance.GetInputTypeFromHandle(item);

@@ -63,7 +63,10 @@ namespace Steamworks
 		public int m_cPlayers;
 	}
 
-	public struct UserStatsReceived_t { }
+	public struct UserStatsReceived_t
+	{
+		public EResult m_eResult;
+	}
 
 	public struct ValidateAuthTicketResponse_t { }
 

@@ -636,7 +636,7 @@ public class PLFlightAI : PLFlightAI_Assist
     private void OnDrawGizmos()
     {
         Vector3 position = base.MyShipInfo.Exterior.transform.position;
-        Vector3[] scriptedPatrolPath = ScriptedPatrolPath;
+        Vector3[] scriptedPatrolPath = ScriptedPatrolPath.ToArray();
         foreach (Vector3 vector in scriptedPatrolPath)
         {
             Gizmos.DrawLine(position, vector);

@@ -713,7 +713,7 @@ public partial class PLTabMenu : MonoBehaviour
 		PLPlayer playerFromPlayerID = PLServer.Instance.GetPlayerFromPlayerID(this.NewProgram_TargetPlayerID);
 		if (playerFromPlayerID != null)
 		{
-			playerFromPlayerID.priorityMetadata_ScientistPrograms.Data[(int)program] = value;
+			playerFromPlayerID.priorityMetadata_ScientistPrograms.Data[program] = value;
 		}
 	}
 

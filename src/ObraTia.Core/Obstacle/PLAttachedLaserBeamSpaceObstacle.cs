@@ -66,7 +66,7 @@ public class PLAttachedLaserBeamSpaceObstacle : MonoBehaviour
 		{
 			if (nearbyShip != null && ShipInLine(nearbyShip, Caster.position, EndVisual.transform.position, 50f, 5))
 			{
-				nearbyShip.TakeDamage(Time.deltaTime * 4500f, false, EDamageType.E_BEAM, 0f, -1);
+				nearbyShip.TakeDamage(Time.deltaTime * 4500f, false, EDamageType.E_BEAM, 0f, -1, null, -1);
 			}
 		}
 	}

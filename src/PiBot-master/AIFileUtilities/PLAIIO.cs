@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using Steamworks;
 using System.Linq;
 
-public class PLAIIO : MonoBehaviour
+public partial class PLAIIO : MonoBehaviour
 {
     public static float LastAIFileLoadTime = 0.0f;
 

@@ -1,3 +1,4 @@
 public interface IPersitantDataEntry
 {
+	void ToBytes(out int size, out byte[] output);
 }

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.Playables;
 
-public class PLCinematicVolume : PLMonoBehaviour
+public partial class PLCinematicVolume : PLMonoBehaviour
 {
 	public bool GetIsTriggered()
 	{

@@ -11,7 +11,7 @@ public class RootMotionTarget
 	public int LastFrameSetTime;
 }
 
-public class PLController : Photon.MonoBehaviour
+public partial class PLController : Photon.MonoBehaviour
 {
 	public float PawnSpeed = 4.0f;
 	public float DefaultPawnSpeed = 4.0f;

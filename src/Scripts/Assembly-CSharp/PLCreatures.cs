@@ -54,7 +54,7 @@ public class PLInfectedSwarm : PLCreature
 
     protected virtual void UpdateTargetSelection(ref float targetDist)
     {
-        PLPawn[] allPawns = PLGameStatic.Instance.AllPawns;
+        var allPawns = PLGameStatic.Instance.AllPawns;
         foreach (PLPawn pawn in allPawns)
         {
             if (!(pawn == null) && !pawn.IsDead && !pawn.PreviewPawn && !pawn.Cloaked)

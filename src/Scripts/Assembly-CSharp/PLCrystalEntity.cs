@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-public class PLCrystalEntity : PLPawnBase
+public partial class PLCrystalEntity : PLPawnBase
 {
 	protected override void Update()
 	{

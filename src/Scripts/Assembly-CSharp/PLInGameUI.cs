@@ -506,7 +506,7 @@ public partial class PLInGameUI : MonoBehaviour
 		PLInGameUI.Instance = this;
 		this.UpdateAllRightShips(PLEncounterManager.Instance.PlayerShip);
 		this.UpdatePawnStatusEffects();
-		PLInGameUI.CrewWarningTimingInfo crewWarningTimingInfo = null;
+		CrewWarningTimingInfo crewWarningTimingInfo = null;
 		Color currentCrewOrdersColor = Color.white;
 		if (this.CrewWarning_TimingInfos.Count > 0)
 		{

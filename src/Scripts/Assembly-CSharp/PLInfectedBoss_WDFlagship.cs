@@ -146,7 +146,7 @@ public class PLInfectedBoss_WDFlagship : PLPawnBase
 	{
 		float num = 6000f;
 		targetPawn = null;
-		PLPawn[] allPawns = PLGameStatic.Instance.AllPawns;
+		var allPawns = PLGameStatic.Instance.AllPawns;
 		foreach (PLPawn pLPawn in allPawns)
 		{
 			if (!(pLPawn != null) || pLPawn.IsDead || pLPawn.Cloaked || !(pLPawn.MyCurrentTLI == MyCurrentTLI))
@@ -191,7 +191,7 @@ public class PLInfectedBoss_WDFlagship : PLPawnBase
 		Vector3 vector = new Vector3(0f, yVel, 0f);
 		if (!IsDead)
 		{
-			PLPawnBase[] allPawnBases = PLGameStatic.Instance.AllPawnBases;
+			var allPawnBases = PLGameStatic.Instance.AllPawnBases;
 			foreach (PLPawnBase pLPawnBase in allPawnBases)
 			{
 				if (!(pLPawnBase != null) || !(pLPawnBase != this))
@@ -357,7 +357,7 @@ public class PLInfectedBoss_WDFlagship : PLPawnBase
 	{
 		JumpEndPS.Play();
 		float radius = 45f;
-		PLPawn[] allPawns = PLGameStatic.Instance.AllPawns;
+		var allPawns = PLGameStatic.Instance.AllPawns;
 		foreach (PLPawn pLPawn in allPawns)
 		{
 			if (!(pLPawn != null) || !(pLPawn.MyCurrentTLI == MyCurrentTLI) || !(pLPawn.MyInterior == MyInterior) || !(pLPawn.photonView != null) || !pLPawn.photonView.isMine)
@@ -404,7 +404,7 @@ public class PLInfectedBoss_WDFlagship : PLPawnBase
 		Vector3 vector2 = MeleeAttack2Pos.position;
 		Vector3 vector3 = MeleeAttack3Pos.position;
 		float num = Time.deltaTime * 60f * 3f;
-		PLPawn[] allPawns = PLGameStatic.Instance.AllPawns;
+		var allPawns = PLGameStatic.Instance.AllPawns;
 		foreach (PLPawn pLPawn in allPawns)
 		{
 			if (!(pLPawn != null) || !(pLPawn.MyCurrentTLI == MyCurrentTLI) || !(pLPawn.MyInterior == MyInterior) || !(pLPawn.photonView != null) || !pLPawn.photonView.isMine)

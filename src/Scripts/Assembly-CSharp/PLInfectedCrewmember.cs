@@ -58,7 +58,7 @@ public class PLInfectedCrewmember : PLPawnBase
 			LastTargetPawnUpdateTime = Time.time;
 			float num = 6000f;
 			targetPawn = null;
-			PLPawn[] allPawns = PLGameStatic.Instance.AllPawns;
+			var allPawns = PLGameStatic.Instance.AllPawns;
 			foreach (PLPawn pLPawn in allPawns)
 			{
 				if (!(pLPawn != null) || pLPawn.IsDead || pLPawn.Cloaked || !(pLPawn.MyCurrentTLI == MyCurrentTLI))
@@ -142,7 +142,7 @@ public class PLInfectedCrewmember : PLPawnBase
 		Vector3 vector2 = Vector3.zero;
 		if (!IsDead)
 		{
-			PLPawnBase[] allPawnBases = PLGameStatic.Instance.AllPawnBases;
+			var allPawnBases = PLGameStatic.Instance.AllPawnBases;
 			foreach (PLPawnBase pLPawnBase in allPawnBases)
 			{
 				if (!(pLPawnBase != null) || !(pLPawnBase != this))
@@ -175,7 +175,7 @@ public class PLInfectedCrewmember : PLPawnBase
 	{
 		AkSoundEngine.PostEvent("play_sx_enemy_infectedcrew_attack", base.gameObject);
 		Vector3 p = base.transform.position + base.transform.forward * 1.4f;
-		PLPawn[] allPawns = PLGameStatic.Instance.AllPawns;
+		var allPawns = PLGameStatic.Instance.AllPawns;
 		foreach (PLPawn pLPawn in allPawns)
 		{
 			if (!(pLPawn != null) || !(pLPawn.MyCurrentTLI == MyCurrentTLI) || !(pLPawn.MyInterior == MyInterior) || !(pLPawn.photonView != null) || !pLPawn.photonView.isMine)

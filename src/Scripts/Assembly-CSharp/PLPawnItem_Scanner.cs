@@ -25,7 +25,7 @@ public class PLPawnItem_Scanner : PLPawnItem
 
 	public static PLWare CreateRandom(float inRarity, int inSeed)
 	{
-		new PLRand((double)inSeed);
+		new PLRand(inSeed);
 		return new PLPawnItem_Scanner();
 	}
 

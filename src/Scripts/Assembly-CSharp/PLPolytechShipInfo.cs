@@ -39,8 +39,8 @@ public class PLPolytechShipInfo : PLShipInfo
 		MyStats.SetSlotLimit(ESlotType.E_COMP_SENSORDISH, 1);
 		MyStats.OxygenLevel = 0f;
 		MyStats.SetSlotLimit(ESlotType.E_COMP_POLYTECH_MODULE, 2);
-		MyStats.SetSlot_IsLocked(ESlotType.E_COMP_HULL, isLocked: true);
-		MyStats.SetSlot_IsLocked(ESlotType.E_COMP_SHLD, isLocked: true);
+		MyStats.SetSlot_IsLocked(ESlotType.E_COMP_HULL, true);
+		MyStats.SetSlot_IsLocked(ESlotType.E_COMP_SHLD, true);
 		if (MyScreenBase != null)
 		{
 			MyScreenBase.ScreenThemeAtlas = PLGlobal.Instance.SquareThemeAtlas;

@@ -226,7 +226,7 @@ public class PLRaptor : PLCreature
         }
         if (Lifetime > 1f && photonView.isMine && !IsDead)
         {
-            PLCreature[] allCreatures = PLGameStatic.Instance.AllCreatures;
+            var allCreatures = PLGameStatic.Instance.AllCreatures;
             foreach (PLCreature creature in allCreatures)
             {
                 if (!(creature == null) && creature != this)
@@ -238,7 +238,7 @@ public class PLRaptor : PLCreature
                     }
                 }
             }
-            PLPawn[] allPawns = PLGameStatic.Instance.AllPawns;
+            var allPawns = PLGameStatic.Instance.AllPawns;
             foreach (PLPawn pawn in allPawns)
             {
                 if (!(pawn == null) && !pawn.IsDead && !pawn.PreviewPawn && !pawn.Cloaked)

@@ -12,7 +12,7 @@ public class PLWarpDrive : PLPoweredShipComponent
 
 	public int NumberOfChargingNodes;
 
-	public PLWarpDrive(EWarpDriveType inType, int inLevel, short inSubTypeData = 0) : base(ESlotType.E_COMP_WARP)
+	public PLWarpDrive(EWarpDriveType inType, int inLevel = 0, short inSubTypeData = 0) : base(ESlotType.E_COMP_WARP)
 	{
 		this.Level = inLevel;
 		this.SubType = (int)inType;

@@ -11,7 +11,7 @@ public class PLWarpDriveProgram : PLShipComponent
 	public PLWarpDriveProgram(EWarpDriveProgramType inType, int inLevel = 0, short inSubData = 0) : base(ESlotType.E_COMP_PROGRAM)
 	{
 		this.SubType = (int)inType;
-		this.SubTypeData = (int)inSubData;
+		this.SubTypeData = inSubData;
 		this.Level = inLevel;
 		this.m_IconTexture = PLGlobal.Instance.ProgramBGTexture;
 		switch (inType)

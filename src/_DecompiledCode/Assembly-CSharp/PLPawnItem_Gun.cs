@@ -148,7 +148,7 @@ public class PLPawnItem_Gun : PLPawnItem
 				num = 1f + (float)(int)pLPlayer.Talents[23] * 0.05f;
 			}
 		}
-		PawnStatusEffect[] myStatusEffects = this.MySetupPawn.MyStatusEffects;
+		PawnStatusEffect[] myStatusEffects = this.MySetupPawn.MyStatusEffects.ToArray();
 		foreach (PawnStatusEffect pawnStatusEffect in myStatusEffects)
 		{
 			if (pawnStatusEffect != null && pawnStatusEffect.Type == EPawnStatusEffectType.GUN_COOLING)

@@ -185,7 +185,7 @@ public class PLPawnItem_HeldBeamPistol : PLPawnItem_Gun
 					LastBeamAttackUpdateTime = UnityEngine.Time.time;
 					if (MySetupPawn != null && MySetupPawn.photonView != null && MySetupPawn.photonView.isMine)
 					{
-						PLCombatTarget[] allCombatTargets = PLGameStatic.Instance.AllCombatTargets;
+						var allCombatTargets = PLGameStatic.Instance.AllCombatTargets;
 						foreach (PLCombatTarget combatTarget in allCombatTargets)
 						{
 							if (combatTarget != null && combatTarget != MySetupPawn && combatTarget.MyCurrentTLI == MySetupPawn.MyCurrentTLI && combatTarget.photonView != null && combatTarget.GetIsFriendly() != MySetupPawn.GetIsFriendly() && combatTarget.ShouldTakeDamage())

@@ -119,7 +119,7 @@ public class PLStopAsteroidEncounter : PLPersistantEncounterInstance
             pLSectorInfo.Name = minimumFreeSectorNumber.ToString();
             PLServer.Instance.photonView.RPC("ClientInitialGetSectorData", PhotonTargets.Others, PLServer.StarmapDataFromSector(pLSectorInfo), pLSectorInfo.Position);
             PLServer.Instance.photonView.RPC("ClientUpdateSectorName", PhotonTargets.Others, pLSectorInfo.ID, pLSectorInfo.Name);
-            PickupMissionData[] allPickupMissionData = PLCampaignIO.Instance.GetAllPickupMissionData();
+            PickupMissionData[] allPickupMissionData = PLCampaignIO.Instance.GetAllPickupMissionData().ToArray();
             foreach (PickupMissionData pickupMissionData in allPickupMissionData)
             {
                 if (pickupMissionData != null && pickupMissionData.MissionID == 50112)

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class PLPawn_Conrad : PLPawn
 {
 }

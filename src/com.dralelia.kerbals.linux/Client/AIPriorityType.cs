@@ -6,5 +6,10 @@ public enum AIPriorityType
     E_DEFAULT_SUB1,
     E_ENGINEERING_SUB,
     E_CUST,
-    E_TWEAK
+    E_TWEAK,
+    E_MAIN,
+    E_PROGRAM,
+    E_MISSILE,
+    E_WEAPON,
+    E_CLASS_AVAILABLE
 }

@@ -24,7 +24,7 @@ public class PLPawnItem_SmugglersPistol : PLPawnItem_PhasePistol
 
 	public static PLWare CreateRandom(float inRarity, int inSeed)
 	{
-		PLRand plrand = new PLRand((double)inSeed);
+		PLRand plrand = new PLRand(inSeed);
 		return new PLPawnItem_SmugglersPistol
 		{
 			Level = Mathf.RoundToInt(Mathf.Pow((float)plrand.NextDouble(), inRarity) * 3f)

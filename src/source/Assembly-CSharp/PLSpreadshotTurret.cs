@@ -46,7 +46,7 @@ public class PLSpreadshotTurret : PLTurret
 		}
 		this.LastFireTime = Time.time;
 		this.Heat += this.HeatGeneratedOnFire;
-		PLRand plrand = new PLRand((long)inProjID);
+		PLRand plrand = new PLRand(inProjID);
 		Collider[] array = new Collider[this.ProjectilesPerShot];
 		for (int i = 0; i < this.ProjectilesPerShot; i++)
 		{

@@ -17,6 +17,12 @@ namespace UnityEngine.Analytics
         public static AnalyticsResult LevelStart(string levelName, IDictionary<string, object> eventData = null) => Analytics.CustomEvent("level_start");
     }
 
+    public static class DataPrivacy
+    {
+        // Fetching the URL needs Unity's servers: with no network it fails.
+        public static void FetchPrivacyUrl(System.Action<string> success, System.Action<string> failure = null) => failure?.Invoke("Cannot resolve destination host");
+    }
+
     public static class PerformanceReporting
     {
         public static bool enabled { get; set; }

@@ -89,14 +89,5 @@ namespace UnityEngine
             ap[i] = far ? -inset - size * (1f - m_Pivot[i]) : inset + size * m_Pivot[i];
             anchoredPosition = ap;
         }
-
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin));
-            fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
-            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
-            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
-        }
     }
 }

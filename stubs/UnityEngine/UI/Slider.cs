@@ -11,6 +11,8 @@ namespace UnityEngine.UI
         float m_MinValue, m_MaxValue = 1f, m_Value;
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
+        public RectTransform fillRect { get; set; }
+        public RectTransform handleRect { get; set; }
         public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
         public float value { get => m_Value; set => Set(value); }

@@ -9,6 +9,7 @@ namespace UnityEngine.UI
         public string text { get; set; } = "";
         public Font font { get; set; }
         public int fontSize { get; set; } = 14;
+        public bool alignByGeometry { get; set; }
         public float lineSpacing { get; set; } = 1f;
         public bool supportRichText { get; set; } = true;
         public TextAnchor alignment { get; set; }

@@ -21,7 +21,7 @@ public class PLAIDataVersionMenu : PLMenu
 		PLUIDynamicBasicMenu.Instance.ClearCommands();
 
 		// Add a background
-		DynamicMenuCommand d = new DBM_Image(new Rect(new Vector2(0, 0), new Vector2(900, 780)), Color.black, PLUIDynamicBasicMenu.Instance.TabMenuFill, Image.Type.Sliced);
+		DBM_Command d = new DBM_Image(new Rect(new Vector2(0, 0), new Vector2(900, 780)), Color.black, PLUIDynamicBasicMenu.Instance.TabMenuFill, Image.Type.Sliced);
 		PLUIDynamicBasicMenu.Instance.AddCommand(d);
 
 		// Main text body

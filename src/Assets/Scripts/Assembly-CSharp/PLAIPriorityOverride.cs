@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-public class PLAIPriorityOverride : PLBinarySerializable
+public partial class PLAIPriorityOverride : PLBinarySerializable
 {
 	private EPriorityOverrideType m_OverrideType;
 
@@ -1454,7 +1454,7 @@ public class PLAIPriorityOverride : PLBinarySerializable
 						flag2 = (playerContext != null && playerContext.StartingShip != null);
 						if (flag2)
 						{
-							flag = PLGlobal.WithinTimeLimit(playerContext.StartingShip.ReactorLastCoreEjectServerTime, PLServer.Instance.GetEstimatedServerMs(), 30000L);
+							flag = PLGlobal.WithinTimeLimit(playerContext.StartingShip.ReactorLastCoreEjectServerTime, PLServer.Instance.GetEstimatedServerMs(), 30000);
 						}
 						break;
 					case 98:

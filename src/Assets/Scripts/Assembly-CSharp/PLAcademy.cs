@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // Token: 0x02000A4E RID: 2638
-public class PLAcademy : MonoBehaviour
+public partial class PLAcademy : MonoBehaviour
 {
 	public static PLAcademy Instance;
 

@@ -45,7 +45,7 @@ public class PLAmmoRefill : MonoBehaviour {
 						if (player.MyCurrentTLI == this.MyTLI) {
 							if (player.GetClassID() != -1) {
 								if (Vector3.SqrMagnitude(player.GetPawn().transform.position - base.transform.position) < this.Range * this.Range) {
-									PLPawnItem[] allItems = player.MyInventory.AllItems;
+									PLPawnItem[] allItems = player.MyInventory.AllItems.ToArray();
 									for (int i = 0; i < allItems.Length; i++) {
 										PLPawnItem item = allItems[i];
 										if (this.SupplyAmount > 0f && item != null && item.UsesAmmo) {

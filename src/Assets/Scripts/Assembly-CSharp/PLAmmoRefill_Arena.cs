@@ -25,7 +25,7 @@ public class PLAmmoRefill_Arena : PLAmmoRefill {
 						if (player.MyCurrentTLI == this.MyTLI) {
 							if (player.GetClassID() != -1) {
 								if (Vector3.SqrMagnitude(player.GetPawn().transform.position - base.transform.position) < this.Range * this.Range) {
-									PLPawnItem[] allItems = player.MyInventory.AllItems;
+									PLPawnItem[] allItems = player.MyInventory.AllItems.ToArray();
 									for (int i = 0; i < allItems.Length; i++) {
 										PLPawnItem item = allItems[i];
 										if (this.MyRefill.SupplyAmount > 0f && item != null && item.UsesAmmo) {

@@ -164,11 +164,7 @@ public class PLBurrowArena : PLMonoBehaviour
     [PunRPC]
     public void ClientMovePawnToLoc(int pawnBaseID, Vector3 pos)
     {
-        PLLoader.Instance.LoadThis(new PLLoadRequest(new CustomRequestExecuteFuntion2(this.DelayedMovePos), new object[]
-        {
-            pawnBaseID,
-            pos
-        }));
+        PLLoader.Instance.LoadThis(new PLLoadRequest(new CustomRequestExecuteFuntion2(this.DelayedMovePos), pawnBaseID, pos));
     }
 
     private void DelayedMovePos(int pawnBaseID, Vector3 pos)

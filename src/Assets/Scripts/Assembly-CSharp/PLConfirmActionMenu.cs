@@ -31,7 +31,7 @@ public class PLConfirmActionMenu : PLMenu
 		PLUIDynamicBasicMenu.Instance.ClearCommands();
 		float num = 0f;
 		// Add a background
-		DynamicMenuCommand d = new DBM_Image(new Rect(new Vector2(0, 0), new Vector2(800, 500)), Color.black, PLUIDynamicBasicMenu.Instance.TabMenuFill, Image.Type.Sliced);
+		DBM_Command d = new DBM_Image(new Rect(new Vector2(0, 0), new Vector2(800, 500)), Color.black, PLUIDynamicBasicMenu.Instance.TabMenuFill, Image.Type.Sliced);
 		PLUIDynamicBasicMenu.Instance.AddCommand(d);
 
 		// Main text body

@@ -5,7 +5,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using Steamworks;
 using UnityEngine;
 
-public class PLGameProgressManager : MonoBehaviour
+public partial class PLGameProgressManager : MonoBehaviour
 {
 	[HideInInspector]
 	public bool LoadedFromFile;
@@ -1266,7 +1266,7 @@ public class PLGameProgressManager : MonoBehaviour
 				return true;
 			}
 		}
-		if (PLUIPawnAppearanceMenu.Instance.UnlockCosmeticManager.GetUnlockInfoForCosmetic(pawnType, cosmeticType, cosmeticID).UnlockMethod == UnlockMethodType.Default)
+		if (PLUIPawnAppearanceMenu.Instance.UnlockCosmeticManager.GetUnlockInfoForCosmetic(pawnType, cosmeticType, cosmeticID).UnlockMethod == UnlockMethod.NONE)
 		{
 			return true;
 		}

@@ -26,7 +26,7 @@ public class PLIntro : MonoBehaviour
 			PLGlobal.IntroFinished = true;
 			PLLoader.Instance.LoadThis(new PLLoadRequest(delegate
 			{
-				PLCameraSystem.Instance.SetCurrentlyPlayingVideoClip(PLGlobal.Instance.GameIntroVideo, PLGlobal.Instance.GameIntroVideo_VP8, inbAutoStart: true, "test_movie");
+				PLCameraSystem.Instance.SetCurrentlyPlayingVideoClip(PLGlobal.Instance.GameIntroVideo, PLGlobal.Instance.GameIntroVideo_VP8, true, "test_movie");
 			}, 0, 0));
 			PLLoader.Instance.LoadThis(new PLLoadRequest(PLGlobal.MainMenuLevelID));
 		}

@@ -306,7 +306,7 @@ public class PLLCChairUI : MonoBehaviour
 	{
 		if (PLLCChair.Instance != null)
 		{
-			PLPawnItem[] allItems = PLLCChair.Instance.InjectionPayloadContainer.AllItems;
+			PLPawnItem[] allItems = PLLCChair.Instance.InjectionPayloadContainer.AllItems.ToArray();
 			for (int i = 0; i < allItems.Length; i++)
 			{
 				PLPawnItem plpawnItem = allItems[i];

@@ -1,7 +1,7 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 
-public class PLMainSystem : PLMonoBehaviour
+public partial class PLMainSystem : PLMonoBehaviour
 {
 	[System.NonSerialized]
 	public float Range = 4f;

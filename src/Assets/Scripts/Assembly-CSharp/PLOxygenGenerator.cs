@@ -10,7 +10,7 @@ public class PLOxygenGenerator : PLShipComponent
 		m_RefillRate = inRefillRate;
 	}
 
-	public PLOxygenGenerator(EO2GeneratorType inType, int inLevel)
+	public PLOxygenGenerator(EO2GeneratorType inType, int inLevel = 0)
 		: base(ESlotType.E_COMP_O2)
 	{
 		base.SubType = (int)inType;

@@ -165,7 +165,7 @@ public class PLSaveGameIO : MonoBehaviour
 				binaryWriter.Write(PLXMLOptionsIO.Instance.CurrentOptions.GetStringValue("LastCreatedGameName"));
 			}
 			binaryWriter.Write(PLEncounterManager.Instance.PlayerShip.ShipNameValue);
-			binaryWriter.Write(PLEncounterManager.Instance.PlayerShip.ShipTypeID);
+			binaryWriter.Write((int)PLEncounterManager.Instance.PlayerShip.ShipTypeID);
 			binaryWriter.Write(PLEncounterManager.Instance.PlayerShip.NumberOfFuelCapsules);
 			binaryWriter.Write(PLEncounterManager.Instance.PlayerShip.MyStats.HullCurrent);
 			binaryWriter.Write(PLEncounterManager.Instance.PlayerShip.FBCrateSupply);

@@ -138,7 +138,7 @@ public partial class PLServer : PLServerBase
         }
     }
 
-    public List<PLServer.QueuedRPCCall> m_QueuedRPCCalls = new List<PLServer.QueuedRPCCall>();
+    public List<QueuedRPCCall> m_QueuedRPCCalls = new List<QueuedRPCCall>();
 
     public List<int> m_ShipCourseGoals = new List<int>();
 

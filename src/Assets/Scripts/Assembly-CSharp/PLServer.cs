@@ -576,7 +576,7 @@ public partial class PLServer : PLServerBase
 						List<PLSectorInfo> list = new List<PLSectorInfo>();
 						foreach (PLSectorInfo plsectorInfo in PLGlobal.Instance.Galaxy.AllSectorInfos.Values)
 						{
-							if (plsectorInfo != null && plsectorInfo.VisualIndication == EFactionVisualIndication.E_NONE)
+							if (plsectorInfo != null && plsectorInfo.VisualIndication == ESectorVisualIndication.NONE)
 							{
 								float num3 = Vector3.SqrMagnitude(plsectorInfo.Position - currentSector.Position);
 								float value = 0.1f;
@@ -629,7 +629,7 @@ public partial class PLServer : PLServerBase
 					float num4 = Vector3.Magnitude(sectorWithID.Position - currentSector2.Position);
 					float currentHunterWarpRange = this.GetCurrentHunterWarpRange();
 					this.m_ActiveBountyHunter_SecondsSinceWarp += Mathf.Clamp01(num4 * 4f) * 25f;
-					if (num4 < currentHunterWarpRange && currentSector2.VisualIndication == EFactionVisualIndication.E_NONE && currentSector2.MySPI.Faction != 4)
+					if (num4 < currentHunterWarpRange && currentSector2.VisualIndication == ESectorVisualIndication.NONE && currentSector2.MySPI.Faction != 4)
 					{
 						this.m_ActiveBountyHunter_SectorID = currentSector2.ID;
 						return;

@@ -169,7 +169,7 @@ public partial class PLShipInfo : PLShipInfoBase
 					PLAcademy.Instance.TalentsResearched++;
 				}
 				PLServer.Instance.TalentToResearch = ETalents.MAX;
-				PLShipComponent[] cpuComponents = MyStats.GetComponentsOfType(ESlotType.E_COMP_CPU);
+				List<PLShipComponent> cpuComponents = MyStats.GetComponentsOfType(ESlotType.E_COMP_CPU);
 				foreach (PLShipComponent cpuComponent in cpuComponents)
 				{
 					if (cpuComponent != null && cpuComponent.SubType == 13)

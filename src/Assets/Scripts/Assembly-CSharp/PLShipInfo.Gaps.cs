@@ -24,16 +24,6 @@ public partial class PLShipInfo : PLShipInfoBase
 		return PLTeleportationLocationInstance.GetAllTLIs();
 	}
 
-	public float GetProbeCooldown(int inPlayerID)
-	{
-		return 3f;
-	}
-
-	public float GetProbeEnergyCost(int inPlayerID)
-	{
-		return 0.25f;
-	}
-
 	private Text CreateEngUpgradeLabel(Transform parent, Vector3 localPos, int maxSize, TextAnchor alignment, string text, Color color)
 	{
 		GameObject gameObject = new GameObject("Label", new Type[]

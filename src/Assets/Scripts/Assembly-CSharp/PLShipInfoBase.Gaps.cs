@@ -213,6 +213,37 @@ public partial class PLShipInfoBase : PLSpaceTarget
 		return this.LaunchedProbes;
 	}
 
+	private float GetProbeTalentFactor(int inPlayerID)
+	{
+		PLPlayer playerFromPlayerID = (PLServer.Instance != null) ? PLServer.Instance.GetPlayerFromPlayerID(inPlayerID) : null;
+		if (playerFromPlayerID == null)
+		{
+			return 1f;
+		}
+		return 1f - (float)(int)playerFromPlayerID.Talents[(int)ETalents.SCI_PROBE_COOLDOWN] * 0.1f;
+	}
+
+	public float GetProbeCooldown(int inPlayerID)
+	{
+		return 3f * this.GetProbeTalentFactor(inPlayerID);
+	}
+
+	public float GetProbeEnergyCost(int inPlayerID)
+	{
+		return 0.25f * this.GetProbeTalentFactor(inPlayerID);
+	}
+
+	[PunRPC]
+	public void FireProbe(Vector3 inStartPos, Quaternion inStartRot, int inStartMs, int inPlayerIDOwner, int inEndMs, Vector3 inEndPos)
+	{
+		this.LastFireProbeTime = Time.time;
+		this.SensorDishCapacitorCharge -= this.GetProbeEnergyCost(inPlayerIDOwner);
+		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Probe", typeof(GameObject)), inStartPos, inStartRot);
+		PLProbeInstance component = gameObject.GetComponent<PLProbeInstance>();
+		component.Setup(inStartPos, inStartRot, inStartMs, inPlayerIDOwner, inEndMs, inEndPos);
+		this.LaunchedProbes.Add(component);
+	}
+
 	private void UpdateSensorObjectList()
 	{
 		this.AllSensorObjects.Clear();

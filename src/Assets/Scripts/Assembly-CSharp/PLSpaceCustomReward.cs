@@ -2,4 +2,5 @@ using UnityEngine;
 
 public class PLSpaceCustomReward : MonoBehaviour
 {
+	public bool Acquired;
 }

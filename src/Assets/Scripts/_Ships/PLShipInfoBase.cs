@@ -523,7 +523,7 @@ public partial class PLShipInfoBase : PLSpaceTarget
 						list2[num] = value;
 					}
 					int num2 = 2 + this.CreditsLeftBehind / 3000;
-					if (this.GetModifiers() != EShipModifierType.NONE)
+					if (this.GetModifiers() != 0)
 					{
 						num2 += 2;
 					}

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class PLUIScreen : PLMonoBehaviour
+public partial class PLUIScreen : PLMonoBehaviour
 {
     public bool LockScreenTilt;
 

@@ -95,7 +95,7 @@ public class PLCPU : PLPoweredShipComponent
 		m_MaxPowerUsage_Watts = 4400f * LevelMultiplier(0.5f, 1f);
 	}
 
-	public PLCPU(ECPUClass inClass, int inLevel)
+	public PLCPU(ECPUClass inClass, int inLevel = 0)
 		: base(ESlotType.E_COMP_CPU)
 	{
 		Level = inLevel;

@@ -316,13 +316,13 @@ public partial class PLShipInfoBase : PLSpaceTarget
 		return Mathf.Lerp(this.PhysicalDamageCounter, this.AvgPhysicalDamageTakenInLast10Seconds, 0.5f);
 	}
 
-	public bool HasModifier(PLShipInfoBase.EShipModifierType modType)
+	public bool HasModifier(EShipModifierType modType)
 	{
 		int num = (int)modType;
 		return (this.ModifierBitField & 1 << num) != 0;
 	}
 
-	public void SetModifier(PLShipInfoBase.EShipModifierType modType)
+	public void SetModifier(EShipModifierType modType)
 	{
 		int num = (int)modType;
 		this.ModifierBitField |= 1 << num;
@@ -726,7 +726,7 @@ public partial class PLShipInfoBase : PLSpaceTarget
 
 	private void ManageModifierBehaviors()
 	{
-		if (this.HasModifier(PLShipInfoBase.EShipModifierType.CORRUPTED) && PhotonNetwork.isMasterClient && this.AlertLevel > 1 && this.TargetShip != null && UnityEngine.Random.value < 0.001f && !this.SendQueueContainsVirusOfType(PLShipInfoBase.EVirusType.CORRUPTION))
+		if (this.HasModifier(EShipModifierType.CORRUPTED) && PhotonNetwork.isMasterClient && this.AlertLevel > 1 && this.TargetShip != null && UnityEngine.Random.value < 0.001f && !this.SendQueueContainsVirusOfType(EVirusType.CORRUPTION))
 		{
 			PLServer.Instance.photonView.RPC("AddToSendQueue", PhotonTargets.All, new object[]
 			{
@@ -774,7 +774,7 @@ public partial class PLShipInfoBase : PLSpaceTarget
 
 	public virtual bool ShouldShowWarpChargeUI()
 	{
-		return !this.GetIsPlayerShip() && this.WarpChargeStage != WarpChargeStates.E_CHARGE_STAGE_0;
+		return !this.GetIsPlayerShip() && this.WarpChargeStage != EWarpChargeStage.E_WCS_COLD_START;
 	}
 
 	public float GetWarpChargePercentTotal()
@@ -782,7 +782,7 @@ public partial class PLShipInfoBase : PLSpaceTarget
 		return (this.WarpChargeState_Levels[0] + this.WarpChargeState_Levels[1] + this.WarpChargeState_Levels[2]) * 0.333333f;
 	}
 
-	public bool SendQueueContainsVirusOfType(PLShipInfoBase.EVirusType virusType)
+	public bool SendQueueContainsVirusOfType(EVirusType virusType)
 	{
 		foreach (PLVirus plvirus in this.VirusSendQueue.ForwardDictionary.Values)
 		{

@@ -387,7 +387,7 @@ public class PLGameShip : PLGame {
     public GUIStyle ShipNameStyle;
     public GUIStyle HealthBoxStyle;
     public Light DirectionalLight_Interior;
-    public PLSensorObject[] ManualSensorObjects;
+    public List<PLSensorObject> ManualSensorObjects;
     private int LoadedHubID = -1;
     private bool PlayerShipActiveScanInProgress;
     public bool DrawSpaceNetwork;

@@ -1334,7 +1334,7 @@ public class PLInput : PLInputBase
                     {
                         inputState.x += data.x;
                         inputState.y += data.y;
-                        inputState.bActive = inputState.bActive | data.bActive;
+                        inputState.bActive |= data.bActive;
                         inputState.eMode = data.eMode;
                     }
                     returnValue = true;

@@ -265,7 +265,7 @@ public class PLAbyssShipInfo : PLShipInfo
 		this.ShipExplosionID = 18;
 		if (this.ExteriorMeshRenderer != null)
 		{
-			PLShipInfoBase.ThrusterMatInfo thrusterMatInfo = new PLShipInfoBase.ThrusterMatInfo();
+			ThrusterMatInfo thrusterMatInfo = new ThrusterMatInfo();
 			thrusterMatInfo.Mat = this.ExteriorMeshRenderer.materials[1];
 			thrusterMatInfo.OrigColor = thrusterMatInfo.Mat.GetColor("_EmissionColor");
 			this.ThrusterRendererMaterials.Add(thrusterMatInfo);

@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.XR;
 using UnityEngine.Rendering;
 
-public class PLTurret : PLPoweredShipComponent
+public partial class PLTurret : PLPoweredShipComponent
 {
 	public bool ControlEnabled;
 	public bool IsFiring;

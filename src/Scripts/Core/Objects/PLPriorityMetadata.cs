@@ -108,7 +108,7 @@ public class PLPriorityMetadata : PLBinarySerializable
 		}
 	}
 }
-public class PLPriorityMetadata_Float : PLPriorityMetadata
+public partial class PLPriorityMetadata_Float : PLPriorityMetadata
 {
 	private float data;
 
@@ -190,7 +190,7 @@ public class PLPriorityMetadata_Float : PLPriorityMetadata
 		writer.Write(stepSize);
 	}
 }
-public class PLPriorityMetadata_FloatRange : PLPriorityMetadata
+public partial class PLPriorityMetadata_FloatRange : PLPriorityMetadata
 {
 	private float data;
 

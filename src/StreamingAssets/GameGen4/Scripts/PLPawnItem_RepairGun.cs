@@ -95,7 +95,7 @@ public class PLPawnItem_RepairGun : PLPawnItem_Gun
     {
       foreach (PLPawn allPawn in PLGameStatic.Instance.AllPawns)
       {
-        if ((UnityEngine.Object) allPawn != (UnityEngine.Object) null && allPawn.TeamID == this.MySetupPawn.TeamID && ((UnityEngine.Object) allPawn.MyCurrentTLI == (UnityEngine.Object) this.MySetupPawn.MyCurrentTLI && !(bool) allPawn.IsDead) && (!allPawn.PreviewPawn && (UnityEngine.Object) allPawn.GetPlayer() != (UnityEngine.Object) null && (int) allPawn.GetPlayer().RaceID == 2 && (this.MySetupPawn.HadRecentLOSSuccessToTarget((IPLDamageableFromPlanet) allPawn) && (float) allPawn.Health < (float) allPawn.MaxHealth)))
+        if ((UnityEngine.Object) allPawn != (UnityEngine.Object) null && allPawn.TeamID == this.MySetupPawn.TeamID && ((UnityEngine.Object) allPawn.MyCurrentTLI == (UnityEngine.Object) this.MySetupPawn.MyCurrentTLI && !(bool) allPawn.IsDead) && (!allPawn.PreviewPawn && (UnityEngine.Object) allPawn.GetPlayer() != (UnityEngine.Object) null && (int) allPawn.GetPlayer().RaceID == 2 && (this.MySetupPawn.HadRecentLOSSuccessToTarget(allPawn) && (float) allPawn.Health < (float) allPawn.MaxHealth)))
         {
           float sqrMagnitude = (allPawn._transform.position - this.MySetupPawn.transform.position).sqrMagnitude;
           if (sqrMagnitude < 25f)
@@ -113,7 +113,7 @@ public class PLPawnItem_RepairGun : PLPawnItem_Gun
       }
       foreach (PLDamageablePlanetObject planetObject in PLDamageablePlanetObject.All)
       {
-        if ((UnityEngine.Object) planetObject != (UnityEngine.Object) null && planetObject.Repairable && (!(bool) planetObject.IsDead && this.MySetupPawn.HadRecentLOSSuccessToTarget((IPLDamageableFromPlanet) planetObject)) && (float) planetObject.Health < (float) planetObject.MaxHealth)
+        if ((UnityEngine.Object) planetObject != (UnityEngine.Object) null && planetObject.Repairable && (!(bool) planetObject.IsDead && this.MySetupPawn.HadRecentLOSSuccessToTarget(planetObject)) && (float) planetObject.Health < (float) planetObject.MaxHealth)
         {
           float sqrMagnitude = (planetObject._transform.position - this.MySetupPawn.transform.position).sqrMagnitude;
           if (sqrMagnitude < 25f)

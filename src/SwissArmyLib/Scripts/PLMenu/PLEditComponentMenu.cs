@@ -222,7 +222,7 @@ public class PLEditComponentMenu : PLMenu
                 }
             }
             if (plShipComponent != null)
-                PLTooltip.AddRequest(new PLTooltipRequest((object)plShipComponent, this.MousePosition, -1));
+                PLTooltip.AddRequest(new PLTooltipRequest(plShipComponent, this.MousePosition, -1));
         }
         this.GridDrawRect = new Rect(this.BorderRect.x, this.BorderRect.y, this.x + 200f, this.y + 100f);
     }

@@ -60,7 +60,7 @@ public class PLPawnItem_WDHeavy : PLPawnItem_PierceLaserPistol
 
 	public static PLWare CreateRandom(float inRarity, int inSeed)
 	{
-		PLRand plrand = new PLRand((double)inSeed);
+		PLRand plrand = new PLRand(inSeed);
 		return new PLPawnItem_WDHeavy
 		{
 			Level = Mathf.RoundToInt(Mathf.Pow((float)plrand.NextDouble(), inRarity) * 3f)

@@ -1401,7 +1401,7 @@ public class PLLocalize : MonoBehaviour
 		return highest + 1;
 	}
 
-	public int GetMappedStringID_FromEnglish(string value, string original, string context, LocalizationStringType stringType = LocalizationStringType.E_INGAME)
+	public int GetMappedStringID_FromEnglish(string value, string original, string context = "", LocalizationStringType stringType = LocalizationStringType.E_INGAME)
 	{
 		if (!IsStringMappedValue(value))
 		{

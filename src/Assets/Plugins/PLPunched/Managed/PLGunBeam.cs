@@ -2,4 +2,7 @@ using UnityEngine;
 
 public class PLGunBeam : MonoBehaviour
 {
+	public PLPawn MyOwner;
+
+	public bool IsFiring;
 }

@@ -43,7 +43,7 @@ public class PLNuke : PLMissle
 				Vector3 vector = value.ExteriorRigidbody.position - pos;
 				float num = vector.magnitude * 5f;
 				float t = 1f - Mathf.Clamp01(num / Range);
-				value.TakeDamage(MaxDamage * t, false, EDamageType.E_PHYSICAL, Random.Range(0f, 1f), -1, OwnerShip);
+				value.TakeDamage(MaxDamage * t, false, EDamageType.E_PHYSICAL, Random.Range(0f, 1f), -1, OwnerShip, -1);
 				float num2 = 0.3f;
 				if (PLWarpGuardian.Instance == value)
 				{

@@ -2,5 +2,6 @@ public enum EAimFireState
 {
 	FRIENDLY,
 	NEUTRAL,
-	ENEMY
+	ENEMY,
+	AIMFIREDISABLED = FRIENDLY
 }

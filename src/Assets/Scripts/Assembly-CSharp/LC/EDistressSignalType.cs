@@ -3,5 +3,6 @@ public enum EDistressSignalType
 	UNION = 0,
 	WD,
 	CIVILIAN,
-	MAX
+	MAX,
+	NONE
 }

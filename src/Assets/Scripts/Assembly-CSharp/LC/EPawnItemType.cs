@@ -1,5 +1,6 @@
 public enum EPawnItemType
 {       
+	NONE = -1,
 	E_HANDS,            
 	E_LASERPISTOL,
 	E_PHASEPISTOL,
@@ -33,5 +34,7 @@ public enum EPawnItemType
 	E_WD_HEAVY,
 	E_AMMO_CLIP,
 	E_BATTERY,
-	E_SYRINGE
+	E_SYRINGE,
+	Tool,
+	invalid
 }

@@ -15,5 +15,6 @@ public enum EPawnStatusEffectType
 	GRENADE_DMG_UP,
 	HEAL_TEAM,
 	GUN_COOLING,
-	LIFESTEAL
+	LIFESTEAL,
+	REVIVE = REVIVAL
 }

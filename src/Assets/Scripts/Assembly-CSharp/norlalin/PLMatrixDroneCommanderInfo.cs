@@ -16,7 +16,7 @@ public class PLMatrixDroneCommanderInfo : PLMatrixDroneInfo
 		this.ShouldCreateDefaultComponents = shouldCreateDefaultComponents;
 		this.ShipNameValue = "The Harvester";
 		this.FireRateScalar = 3f;
-		PLRand shipDeterministicRand = PLShipInfoBase.GetShipDeterministicRand(this.PersistantShipInfo, 0L);
+		PLRand shipDeterministicRand = PLShipInfoBase.GetShipDeterministicRand(this.PersistantShipInfo, 0);
 		if (PhotonNetwork.isMasterClient && this.ShouldCreateDefaultComponents)
 		{
 			base.MyStats.AddShipComponent(new PLSensor_EM(2 + this.GetChaosBoost(shipDeterministicRand.Next() % 50)), -1, ESlotType.E_COMP_NONE);

@@ -35,7 +35,7 @@ public class PLWastedWingShakingVolume : PLMonoBehaviour
 			float num = float.MaxValue;
 			foreach (PLPlayer plplayer in PLServer.Instance.AllPlayers)
 			{
-				if (plplayer != null && plplayer.GetPawn() != null && !plplayer.IsBot && plplayer.OnPlanet && plplayer.TeamID == PLNetDiscovery.ETeam.Prospector && plplayer.GetClassID() != -1)
+				if (plplayer != null && plplayer.GetPawn() != null && !plplayer.IsBot && plplayer.OnPlanet && plplayer.TeamID == (int)PLNetDiscovery.ETeam.Prospector && plplayer.GetClassID() != -1)
 				{
 					float num2 = Vector3.SqrMagnitude(plplayer.GetPawn().transform.position - this.InfoBox.Boss.transform.position);
 					if (num2 < num)

@@ -1,3 +1,6 @@
 public interface IPlanetFireManager
 {
+	void CreateFireAtOffset(PLPlanetFire fire);
+
+	void OnDestroyed(PLPlanetFire fire);
 }

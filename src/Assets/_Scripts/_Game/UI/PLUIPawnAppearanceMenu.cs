@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
 using AdvancedColorPicker;
 
-public class PLUIPawnAppearanceMenu : PLUIMenu
+public partial class PLUIPawnAppearanceMenu : PLUIMenu
 {
 	public static PLUIPawnAppearanceMenu Instance;
 

@@ -25,7 +25,7 @@ public class PLTeleporterUnlocker_RangeBased : PLMonoBehaviour
 		base.Update();
 		if ((bool)MyTTI && !MyTTI.Unlocked && PhotonNetwork.isMasterClient)
 		{
-			PLPawn[] allPawns = PLGameStatic.Instance.AllPawns;
+			var allPawns = PLGameStatic.Instance.AllPawns;
 			foreach (PLPawn pLPawn in allPawns)
 			{
 				if ((bool)pLPawn && (bool)pLPawn.GetPlayer() && pLPawn.GetPlayer().TeamID == 0 && Vector3.SqrMagnitude(pLPawn.transform.position - base.transform.position) < UnlockRange * UnlockRange)

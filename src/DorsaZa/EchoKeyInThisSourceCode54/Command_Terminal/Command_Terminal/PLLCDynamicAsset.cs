@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public class PLLCDynamicAsset : MonoBehaviour
+public partial class PLLCDynamicAsset : MonoBehaviour
 {
 	public bool Activated
 	{

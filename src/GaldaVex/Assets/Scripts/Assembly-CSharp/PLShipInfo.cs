@@ -419,7 +419,7 @@ public partial class PLShipInfo : PLShipInfoBase
 	{
 		PLHailTarget prevSelectedHailTarget = this.CurrentHailTargetSelection;
 		this.m_AllHailingTargets.Clear();
-		using (HashSet<PLHailTarget>.Enumerator enumerator = PLHailTarget.AllHailTargets.GetEnumerator())
+		using (List<PLHailTarget>.Enumerator enumerator = PLHailTarget.AllHailTargets.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 
-public class PLPawnBase : PLCombatTarget
+public partial class PLPawnBase : PLCombatTarget
 {
 	public virtual void OnDestroy()
 	{

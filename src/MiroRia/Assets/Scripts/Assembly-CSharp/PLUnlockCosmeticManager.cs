@@ -256,7 +256,7 @@ public class PLUnlockCosmeticManager : MonoBehaviour
 			text = BasicUnlockSetupString(PLGameProgressManager.Instance.FootstepsTaken, info, setIsAvailableAutomatically, PLLocalize.Localize("footsteps taken"));
 			break;
 		case UnlockMethod.MAX_CHAOS_LEVEL_REACHED_IN_SINGLE_PAST_GAME:
-			text = BasicUnlockSetupString(PLGameProgressManager.Instance.MaxChaosLevelReached, info, setIsAvailableAutomatically, PLLocalize.Localize("max Chaos level reached"));
+			text = BasicUnlockSetupString((int)PLGameProgressManager.Instance.MaxChaosLevelReached, info, setIsAvailableAutomatically, PLLocalize.Localize("max Chaos level reached"));
 			break;
 		default:
 			if (setIsAvailableAutomatically)

@@ -32,7 +32,7 @@ public class PLPawnItem_LauncherBase : PLPawnItem_Gun
 		float num = 1f;
 		if (MySetupPawn != null)
 		{
-			PawnStatusEffect[] myStatusEffects = MySetupPawn.MyStatusEffects;
+			PawnStatusEffect[] myStatusEffects = MySetupPawn.MyStatusEffects.ToArray();
 			foreach (PawnStatusEffect pawnStatusEffect in myStatusEffects)
 			{
 				if (pawnStatusEffect != null && pawnStatusEffect.Type == EPawnStatusEffectType.GRENADE_DMG_UP)

@@ -8,7 +8,7 @@ public class PLThruster : PLPoweredShipComponent
 		this.m_CurrentOutput = this.m_MaxOutput;
 	}
 
-	public PLThruster(EThrusterType inType, int inLevel) : base(ESlotType.E_COMP_THRUSTER)
+	public PLThruster(EThrusterType inType, int inLevel = 0) : base(ESlotType.E_COMP_THRUSTER)
 	{
 		this.SubType = (int)inType;
 		this.Level = inLevel;

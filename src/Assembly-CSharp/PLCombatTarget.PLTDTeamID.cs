@@ -1,0 +1,7 @@
+public partial class PLCombatTarget
+{
+	public static class PLTDTeamID
+	{
+		public const int Team0 = 0;
+	}
+}

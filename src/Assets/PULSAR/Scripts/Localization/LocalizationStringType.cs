@@ -1,0 +1,5 @@
+public enum LocalizationStringType
+{
+	E_INGAME,
+	E_DIALOGUE
+}

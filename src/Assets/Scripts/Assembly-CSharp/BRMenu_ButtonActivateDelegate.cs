@@ -1,0 +1,2 @@
+// Desc: What a bottom-right menu choice button runs when activated.
+public delegate void BRMenu_ButtonActivateDelegate(PLBottomRightMenuSubItemChoiceButton inButton);

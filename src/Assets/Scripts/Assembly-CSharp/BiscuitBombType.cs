@@ -1,0 +1,5 @@
+public enum BiscuitBombType
+{
+	FluffyBiscuitCoDefault,
+	NORMAL = FluffyBiscuitCoDefault
+}

@@ -1,0 +1,2 @@
+// Desc: What a PLDialogueChoice runs when pressed.
+public delegate void HailChoiceOnPressDelegate(PLHailChoice inHailChoice);

@@ -1,0 +1,2 @@
+// Desc: What a PLHailTargetButton runs when pressed.
+public delegate void HailTargetOnPressDelegate(PLHailTarget inHailTarget);

@@ -1,0 +1,6 @@
+public enum NodeCategory
+{
+	NODE_DEF,
+	NODE_OPEN,
+	NODE_CLOSED
+}

@@ -1,0 +1,7 @@
+public partial class PLAIPriorityOverride
+{
+	public static class EClassSelection
+	{
+		public const int E_CAPTAIN = 0;
+	}
+}

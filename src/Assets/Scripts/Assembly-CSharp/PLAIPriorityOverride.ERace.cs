@@ -1,0 +1,8 @@
+public partial class PLAIPriorityOverride
+{
+	public static class ERace
+	{
+		public const int Human = 0;
+		public const int Robot = 2;
+	}
+}

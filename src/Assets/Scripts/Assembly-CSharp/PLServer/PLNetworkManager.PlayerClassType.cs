@@ -1,0 +1,7 @@
+public partial class PLNetworkManager
+{
+	public static class PlayerClassType
+	{
+		public const int EngineerCM = 1;
+	}
+}

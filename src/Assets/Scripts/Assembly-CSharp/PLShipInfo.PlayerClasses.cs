@@ -1,0 +1,7 @@
+public partial class PLShipInfo
+{
+	public static class PlayerClasses
+	{
+		public const int Captain = 0;
+	}
+}

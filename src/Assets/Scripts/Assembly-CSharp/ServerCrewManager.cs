@@ -1,0 +1,7 @@
+public class ServerCrewManager
+{
+	public static class ECrewFactionID
+	{
+		public const int FRIENDLY = 3;
+	}
+}

@@ -1,0 +1,2 @@
+// Desc: Called by a PLLeftRightSelector when its index changes.
+public delegate void OnIndexUpdatedDel();

@@ -1,0 +1,8 @@
+public partial class PLUIScreen
+{
+	public static class ScreenType
+	{
+		public const int AbyssHull = 22;
+		public const int AbyssMap = 23;
+	}
+}

@@ -1,0 +1,7 @@
+public partial class PLEncounterManager
+{
+	public static class EShipTeam
+	{
+		public const int E_PLAYER = 0;
+	}
+}

@@ -1,0 +1,7 @@
+public partial class PLEncounterManager
+{
+	public static class ETeamType
+	{
+		public const int Team0 = 0;
+	}
+}

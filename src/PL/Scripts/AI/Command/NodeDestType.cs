@@ -1,0 +1,4 @@
+public enum NodeDestType
+{
+	NODE_SYSTEM_ENGINEERING
+}

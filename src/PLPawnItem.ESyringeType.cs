@@ -1,0 +1,7 @@
+public partial class PLPawnItem
+{
+	public enum ESyringeType
+	{
+		HEAL_HEALTH_BONUS
+	}
+}

@@ -1,0 +1,9 @@
+public enum EWarpChargeStage
+{
+	E_WCS_COLD_START,
+	E_WCS_PREPPING,
+	E_WCS_READY,
+	E_WCS_ACTIVE,
+	E_WCS_PAUSED,
+	NONE = E_WCS_COLD_START
+}

@@ -1,0 +1,7 @@
+public partial class PLStunGrenadeInstance
+{
+	public static class FTeamID
+	{
+		public const int E_ALLY = 0;
+	}
+}

@@ -1,0 +1,7 @@
+public partial class PLTurret
+{
+	public enum EManualTurretMetadata
+	{
+		GENERAL_DOTPRD
+	}
+}

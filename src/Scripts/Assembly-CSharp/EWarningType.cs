@@ -1,0 +1,10 @@
+public enum EWarningType
+{
+	E_NORMAL = 0,
+	E_CHAOS = 1,
+	E_MISSIONCOMPLETED = 2,
+	E_RACE_WIN = 3,
+	E_RACE_LOSS = 4,
+	E_MISSIONFAIL = 5,
+	E_FRAGMENT = 6
+}

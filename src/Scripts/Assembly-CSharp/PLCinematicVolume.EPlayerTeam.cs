@@ -1,0 +1,7 @@
+public partial class PLCinematicVolume
+{
+	public static class EPlayerTeam
+	{
+		public const int Team1 = 0;
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class PLCrystalEntity : PLPawnBase
+{
+	private Vector3 zk;
+}
