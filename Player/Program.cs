@@ -1,13 +1,18 @@
 // The start: does Unity's part — fills the engine stand-in's scene registry with the objects each scene holds,
-// loads the first scene and runs the engine's frames — and no more.
+// loads the first scene and runs the engine's frames until the main menu is open — and no more.
 using System;
 using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 
 namespace Player
 {
     public static class Program
     {
+        // Frames the boot may take to reach the main menu (the intro plays 10 s of game time).
+        public const int BootFrameLimit = 3000;
+
         public static int Main(string[] args)
         {
             int frames = 0;
@@ -17,10 +22,43 @@ namespace Player
                 if (args[i] == "--frames") frames = int.Parse(args[i + 1]);
                 if (args[i] == "--data") data = args[i + 1];
             }
-            Directory.CreateDirectory(data);
-            Settings.DataPath = data;
-            PlayerLoop.RunFrames(frames);
+            if (!Boot(data))
+            {
+                Console.Error.WriteLine("Player: the main menu did not open");
+                return 1;
+            }
+            Console.WriteLine("Player: main menu open after " + Time.frameCount + " frames");
+            for (int i = 0; i < frames && !PlayerLoop.QuitRequested; i++) PlayerLoop.RunFrame();
             return PlayerLoop.ExceptionCount == 0 ? 0 : 1;
         }
+
+        // Points the game at its files — Application.dataPath is src/ (StreamingAssets, Resources), the options file
+        // and saves go to the working folder, data — loads the first scene and runs frames until the main menu is
+        // open; false if it isn't within the limit.
+        public static bool Boot(string data)
+        {
+            Directory.CreateDirectory(data);
+            Directory.SetCurrentDirectory(data);
+            Settings.DataPath = SourceFolder();
+            foreach (var file in Directory.GetFiles(Path.Combine(Settings.DataPath, "Resources")))
+                ResourceRegistry.Register(Path.GetFileNameWithoutExtension(file), new TextAsset(File.ReadAllText(file)));
+            Scenes.Register();
+            SceneManager.LoadScene(0);
+            for (int i = 0; i < BootFrameLimit && !MainMenuOpen(); i++) PlayerLoop.RunFrame();
+            return MainMenuOpen();
+        }
+
+        // The game's src/ folder, found upwards from the Player's own folder.
+        static string SourceFolder()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "src", "StreamingAssets"))) dir = dir.Parent;
+            return Path.Combine(dir.FullName, "src");
+        }
+
+        // The main menu scene is loaded, its menu UI is up and the menu controller is enabled.
+        public static bool MainMenuOpen() =>
+            SceneManager.GetActiveScene().buildIndex == PLGlobal.MainMenuLevelID && PLUIMainMenu.Instance != null
+            && PLNetworkManager.Instance != null && PLNetworkManager.Instance.MainMenu != null && PLNetworkManager.Instance.MainMenu.MainMenuEnabled;
     }
 }

@@ -1,27 +1,24 @@
 // Stand-in for the Unity engine (UnityEngine): legacy Animation, AnimationState, AnimationClip, Animator and their records.
 // Clips, states, parameters and play state are held and timed by Time; no pose is ever sampled.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
-
+    // A clip's length comes from its keyframe data; the stand-in's clips carry none.
     public class AnimationClip : Object
     {
-        public float length { get; internal set; }
-        public WrapMode wrapMode { get; set; }
+        public float length => 0f;
     }
 
     public sealed class AnimationState
     {
-        internal bool m_Playing;
-        internal float m_StartTime, m_TimeAtStart;
+        [NonSerialized] internal bool m_Playing;
+        [NonSerialized] float m_StartTime, m_TimeAtStart;
 
         public AnimationClip clip { get; internal set; }
         public string name { get; set; }
-        public bool enabled { get => m_Playing; set { if (value && !m_Playing) Begin(); m_Playing = value; } }
-        public float weight { get; set; } = 1f;
         public float speed { get; set; } = 1f;
         public int layer { get; set; }
         public float length => clip != null ? clip.length : 0f;
@@ -33,17 +30,13 @@ namespace UnityEngine
             set { m_TimeAtStart = value; m_StartTime = Time.time; }
         }
 
-        // A non-looping state ends once its clip has played through.
+        // A state stops once its clip has played through.
         internal bool Running
         {
             get
             {
-                if (!m_Playing) return false;
-                WrapMode w = clip != null ? clip.wrapMode : WrapMode.Default;
-                if (w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever) return true;
-                if (speed >= 0f ? time < length : time > 0f) return true;
-                m_Playing = false;
-                return false;
+                if (m_Playing && !(speed >= 0f ? time < length : time > 0f)) m_Playing = false;
+                return m_Playing;
             }
         }
     }
@@ -85,7 +78,6 @@ namespace UnityEngine
         }
 
         public void Stop() { foreach (var s in m_States) s.m_Playing = false; }
-        public void Stop(string name) { var s = this[name]; if (s != null) s.m_Playing = false; }
     }
 
     public class RuntimeAnimatorController : Object
@@ -99,23 +91,21 @@ namespace UnityEngine
     public struct AnimatorClipInfo
     {
         public AnimationClip clip { get; internal set; }
-        public float weight { get; internal set; }
     }
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
-        readonly Dictionary<int, float> m_LayerWeights = new Dictionary<int, float>();
+        // Parameters, layer weights and the current state are runtime state: a copy starts from the defaults.
+        [NonSerialized] readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
+        [NonSerialized] readonly Dictionary<int, float> m_LayerWeights = new Dictionary<int, float>();
+        [NonSerialized] string m_State;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public Avatar avatar { get; set; }
-        public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }
         // No pose is evaluated, so root motion never moves.
         public Vector3 deltaPosition => Vector3.zero;
         public Quaternion deltaRotation => Quaternion.identity;
         public int layerCount => runtimeAnimatorController != null ? 1 : 0;
-        string m_State;
 
         T Get<T>(string name) => m_Params.TryGetValue(name, out var v) && v is T t ? t : default;
         public void SetFloat(string name, float value) => m_Params[name] = value;

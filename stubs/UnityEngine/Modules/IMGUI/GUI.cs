@@ -12,24 +12,14 @@ namespace UnityEngine
 
         public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
-        public static void Label(Rect position, GUIContent content) { }
         public static void Label(Rect position, GUIContent content, GUIStyle style) { }
-        public static void Label(Rect position, Texture image) { }
-        public static void Box(Rect position, string text) { }
         public static void Box(Rect position, string text, GUIStyle style) { }
         public static void DrawTexture(Rect position, Texture image) { }
         public static bool Button(Rect position, string text) => false;
         public static bool Button(Rect position, string text, GUIStyle style) => false;
-        public static bool Button(Rect position, GUIContent content, GUIStyle style) => false;
-        public static bool Button(Rect position, Texture image) => false;
-        public static bool Button(Rect position, Texture image, GUIStyle style) => false;
         public static bool Toggle(Rect position, bool value, string text) => value;
         public static bool Toggle(Rect position, bool value, string text, GUIStyle style) => value;
-        public static string TextField(Rect position, string text) => text;
-        public static string TextField(Rect position, string text, int maxLength) => text;
         public static string TextField(Rect position, string text, int maxLength, GUIStyle style) => text;
-        public static string TextField(Rect position, string text, GUIStyle style) => text;
-        public static string PasswordField(Rect position, string password, char maskChar) => password;
         public static string PasswordField(Rect position, string password, char maskChar, GUIStyle style) => password;
         public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) => scrollPosition;
         public static void EndScrollView() { }
@@ -47,7 +37,6 @@ namespace UnityEngine
     public class GUIContent
     {
         public string text { get; set; } = "";
-        public GUIContent() { }
         public GUIContent(string text) { this.text = text; }
     }
 
@@ -68,7 +57,7 @@ namespace UnityEngine
         public GUIStyleState normal { get; set; } = new GUIStyleState();
 
         // No glyph metrics exist here: text is measured with a fixed advance of half the font size and a line height of 1.2 times it.
-        float Size => fontSize > 0 ? fontSize : font != null && font.fontSize > 0 ? font.fontSize : 13f;
+        float Size => fontSize > 0 ? fontSize : 13f;
         float LineHeight => Mathf.Round(Size * 1.2f);
 
         public Vector2 CalcSize(GUIContent content)
@@ -89,16 +78,13 @@ namespace UnityEngine
         }
     }
 
-    public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8, Used = 12 }
+    public enum EventType { Repaint = 7 }
 
     public class Event
     {
         public static Event current { get; set; }
         public EventType type { get; set; }
         public KeyCode keyCode { get; set; }
-        public Vector2 mousePosition { get; set; }
-        public Vector2 delta { get; set; }
-        public void Use() => type = EventType.Used;
     }
 
     public static class Gizmos
@@ -112,7 +98,6 @@ namespace UnityEngine
         public static void DrawCube(Vector3 center, Vector3 size) { }
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
         public static void DrawIcon(Vector3 center, string name) { }
-        public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
         public static void DrawFrustum(Vector3 center, float fov, float maxRange, float minRange, float aspect) { }
     }
 }

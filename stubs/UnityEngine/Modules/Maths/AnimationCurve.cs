@@ -8,9 +8,7 @@ namespace UnityEngine
     {
         public float time, value, inTangent, outTangent;
 
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0f; }
     }
 
     [Serializable]
@@ -25,7 +23,6 @@ namespace UnityEngine
             get => (Keyframe[])m_Keys.Clone();
             set { m_Keys = (Keyframe[])(value ?? new Keyframe[0]).Clone(); Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time)); }
         }
-        public int length => m_Keys.Length;
 
         public static AnimationCurve Constant(float timeStart, float timeEnd, float value) =>
             new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value));

@@ -4,17 +4,9 @@ using System;
 namespace UnityEngine
 {
     [Serializable]
-    public struct Matrix4x4 : IEquatable<Matrix4x4>
+    public struct Matrix4x4
     {
         public float m00, m10, m20, m30, m01, m11, m21, m31, m02, m12, m22, m32, m03, m13, m23, m33;
-
-        public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
-        {
-            m00 = column0.x; m10 = column0.y; m20 = column0.z; m30 = column0.w;
-            m01 = column1.x; m11 = column1.y; m21 = column1.z; m31 = column1.w;
-            m02 = column2.x; m12 = column2.y; m22 = column2.z; m32 = column2.w;
-            m03 = column3.x; m13 = column3.y; m23 = column3.z; m33 = column3.w;
-        }
 
         public float this[int row, int column]
         {
@@ -130,14 +122,5 @@ namespace UnityEngine
             m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
             m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
 
-        public static bool operator ==(Matrix4x4 a, Matrix4x4 b) => a.Equals(b);
-        public static bool operator !=(Matrix4x4 a, Matrix4x4 b) => !a.Equals(b);
-        public bool Equals(Matrix4x4 o)
-        {
-            for (int i = 0; i < 16; i++) if (this[i] != o[i]) return false;
-            return true;
-        }
-        public override bool Equals(object other) => other is Matrix4x4 m && Equals(m);
-        public override int GetHashCode() => GetColumn(0).GetHashCode() ^ (GetColumn(1).GetHashCode() << 2) ^ (GetColumn(2).GetHashCode() >> 2) ^ (GetColumn(3).GetHashCode() >> 1);
     }
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
             get => ToEuler(this);
             set => this = Euler(value);
         }
-        public Quaternion normalized => Normalize(this);
         public void Normalize() => this = Normalize(this);
 
         public static Quaternion Normalize(Quaternion q)
@@ -58,7 +57,7 @@ namespace UnityEngine
             }
             return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
         }
-        static float Wrap(float a) { a %= 360f; if (a < 0f) a += 360f; return a >= 360f ? 0f : a; }
+        static float Wrap(float a) { a %= 360f; if (a < 0f) a += 360f; return a >= 360f ? 0f : a + 0f; }
 
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {

@@ -26,13 +26,11 @@ namespace UnityEngine
         public static Vector3 left => new Vector3(-1f, 0f, 0f);
         public static Vector3 right => new Vector3(1f, 0f, 0f);
         public static Vector3 forward => new Vector3(0f, 0f, 1f);
-        public static Vector3 back => new Vector3(0f, 0f, -1f);
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
         public float sqrMagnitude => x * x + y * y + z * z;
         public Vector3 normalized => Normalize(this);
 
-        public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
         public void Normalize() => this = Normalize(this);
         public void Scale(Vector3 scale) { x *= scale.x; y *= scale.y; z *= scale.z; }
 
@@ -104,13 +102,19 @@ namespace UnityEngine
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
         {
             float dt = Time.deltaTime;
-            for (int i = 0; i < 3; i++)
+            smoothTime = Mathf.Max(0.0001f, smoothTime);
+            float omega = 2f / smoothTime, x = omega * dt, exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
+            Vector3 originalTo = target, change = current - target;
+            target = current - change;
+            Vector3 temp = (currentVelocity + omega * change) * dt;
+            currentVelocity = (currentVelocity - omega * temp) * exp;
+            Vector3 output = target + (change + temp) * exp;
+            if (Dot(originalTo - current, output - originalTo) > 0f)
             {
-                float v = currentVelocity[i];
-                current[i] = Mathf.SmoothDamp(current[i], target[i], ref v, smoothTime, Mathf.Infinity, dt);
-                currentVelocity[i] = v;
+                output = originalTo;
+                currentVelocity = (output - originalTo) / dt;
             }
-            return current;
+            return output;
         }
 
         static Vector3 OrthoNormal(Vector3 v) => Math.Abs(v.x) < 0.9f * v.magnitude ? Cross(v, right).normalized : Cross(v, up).normalized;

@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
     [Flags] public enum MeshColliderCookingOptions { None = 0, CookForFasterSimulation = 2, EnableMeshCleaning = 4, WeldColocatedVertices = 8, UseFastMidphase = 16 }
-    [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+    public enum CollisionFlags { None = 0 }
 
     public class Collider : Component
     {
@@ -138,7 +138,7 @@ namespace UnityEngine
                 Vector3 p0 = v[tris[i]], e1 = v[tris[i + 1]] - p0, e2 = v[tris[i + 2]] - p0;
                 Vector3 pv = Vector3.Cross(ray.direction, e2);
                 float det = Vector3.Dot(e1, pv);
-                if (Math.Abs(det) < 1e-12f) continue;
+                if (det < 1e-12f) continue; // back faces are not hit, as in Unity
                 Vector3 tv = ray.origin - p0;
                 float u = Vector3.Dot(tv, pv) / det;
                 if (u < 0f || u > 1f) continue;
@@ -160,7 +160,6 @@ namespace UnityEngine
         public float slopeLimit { get; set; } = 45f;
         public float stepOffset { get; set; } = 0.3f;
         public bool detectCollisions { get; set; } = true;
-        public Vector3 velocity { get; private set; }
         public bool isGrounded => false;
         internal override Bounds LocalBounds => new Bounds(center, new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f));
 
@@ -168,7 +167,6 @@ namespace UnityEngine
         public CollisionFlags Move(Vector3 motion)
         {
             transform.position += motion;
-            velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
             return CollisionFlags.None;
         }
         public bool SimpleMove(Vector3 speed)

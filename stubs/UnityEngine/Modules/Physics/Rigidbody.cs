@@ -4,8 +4,8 @@ using System;
 
 namespace UnityEngine
 {
-    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
+    public enum RigidbodyInterpolation { None, Interpolate }
+    public enum CollisionDetectionMode { Discrete = 0, ContinuousSpeculative = 3 }
 
     public class Rigidbody : Component
     {
@@ -41,7 +41,6 @@ namespace UnityEngine
         {
             if (!isKinematic) velocity += Delta(force, mode, 1f / mass);
         }
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
         public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
 
         // The centre of mass is taken at the body's origin and the inertia tensor as unit (Unity's values for a body without colliders).
@@ -83,7 +82,6 @@ namespace UnityEngine
     public class Joint : Component
     {
         public Rigidbody connectedBody { get; set; }
-        public Vector3 axis { get; set; } = Vector3.right;
     }
 
     public class HingeJoint : Joint
@@ -109,8 +107,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Vector3 relativeVelocity { get; internal set; }
         public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public Transform transform => collider != null ? collider.transform : null;
         public GameObject gameObject => collider != null ? collider.gameObject : null;
     }
 }

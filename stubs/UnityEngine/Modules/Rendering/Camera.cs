@@ -3,9 +3,9 @@ using System;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-    public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
-    [Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Nothing = 4 }
+    public enum RenderingPath { UsePlayerSettings = -1, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
+    [Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2 }
 
     public class Camera : Behaviour
     {
@@ -37,13 +37,9 @@ namespace UnityEngine
             }
         }
 
-        float? m_Aspect;
-        public float aspect
-        {
-            get { if (m_Aspect.HasValue) return m_Aspect.Value; var r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; }
-            set => m_Aspect = value;
-        }
-        public void ResetAspect() => m_Aspect = null;
+        // The aspect ratio follows the target's size, as nothing overrides it.
+        float Aspect { get { var r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; } }
+        public void ResetAspect() { }
 
         public void CopyFrom(Camera other)
         {
@@ -52,16 +48,16 @@ namespace UnityEngine
             cullingMask = other.cullingMask; layerCullSpherical = other.layerCullSpherical;
             clearFlags = other.clearFlags; backgroundColor = other.backgroundColor; targetTexture = other.targetTexture;
             renderingPath = other.renderingPath; depthTextureMode = other.depthTextureMode; allowHDR = other.allowHDR;
-            useOcclusionCulling = other.useOcclusionCulling; rect = other.rect; m_Aspect = other.m_Aspect;
+            useOcclusionCulling = other.useOcclusionCulling; rect = other.rect;
             transform.position = other.transform.position;
             transform.rotation = other.transform.rotation;
         }
 
-        Matrix4x4 m_CamToWorld => Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one);
-        public Matrix4x4 cameraToWorldMatrix => m_CamToWorld * Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1f, 1f, -1f));
+        Matrix4x4 CamToWorld => Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one);
+        public Matrix4x4 cameraToWorldMatrix => CamToWorld * Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1f, 1f, -1f));
         public Matrix4x4 worldToCameraMatrix => cameraToWorldMatrix.inverse;
-        public Matrix4x4 projectionMatrix => Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
-        readonly Matrix4x4?[] m_StereoView = new Matrix4x4?[2], m_StereoProj = new Matrix4x4?[2];
+        public Matrix4x4 projectionMatrix => Matrix4x4.Perspective(fieldOfView, Aspect, nearClipPlane, farClipPlane);
+        [NonSerialized] readonly Matrix4x4?[] m_StereoView = new Matrix4x4?[2], m_StereoProj = new Matrix4x4?[2];
         public Matrix4x4 GetStereoViewMatrix(StereoscopicEye eye) => m_StereoView[(int)eye] ?? worldToCameraMatrix;
         public Matrix4x4 GetStereoProjectionMatrix(StereoscopicEye eye) => m_StereoProj[(int)eye] ?? projectionMatrix;
         public void SetStereoViewMatrix(StereoscopicEye eye, Matrix4x4 matrix) => m_StereoView[(int)eye] = matrix;
@@ -70,7 +66,7 @@ namespace UnityEngine
         public void ResetStereoProjectionMatrices() { m_StereoProj[0] = m_StereoProj[1] = null; }
 
         // Half extents of the view at distance 1.
-        Vector2 HalfExtent { get { float t = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad * 0.5f); return new Vector2(t * aspect, t); } }
+        Vector2 HalfExtent { get { float t = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad * 0.5f); return new Vector2(t * Aspect, t); } }
 
         Vector3 ViewportToLocal(Vector3 v)
         {
@@ -107,7 +103,5 @@ namespace UnityEngine
             outCorners[2] = new Vector3(x1, y1, z);
             outCorners[3] = new Vector3(x1, y0, z);
         }
-
-        public void Render() { }
     }
 }

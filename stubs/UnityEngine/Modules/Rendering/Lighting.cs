@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): Light, LensFlare, Flare, Skybox, RenderSettings, Graphics, GL, ScalableBufferManager — values held, nothing lit or drawn.
 namespace UnityEngine
 {
-    public enum LightType { Spot, Directional, Point, Area, Rectangle = 3, Disc }
-    public enum LightShadows { None, Hard, Soft }
+    public enum LightType { Spot, Directional, Point }
+    public enum LightShadows { None = 0, Soft = 2 }
 
     public class Light : Behaviour
     {
@@ -40,19 +40,14 @@ namespace UnityEngine
         public static Color ambientLight { get => ambientSkyColor; set => ambientSkyColor = value; }
         public static float ambientIntensity { get; set; } = 1f;
         public static Light sun { get; set; }
-        public static Material skybox { get; set; }
     }
 
     public static class Graphics
     {
         public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
         public static void DrawTexture(Rect screenRect, Texture texture) { }
-        public static void DrawTexture(Rect screenRect, Texture texture, Material mat) { }
         public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder, Color color) { }
-        public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder, Color color, Material mat) { }
-        public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { }
         public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer, Camera camera, int submeshIndex) { }
     }
 
@@ -62,19 +57,14 @@ namespace UnityEngine
         public static Matrix4x4 GetGPUProjectionMatrix(Matrix4x4 proj, bool renderIntoTexture) => proj;
     }
 
+    // Dynamic resolution scales rendering buffers; nothing is rendered, so there is nothing to resize.
     public static class ScalableBufferManager
     {
-        public static float widthScaleFactor { get; private set; } = 1f;
-        public static float heightScaleFactor { get; private set; } = 1f;
-        public static void ResizeBuffers(float widthScale, float heightScale)
-        {
-            widthScaleFactor = Mathf.Clamp01(widthScale);
-            heightScaleFactor = Mathf.Clamp01(heightScale);
-        }
+        public static void ResizeBuffers(float widthScale, float heightScale) { }
     }
 }
 
 namespace UnityEngine.Rendering
 {
-    public enum GraphicsDeviceType { Direct3D11 = 2, Null = 4, OpenGLES2 = 8, OpenGLES3 = 11, Metal = 16, OpenGLCore = 17, Direct3D12 = 18, Vulkan = 21 }
+    public enum GraphicsDeviceType { Null = 4, Metal = 16, Direct3D12 = 18 }
 }

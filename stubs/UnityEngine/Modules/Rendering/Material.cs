@@ -25,7 +25,6 @@ namespace UnityEngine
         public static int globalMaximumLOD { get; set; } = int.MaxValue;
 
         public static void SetGlobalFloat(string name, float value) => s_Globals[PropertyToID(name)] = value;
-        public static void SetGlobalFloat(int nameID, float value) => s_Globals[nameID] = value;
         public static void SetGlobalColor(string name, Color value) => s_Globals[PropertyToID(name)] = value;
     }
 
@@ -54,27 +53,18 @@ namespace UnityEngine
 
         T Get<T>(int id, T fallback) => m_Props.TryGetValue(id, out var v) && v is T t ? t : fallback;
         public bool HasProperty(string name) => m_Props.ContainsKey(Shader.PropertyToID(name));
-        public bool HasProperty(int nameID) => m_Props.ContainsKey(nameID);
 
         public void SetFloat(string name, float value) => m_Props[Shader.PropertyToID(name)] = value;
-        public void SetFloat(int nameID, float value) => m_Props[nameID] = value;
         public float GetFloat(string name) => Get(Shader.PropertyToID(name), 0f);
-        public float GetFloat(int nameID) => Get(nameID, 0f);
         public void SetInt(string name, int value) => SetFloat(name, value);
         public void SetColor(string name, Color value) => m_Props[Shader.PropertyToID(name)] = value;
-        public void SetColor(int nameID, Color value) => m_Props[nameID] = value;
         public Color GetColor(string name) => Get(Shader.PropertyToID(name), default(Color));
-        public Color GetColor(int nameID) => Get(nameID, default(Color));
         public void SetVector(string name, Vector4 value) => m_Props[Shader.PropertyToID(name)] = value;
-        public void SetVector(int nameID, Vector4 value) => m_Props[nameID] = value;
         public void SetVectorArray(string name, List<Vector4> values) => m_Props[Shader.PropertyToID(name)] = values.ToArray();
         public void SetVectorArray(string name, Vector4[] values) => m_Props[Shader.PropertyToID(name)] = (Vector4[])values.Clone();
         public void SetMatrix(string name, Matrix4x4 value) => m_Props[Shader.PropertyToID(name)] = value;
-        public void SetMatrix(int nameID, Matrix4x4 value) => m_Props[nameID] = value;
         public void SetTexture(string name, Texture value) => m_Props[Shader.PropertyToID(name)] = value;
-        public void SetTexture(int nameID, Texture value) => m_Props[nameID] = value;
         public Texture GetTexture(string name) => Get<Texture>(Shader.PropertyToID(name), null);
-        public Texture GetTexture(int nameID) => Get<Texture>(nameID, null);
         public void SetTextureOffset(string name, Vector2 value) => m_Props[Shader.PropertyToID(name + "_ST.offset")] = value;
         public Vector2 GetTextureOffset(string name) => Get(Shader.PropertyToID(name + "_ST.offset"), Vector2.zero);
         public void SetTextureScale(string name, Vector2 value) => m_Props[Shader.PropertyToID(name + "_ST.scale")] = value;

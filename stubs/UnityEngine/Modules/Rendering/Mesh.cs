@@ -12,7 +12,6 @@ namespace UnityEngine
 
         public IndexFormat indexFormat { get; set; }
         public Bounds bounds { get; set; }
-        public int vertexCount => m_Vertices.Length;
 
         public Vector3[] vertices { get => (Vector3[])m_Vertices.Clone(); set { m_Vertices = (Vector3[])value.Clone(); RecalculateBounds(); } }
         public Vector2[] uv { get => (Vector2[])m_Uv.Clone(); set => m_Uv = (Vector2[])value.Clone(); }
@@ -28,7 +27,7 @@ namespace UnityEngine
             set { var a = new int[value][]; for (int i = 0; i < value; i++) a[i] = i < m_Triangles.Length ? m_Triangles[i] : new int[0]; m_Triangles = a; }
         }
 
-        public void RecalculateBounds()
+        void RecalculateBounds()
         {
             if (m_Vertices.Length == 0) { bounds = default; return; }
             var b = new Bounds(m_Vertices[0], Vector3.zero);

@@ -4,7 +4,7 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+    public enum ShadowCastingMode { Off = 0, On = 1, ShadowsOnly = 3 }
     public enum IndexFormat { UInt16, UInt32 }
 }
 
@@ -16,7 +16,6 @@ namespace UnityEngine
         readonly HashSet<Material> m_Owned = new HashSet<Material>();
 
         public bool enabled { get; set; } = true;
-        public bool isVisible => false;
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
         public bool receiveShadows { get; set; } = true;
         public string sortingLayerName { get; set; } = "Default";
@@ -60,7 +59,6 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh { get; set; }
-        public Transform[] bones { get; set; } = new Transform[0];
         internal override Bounds? LocalBounds => sharedMesh?.bounds;
     }
 
@@ -78,25 +76,19 @@ namespace UnityEngine
         public void SetPositions(Vector3[] positions) { positionCount = positions.Length; positions.CopyTo(m_Positions, 0); }
         public float widthMultiplier { get; set; } = 1f;
         public AnimationCurve widthCurve { get; set; } = AnimationCurve.Constant(0f, 1f, 1f);
-        public float startWidth { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
     }
 
     public class TrailRenderer : Renderer
     {
-        public float time { get; set; } = 5f;
-        public float widthMultiplier { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public bool emitting { get; set; } = true;
         public void Clear() { }
     }
 
     public class MeshFilter : Component
     {
         Mesh m_Mesh;
-        bool m_Owned;
+        [System.NonSerialized] bool m_Owned;
         public Mesh sharedMesh { get => m_Mesh; set { m_Mesh = value; m_Owned = false; } }
         public Mesh mesh
         {

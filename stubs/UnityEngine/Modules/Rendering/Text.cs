@@ -4,14 +4,13 @@ using System.Text;
 namespace UnityEngine
 {
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum FontStyle { Normal = 0, Italic = 2 }
     public enum HorizontalWrapMode { Wrap, Overflow }
     public enum VerticalWrapMode { Truncate, Overflow }
 
     public class TextAsset : Object
     {
         readonly byte[] m_Bytes;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text); }
         public string text => Encoding.UTF8.GetString(m_Bytes);
         public byte[] bytes => (byte[])m_Bytes.Clone();
@@ -20,8 +19,5 @@ namespace UnityEngine
 
     public class Font : Object
     {
-        public Font() { }
-        public Font(string name) { this.name = name; }
-        public int fontSize { get; set; }
     }
 }

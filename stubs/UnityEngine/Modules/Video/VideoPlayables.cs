@@ -2,7 +2,7 @@
 // Video play state and time follow Time; nothing is decoded or shown. The end-of-clip event fires when the player is next looked at.
 namespace UnityEngine.Video
 {
-    public enum VideoRenderMode { CameraFarPlane, CameraNearPlane, RenderTexture, MaterialOverride, APIOnly }
+    public enum VideoRenderMode { CameraFarPlane = 0, CameraNearPlane = 1, MaterialOverride = 3 }
 
     public sealed class VideoClip : Object
     {
@@ -47,7 +47,7 @@ namespace UnityEngine.Video
 
 namespace UnityEngine.Playables
 {
-    public enum PlayState { Paused, Playing, Delayed }
+    public enum PlayState { Paused, Playing }
 
     // No timeline asset exists in the stand-in, and a director without one has nothing to play: it stays paused.
     public class PlayableDirector : Behaviour

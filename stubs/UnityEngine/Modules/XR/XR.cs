@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.XR
 {
-    public enum XRNode { LeftEye, RightEye, CenterEye, Head, LeftHand, RightHand, GameController, TrackingReference, HardwareTracker }
+    public enum XRNode { Head = 3, LeftHand = 4, RightHand = 5 }
 
     public struct XRNodeState
     {

@@ -1,0 +1,76 @@
+// Unity's part of loading a scene object: before Awake, every serialized field the scene would have set holds a
+// value. Art and prefabs are not here, so each empty inspector field gets a blank placeholder of its type.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Object = UnityEngine.Object;
+
+namespace Player
+{
+    public static class Placeholders
+    {
+        const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        // Adds a component of type T to an inactive object and fills its empty inspector fields, so that its Awake
+        // (run when the object is activated) finds them set, as in a loaded scene.
+        public static T Add<T>(GameObject go, Action<T> setup = null) where T : Component
+        {
+            var c = go.GetComponent<T>() ?? go.AddComponent<T>();
+            Fill(c);
+            setup?.Invoke(c);
+            return c;
+        }
+
+        // Fills the empty serialized fields of obj (public or [SerializeField], not [NonSerialized]; [HideInInspector] ones are serialized too).
+        public static void Fill(object obj)
+        {
+            for (var t = obj.GetType(); t != null && t.Assembly.GetName().Name == "Assembly-CSharp"; t = t.BaseType)
+                foreach (var f in t.GetFields(Fields | BindingFlags.DeclaredOnly))
+                {
+                    if (!IsSerialized(f) || f.GetValue(obj) != null && !(f.GetValue(obj) is Object o && !o)) continue;
+                    var value = Make(f.FieldType, f.Name);
+                    if (value != null) f.SetValue(obj, value);
+                }
+        }
+
+        static bool IsSerialized(FieldInfo f) =>
+            !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute))
+            && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
+
+        // A blank value of type t, as an empty scene slot or a missing asset would be filled; null for game types.
+        public static object Make(Type t, string name)
+        {
+            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+            if (t == typeof(string)) return "";
+            var fromString = t.GetMethod("op_Implicit", new[] { typeof(string) });
+            if (fromString != null && fromString.ReturnType == t) return fromString.Invoke(null, new object[] { "" });
+            if (t == typeof(GameObject))
+                return name.Contains("Prefab") ? ResourceRegistry.NewPrefab(name) : new GameObject(name);
+            if (typeof(Component).IsAssignableFrom(t))
+                return IsEngineType(t) && !t.IsAbstract ? new GameObject(name).AddComponent(t) : null;
+            if (t == typeof(Texture2D) || t == typeof(Texture)) return new Texture2D(2, 2) { name = name };
+            if (t == typeof(Sprite)) return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+            if (typeof(ScriptableObject).IsAssignableFrom(t)) return t.IsAbstract ? null : Activator.CreateInstance(t, true);
+            if (typeof(Object).IsAssignableFrom(t))
+            {
+                if (!IsEngineType(t) || t.IsAbstract) return null;
+                var o = (Object)(t.GetConstructor(Fields, null, Type.EmptyTypes, null)?.Invoke(null) ?? FormatterServices.GetUninitializedObject(t));
+                o.name = name;
+                return o;
+            }
+            if (t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute)) && t.GetConstructor(Type.EmptyTypes) != null
+                && !typeof(Delegate).IsAssignableFrom(t) && !typeof(IEnumerable).IsAssignableFrom(t))
+                return Activator.CreateInstance(t);
+            return null;
+        }
+
+        // The engine's and the plug-ins' types get placeholders; the game's own (PL...) are set up by the scenes.
+        static bool IsEngineType(Type t) => t.Assembly.GetName().Name == "UnityEngine" || !t.Name.StartsWith("PL");
+    }
+}
