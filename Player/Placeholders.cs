@@ -16,26 +16,26 @@ namespace Player
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-        // Adds a component of type T to an inactive object and fills its empty inspector fields, so that its Awake
-        // (run when the object is activated) finds them set, as in a loaded scene.
-        public static T Add<T>(GameObject go, Action<T> setup = null) where T : Component
-        {
-            var c = go.GetComponent<T>() ?? go.AddComponent<T>();
-            Fill(c);
-            setup?.Invoke(c);
-            return c;
-        }
-
         // Fills the empty serialized fields of obj (public or [SerializeField], not [NonSerialized]; [HideInInspector] ones are serialized too).
+        // A scene object's placeholders are its children (so they share its scene, and DontDestroyOnLoad, as referenced parts do).
         public static void Fill(object obj)
         {
+            var owner = (obj as Component)?.transform;
             for (var t = obj.GetType(); t != null && t.Assembly.GetName().Name == "Assembly-CSharp"; t = t.BaseType)
                 foreach (var f in t.GetFields(Fields | BindingFlags.DeclaredOnly))
                 {
                     if (!IsSerialized(f) || f.GetValue(obj) != null && !(f.GetValue(obj) is Object o && !o)) continue;
-                    var value = Make(f.FieldType, f.Name);
+                    var value = Make(f.FieldType, f.Name, owner);
                     if (value != null) f.SetValue(obj, value);
                 }
+        }
+
+        // n blank placeholders of type T (an array the scene fills with n items), children of owner.
+        public static T[] Many<T>(int n, string name, Component owner = null) where T : class
+        {
+            var items = new T[n];
+            for (int i = 0; i < n; i++) items[i] = (T)Make(typeof(T), name + i, owner?.transform);
+            return items;
         }
 
         static bool IsSerialized(FieldInfo f) =>
@@ -43,7 +43,7 @@ namespace Player
             && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
 
         // A blank value of type t, as an empty scene slot or a missing asset would be filled; null for game types.
-        public static object Make(Type t, string name)
+        public static object Make(Type t, string name, Transform owner = null)
         {
             if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
@@ -51,9 +51,9 @@ namespace Player
             var fromString = t.GetMethod("op_Implicit", new[] { typeof(string) });
             if (fromString != null && fromString.ReturnType == t) return fromString.Invoke(null, new object[] { "" });
             if (t == typeof(GameObject))
-                return name.Contains("Prefab") ? ResourceRegistry.NewPrefab(name) : new GameObject(name);
+                return name.Contains("Prefab") ? ResourceRegistry.NewPrefab(name) : Part(name, owner);
             if (typeof(Component).IsAssignableFrom(t))
-                return IsEngineType(t) && !t.IsAbstract ? new GameObject(name).AddComponent(t) : null;
+                return IsEngineType(t) && !t.IsAbstract ? Part(name, owner).AddComponent(t) : null;
             if (t == typeof(Texture2D) || t == typeof(Texture)) return new Texture2D(2, 2) { name = name };
             if (t == typeof(Sprite)) return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
             if (typeof(ScriptableObject).IsAssignableFrom(t)) return t.IsAbstract ? null : Activator.CreateInstance(t, true);
@@ -68,6 +68,17 @@ namespace Player
                 && !typeof(Delegate).IsAssignableFrom(t) && !typeof(IEnumerable).IsAssignableFrom(t))
                 return Activator.CreateInstance(t);
             return null;
+        }
+
+        // A part of a scene object: its child (a UI element under a canvas has a RectTransform).
+        public static GameObject Part(string name, Transform owner)
+        {
+            var go = new GameObject(name);
+            if (owner == null) return go;
+            go.transform.SetParent(owner, false);
+            for (var t = owner; t != null; t = t.parent)
+                if (t.GetComponent<Canvas>() != null) { go.AddComponent<RectTransform>(); break; }
+            return go;
         }
 
         // The engine's and the plug-ins' types get placeholders; the game's own (PL...) are set up by the scenes.

@@ -29,7 +29,10 @@ namespace Player
             }
             Console.WriteLine("Player: main menu open after " + Time.frameCount + " frames");
             for (int i = 0; i < frames && !PlayerLoop.QuitRequested; i++) PlayerLoop.RunFrame();
-            return PlayerLoop.ExceptionCount == 0 ? 0 : 1;
+            Console.WriteLine("Player: stopped after " + Time.frameCount + " frames");
+            if (PlayerLoop.ExceptionCount == 0) return 0;
+            Console.Error.WriteLine("Player: " + PlayerLoop.ExceptionCount + " exception(s) from game code");
+            return 1;
         }
 
         // Points the game at its files — Application.dataPath is src/ (StreamingAssets, Resources), the options file
@@ -56,9 +59,10 @@ namespace Player
             return Path.Combine(dir.FullName, "src");
         }
 
-        // The main menu scene is loaded, its menu UI is up and the menu controller is enabled.
+        // The main menu scene is loaded, the menu controller is enabled and the main menu UI shows (PLUIMainMenu shows
+        // its visuals once the menu is enabled, the game is in pre-game and no video plays).
         public static bool MainMenuOpen() =>
-            SceneManager.GetActiveScene().buildIndex == PLGlobal.MainMenuLevelID && PLUIMainMenu.Instance != null
-            && PLNetworkManager.Instance != null && PLNetworkManager.Instance.MainMenu != null && PLNetworkManager.Instance.MainMenu.MainMenuEnabled;
+            SceneManager.GetActiveScene().buildIndex == PLGlobal.MainMenuLevelID && PLNetworkManager.Instance != null
+            && PLNetworkManager.Instance.MainMenu.MainMenuEnabled && PLUIMainMenu.Instance != null && PLUIMainMenu.Instance.MainMenuVisuals.activeSelf;
     }
 }

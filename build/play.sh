@@ -3,4 +3,4 @@
 set -euo pipefail
 cd "$(dirname "$0")/.."
 dotnet build Player/Player.csproj -nologo -v q -clp:ErrorsOnly >&2
-exec mono Player/bin/Debug/Player.exe "$@"
+exec mono --debug Player/bin/Debug/Player.exe "$@"

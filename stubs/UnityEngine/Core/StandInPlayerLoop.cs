@@ -14,7 +14,8 @@ namespace UnityEngine.StandIn
         // Set by Application.Quit; the Player stops running frames when it sees it.
         public static bool QuitRequested { get; set; }
 
-        // One frame: time, scene loads, Start, FixedUpdate, Update, coroutines, LateUpdate, end-of-frame coroutines, destroys.
+        // One frame: time, scene loads, Start, FixedUpdate, Update, coroutines, LateUpdate, OnGUI (one Repaint event),
+        // end-of-frame coroutines, destroys.
         public static void RunFrame()
         {
             Time.Advance(FrameStep);
@@ -30,6 +31,8 @@ namespace UnityEngine.StandIn
             Engine.RunUpdates("Update");
             Engine.ResumeCoroutines(false);
             Engine.RunUpdates("LateUpdate");
+            Event.current = new Event { type = EventType.Repaint };
+            try { Engine.RunUpdates("OnGUI"); } finally { Event.current = null; }
             Engine.ResumeCoroutines(true);
             Engine.ProcessDestroys();
             Input.EndFrame();
