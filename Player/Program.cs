@@ -36,13 +36,14 @@ namespace Player
         }
 
         // Points the game at its files — Application.dataPath is src/ (StreamingAssets, Resources), the options file
-        // and saves go to the working folder, data — loads the first scene and runs frames until the main menu is
-        // open; false if it isn't within the limit.
+        // and saves go to the working folder, data — connects the machine's mouse, loads the first scene and runs frames
+        // until the main menu is open; false if it isn't within the limit.
         public static bool Boot(string data)
         {
             Directory.CreateDirectory(data);
             Directory.SetCurrentDirectory(data);
             Settings.DataPath = SourceFolder();
+            InputState.AddDevice(new UnityEngine.InputSystem.Mouse());
             foreach (var file in Directory.GetFiles(Path.Combine(Settings.DataPath, "Resources")))
                 ResourceRegistry.Register(Path.GetFileNameWithoutExtension(file), new TextAsset(File.ReadAllText(file)));
             Scenes.Register();

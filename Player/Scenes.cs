@@ -12,7 +12,7 @@ using Valve.VR;
 
 namespace Player
 {
-    public static class Scenes
+    public static partial class Scenes
     {
         // Player classes (captain, pilot, scientist, weapons, engineer): the length of the per-class inspector arrays.
         const int Classes = 5;
@@ -92,6 +92,8 @@ namespace Player
             dbm.DBM_InputField_Prefab = Prefab("DBM_InputField_Prefab", typeof(RectTransform), typeof(InputField));
             Child(ui, "PLVirtualCursor", typeof(PLVirtualCursor));
             Child(ui, "PLVirtualKeyboard", typeof(PLVirtualKeyboard));
+
+            BuildSettingsMenus();
 
             Obj("PLIntro", typeof(PLIntro));
             ActivateBuilt();

@@ -93,7 +93,7 @@ public class PLXMLOptionsIO : MonoBehaviour
             {
                 xmlDoc.Load(xmlFileName);
             }
-            catch(System.IO.FileNotFoundException)
+            catch(System.Exception)
             {
                 loadFromFile = false;
             }

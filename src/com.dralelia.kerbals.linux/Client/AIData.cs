@@ -1,5 +1,5 @@
 public class AIData
 {
-    public int Version = 0;
+    public int Version = PLAIIO.CurrentAIFileVersion;
     public AIDataIndividual[] ClassData = new AIDataIndividual[4];
 }
