@@ -1,7 +1,7 @@
-// Scene 0's settings screens (video, audio, game, controls, VR and the top bar that switches between them): the
-// game's PLUIMenu components on canvases kept across scenes, with what the scene sets on them — the dropdowns (the
-// game's own widget) and their fixed option lists, the buttons' graphics, slider ranges the code doesn't set, and
-// the prefabs the controls screen builds its rows from.
+// Scene 0's settings screens (video, audio, game, controls, VR and the top bar that switches between them) and the
+// play screen: the game's PLUIMenu components on canvases kept across scenes, with what the scene sets on them — the
+// dropdowns (the game's own widget) and their fixed option lists, the buttons' graphics, slider ranges the code
+// doesn't set, and the prefabs the controls screen builds its rows from.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -18,29 +18,31 @@ namespace Player
             // Option lists by index: quality levels (emergency low .. ultra), anti-aliasing types, shadow qualities,
             // texture sizes, frame rate limits (none, 240, 144, 90, 60, 30) and frame buffer scales (50% .. 100%).
             var video = Menu<PLUIVideoSettingsMenu>();
-            video.GraphicsDropdown = Dropdown(video, "GraphicsDropdown", 5);
-            video.ResolutionDropdown = Dropdown(video, "ResolutionDropdown", 0);
-            video.SMAADropdown = Dropdown(video, "SMAADropdown", 5);
-            video.LightingDropdown = Dropdown(video, "LightingDropdown", 4);
-            video.TexturesDropdown = Dropdown(video, "TexturesDropdown", 4);
-            video.FramerateDropdown = Dropdown(video, "FramerateDropdown", 6);
-            video.FrameBufferScalingDropdown = Dropdown(video, "FrameBufferScalingDropdown", 6);
+            video.GraphicsDropdown = Dropdown(video.Visuals, "GraphicsDropdown", 5);
+            video.ResolutionDropdown = Dropdown(video.Visuals, "ResolutionDropdown", 0);
+            video.SMAADropdown = Dropdown(video.Visuals, "SMAADropdown", 5);
+            video.LightingDropdown = Dropdown(video.Visuals, "LightingDropdown", 4);
+            video.TexturesDropdown = Dropdown(video.Visuals, "TexturesDropdown", 4);
+            video.FramerateDropdown = Dropdown(video.Visuals, "FramerateDropdown", 6);
+            // The frame buffer scaling row (shown only on the graphics APIs that scale buffers).
+            var scalingRow = Child(video.Visuals, "FrameBufferScalingRow");
+            video.FrameBufferScalingDropdown = Dropdown(scalingRow, "FrameBufferScalingDropdown", 6);
 
             var audio = Menu<PLUIAudioSettingsMenu>();
-            audio.CaptureDeviceDropdown = Dropdown(audio, "CaptureDeviceDropdown", 0);
+            audio.CaptureDeviceDropdown = Dropdown(audio.Visuals, "CaptureDeviceDropdown", 0);
 
             var game = Menu<PLUIGameSettingsMenu>();
             game.SteamProfileHiddenCheckboxBG = game.SteamProfileHidden.gameObject.AddComponent<Image>();
 
             var vr = Menu<PLUIVRSettings>();
-            vr.VRControlMethod = Dropdown(vr, "VRControlMethod", 2);
-            vr.VRSetupType = Dropdown(vr, "VRSetupType", 2);
+            vr.VRControlMethod = Dropdown(vr.Visuals, "VRControlMethod", 2);
+            vr.VRSetupType = Dropdown(vr.Visuals, "VRSetupType", 2);
             vr.SnapTurnAngle.maxValue = 90f;
             vr.RenderScale.maxValue = 2f;
 
             var controls = Menu<PLUIControlsMenu>();
-            controls.JoystickDropdown = Dropdown(controls, "JoystickDropdown", 0);
-            controls.AxisDropdown = Dropdown(controls, "AxisDropdown", 0);
+            controls.JoystickDropdown = Dropdown(controls.Visuals, "JoystickDropdown", 0);
+            controls.AxisDropdown = Dropdown(controls.Visuals, "AxisDropdown", 0);
             controls.MouseScrollwheelSens.maxValue = 2f;
             controls.ActionUIElementPrefab = Prefab("ActionUIElementPrefab", typeof(RectTransform));
             Child(controls.ActionUIElementPrefab, "Label", typeof(RectTransform), typeof(Text));
@@ -53,14 +55,18 @@ namespace Player
             Child(controls.ControllerButtonPrefab, "Enabled", typeof(RectTransform), typeof(Toggle));
             controls.ActionUIDoubleDropdownPrefab_OculusVR = DoubleDropdownPrefab("ActionUIDoubleDropdownPrefab_OculusVR");
             controls.ActionUIDoubleDropdownPrefab_SteamVR = DoubleDropdownPrefab("ActionUIDoubleDropdownPrefab_SteamVR");
+
+            // The play screen (crew list, sorted by one of three modes), which the player-name prompt continues to.
+            var play = Menu<PLUIPlayMenu>();
+            play.SortModeButtons = Placeholders.Many<Button>(3, "SortModeButton", play);
         }
 
         static T Menu<T>() where T : PLUIMenu =>
             Obj(typeof(T).Name, typeof(Canvas), typeof(CanvasScaler), typeof(T), typeof(PLDontDestroyOnLoad)).GetComponent<T>();
 
-        static PLUI_Dropdown Dropdown(Component menu, string name, int options)
+        static PLUI_Dropdown Dropdown(GameObject parent, string name, int options)
         {
-            var dropdown = Child(menu.gameObject, name, typeof(PLUI_Dropdown)).GetComponent<PLUI_Dropdown>();
+            var dropdown = Child(parent, name, typeof(PLUI_Dropdown)).GetComponent<PLUI_Dropdown>();
             for (int i = 0; i < options; i++) dropdown.options.Add(new PLUI_Dropdown.OptionData(i.ToString(), ""));
             return dropdown;
         }

@@ -3,6 +3,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.Game;
@@ -40,17 +43,275 @@ namespace Tests
             Assert.IsType<PLPhotonReconnectMenu>(Top);
         }
 
+        [Fact]
+        public void PlayWithoutANameAsksForOneAndSavesIt()
+        {
+            var data = BootReturning();
+            PLUIMainMenu.Instance.ClickPlay();
+            Assert.IsType<PLInputPlayerNameMenu>(Top);
+            Click("Continue");
+            Assert.IsType<PLInputPlayerNameMenu>(Top);
+
+            Type("Nova");
+            Click("Continue");
+            Assert.IsType<PLJoinGameMenu>(Top);
+            Assert.DoesNotContain(Menus.ActiveMenus, m => m is PLInputPlayerNameMenu);
+            Until(() => Saved(data, "PlayerName") == "Nova");
+        }
+
+        [Fact]
+        public void ValuesChangedInTheSettingsScreensAreWrittenAndReadBackByTheNextBoot()
+        {
+            var data = BootReturning();
+            PLUIMainMenu.Instance.ClickOptions();
+            Assert.IsType<PLVideoSettingsMenu>(Top);
+            var video = PLUIVideoSettingsMenu.Instance;
+            Frames(30);
+            video.GraphicsDropdown.value = 4;
+            Assert.Equal("8", Options.GetStringValue("PixelLightCount"));
+            video.FOVSlider.value = 95f;
+            video.Apply();
+            Assert.Equal(4, QualitySettings.GetQualityLevel());
+            Frames(2);
+            PLUISettingsTopBar.Instance.ClickNav(1);
+            Assert.IsType<PLAudioSettingsMenu>(Top);
+            Frames(2);
+            PLUIAudioSettingsMenu.Instance.MusicSlider.value = 0.8f;
+            Frames(2);
+            PLUISettingsTopBar.Instance.ClickNav(2);
+            Frames(2);
+            PLUIGameSettingsMenu.Instance.GameNameInput.text = "Nova";
+            PLUIGameSettingsMenu.Instance.AutoSave.isOn = false;
+            Frames(2);
+            PLUISettingsTopBar.Instance.ClickNav(4);
+            Assert.IsType<PLVRSettings>(Top);
+            Frames(2);
+            PLUIVRSettings.Instance.SnapTurnAngle.value = 30f;
+            Frames(2);
+            Until(() => Saved(data, "VRSnapTurnAngle") == "30.000");
+
+            BootReturning(d => Copy(data, d, "settings.xml"));
+            Assert.Equal("95", Options.GetStringValue("FieldOfView"));
+            Assert.Equal(4, QualitySettings.GetQualityLevel());
+            Assert.Equal(0.8f, Options.GetFloatValue("VolumeMusic"));
+            Assert.Equal("Nova", Options.GetStringValue("PlayerName"));
+            Assert.Equal("false", Options.GetStringValue("Autosave"));
+            Assert.Equal(30f, Options.GetFloatValue("VRSnapTurnAngle"));
+            PLUIMainMenu.Instance.ClickOptions();
+            Assert.Equal(95f, PLUIVideoSettingsMenu.Instance.FOVSlider.value);
+        }
+
+        [Fact]
+        public void OutOfRangeOptionsAreResetAndAnUnreadableSettingsFileFallsBackToDefaults()
+        {
+            Boot(d => File.WriteAllText(Path.Combine(d, "settings.xml"),
+                "<playerInfo><StringOptions><PostProcessAntiAliasingType>7</PostProcessAntiAliasingType><PixelLightCount>12</PixelLightCount>"
+                + "<FieldOfView>100</FieldOfView><ResX>1024</ResX><ResY>768</ResY><RefreshRate>60</RefreshRate></StringOptions>"
+                + "<FloatOptions><ScreenTilt>-1.000</ScreenTilt></FloatOptions></playerInfo>"));
+            Assert.Equal("0", Options.GetStringValue("PostProcessAntiAliasingType"));
+            Assert.Equal("8", Options.GetStringValue("PixelLightCount"));
+            Assert.Equal(0.5f, Options.GetFloatValue("ScreenTilt"));
+            Assert.Equal("100", Options.GetStringValue("FieldOfView"));
+
+            var data = Boot(d => File.WriteAllText(Path.Combine(d, "settings.xml"), "<playerInfo><StringOptions><FieldOfView>100"));
+            Assert.Equal("80", Options.GetStringValue("FieldOfView"));
+            Assert.Contains(Menus.ActiveMenus, m => m is PLRegionSelect);
+            Until(() => Saved(data, "FieldOfView") == "80");
+        }
+
+        [Fact]
+        public void ARebindingIsUsedSavedAsAProfileAndLoadedBack()
+        {
+            var data = BootReturning();
+            InputState.AddDevice(new Keyboard());
+            PLUIMainMenu.Instance.ClickOptions();
+            PLUISettingsTopBar.Instance.ClickNav(3);
+            Assert.IsType<PLControlsMenu>(Top);
+            var controls = PLUIControlsMenu.Instance;
+            Frames(2);
+            Press(controls.DisplayedControllerElements.First(e => e.Controller.m_Name == "Keyboard + Mouse").Button);
+            Press(controls.DisplayedActionUIElements.First(e => e.Action.ID == "flashlight").Buttons[0].Button);
+            Assert.Equal("flashlight", controls.ActionToEdit.ID);
+            Press(controls.DisplayedEditActionUIElementButtons_Keys[0].Button);
+            InputState.Press(KeyCode.J);
+            Frames(1);
+            InputState.Release(KeyCode.J);
+            Assert.Equal("j", controls.ActionToEdit.Keys[0].ID);
+            controls.ClearEditAction();
+            Assert.Contains("id=\"j\"", File.ReadAllText(Path.Combine(data, "default.bindings")));
+            InputState.Press(KeyCode.J);
+            Assert.True(PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.flashlight));
+            Frames(1);
+            InputState.Release(KeyCode.J);
+
+            controls.ClickSaveProfile();
+            Assert.IsType<PLSaveInputBindingsMenu>(Top);
+            Type("mine");
+            Click("SAVE");
+            Assert.IsType<PLControlsMenu>(Top);
+            Assert.Equal("mine.bindings", Options.GetStringValue("InputBindingsFilename"));
+
+            controls.ClickResetBindings();
+            Assert.Equal("f", PLInput.Instance.FindActionsByID("flashlight")[0].Keys[0].ID);
+            controls.ClickLoadProfile();
+            Assert.IsType<PLInputSelectBindingsFileMenu>(Top);
+            Click("mine");
+            Assert.Equal("mine", Field().text);
+            Click("LOAD");
+            Assert.IsType<PLControlsMenu>(Top);
+            Assert.Equal("j", PLInput.Instance.FindActionsByID("flashlight")[0].Keys[0].ID);
+            Until(() => Saved(data, "InputBindingsFilename") == "mine.bindings");
+        }
+
+        [Fact]
+        public void ABindingsFileThatDoesNotParseIsNotLoadedAndAnOldOneOffersTheDefaults()
+        {
+            var data = BootReturning(d => File.WriteAllText(Path.Combine(d, "broken.bindings"), "<bindings version=\"27\"><controller"));
+            PLUIMainMenu.Instance.ClickOptions();
+            PLUISettingsTopBar.Instance.ClickNav(3);
+            PLUIControlsMenu.Instance.ClickLoadProfile();
+            Type("broken");
+            Click("LOAD");
+            Assert.Equal("f", PLInput.Instance.FindActionsByID("flashlight")[0].Keys[0].ID);
+            Until(() => Saved(data, "InputBindingsFilename") == "broken.bindings");
+
+            BootReturning(d => Copy(data, d, "settings.xml", "broken.bindings"));
+            Assert.Equal("default.bindings", Options.GetStringValue("InputBindingsFilename"));
+            Assert.Equal("f", PLInput.Instance.FindActionsByID("flashlight")[0].Keys[0].ID);
+
+            var old = File.ReadAllText(Path.Combine(data, "default.bindings")).Replace("version=\"27\"", "version=\"20\"").Replace("id=\"f\"", "id=\"k\"");
+            data = Boot(d => { WriteReturningSettings(d); File.WriteAllText(Path.Combine(d, "default.bindings"), old); });
+            Assert.Contains(Menus.ActiveMenus, m => m is PLInputBindingOldVersionMenu);
+            Assert.Equal("k", PLInput.Instance.FindActionsByID("flashlight")[0].Keys[0].ID);
+            Click("Go Offline");
+            Click("Recreate Default File (Latest Version)");
+            Assert.Empty(Menus.ActiveMenus);
+            Assert.Equal("f", PLInput.Instance.FindActionsByID("flashlight")[0].Keys[0].ID);
+            Assert.Contains("version=\"27\"", File.ReadAllText(Path.Combine(data, "default.bindings")));
+        }
+
+        [Fact]
+        public void TheBuiltInOrALocalLanguageIsChosenAndKeptWithoutWorkshopLanguages()
+        {
+            var data = BootReturning(d => Directory.CreateDirectory(Path.Combine(d, "translations", "Klingon")));
+            PLUIMainMenu.Instance.ClickOptions();
+            PLUISettingsTopBar.Instance.ClickNav(2);
+            PLUIGameSettingsMenu.Instance.ChangeLang();
+            Assert.IsType<PLLanguageSelectMenu>(Top);
+            Until(() => Labels().Contains("Cancel"));
+            Assert.Equal(new[] { "English", "Klingon", "Cancel" }, Labels());
+            Click("Klingon");
+            Assert.Equal("0", PLLocalize.Instance.CurrentLanguage.ID);
+            Assert.IsType<PLGameSettingsMenu>(Top);
+            Until(() => Saved(data, "Language") == "0");
+
+            BootReturning(d => { Copy(data, d, "settings.xml"); Directory.CreateDirectory(Path.Combine(d, "translations", "Klingon")); });
+            Until(() => PLLocalize.Instance.CurrentLanguage.ID == "0");
+            PLUIMainMenu.Instance.ClickOptions();
+            PLUISettingsTopBar.Instance.ClickNav(2);
+            PLUIGameSettingsMenu.Instance.ChangeLang();
+            Click("English");
+            Assert.Equal("en", PLLocalize.Instance.CurrentLanguage.ID);
+            Assert.Equal("en", Options.GetStringValue("Language"));
+        }
+
+        [Fact]
+        public void TheAnalyticsChoiceIsAskedOnceAndApplied()
+        {
+            var data = Boot(d => File.WriteAllText(Path.Combine(d, "settings.xml"),
+                "<playerInfo><StringOptions><PhotonRegion>us</PhotonRegion></StringOptions></playerInfo>"));
+            Click("Go Offline");
+            Assert.IsType<PLOptInStatCollectionMenu>(Top);
+            Click("Continue With Analytics ON");
+            Assert.Empty(Menus.ActiveMenus);
+            Frames(1);
+            Assert.True(UnityEngine.Analytics.Analytics.enabled);
+            Until(() => Saved(data, "AnalyticsOptInShown") == "true");
+
+            BootReturning(d => Copy(data, d, "settings.xml"));
+            Assert.True(UnityEngine.Analytics.Analytics.enabled);
+            PLUIMainMenu.Instance.ClickOptions();
+            PLUISettingsTopBar.Instance.ClickNav(2);
+            Frames(2);
+            PLUIGameSettingsMenu.Instance.Analytics.isOn = false;
+            Frames(2);
+            Assert.False(UnityEngine.Analytics.Analytics.enabled);
+        }
+
+        [Fact]
+        public void AIPriorityDataIsWrittenOnFirstLaunchAndAnOutdatedOrBrokenFileIsReset()
+        {
+            var data = Boot();
+            Assert.DoesNotContain(Menus.ActiveMenus, m => m is PLAIDataVersionMenu);
+            var file = Path.Combine(data, "stored.aidata");
+            Assert.Equal(PLAIIO.CurrentAIFileVersion, BitConverter.ToInt32(File.ReadAllBytes(file), 0));
+
+            var outdated = File.ReadAllBytes(file);
+            BitConverter.GetBytes(40).CopyTo(outdated, 0);
+            data = Boot(d => { WriteReturningSettings(d); File.WriteAllBytes(Path.Combine(d, "stored.aidata"), outdated); });
+            Assert.Contains(Menus.ActiveMenus, m => m is PLAIDataVersionMenu);
+            Click("Reset AI Priorities (Latest Version)");
+            Click("Go Offline");
+            Assert.Empty(Menus.ActiveMenus);
+            Assert.Equal(PLAIIO.CurrentAIFileVersion, BitConverter.ToInt32(File.ReadAllBytes(Path.Combine(data, "stored.aidata")), 0));
+
+            data = Boot(d => { WriteReturningSettings(d); File.WriteAllText(Path.Combine(d, "stored.aidata"), "not ai data"); });
+            Assert.DoesNotContain(Menus.ActiveMenus, m => m is PLAIDataVersionMenu);
+            Assert.NotEmpty(PLGlobal.Instance.LoadedAIData.ClassData[0].Priorities);
+            Assert.Equal(PLAIIO.CurrentAIFileVersion, BitConverter.ToInt32(File.ReadAllBytes(Path.Combine(data, "stored.aidata")), 0));
+        }
+
         static PLMainMenu Menus => PLNetworkManager.Instance.MainMenu;
         static PLMenu Top => Menus.GetTopActiveMenu();
         static PLOptionsData Options => PLXMLOptionsIO.Instance.CurrentOptions;
 
-        // Clicks the button of the dynamic dialog that shows this label.
+        // A returning player's boot: the region is chosen and the analytics question answered, so only the failed
+        // connection asks something; the player goes offline and the main menu has no dialog open.
+        static string BootReturning(Action<string> prepare = null)
+        {
+            var data = Boot(d => { prepare?.Invoke(d); WriteReturningSettings(d); });
+            Click("Go Offline");
+            Assert.Empty(Menus.ActiveMenus);
+            return data;
+        }
+
+        static void WriteReturningSettings(string data)
+        {
+            var file = Path.Combine(data, "settings.xml");
+            if (!File.Exists(file))
+                File.WriteAllText(file, "<playerInfo><StringOptions><PhotonRegion>us</PhotonRegion><AnalyticsOptInShown>true</AnalyticsOptInShown></StringOptions></playerInfo>");
+        }
+
+        static void Press(Button button)
+        {
+            button.OnPointerClick(null);
+            Frames(2);
+        }
+
+        // The input field of the dynamic dialog.
+        static InputField Field() => PLUIDynamicBasicMenu.Instance.Visuals.GetComponentInChildren<InputField>();
+
+        // Types into it once the dialog shows it.
+        static void Type(string text)
+        {
+            Until(() => Field() != null);
+            Field().text = text;
+        }
+
+        // The labels of the dynamic dialog's buttons.
+        static string[] Labels() => PLUIDynamicBasicMenu.Instance.Visuals.GetComponentsInChildren<Button>().Select(b => b.GetComponentInChildren<Text>().text).ToArray();
+
+        // Clicks the button of the dynamic dialog that shows this label (once the dialog shows it).
         static void Click(string label)
         {
-            Frames(2);
-            var button = PLUIDynamicBasicMenu.Instance.Visuals.GetComponentsInChildren<Button>()
-                .FirstOrDefault(b => b.GetComponentInChildren<Text>().text == label);
-            Assert.True(button != null, "no button " + label + " on " + Top);
+            Button button = null;
+            for (int i = 0; i < 10 && button == null; i++)
+            {
+                Frames(1);
+                button = PLUIDynamicBasicMenu.Instance.Visuals.GetComponentsInChildren<Button>()
+                    .FirstOrDefault(b => b.GetComponentInChildren<Text>().text == label);
+            }
+            Assert.True(button != null, "no button " + label + " on " + Top + " among " + string.Join(", ", Labels()));
             button.OnPointerClick(null);
             Frames(2);
         }

@@ -218,7 +218,7 @@ public class PLXMLOptionsIO : MonoBehaviour
         {
             m_CurrentOptions.SetStringValue("LeftHanded", "false");
         }
-        if (m_CurrentOptions.GetStringValueAsInt("Autosave") == -1)
+        if (!m_CurrentOptions.HasStringValue("Autosave"))
         {
             m_CurrentOptions.SetStringValue("Autosave", "true");
         }
