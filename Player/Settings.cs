@@ -16,7 +16,8 @@ namespace Player
                 b.targetGraphic = b.gameObject.AddComponent<Image>();
 
             // Option lists by index: quality levels (emergency low .. ultra), anti-aliasing types, shadow qualities,
-            // texture sizes, frame rate limits (none, 240, 144, 90, 60, 30) and frame buffer scales (50% .. 100%).
+            // texture sizes, frame rate limits (none, 240, 144, 90, 60, 30) and frame buffer scales (50% .. 100%);
+            // the resolution, capture device and axis lists are filled by the code.
             var video = Menu<PLUIVideoSettingsMenu>();
             video.GraphicsDropdown = Dropdown(video.Visuals, "GraphicsDropdown", 5);
             video.ResolutionDropdown = Dropdown(video.Visuals, "ResolutionDropdown", 0);
@@ -34,6 +35,7 @@ namespace Player
             var game = Menu<PLUIGameSettingsMenu>();
             game.SteamProfileHiddenCheckboxBG = game.SteamProfileHidden.gameObject.AddComponent<Image>();
 
+            // Two VR control methods and setup types; the snap turn angle and render scale sliders span their defaults.
             var vr = Menu<PLUIVRSettings>();
             vr.VRControlMethod = Dropdown(vr.Visuals, "VRControlMethod", 2);
             vr.VRSetupType = Dropdown(vr.Visuals, "VRSetupType", 2);
