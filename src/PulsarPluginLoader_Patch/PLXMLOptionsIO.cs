@@ -93,7 +93,7 @@ public class PLXMLOptionsIO : MonoBehaviour
             {
                 xmlDoc.Load(xmlFileName);
             }
-            catch(System.IO.FileNotFoundException)
+            catch(System.Exception)
             {
                 loadFromFile = false;
             }
@@ -218,7 +218,7 @@ public class PLXMLOptionsIO : MonoBehaviour
         {
             m_CurrentOptions.SetStringValue("LeftHanded", "false");
         }
-        if (m_CurrentOptions.GetStringValueAsInt("Autosave") == -1)
+        if (!m_CurrentOptions.HasStringValue("Autosave"))
         {
             m_CurrentOptions.SetStringValue("Autosave", "true");
         }
