@@ -12,7 +12,7 @@ using Valve.VR;
 
 namespace Player
 {
-    public static class Scenes
+    public static partial class Scenes
     {
         // Player classes (captain, pilot, scientist, weapons, engineer): the length of the per-class inspector arrays.
         const int Classes = 5;
@@ -93,6 +93,7 @@ namespace Player
             Child(ui, "PLVirtualCursor", typeof(PLVirtualCursor));
             Child(ui, "PLVirtualKeyboard", typeof(PLVirtualKeyboard));
 
+            BuildMainMenuExtras(global);
             Obj("PLIntro", typeof(PLIntro));
             ActivateBuilt();
         }

@@ -16,6 +16,7 @@ namespace Tests
         {
             PlayerLoop.Reset();
             if (PhotonNetwork.offlineMode) PhotonNetwork.Disconnect();
+            PhotonNetwork.isMessageQueueRunning = true;   // a level load pauses it until the game resumes it a second later
             var data = Path.Combine(Path.GetTempPath(), "pulsar-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(data);
             prepare?.Invoke(data);

@@ -1,0 +1,41 @@
+// The scene objects and assets of the main menu's other jobs (play online, credits, manual, customize, translations):
+// the menus' canvases with the widgets their code looks up, and blank art where the code reads an image's size.
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.StandIn;
+
+namespace Player
+{
+    public static partial class Scenes
+    {
+        static void BuildMainMenuExtras(PLGlobal global)
+        {
+            // The join-a-crew list (its sort buttons are indexed 0..2).
+            var play = Obj("PLUIPlayMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIPlayMenu), typeof(PLDontDestroyOnLoad)).GetComponent<PLUIPlayMenu>();
+            play.SortModeButtons = Placeholders.Many<Button>(3, "SortModeButton", play);
+
+            // The manual's pages are images per category.
+            global.ManualPages_Images_Intro = Pages("Intro");
+            global.ManualPages_Images_Captain = Pages("Captain");
+            global.ManualPages_Images_Pilot = Pages("Pilot");
+            global.ManualPages_Images_Scientist = Pages("Scientist");
+            global.ManualPages_Images_Weapons = Pages("Weapons");
+            global.ManualPages_Images_Engineer = Pages("Engineer");
+            global.ManualPages_Images_Galaxy = Pages("Galaxy");
+            global.ManualPages_Images_CrewAI = Pages("CrewAI");
+
+            // The logos at the end of the credits.
+            foreach (var logo in new[] { "Powered_By_Teamspeak", "POWEREDBY_WWISE_LOGO_REV_Med_PNG", "Leafy_Logo" })
+                ResourceRegistry.Register(logo, Blank(logo));
+        }
+
+        static Sprite[] Pages(string category) => new[] { Blank("Manual_" + category + "_1"), Blank("Manual_" + category + "_2") };
+
+        static Sprite Blank(string name)
+        {
+            var sprite = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+            sprite.name = name;
+            return sprite;
+        }
+    }
+}
