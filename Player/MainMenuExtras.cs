@@ -14,6 +14,9 @@ namespace Player
             var play = Obj("PLUIPlayMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIPlayMenu), typeof(PLDontDestroyOnLoad)).GetComponent<PLUIPlayMenu>();
             play.SortModeButtons = Placeholders.Many<Button>(3, "SortModeButton", play);
 
+            // The translation editor.
+            Obj("PLUICreateOrEditLanguageMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUICreateOrEditLanguageMenu), typeof(PLDontDestroyOnLoad));
+
             // The manual's pages are images per category.
             global.ManualPages_Images_Intro = Pages("Intro");
             global.ManualPages_Images_Captain = Pages("Captain");

@@ -30,11 +30,11 @@ public class PLCreateNewLanguageStartMenu : PLMenu
 
 	void ClickSubmit()
 	{
+		PLNetworkManager.Instance.MainMenu.CloseActiveMenu();
 		if (TitleInput.Field != null)
 		{
 			PLLocalize.Instance.CreateItem(TitleInput.Field.text);
 		}
-		PLNetworkManager.Instance.MainMenu.CloseActiveMenu();
 	}
 
 	void ClickCancel()
