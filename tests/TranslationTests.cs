@@ -82,7 +82,7 @@ namespace Tests
 
             InFileDialog(dialog =>
             {
-                dialog.Controls.OfType<Forms.ComboBox>().Single(c => c.DropDownStyle == Forms.ComboBoxStyle.DropDown && !c.GetType().Name.StartsWith("Dir")).Text = "thumb.jpg";
+                dialog.Controls.OfType<Forms.ComboBox>().Single(c => c.DropDownStyle == Forms.ComboBoxStyle.DropDown && !c.GetType().Name.StartsWith("Dir")).Text = Path.Combine(data, "thumb.jpg");
                 Button(dialog, "Open").PerformClick();
             }, editor.SelectThumbnailFile);
             Assert.Equal(Path.Combine(data, "thumb.jpg"), editor.ThumbnailPath.text);
