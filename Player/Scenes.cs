@@ -38,6 +38,7 @@ namespace Player
             global.ScannerRootObject = Obj("ScannerRoot");
             global.GalaxyRootObject = Obj("GalaxyRoot", typeof(PLGalaxy));
             global.Galaxy = global.GalaxyRootObject.GetComponent<PLGalaxy>();
+            BuildMainMenuExtras(global);
 
             // The network manager's main menu is the PLMainMenu beside it (a serialized reference nothing assigns).
             var network = Obj("PLNetworkManager", typeof(PLNetworkManager), typeof(PLMainMenu)).GetComponent<PLNetworkManager>();
@@ -78,11 +79,12 @@ namespace Player
             Obj("PLUIOutsideWorldUI", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIOutsideWorldUI), typeof(PLDontDestroyOnLoad));
 
             var pawnMenu = Obj("PLUIPawnAppearanceMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIPawnAppearanceMenu)).GetComponent<PLUIPawnAppearanceMenu>();
-            pawnMenu.NewItemVisuals = Placeholders.Many<GameObject>(4, "NewItemVisual", pawnMenu);
+            pawnMenu.NewItemVisuals = Placeholders.Many<GameObject>(5, "NewItemVisual", pawnMenu);
             pawnMenu.UnlockCosmeticManager = Child(pawnMenu.gameObject, "UnlockCosmeticManager", typeof(PLUnlockCosmeticManager)).GetComponent<PLUnlockCosmeticManager>();
 
             var classMenu = Obj("PLUIClassSelectionMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIClassSelectionMenu), typeof(PLDontDestroyOnLoad)).GetComponent<PLUIClassSelectionMenu>();
             classMenu.ClassButtons = Placeholders.Many<Button>(Classes, "ClassButton", classMenu);
+            BuildCustomize(pawnMenu);
 
             // The dialogs of the main menu build their buttons and fields from these prefabs.
             var ui = Obj("UI", typeof(Canvas), typeof(CanvasScaler), typeof(PLDontDestroyOnLoad));
@@ -93,7 +95,6 @@ namespace Player
             Child(ui, "PLVirtualCursor", typeof(PLVirtualCursor));
             Child(ui, "PLVirtualKeyboard", typeof(PLVirtualKeyboard));
 
-            BuildMainMenuExtras(global);
             Obj("PLIntro", typeof(PLIntro));
             ActivateBuilt();
         }

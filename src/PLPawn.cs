@@ -2544,7 +2544,7 @@ public partial class PLPawn : PLPawnBase
             }
         }
 
-        if (PlayerID == (int)PLNetworkManager.Instance.LocalPlayerID && !((bool)PLServer.Instance.PlayerShipIsDestroyed) && !FreeCameraEnabled && PLTabMenu.Instance.TabMenuActive == false && PLTabMenu.Instance.DialogueMenu.CurrentActorInstance == null)
+        if (PlayerID == (int)PLNetworkManager.Instance.LocalPlayerID && PLServer.Instance != null && !((bool)PLServer.Instance.PlayerShipIsDestroyed) && !FreeCameraEnabled && PLTabMenu.Instance.TabMenuActive == false && PLTabMenu.Instance.DialogueMenu.CurrentActorInstance == null)
         {
 			if (MySkinnedMeshRenderer != null)
 			{

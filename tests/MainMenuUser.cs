@@ -21,14 +21,17 @@ namespace Tests
             File.WriteAllText(Path.Combine(data, "settings.xml"), "<Options><StringOptions>" + string.Concat(all) + "</StringOptions></Options>");
         }
 
-        // Boots a returning user (settings as above, prepare adds files), skips the AI-data notice and answers the
+        // Boots a returning user (settings as above, prepare adds files), skips the AI-data notice if it shows and answers the
         // failed Photon connection with "Go Offline": the main menu is free. Returns the data folder.
         public static string Boot(Action<string> prepare = null, params string[] options)
         {
             var data = Game.Boot(d => { WriteSettings(d, options); prepare?.Invoke(d); });
             Game.Frames(5);
-            Click("Skip (Not Recommended)");
-            Game.Frames(5);
+            if (Top is PLAIDataVersionMenu)
+            {
+                Click("Skip (Not Recommended)");
+                Game.Frames(5);
+            }
             Assert.IsType<PLPhotonReconnectMenu>(Top);
             Click("Go Offline");
             Game.Frames(5);

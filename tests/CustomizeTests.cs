@@ -1,0 +1,120 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.MainMenuUser;
+
+namespace Tests
+{
+    public class CustomizeTests
+    {
+        const int Hair = 2;   // the appearance menu's hair tab
+
+        static PLUIPawnAppearanceMenu Appearance => PLUIPawnAppearanceMenu.Instance;
+        static PLPlayer Preview => Appearance.GetPreviewPlayer();
+
+        // Opens Customize as a human man on the hair tab.
+        static void CustomizeHair()
+        {
+            PLUIMainMenu.Instance.ClickCustomize();
+            Game.Frames(30);
+            Assert.IsType<PLCustomPawnMenu>(Top);
+            Assert.True(Appearance.Visuals.activeSelf);
+            Appearance.SetRaceAndGender("HumanMale");
+            Appearance.OpenTab(Hair);
+            Game.Frames(10);
+        }
+
+        // The hair tab's button of a hair style (the first button is "no hair").
+        static HoverButton HairButton(int hairID) => Appearance.Tabs[Hair].GetComponentsInChildren<HoverButton>()[hairID + 1];
+        static RawImage LockedIcon(HoverButton button) => button.transform.Find("Mask/LockedIcon").GetComponent<RawImage>();
+
+        // The game saves progress.data once it has run 20 s with something new to keep.
+        static string WaitForProgressSave(string data)
+        {
+            var file = Path.Combine(data, "progress.data");
+            var written = File.Exists(file) ? File.GetLastWriteTimeUtc(file) : default;
+            for (int i = 0; i < 2000 && (!File.Exists(file) || File.GetLastWriteTimeUtc(file) == written); i++) Game.Frames(1);
+            Assert.True(File.Exists(file) && File.GetLastWriteTimeUtc(file) != written, "progress.data was not saved");
+            return file;
+        }
+
+        [Fact]
+        public void TheAppearanceIsSavedInTheSettingsAndShownOnTheNextBoot()
+        {
+            var data = Boot();
+            CustomizeHair();
+            HairButton(2).onClick.Invoke();
+            Appearance.HairColorPicker.CurrentColor = new Color(1f, 0f, 0f);
+            Game.Frames(5);
+            Assert.Equal(2, Preview.GetCurrentCustomPawnData().GetData(13));
+            Appearance.ClickClose();
+            Game.Frames(2);
+            Assert.Equal(0, Menu.GetActiveMenuCount());
+            Assert.True(PLUIMainMenu.Instance.MainMenuVisuals.activeSelf);
+
+            var settings = Path.Combine(data, "settings.xml");
+            for (int i = 0; i < 2000 && !File.ReadAllText(settings).Contains("<CPD_0_13>2</CPD_0_13>"); i++) Game.Frames(1);
+            var saved = File.ReadAllText(settings);
+            Assert.Contains("<CPD_0_13>2</CPD_0_13>", saved);   // human man's hair
+            Assert.Contains("<CPD_0_9>255</CPD_0_9>", saved);   // hair colour, red
+            Assert.Contains("<Gender>Male</Gender>", saved);
+
+            Boot(d => File.Copy(settings, Path.Combine(d, "settings.xml"), true));
+            PLUIMainMenu.Instance.ClickCustomize();
+            Game.Frames(80);                                     // the menu reloads the saved data a second after opening
+            Assert.True(Preview.Gender_IsMale);
+            Assert.Equal(0, (int)Preview.RaceID);
+            Assert.Equal(2, Preview.GetCurrentCustomPawnData().GetData(13));
+            Assert.Equal(new Color(1f, 0f, 0f), Appearance.HairColorPicker.CurrentColor);
+        }
+
+        [Fact]
+        public void ALockedHairStyleStaysLockedUntilItsJumpsAreDoneThenOpensBeforeItCanBeWorn()
+        {
+            var data = Boot();
+            CustomizeHair();
+            var spiky = HairButton(1);
+            Assert.False(spiky.interactable);
+            Assert.Equal(Color.red, LockedIcon(spiky).color);
+            Assert.False(Appearance.UnlockCosmeticManager.GetUnlockDataForCosmetic(0, Hair, 1).IsAvailable);
+            Assert.True(HairButton(2).interactable);
+            for (int i = 0; i < 30; i++)
+            {
+                Appearance.ClickRandomize();
+                Game.Frames(2);
+                Assert.NotEqual(1, Preview.GetCurrentCustomPawnData().GetData(13));
+            }
+            Assert.False(PLUIMainMenu.Instance.NewCosmeticItemVisual.activeSelf);
+
+            // Ten jumps later (kept in progress.data) the style is available, marked new until it is opened.
+            Appearance.ClickClose();
+            for (int i = 0; i < 10; i++) PLGameProgressManager.Instance.OnWarpCompleted();
+            var progress = WaitForProgressSave(data);
+            data = Boot(d => File.Copy(progress, Path.Combine(d, "progress.data")));
+            Game.Frames(5);
+            Assert.True(PLUIMainMenu.Instance.NewCosmeticItemVisual.activeSelf);
+            CustomizeHair();
+            spiky = HairButton(1);
+            Assert.True(spiky.interactable);
+            Assert.True(LockedIcon(spiky).enabled);
+            Assert.Equal(Color.green, LockedIcon(spiky).color);
+
+            spiky.onClick.Invoke();                              // the first click opens it
+            Game.Frames(3);
+            Assert.NotEqual(1, Preview.GetCurrentCustomPawnData().GetData(13));
+            Assert.False(LockedIcon(spiky).enabled);
+            spiky.onClick.Invoke();                              // the second wears it
+            Game.Frames(3);
+            Assert.Equal(1, Preview.GetCurrentCustomPawnData().GetData(13));
+
+            Appearance.ClickClose();
+            Game.Frames(3);
+            Assert.False(PLUIMainMenu.Instance.NewCosmeticItemVisual.activeSelf);
+            progress = WaitForProgressSave(data);                // the opened item is kept too
+            Boot(d => File.Copy(progress, Path.Combine(d, "progress.data")));
+            Assert.True(PLGameProgressManager.Instance.IsCosmeticItemOpened(0, Hair, 1));
+        }
+    }
+}
