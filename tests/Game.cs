@@ -10,13 +10,15 @@ namespace Tests
 {
     public static class Game
     {
-        // Clears the engine and the offline room of a previous boot, writes the files prepare puts in the new data
-        // folder, boots to the main menu and returns the folder.
+        // Clears the engine and the network state of a previous boot (its pending network events, a paused message
+        // queue, the offline room), writes the files prepare puts in the new data folder, boots to the main menu and
+        // returns the folder.
         public static string Boot(Action<string> prepare = null)
         {
             PlayerLoop.Reset();
+            PhotonNetwork.isMessageQueueRunning = true;
+            while (PhotonNetwork.networkingPeer.DispatchIncomingCommands()) { }
             if (PhotonNetwork.offlineMode) PhotonNetwork.Disconnect();
-            PhotonNetwork.isMessageQueueRunning = true;   // a level load pauses it until the game resumes it a second later
             var data = Path.Combine(Path.GetTempPath(), "pulsar-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(data);
             prepare?.Invoke(data);

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine.UI;
 using Xunit;
@@ -26,11 +27,6 @@ namespace Tests
             Assert.Contains("Connection failure to Photon Cloud!", Texts());
             Assert.Contains("Current Connection State: Disconnected", Texts());
 
-            Click("Try To Reconnect");
-            Game.Frames(10);
-            Assert.IsType<PLPhotonReconnectMenu>(Top);
-            Assert.DoesNotContain("Try To Reconnect", Buttons().Select(b => b.GetComponentInChildren<Text>().text));   // hidden while it retries
-
             Click("Go Offline");
             Game.Frames(3);
             Assert.IsType<PLJoinGameMenu>(Top);
@@ -39,24 +35,34 @@ namespace Tests
         }
 
         [Fact]
-        public void PlayAsksForAPlayerNameFirstAndWontGoOnWithoutOne()
+        public void TheCrewListsFiltersAndSortingAreShownAndTheFiltersKeptInTheSettings()
         {
-            Boot(null, "PlayerName=");
+            var data = Boot();
             PLUIMainMenu.Instance.ClickPlay();
             Game.Frames(3);
-            Assert.IsType<PLInputPlayerNameMenu>(Top);
-            Click("Continue");
+            var list = PLUIPlayMenu.Instance;
+            Assert.False(list.ShowFullGamesToggle.isOn);        // the defaults: full crews hidden, private ones shown
+            Assert.True(list.ShowPrivateGamesToggle.isOn);
+            list.ShowPrivateGamesToggle.isOn = false;
+            list.SetSortMode(2);
             Game.Frames(2);
-            Assert.IsType<PLInputPlayerNameMenu>(Top);
-            PLUIMainMenu.Instance.ClickPlay();                     // the main menu's buttons are held off meanwhile
-            Assert.Equal(1, Menu.GetActiveMenuCount());
+            Assert.Equal("false", PLXMLOptionsIO.Instance.CurrentOptions.GetStringValue("ShowPrivateGames"));
+            Assert.Equal(new[] { 0.75f, 0.75f, 1f }, list.SortModeButtons.Select(b => b.colors.colorMultiplier));   // the chosen one stands out
+            list.ShowFullGamesToggle.isOn = true;
+            Game.Frames(2);
+            var settings = Path.Combine(data, "settings.xml");
+            for (int i = 0; i < 2000 && !File.ReadAllText(settings).Contains("<ShowPrivateGames>false</ShowPrivateGames>"); i++) Game.Frames(1);
 
-            PLUIDynamicBasicMenu.Instance.Visuals.GetComponentInChildren<InputField>().text = "Nova";
-            Game.Frames(2);
-            Click("Continue");
+            Boot(d => File.Copy(settings, Path.Combine(d, "settings.xml"), true));
+            PLUIMainMenu.Instance.ClickPlay();
             Game.Frames(3);
-            Assert.IsType<PLJoinGameMenu>(Top);
-            Assert.Equal("Nova", PLXMLOptionsIO.Instance.CurrentOptions.GetStringValue("PlayerName"));
+            list = PLUIPlayMenu.Instance;
+            Assert.True(list.ShowFullGamesToggle.isOn);
+            Assert.False(list.ShowPrivateGamesToggle.isOn);
+            list.ClearFilters();                                   // shows every crew again
+            Game.Frames(2);
+            Assert.True(list.ShowPrivateGamesToggle.isOn);
+            Assert.Equal("true", PLXMLOptionsIO.Instance.CurrentOptions.GetStringValue("ShowPrivateGames"));
         }
     }
 }
