@@ -1,7 +1,6 @@
 // The scene objects and assets of the main menu's other jobs (play online, credits, manual, customize, translations):
 // the menus' canvases with the widgets their code looks up, and blank art where the code reads an image's size.
 using UnityEngine;
-using UnityEngine.UI;
 using UnityEngine.StandIn;
 
 namespace Player
@@ -10,12 +9,8 @@ namespace Player
     {
         static void BuildMainMenuExtras(PLGlobal global)
         {
-            // The join-a-crew list (its sort buttons are indexed 0..2).
-            var play = Obj("PLUIPlayMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIPlayMenu), typeof(PLDontDestroyOnLoad)).GetComponent<PLUIPlayMenu>();
-            play.SortModeButtons = Placeholders.Many<Button>(3, "SortModeButton", play);
-
             // The translation editor.
-            Obj("PLUICreateOrEditLanguageMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUICreateOrEditLanguageMenu), typeof(PLDontDestroyOnLoad));
+            Menu<PLUICreateOrEditLanguageMenu>();
 
             // The manual's pages are images per category.
             global.ManualPages_Images_Intro = Pages("Intro");
