@@ -53,8 +53,14 @@ namespace Player
             if (t == typeof(GameObject))
                 return name.Contains("Prefab") ? ResourceRegistry.NewPrefab(name) : Part(name, owner);
             if (typeof(Component).IsAssignableFrom(t))
-                return IsEngineType(t) && !t.IsAbstract ? Part(name, owner).AddComponent(t) : null;
+            {
+                if (!IsEngineType(t) || t.IsAbstract) return null;
+                var c = Part(name, owner).AddComponent(t);
+                if (c is Renderer r) r.sharedMaterial = (Material)Make(typeof(Material), name);   // a renderer draws with a material
+                return c;
+            }
             if (t == typeof(Texture2D) || t == typeof(Texture)) return new Texture2D(2, 2) { name = name };
+            if (t == typeof(Material)) return new Material((Shader)null) { name = name };
             if (t == typeof(Sprite)) return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
             if (typeof(ScriptableObject).IsAssignableFrom(t)) return t.IsAbstract ? null : Activator.CreateInstance(t, true);
             if (typeof(Object).IsAssignableFrom(t))

@@ -12,7 +12,7 @@ using Valve.VR;
 
 namespace Player
 {
-    public static class Scenes
+    public static partial class Scenes
     {
         // Player classes (captain, pilot, scientist, weapons, engineer): the length of the per-class inspector arrays.
         const int Classes = 5;
@@ -21,6 +21,7 @@ namespace Player
         {
             SceneRegistry.Register(0, "Intro", BuildIntro);
             SceneRegistry.Register(PLGlobal.MainMenuLevelID, "MainMenu", BuildMainMenu);
+            RegisterGame();
         }
 
         static void BuildIntro()
@@ -78,7 +79,7 @@ namespace Player
             Obj("PLUIOutsideWorldUI", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIOutsideWorldUI), typeof(PLDontDestroyOnLoad));
 
             var pawnMenu = Obj("PLUIPawnAppearanceMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIPawnAppearanceMenu)).GetComponent<PLUIPawnAppearanceMenu>();
-            pawnMenu.NewItemVisuals = Placeholders.Many<GameObject>(4, "NewItemVisual", pawnMenu);
+            pawnMenu.NewItemVisuals = Placeholders.Many<GameObject>(5, "NewItemVisual", pawnMenu);
             pawnMenu.UnlockCosmeticManager = Child(pawnMenu.gameObject, "UnlockCosmeticManager", typeof(PLUnlockCosmeticManager)).GetComponent<PLUnlockCosmeticManager>();
 
             var classMenu = Obj("PLUIClassSelectionMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIClassSelectionMenu), typeof(PLDontDestroyOnLoad)).GetComponent<PLUIClassSelectionMenu>();
@@ -94,6 +95,7 @@ namespace Player
             Child(ui, "PLVirtualKeyboard", typeof(PLVirtualKeyboard));
 
             Obj("PLIntro", typeof(PLIntro));
+            BuildIntroForGame();
             ActivateBuilt();
         }
 

@@ -94,7 +94,7 @@ namespace UnityEngine
         {
             get
             {
-                if (m_Mesh != null && !m_Owned) { m_Mesh = m_Mesh.Copy(); m_Owned = true; }
+                if (!m_Owned) { m_Mesh = m_Mesh != null ? m_Mesh.Copy() : new Mesh(); m_Owned = true; }   // none assigned: a new one
                 return m_Mesh;
             }
             set => sharedMesh = value;

@@ -1,0 +1,152 @@
+// The game once a crew starts: the prefabs the game instantiates over the network (PhotonNetwork.Instantiate by
+// their Resources path) as placeholders carrying the real components, and the level scenes the game loads.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+namespace Player
+{
+    public static partial class Scenes
+    {
+        // The level scenes by the ids the game loads them with (PLEncounterManager.ASyncLoadLevel).
+        const int Skyboxes = 20, Factions = 6, ResearchMaterials = 6;
+        static readonly string[] Turrets = { "AbyssMegaTurret", "AbyssTurret", "AbyssWardenTurret", "BioHazardTurret", "CorruptedLaserTurret",
+            "DefenderTurret", "FlamelanceTurret", "FocusLaserTurret", "LaserTurret", "LightningTurret", "MegaTurret", "MegaTurret2", "MegaTurret3",
+            "MegaTurret_Proj", "MegaTurret_RF", "MegaTurret_WDExperiment", "MissileTurret", "PhaseTurret", "RailgunTurret", "RailgunTurretAncient",
+            "ScrapperTurret", "SporeTurret", "SpreadshotTurret", "SylvassiTurret", "Turret" };
+        const int SpaceLevelID = 2, AcademyLevelID = 120, CombatTrainingLevelID = 127;
+
+        static void RegisterGame()
+        {
+            SceneRegistry.Register(AcademyLevelID, "Academy", BuildAcademy);
+
+            // The moons a planet level adds around its planet: a renderer with its material.
+            foreach (var moon in new[] { "Prefabs/Moon", "Prefabs/Moon2", "Prefabs/Moon3" })
+            {
+                var go = Prefab(moon.Substring(8), typeof(MeshRenderer));
+                go.GetComponent<MeshRenderer>().sharedMaterial = (Material)Placeholders.Make(typeof(Material), "Moon");
+                ResourceRegistry.Register(moon, go);
+            }
+            // The path finder the game instantiates once (PLPathfinder.GetInstance), with its A* object.
+            ResourceRegistry.Register("Pathfinder", Prefab("Pathfinder", typeof(PLPathfinder)));
+            // The captain's chairs a ship shows by chair type (PLCaptainsChair.Tick).
+            for (int i = 0; i < (int)ECaptainsChairType.E_MAX; i++)
+                ResourceRegistry.Register("NetworkPrefabs/Component_Prefabs/CaptainsChair_" + i, Prefab("CaptainsChair_" + i, typeof(PLCaptainsChairInstance)));
+            // The turrets a ship shows by turret kind (PLTurret.GetTurretPrefabPath).
+            foreach (var turret in Turrets)
+                ResourceRegistry.Register("NetworkPrefabs/Component_Prefabs/" + turret, Prefab(turret, typeof(PLTurretInstance)));
+            NetworkPrefab("NetworkPrefabs/PlayerVoice", typeof(AudioSource), typeof(PhotonVoiceRecorder), typeof(PhotonVoiceSpeaker), typeof(PLPhotonVoice));
+            NetworkPrefab("NetworkPrefabs/PLServer", typeof(PLServer));
+            var classInfo = NetworkPrefab("NetworkPrefabs/ServerClassInfo", typeof(PLServerClassInfo), typeof(PLPawnInventoryBase)).GetComponent<PLServerClassInfo>();
+            classInfo.ClassLockerInventory = classInfo.GetComponent<PLPawnInventoryBase>();
+            NetworkPrefab("NetworkPrefabs/PLPlayer", typeof(PLPlayer));
+            NetworkPrefab("NetworkPrefabs/BasicLongRangeDialogueActor", typeof(PLHailTarget_BasicLongRangeActor));
+            // The dice game a crew plays aboard (PLShipInfo.CreateDiceGame).
+            var dice = NetworkPrefab("NetworkPrefabs/LiarsDiceGame", typeof(PLLiarsDiceGame)).GetComponent<PLLiarsDiceGame>();
+            Add(dice.Canvas.gameObject, new[] { typeof(PLGraphicRaycaster) });
+            // The crew's pawns by race (PLPlayer.GetPawnPrefabName).
+            // The crew's pawns by race (PLPlayer.GetPawnPrefabName): the body turns with the horizontal mouse look, the
+            // camera point with the vertical one.
+            foreach (var race in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" })
+            {
+                var pawn = NetworkPrefab("NetworkPrefabs/" + race, typeof(CharacterController), typeof(PLPawn), typeof(PLMouseLook)).GetComponent<PLPawn>();
+                pawn.HorizontalMouseLook = pawn.GetComponent<PLMouseLook>();
+                pawn.VerticalMouseLook = Child(pawn.CameraRotationPoint.gameObject, "VerticalMouseLook", typeof(PLMouseLook)).GetComponent<PLMouseLook>();
+                pawn.VerticalMouseLook.IsVerticalMouseLook = true;
+            }
+        }
+
+        // Scene 0's managers and UI parts that only a running game uses.
+        static void BuildIntroForGame()
+        {
+            var global = Built<PLGlobal>();
+            var tab = Built<PLTabMenu>();
+            var classMenu = Built<PLUIClassSelectionMenu>();
+            // The classes' names (as the game names them) and descriptions, and the class menu's player name labels.
+            global.ClassNames = Enumerable.Range(0, Classes).Select(PLPlayer.GetClassNameFromID).ToArray();
+            global.ClassDesc = Placeholders.Many<string>(Classes, "ClassDesc");
+            classMenu.Class_PlayerName = Placeholders.Many<UnityEngine.UI.Text>(Classes, "ClassPlayerName", classMenu);
+            // The skyboxes by index (PLGlobal.GetSkyboxIndex picks up to index 19).
+            global.SkyboxMats = Placeholders.Many<Material>(Skyboxes, "SkyboxMat");
+            global.SkyboxColors = new Color[Skyboxes];
+            // The factions' colours by faction id (as many as the crew's reputation levels).
+            global.Galaxy.FactionColors = new Color[Factions];
+            global.ResearchMaterialTypeSprites = Placeholders.Many<Sprite>(ResearchMaterials, "ResearchMaterialTypeSprite");
+            Obj("PLSaveGameIO", typeof(PLSaveGameIO), typeof(PLDontDestroyOnLoad));
+            Obj("PLCampaignIO", typeof(PLCampaignIO), typeof(PLDontDestroyOnLoad));
+            Obj("PLReadableStringManager", typeof(PLReadableStringManager), typeof(PLDontDestroyOnLoad));
+            Obj("PLGameStatic", typeof(PLGameStatic), typeof(PLDontDestroyOnLoad));
+            Obj("PLVoiceChatManager", typeof(PLVoiceChatManager), typeof(PLDontDestroyOnLoad));
+            tab.ItemShopMenu = Child(tab.gameObject, "ItemShopMenu", typeof(PLItemShopMenu)).GetComponent<PLItemShopMenu>();
+            tab.DialogueMenu = Child(tab.gameObject, "DialogueMenu", typeof(PLDialogueMenu)).GetComponent<PLDialogueMenu>();
+            tab.BotInvBtns = Placeholders.Many<UnityEngine.UI.Button>(4, "BotInvBtn", tab);
+            tab.BotInvLabels = Placeholders.Many<UnityEngine.UI.Text>(4, "BotInvLabel", tab);
+        }
+
+        // The academy: a planet level.
+        static void BuildAcademy()
+        {
+            Obj("Game", typeof(PLGamePlanet));
+            Ship(Obj("AcademyShip", typeof(PhotonView), typeof(PLAcademyShipInfo)), 1);
+            ActivateBuilt();
+        }
+
+        // A ship: a crew's ship (team 0); a scene ship's view has the scene view id it is given.
+        static PLShipInfo Ship(GameObject go, int sceneViewID = 0)
+        {
+            var ship = go.GetComponent<PLShipInfo>();
+            ship.TeamID = 0;
+            // The exterior is the flying body (rigidbody and controls), the shield bubble is drawn around it.
+            Add(ship.Exterior, new[] { typeof(Rigidbody), typeof(PLShipControl) });
+            ship.MyShipControl = ship.Exterior.GetComponent<PLShipControl>();
+            ship.MyShipControl.ShipInfo = ship;
+            Drawn(ship.Shield);
+            // Its interior is a teleporter location of its own.
+            Add(go, new[] { typeof(PLTeleportationLocationInstance) });
+            ship.MyTLI = go.GetComponent<PLTeleportationLocationInstance>();
+            ship.MyTLI.MyShipInfo = ship;
+            ship.MyTLI.AllTTIs = new[] { Child(go, "TeleporterTarget", typeof(PLTeleportationTargetInstance)).GetComponent<PLTeleportationTargetInstance>() };
+            // Where each class's pawn starts aboard.
+            ship.Spawners = Placeholders.Many<GameObject>(Classes, "Spawner", ship);
+            // It flies itself by its flight AI when nobody pilots it.
+            Add(go, new[] { typeof(PLFlightAI) });
+            ship.MyFlightAI = go.GetComponent<PLFlightAI>();
+            ship.MyFlightAI.MyShipInfo = ship;
+            // The ship's five systems (engineering, weapons, computer, life support, piloting) are parts of it.
+            ship.EngineeringSystem = System<PLEngineeringSystem>(ship);
+            ship.WeaponsSystem = System<PLWeaponsSystem>(ship);
+            ship.ComputerSystem = System<PLComputerSystem>(ship);
+            ship.LifeSupportSystem = System<PLLifeSupportSystem>(ship);
+            ship.PilotingSystem = System<PLPilotingSystem>(ship);
+            if (sceneViewID != 0) go.GetComponent<PhotonView>().viewID = sceneViewID;
+            return ship;
+        }
+
+        static T System<T>(PLShipInfo ship) where T : PLMainSystem
+        {
+            var system = Child(ship.gameObject, typeof(T).Name, typeof(T)).GetComponent<T>();
+            system.MyShipInfo = ship;
+            return system;
+        }
+
+        // A part that is drawn: a renderer with its material.
+        static void Drawn(GameObject go)
+        {
+            Add(go, new[] { typeof(MeshRenderer) });
+            go.GetComponent<MeshRenderer>().sharedMaterial = (Material)Placeholders.Make(typeof(Material), go.name);
+        }
+
+        // The component T of a root built for the scene being built.
+        static T Built<T>() where T : Component => s_Built.Select(go => go.GetComponent<T>()).First(c => c != null);
+
+        // A prefab under Resources/path: a PhotonView and the components, filled as the prefab asset holds them.
+        static GameObject NetworkPrefab(string path, params Type[] components)
+        {
+            var go = Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(PhotonView));
+            Add(go, components);
+            ResourceRegistry.Register(path, go);
+            return go;
+        }
+    }
+}
