@@ -20,6 +20,7 @@ namespace Player
         static void RegisterGame()
         {
             SceneRegistry.Register(AcademyLevelID, "Academy", BuildAcademy);
+            SceneRegistry.Register(CombatTrainingLevelID, "CombatTraining", BuildAcademy);
 
             // The moons a planet level adds around its planet: a renderer with its material.
             foreach (var moon in new[] { "Prefabs/Moon", "Prefabs/Moon2", "Prefabs/Moon3" })
@@ -84,7 +85,7 @@ namespace Player
             tab.BotInvLabels = Placeholders.Many<UnityEngine.UI.Text>(4, "BotInvLabel", tab);
         }
 
-        // The academy: a planet level.
+        // The academy and its combat training: a planet level with the academy's training ship.
         static void BuildAcademy()
         {
             Obj("Game", typeof(PLGamePlanet));

@@ -44,13 +44,18 @@ namespace Tests
             Assert.True(PhotonNetwork.offlineMode);
         }
 
-        // In game, the first questions a crewman answers: no voice chat, then a class (the button's handler) and ready.
-        static void JoinCrewAs(int classID)
+        // In game, the first questions a crewman answers: no voice chat, then a class (the class button's handler).
+        static void ChooseClass(int classID)
         {
             Assert.True(FramesUntil(() => TopMenu is PLVoiceChatActivationMenu, 1000), "the game did not start");
             Click("DISABLE\nIn-Game Voice Chat");
             PLUIClassSelectionMenu.Instance.SelectClassID(classID);
             Game.Frames(5);
+        }
+
+        // The captain's Ready starts the game and the crewman's pawn is spawned.
+        static void CaptainReady()
+        {
             PLUIClassSelectionMenu.Instance.ClickReady();
             Assert.True(FramesUntil(() => PLNetworkManager.Instance.MyLocalPawn != null, 300), "no pawn was spawned");
         }
@@ -61,7 +66,8 @@ namespace Tests
             Game.Boot();
             ToMainMenuOffline();
             PLUIMainMenu.Instance.ClickAcademy();
-            JoinCrewAs(0);
+            ChooseClass(0);
+            CaptainReady();
 
             Assert.Equal("The Academy", PhotonNetwork.room.name);
             Assert.Equal(120, SceneManager.GetActiveScene().buildIndex);
@@ -72,6 +78,29 @@ namespace Tests
             Assert.True(PLServer.Instance.GameHasStarted);
             Assert.Same(PLEncounterManager.Instance.PlayerShip, PLNetworkManager.Instance.MyLocalPawn.CurrentShip);
             Assert.False(PLEncounterManager.Instance.IsInPreGame);
+        }
+
+        [Fact]
+        public void CombatTrainingStartsOfflineAboardTheTrainingShip()
+        {
+            Game.Boot();
+            ToMainMenuOffline();
+            PLUIMainMenu.Instance.ClickCombatTraining();
+            // Only the captain can start the game: a weapons specialist's Ready does nothing while it hasn't started.
+            ChooseClass(3);
+            Assert.False(PLUIClassSelectionMenu.Instance.ReadyButton.interactable);
+            PLUIClassSelectionMenu.Instance.ClickReady();
+            Game.Frames(50);
+            Assert.False(PLServer.Instance.GameHasStarted);
+            PLUIClassSelectionMenu.Instance.SelectClassID(0);
+            Game.Frames(5);
+            CaptainReady();
+
+            Assert.Equal("Combat Training", PhotonNetwork.room.name);
+            Assert.Equal(127, SceneManager.GetActiveScene().buildIndex);
+            Assert.Equal(ESectorVisualIndication.COMBAT_TRAINING, PLServer.GetCurrentSector().VisualIndication);
+            Assert.True(PLServer.Instance.GameHasStarted);
+            Assert.Same(PLEncounterManager.Instance.PlayerShip, PLNetworkManager.Instance.MyLocalPawn.CurrentShip);
         }
     }
 }
