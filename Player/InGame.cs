@@ -1,24 +1,37 @@
 // The game once a crew starts: the prefabs the game instantiates over the network (PhotonNetwork.Instantiate by
 // their Resources path) as placeholders carrying the real components, and the level scenes the game loads.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 
 namespace Player
 {
     public static partial class Scenes
     {
         // The level scenes by the ids the game loads them with (PLEncounterManager.ASyncLoadLevel).
-        const int Skyboxes = 20, Factions = 6, ResearchMaterials = 6;
+        const int StartingShips = 15, Skyboxes = 20, Factions = 6, ResearchMaterials = 6;
+        static readonly Dictionary<EShipType, Type> StartingShipClasses = new Dictionary<EShipType, Type>
+        {
+            { EShipType.E_INTREPID, typeof(PLIntrepidInfo) }, { EShipType.E_WDCRUISER, typeof(PLCruiserInfo) }, { EShipType.E_STARGAZER, typeof(PLStarGazerInfo) },
+            { EShipType.E_ROLAND, typeof(PLRolandInfo) }, { EShipType.E_DESTROYER, typeof(PLWDDestroyerInfo) }, { EShipType.E_CARRIER, typeof(PLCarrierInfo) },
+            { EShipType.E_OUTRIDER, typeof(PLOutriderInfo) }, { EShipType.E_FLUFFY_DELIVERY, typeof(PLFluffyShipInfo) }, { EShipType.E_ANNIHILATOR, typeof(PLWDAnnihilatorInfo) },
+            { EShipType.E_CIVILIAN_STARTING_SHIP, typeof(PLCivilianStartingShipInfo) }, { EShipType.OLDWARS_HUMAN, typeof(PLOldWarsShip_Human) },
+            { EShipType.OLDWARS_SYLVASSI, typeof(PLOldWarsShip_Sylvassi) }, { EShipType.E_POLYTECH_SHIP, typeof(PLPolytechShipInfo) },
+            { EShipType.E_FLUFFY_TWO, typeof(PLFluffyShipInfo2) }, { EShipType.E_ABYSS_PLAYERSHIP, typeof(PLAbyssShipInfo) },
+        };
         static readonly string[] Turrets = { "AbyssMegaTurret", "AbyssTurret", "AbyssWardenTurret", "BioHazardTurret", "CorruptedLaserTurret",
             "DefenderTurret", "FlamelanceTurret", "FocusLaserTurret", "LaserTurret", "LightningTurret", "MegaTurret", "MegaTurret2", "MegaTurret3",
             "MegaTurret_Proj", "MegaTurret_RF", "MegaTurret_WDExperiment", "MissileTurret", "PhaseTurret", "RailgunTurret", "RailgunTurretAncient",
             "ScrapperTurret", "SporeTurret", "SpreadshotTurret", "SylvassiTurret", "Turret" };
-        const int SpaceLevelID = 2, AcademyLevelID = 120, CombatTrainingLevelID = 127;
+        const int SpaceLevelID = 2, ColonialHubLevelID = 3, AcademyLevelID = 120, CombatTrainingLevelID = 127;
 
         static void RegisterGame()
         {
+            SceneRegistry.Register(SpaceLevelID, "Space", () => BuildLevel(typeof(PLGameShip)));
+            SceneRegistry.Register(ColonialHubLevelID, "ColonialHub", () => BuildLevel(typeof(PLGamePlanet)));
             SceneRegistry.Register(AcademyLevelID, "Academy", BuildAcademy);
             SceneRegistry.Register(CombatTrainingLevelID, "CombatTraining", BuildAcademy);
 
@@ -37,6 +50,9 @@ namespace Player
             // The turrets a ship shows by turret kind (PLTurret.GetTurretPrefabPath).
             foreach (var turret in Turrets)
                 ResourceRegistry.Register("NetworkPrefabs/Component_Prefabs/" + turret, Prefab(turret, typeof(PLTurretInstance)));
+            // The crews' starting ships (PLUICreateGameMenu's list) by their prefab names.
+            foreach (var ship in StartingShipClasses)
+                Ship(NetworkPrefab("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(ship.Key), ship.Value));
             NetworkPrefab("NetworkPrefabs/PlayerVoice", typeof(AudioSource), typeof(PhotonVoiceRecorder), typeof(PhotonVoiceSpeaker), typeof(PLPhotonVoice));
             NetworkPrefab("NetworkPrefabs/PLServer", typeof(PLServer));
             var classInfo = NetworkPrefab("NetworkPrefabs/ServerClassInfo", typeof(PLServerClassInfo), typeof(PLPawnInventoryBase)).GetComponent<PLServerClassInfo>();
@@ -67,29 +83,50 @@ namespace Player
             // The classes' names (as the game names them) and descriptions, and the class menu's player name labels.
             global.ClassNames = Enumerable.Range(0, Classes).Select(PLPlayer.GetClassNameFromID).ToArray();
             global.ClassDesc = Placeholders.Many<string>(Classes, "ClassDesc");
-            classMenu.Class_PlayerName = Placeholders.Many<UnityEngine.UI.Text>(Classes, "ClassPlayerName", classMenu);
+            classMenu.Class_PlayerName = Placeholders.Many<Text>(Classes, "ClassPlayerName", classMenu);
             // The skyboxes by index (PLGlobal.GetSkyboxIndex picks up to index 19).
             global.SkyboxMats = Placeholders.Many<Material>(Skyboxes, "SkyboxMat");
             global.SkyboxColors = new Color[Skyboxes];
             // The factions' colours by faction id (as many as the crew's reputation levels).
             global.Galaxy.FactionColors = new Color[Factions];
+            // The player ships' prefab names by ship type (the starting ship a new crew spawns with).
+            global.PlayerShipNetworkPrefabNames = Enumerable.Range(0, (int)EShipType.E_ABYSS_PLAYERSHIP + 1).Select(t => PLPersistantEncounterInstance.GetPrefabNameForShipType((EShipType)t)).ToArray();
             global.ResearchMaterialTypeSprites = Placeholders.Many<Sprite>(ResearchMaterials, "ResearchMaterialTypeSprite");
             Obj("PLSaveGameIO", typeof(PLSaveGameIO), typeof(PLDontDestroyOnLoad));
             Obj("PLCampaignIO", typeof(PLCampaignIO), typeof(PLDontDestroyOnLoad));
             Obj("PLReadableStringManager", typeof(PLReadableStringManager), typeof(PLDontDestroyOnLoad));
             Obj("PLGameStatic", typeof(PLGameStatic), typeof(PLDontDestroyOnLoad));
             Obj("PLVoiceChatManager", typeof(PLVoiceChatManager), typeof(PLDontDestroyOnLoad));
+            // Starting a crew: the play menu (its sort buttons are indexed 0..2) and the new-game menu with a button per
+            // starting ship (PLUICreateGameMenu.Enter lists 15).
+            var play = Obj("PLUIPlayMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIPlayMenu), typeof(PLDontDestroyOnLoad)).GetComponent<PLUIPlayMenu>();
+            play.SortModeButtons = Placeholders.Many<Button>(3, "SortModeButton", play);
+            var create = Obj("PLUICreateGameMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUICreateGameMenu), typeof(PLDontDestroyOnLoad)).GetComponent<PLUICreateGameMenu>();
+            create.ShipSelectionButtons = Placeholders.Many<Button>(StartingShips, "ShipSelectionButton", create);
+            // The campaigns' pictures, each with its caption.
+            foreach (var campaign in new[] { create.LCCampaignImageRoot, create.PTCampaignImageRoot, create.AbyssCampaignImageRoot })
+            {
+                Add(campaign.gameObject, new[] { typeof(Image) });
+                Child(campaign.gameObject, "Caption", typeof(Text));
+            }
             tab.ItemShopMenu = Child(tab.gameObject, "ItemShopMenu", typeof(PLItemShopMenu)).GetComponent<PLItemShopMenu>();
             tab.DialogueMenu = Child(tab.gameObject, "DialogueMenu", typeof(PLDialogueMenu)).GetComponent<PLDialogueMenu>();
-            tab.BotInvBtns = Placeholders.Many<UnityEngine.UI.Button>(4, "BotInvBtn", tab);
-            tab.BotInvLabels = Placeholders.Many<UnityEngine.UI.Text>(4, "BotInvLabel", tab);
+            tab.BotInvBtns = Placeholders.Many<Button>(4, "BotInvBtn", tab);
+            tab.BotInvLabels = Placeholders.Many<Text>(4, "BotInvLabel", tab);
+        }
+
+        // A level: its game (space or planet) and nothing else the code needs.
+        static void BuildLevel(Type game)
+        {
+            Obj("Game", game);
+            ActivateBuilt();
         }
 
         // The academy and its combat training: a planet level with the academy's training ship.
         static void BuildAcademy()
         {
             Obj("Game", typeof(PLGamePlanet));
-            Ship(Obj("AcademyShip", typeof(PhotonView), typeof(PLAcademyShipInfo)), 1);
+            Ship(Obj("AcademyShip", typeof(PhotonView), typeof(PLAcademyShipInfo)), 1).TeamID = 0;
             ActivateBuilt();
         }
 
@@ -97,7 +134,6 @@ namespace Player
         static PLShipInfo Ship(GameObject go, int sceneViewID = 0)
         {
             var ship = go.GetComponent<PLShipInfo>();
-            ship.TeamID = 0;
             // The exterior is the flying body (rigidbody and controls), the shield bubble is drawn around it.
             Add(ship.Exterior, new[] { typeof(Rigidbody), typeof(PLShipControl) });
             ship.MyShipControl = ship.Exterior.GetComponent<PLShipControl>();

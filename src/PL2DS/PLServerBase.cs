@@ -51,6 +51,7 @@ public class PLServerBase : PLMonoBehaviour
             try
             {
                 hashTable = m_AllHashTables[capacity][0];
+                hashTable.Clear();
             }
             catch
             {
