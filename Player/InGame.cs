@@ -57,21 +57,15 @@ namespace Player
             NetworkPrefab("NetworkPrefabs/PLServer", typeof(PLServer));
             var classInfo = NetworkPrefab("NetworkPrefabs/ServerClassInfo", typeof(PLServerClassInfo), typeof(PLPawnInventoryBase)).GetComponent<PLServerClassInfo>();
             classInfo.ClassLockerInventory = classInfo.GetComponent<PLPawnInventoryBase>();
-            NetworkPrefab("NetworkPrefabs/PLPlayer", typeof(PLPlayer));
+            CrewPlayer(NetworkPrefab("NetworkPrefabs/PLPlayer"));
             NetworkPrefab("NetworkPrefabs/BasicLongRangeDialogueActor", typeof(PLHailTarget_BasicLongRangeActor));
             // The dice game a crew plays aboard (PLShipInfo.CreateDiceGame).
             var dice = NetworkPrefab("NetworkPrefabs/LiarsDiceGame", typeof(PLLiarsDiceGame)).GetComponent<PLLiarsDiceGame>();
             Add(dice.Canvas.gameObject, new[] { typeof(PLGraphicRaycaster) });
             // The crew's pawns by race (PLPlayer.GetPawnPrefabName).
-            // The crew's pawns by race (PLPlayer.GetPawnPrefabName): the body turns with the horizontal mouse look, the
-            // camera point with the vertical one.
+            // The crew's pawns by race (PLPlayer.GetPawnPrefabName).
             foreach (var race in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" })
-            {
-                var pawn = NetworkPrefab("NetworkPrefabs/" + race, typeof(CharacterController), typeof(PLPawn), typeof(PLMouseLook)).GetComponent<PLPawn>();
-                pawn.HorizontalMouseLook = pawn.GetComponent<PLMouseLook>();
-                pawn.VerticalMouseLook = Child(pawn.CameraRotationPoint.gameObject, "VerticalMouseLook", typeof(PLMouseLook)).GetComponent<PLMouseLook>();
-                pawn.VerticalMouseLook.IsVerticalMouseLook = true;
-            }
+                Pawn(NetworkPrefab("NetworkPrefabs/" + race));
         }
 
         // Scene 0's managers and UI parts that only a running game uses.
@@ -109,6 +103,15 @@ namespace Player
                 Add(campaign.gameObject, new[] { typeof(Image) });
                 Child(campaign.gameObject, "Caption", typeof(Text));
             }
+            // In game, the escape menu; continuing a saved voyage, the load menu listing the saves, a row per save
+            // (a button with its name, time, cloud icon and delete button).
+            Obj("PLUIEscapeMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIEscapeMenu), typeof(PLDontDestroyOnLoad));
+            var load = Obj("PLUILoadMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUILoadMenu), typeof(PLDontDestroyOnLoad)).GetComponent<PLUILoadMenu>();
+            load.LoadGamePrefab = Prefab("LoadGamePrefab", typeof(RectTransform), typeof(Image), typeof(Button));
+            Child(load.LoadGamePrefab, "Text", typeof(RectTransform), typeof(Text));
+            Child(load.LoadGamePrefab, "Time", typeof(RectTransform), typeof(Text));
+            Child(load.LoadGamePrefab, "SteamCloudIcon", typeof(RectTransform), typeof(Image));
+            Child(load.LoadGamePrefab, "DeleteSave", typeof(RectTransform), typeof(Image), typeof(Button));
             tab.ItemShopMenu = Child(tab.gameObject, "ItemShopMenu", typeof(PLItemShopMenu)).GetComponent<PLItemShopMenu>();
             tab.DialogueMenu = Child(tab.gameObject, "DialogueMenu", typeof(PLDialogueMenu)).GetComponent<PLDialogueMenu>();
             tab.BotInvBtns = Placeholders.Many<Button>(4, "BotInvBtn", tab);
@@ -122,13 +125,52 @@ namespace Player
             ActivateBuilt();
         }
 
-        // The academy and its combat training: a planet level with the academy's training ship.
+        // The academy and its combat training: a planet level (its teleporter location is the surface, sub-hub 9001) with
+        // the academy's training ship and the academy itself, whose own crewman and pawn the player plays (scene views 1-3).
         static void BuildAcademy()
         {
-            Obj("Game", typeof(PLGamePlanet));
-            Ship(Obj("AcademyShip", typeof(PhotonView), typeof(PLAcademyShipInfo)), 1).TeamID = 0;
+            var game = Obj("Game", typeof(PLGamePlanet), typeof(PLTeleportationLocationInstance));
+            Teleporter(game.GetComponent<PLTeleportationLocationInstance>());
+            var academy = Obj("Academy", typeof(PLAcademy)).GetComponent<PLAcademy>();
+            academy.Ship = Ship(Obj("AcademyShip", typeof(PhotonView), typeof(PLAcademyShipInfo)), 1);
+            academy.Ship.TeamID = 0;
+            academy.Player = CrewPlayer(Obj("AcademyPlayer"), 2);
+            academy.Pawn = Pawn(Obj("AcademyPawn"), 3);
+            // The rooms of the training ship the pawn walks through, the levers of its simulations, the scrap the pilot
+            // collects.
+            foreach (var f in typeof(PLAcademy).GetFields().Where(f => f.FieldType == typeof(PLAABB)))
+                f.SetValue(academy, Child(academy.gameObject, f.Name, typeof(PLAABB)).GetComponent<PLAABB>());
+            academy.EngReacSimulation = Child(academy.gameObject, "EngReacSimulation", typeof(PLAcademyLever)).GetComponent<PLAcademyLever>();
+            academy.SciWarpSimulation = Child(academy.gameObject, "SciWarpSimulation", typeof(PLAcademyLever)).GetComponent<PLAcademyLever>();
+            academy.PilotingGoalScrap = Child(academy.gameObject, "PilotingGoalScrap", typeof(PLSpaceScrap)).GetComponent<PLSpaceScrap>();
             ActivateBuilt();
         }
+
+        // A crewman (PLPlayer) who carries his inventory; a scene one has its scene view id.
+        static PLPlayer CrewPlayer(GameObject go, int sceneViewID = 0)
+        {
+            Add(go, new[] { typeof(PhotonView), typeof(PLPlayer), typeof(PLPawnInventory) });
+            var player = go.GetComponent<PLPlayer>();
+            player.MyInventory = go.GetComponent<PLPawnInventory>();
+            if (sceneViewID != 0) go.GetComponent<PhotonView>().viewID = sceneViewID;
+            return player;
+        }
+
+        // A crewman's pawn: the body turns with the horizontal mouse look, the camera point with the vertical one.
+        static PLPawn Pawn(GameObject go, int sceneViewID = 0)
+        {
+            Add(go, new[] { typeof(PhotonView), typeof(CharacterController), typeof(PLPawn), typeof(PLMouseLook) });
+            var pawn = go.GetComponent<PLPawn>();
+            pawn.HorizontalMouseLook = go.GetComponent<PLMouseLook>();
+            pawn.VerticalMouseLook = Child(pawn.CameraRotationPoint.gameObject, "VerticalMouseLook", typeof(PLMouseLook)).GetComponent<PLMouseLook>();
+            pawn.VerticalMouseLook.IsVerticalMouseLook = true;
+            if (sceneViewID != 0) go.GetComponent<PhotonView>().viewID = sceneViewID;
+            return pawn;
+        }
+
+        // A teleporter location with its one target.
+        static void Teleporter(PLTeleportationLocationInstance tli) =>
+            tli.AllTTIs = new[] { Child(tli.gameObject, "TeleporterTarget", typeof(PLTeleportationTargetInstance)).GetComponent<PLTeleportationTargetInstance>() };
 
         // A ship: a crew's ship (team 0); a scene ship's view has the scene view id it is given.
         static PLShipInfo Ship(GameObject go, int sceneViewID = 0)
@@ -143,7 +185,7 @@ namespace Player
             Add(go, new[] { typeof(PLTeleportationLocationInstance) });
             ship.MyTLI = go.GetComponent<PLTeleportationLocationInstance>();
             ship.MyTLI.MyShipInfo = ship;
-            ship.MyTLI.AllTTIs = new[] { Child(go, "TeleporterTarget", typeof(PLTeleportationTargetInstance)).GetComponent<PLTeleportationTargetInstance>() };
+            Teleporter(ship.MyTLI);
             // Where each class's pawn starts aboard.
             ship.Spawners = Placeholders.Many<GameObject>(Classes, "Spawner", ship);
             // It flies itself by its flight AI when nobody pilots it.

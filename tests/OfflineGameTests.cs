@@ -89,6 +89,14 @@ namespace Tests
             CaptainReady();
         }
 
+        // The escape menu, as the pause key opens it (PLNetworkManager.Update).
+        internal static void OpenEscapeMenu()
+        {
+            PLNetworkManager.Instance.MainMenu.AddActiveMenu(new PLPauseMenu());
+            Game.Frames(3);
+            Assert.True(PLUIEscapeMenu.Instance.Visuals.activeSelf);
+        }
+
         [Fact]
         public void ANewCrewStartsOfflineAboardItsNamedShipAtTheColonialHub()
         {
@@ -141,46 +149,46 @@ namespace Tests
         }
 
         [Fact]
-        public void TheAcademyStartsOfflineWithTheCrewmanAboardTheAcademyShip()
+        public void TheAcademyStartsOfflineWithItsCrewmanAboardTheTrainingShip()
         {
             Game.Boot();
             ToMainMenuOffline();
             PLUIMainMenu.Instance.ClickAcademy();
-            ChooseClass(0);
-            CaptainReady();
+            Assert.True(FramesUntil(() => TopMenu is PLVoiceChatActivationMenu, 1000), "the academy did not start");
+            Click("DISABLE\nIn-Game Voice Chat");
+            Game.Frames(50);
 
             Assert.Equal("The Academy", PhotonNetwork.room.name);
             Assert.Equal(120, SceneManager.GetActiveScene().buildIndex);
             Assert.Equal(ESectorVisualIndication.ACADEMY, CurrentSector.VisualIndication);
+            // The academy's own crewman is the captain, already started, walking its pawn on the surface.
+            Assert.Same(PLAcademy.Instance.Player, PLNetworkManager.Instance.LocalPlayer);
+            Assert.Same(PLAcademy.Instance.Pawn, PLNetworkManager.Instance.MyLocalPawn);
+            Assert.Equal(0, PLAcademy.Instance.Player.GetClassID());
+            Assert.True(PLAcademy.Instance.Player.GetHasStarted());
             Assert.IsType<PLAcademyShipInfo>(PLEncounterManager.Instance.PlayerShip);
-            var player = PLNetworkManager.Instance.LocalPlayer;
-            Assert.Equal(0, player.GetClassID());
-            Assert.True(PLServer.Instance.GameHasStarted);
-            Assert.Same(PLEncounterManager.Instance.PlayerShip, PLNetworkManager.Instance.MyLocalPawn.CurrentShip);
             Assert.False(PLEncounterManager.Instance.IsInPreGame);
+            Assert.False(PLLoader.Instance.IsWaitingOnNetwork);
+            // Its escape menu offers no saving.
+            OpenEscapeMenu();
+            Assert.Equal("Can't Save (In Academy)", PLUIEscapeMenu.Instance.SaveBtnText.text);
         }
 
         [Fact]
-        public void CombatTrainingStartsOfflineAboardTheTrainingShip()
+        public void CombatTrainingStartsOfflineInItsOwnSector()
         {
             Game.Boot();
             ToMainMenuOffline();
             PLUIMainMenu.Instance.ClickCombatTraining();
-            // Only the captain can start the game: a weapons specialist's Ready does nothing while it hasn't started.
-            ChooseClass(3);
-            Assert.False(PLUIClassSelectionMenu.Instance.ReadyButton.interactable);
-            PLUIClassSelectionMenu.Instance.ClickReady();
+            Assert.True(FramesUntil(() => TopMenu is PLVoiceChatActivationMenu, 1000), "combat training did not start");
+            Click("DISABLE\nIn-Game Voice Chat");
             Game.Frames(50);
-            Assert.False(PLServer.Instance.GameHasStarted);
-            PLUIClassSelectionMenu.Instance.SelectClassID(0);
-            Game.Frames(5);
-            CaptainReady();
 
             Assert.Equal("Combat Training", PhotonNetwork.room.name);
             Assert.Equal(127, SceneManager.GetActiveScene().buildIndex);
             Assert.Equal(ESectorVisualIndication.COMBAT_TRAINING, CurrentSector.VisualIndication);
-            Assert.True(PLServer.Instance.GameHasStarted);
-            Assert.Same(PLEncounterManager.Instance.PlayerShip, PLNetworkManager.Instance.MyLocalPawn.CurrentShip);
+            Assert.Same(PLAcademy.Instance.Pawn, PLNetworkManager.Instance.MyLocalPawn);
+            Assert.False(PLLoader.Instance.IsWaitingOnNetwork);
         }
     }
 }

@@ -336,7 +336,7 @@ public partial class PLNetworkManager : MonoBehaviour
                             }
                         }
                     }
-                    if (!isReset)
+                    if (!isReset && !academy)
                     {
                         PLServer.Instance.photonView.RPC("LoginMessage", PhotonTargets.All, new object[]
                         {
