@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -33,7 +34,8 @@ namespace Tests
         static PLMenu TopMenu => PLNetworkManager.Instance.MainMenu.GetTopActiveMenu();
 
         // A first launch answered the way a player without a server does: the connection fails (go offline), the AI
-        // data question is skipped, a region is picked (its connection fails too: offline again), analytics off.
+        // data question is skipped, a region is picked (its connection fails too: offline again), analytics off, and
+        // the voice chat question (15 s after the start) is answered no.
         internal static void ToMainMenuOffline()
         {
             Game.Frames(5);
@@ -43,15 +45,16 @@ namespace Tests
             Assert.True(FramesUntil(() => TopMenu is PLPhotonReconnectMenu, 300), "the region's connection did not fail");
             Click("Go Offline");
             Click("Continue With Analytics OFF");
+            Assert.True(FramesUntil(() => TopMenu is PLVoiceChatActivationMenu, 1000), "no voice chat question");
+            Click("DISABLE\nIn-Game Voice Chat");
             Assert.Null(TopMenu);
             Assert.True(PhotonNetwork.offlineMode);
         }
 
-        // In game, the first questions a crewman answers: no voice chat, then a class (the class button's handler).
+        // In game, the crewman picks a class (the class button's handler).
         internal static void ChooseClass(int classID)
         {
-            Assert.True(FramesUntil(() => TopMenu is PLVoiceChatActivationMenu, 1000), "the game did not start");
-            Click("DISABLE\nIn-Game Voice Chat");
+            Assert.True(FramesUntil(() => PLUIClassSelectionMenu.Instance.Visuals.activeSelf && !PLLoader.Instance.IsWaitingOnNetwork, 1000), "the game did not start");
             PLUIClassSelectionMenu.Instance.SelectClassID(classID);
             Game.Frames(5);
         }
@@ -154,9 +157,7 @@ namespace Tests
             Game.Boot();
             ToMainMenuOffline();
             PLUIMainMenu.Instance.ClickAcademy();
-            Assert.True(FramesUntil(() => TopMenu is PLVoiceChatActivationMenu, 1000), "the academy did not start");
-            Click("DISABLE\nIn-Game Voice Chat");
-            Game.Frames(50);
+            Assert.True(FramesUntil(() => PLNetworkManager.Instance.MyLocalPawn != null && !PLLoader.Instance.IsWaitingOnNetwork, 1000), "the academy did not start");
 
             Assert.Equal("The Academy", PhotonNetwork.room.name);
             Assert.Equal(120, SceneManager.GetActiveScene().buildIndex);
@@ -180,15 +181,121 @@ namespace Tests
             Game.Boot();
             ToMainMenuOffline();
             PLUIMainMenu.Instance.ClickCombatTraining();
-            Assert.True(FramesUntil(() => TopMenu is PLVoiceChatActivationMenu, 1000), "combat training did not start");
-            Click("DISABLE\nIn-Game Voice Chat");
-            Game.Frames(50);
+            Assert.True(FramesUntil(() => PLNetworkManager.Instance.MyLocalPawn != null && !PLLoader.Instance.IsWaitingOnNetwork, 1000), "combat training did not start");
 
             Assert.Equal("Combat Training", PhotonNetwork.room.name);
             Assert.Equal(127, SceneManager.GetActiveScene().buildIndex);
             Assert.Equal(ESectorVisualIndication.COMBAT_TRAINING, CurrentSector.VisualIndication);
             Assert.Same(PLAcademy.Instance.Pawn, PLNetworkManager.Instance.MyLocalPawn);
             Assert.False(PLLoader.Instance.IsWaitingOnNetwork);
+        }
+
+        // The rows of the load menu's list of saves.
+        static Button[] SaveRows() =>
+            PLUILoadMenu.Instance.LoadUIGrid.GetComponentsInChildren<Button>().Where(b => b.transform.parent == PLUILoadMenu.Instance.LoadUIGrid).ToArray();
+
+        static string RowLabel(Button row) => row.transform.Find("Text").GetComponent<Text>().text;
+
+        [Fact]
+        public void ASavedVoyageIsContinuedFromTheMainMenuWithWhatWasSaved()
+        {
+            var data = Game.Boot();
+            ToMainMenuOffline();
+            StartNewCrew("Endeavour");
+            PLServer.Instance.CurrentCrewCredits = 1234;
+            PLEncounterManager.Instance.PlayerShip.NumberOfFuelCapsules = 7;
+            int seed = PLServer.Instance.GalaxySeed, sector = PLServer.Instance.GetCurrentHubID();
+            var sectorType = CurrentSector.VisualIndication;
+
+            // Escape menu > Save Game > a name > SAVE writes the save in the data folder.
+            OpenEscapeMenu();
+            Assert.Equal("Save Game", PLUIEscapeMenu.Instance.SaveBtnText.text);
+            PLUIEscapeMenu.Instance.OnClick_Save();
+            Game.Frames(5);
+            Assert.IsType<PLSaveGameMenu>(TopMenu);
+            PLUIDynamicBasicMenu.Instance.Visuals.GetComponentInChildren<InputField>().text = "voyage1";
+            Click("SAVE");
+            Assert.True(File.Exists(Path.Combine(data, "Saves", "voyage1.plsave")));
+            Assert.Null(TopMenu);
+
+            // Escape menu > Disconnect leaves the game for the main menu.
+            OpenEscapeMenu();
+            PLUIEscapeMenu.Instance.OnClick_Disconnect();
+            Assert.True(FramesUntil(Player.Program.MainMenuOpen, 500), "the main menu did not open");
+            Assert.Null(PhotonNetwork.room);
+            Assert.True(PLEncounterManager.Instance.PlayerShip == null);
+
+            // Load Game lists the save; picking it fills in its names; Engage starts the crew from it.
+            PLUIMainMenu.Instance.ClickLoadGame();
+            Game.Frames(5);
+            Assert.IsType<PLLoadGameMenu>(TopMenu);
+            var row = Assert.Single(SaveRows());
+            Assert.Equal("voyage1.plsave", RowLabel(row));
+            row.onClick.Invoke();
+            Game.Frames(5);
+            Assert.Equal("Endeavour", PLUILoadMenu.Instance.ShipNameField.text);
+            Assert.False(PLUILoadMenu.Instance.OnlinePlay.isOn);
+            // Asking to play it online while offline is answered by the offline-mode question; the player stays offline.
+            PLUILoadMenu.Instance.OnlinePlay.isOn = true;
+            PLUILoadMenu.Instance.ClickEngage();
+            Assert.IsType<PLOfflineModeMenu>(TopMenu);
+            Click("Continue in offline mode");
+            Assert.IsType<PLLoadGameMenu>(TopMenu);
+            PLUILoadMenu.Instance.OnlinePlay.isOn = false;
+            Game.Frames(60);
+            PLUILoadMenu.Instance.ClickEngage();
+            ChooseClass(0);
+            CaptainReady();
+
+            Assert.True(PhotonNetwork.offlineMode);
+            Assert.Equal(1234, (int)PLServer.Instance.CurrentCrewCredits);
+            Assert.Equal(seed, (int)PLServer.Instance.GalaxySeed);
+            Assert.Equal(sector, PLServer.Instance.GetCurrentHubID());
+            Assert.Equal(sectorType, CurrentSector.VisualIndication);
+            var ship = Assert.IsType<PLIntrepidInfo>(PLEncounterManager.Instance.PlayerShip);
+            Assert.Equal("Endeavour", ship.ShipNameValue);
+            Assert.Equal(7, ship.NumberOfFuelCapsules);
+        }
+
+        // A save's header as PLSaveGameIO writes it: format version, galaxy format version, time saved, galaxy seed.
+        static void WriteSaveHeader(string file, int version)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            using (var w = new BinaryWriter(File.Create(file)))
+            {
+                w.Write(version);
+                w.Write(12);
+                w.Write(DateTime.Now.ToBinary());
+                w.Write(42);
+            }
+        }
+
+        [Fact]
+        public void TheLoadMenuRefusesAnOutdatedSaveAndATruncatedOne()
+        {
+            Game.Boot(data =>
+            {
+                WriteSaveHeader(Path.Combine(data, "Saves", "old.plsave"), 27);
+                WriteSaveHeader(Path.Combine(data, "Saves", "cut.plsave"), 60);
+            });
+            ToMainMenuOffline();
+            PLUIMainMenu.Instance.ClickLoadGame();
+            Game.Frames(5);
+            var rows = SaveRows().ToDictionary(RowLabel);
+            Assert.Equal(new[] { "cut.plsave", "old.plsave     (OUTDATED VERSION)" }, rows.Keys.OrderBy(k => k));
+
+            // An outdated format is refused with a message.
+            rows["old.plsave     (OUTDATED VERSION)"].onClick.Invoke();
+            Game.Frames(5);
+            Assert.IsType<PLErrorMessageMenu>(TopMenu);
+            Click("Confirm");
+            Assert.IsType<PLLoadGameMenu>(TopMenu);
+
+            // A save cut short can't be read to its end: reading it fails and nothing is loaded.
+            Assert.Throws<EndOfStreamException>(() => rows["cut.plsave"].onClick.Invoke());
+            Game.Frames(5);
+            Assert.False(PLUILoadMenu.Instance.GameInfo.activeSelf);
+            Assert.Null(PhotonNetwork.room);
         }
     }
 }
