@@ -11,8 +11,10 @@ namespace Player
 {
     public static partial class Scenes
     {
-        // The level scenes by the ids the game loads them with (PLEncounterManager.ASyncLoadLevel).
+        // Lengths of inspector arrays the code indexes: starting ships (PLUICreateGameMenu.Enter lists 15), skyboxes
+        // (PLGlobal.GetSkyboxIndex picks up to 19), factions (as many as the crew's reputation levels), research materials.
         const int StartingShips = 15, Skyboxes = 20, Factions = 6, ResearchMaterials = 6;
+        // The starting ships' classes (PLUICreateGameMenu.CreateShipInfoFromType).
         static readonly Dictionary<EShipType, Type> StartingShipClasses = new Dictionary<EShipType, Type>
         {
             { EShipType.E_INTREPID, typeof(PLIntrepidInfo) }, { EShipType.E_WDCRUISER, typeof(PLCruiserInfo) }, { EShipType.E_STARGAZER, typeof(PLStarGazerInfo) },
@@ -22,16 +24,17 @@ namespace Player
             { EShipType.OLDWARS_SYLVASSI, typeof(PLOldWarsShip_Sylvassi) }, { EShipType.E_POLYTECH_SHIP, typeof(PLPolytechShipInfo) },
             { EShipType.E_FLUFFY_TWO, typeof(PLFluffyShipInfo2) }, { EShipType.E_ABYSS_PLAYERSHIP, typeof(PLAbyssShipInfo) },
         };
+        // The turret prefabs by name (PLTurret.GetTurretPrefabPath of each turret kind).
         static readonly string[] Turrets = { "AbyssMegaTurret", "AbyssTurret", "AbyssWardenTurret", "BioHazardTurret", "CorruptedLaserTurret",
             "DefenderTurret", "FlamelanceTurret", "FocusLaserTurret", "LaserTurret", "LightningTurret", "MegaTurret", "MegaTurret2", "MegaTurret3",
             "MegaTurret_Proj", "MegaTurret_RF", "MegaTurret_WDExperiment", "MissileTurret", "PhaseTurret", "RailgunTurret", "RailgunTurretAncient",
             "ScrapperTurret", "SporeTurret", "SpreadshotTurret", "SylvassiTurret", "Turret" };
-        const int SpaceLevelID = 2, ColonialHubLevelID = 3, AcademyLevelID = 120, CombatTrainingLevelID = 127;
+        // The level scenes by the ids the game loads them with (PLEncounterManager.ASyncLoadLevel).
+        const int ColonialHubLevelID = 3, AcademyLevelID = 120, CombatTrainingLevelID = 127;
 
         static void RegisterGame()
         {
-            SceneRegistry.Register(SpaceLevelID, "Space", () => BuildLevel(typeof(PLGameShip)));
-            SceneRegistry.Register(ColonialHubLevelID, "ColonialHub", () => BuildLevel(typeof(PLGamePlanet)));
+            SceneRegistry.Register(ColonialHubLevelID, "ColonialHub", BuildColonialHub);
             SceneRegistry.Register(AcademyLevelID, "Academy", BuildAcademy);
             SceneRegistry.Register(CombatTrainingLevelID, "CombatTraining", BuildAcademy);
 
@@ -47,7 +50,7 @@ namespace Player
             // The captain's chairs a ship shows by chair type (PLCaptainsChair.Tick).
             for (int i = 0; i < (int)ECaptainsChairType.E_MAX; i++)
                 ResourceRegistry.Register("NetworkPrefabs/Component_Prefabs/CaptainsChair_" + i, Prefab("CaptainsChair_" + i, typeof(PLCaptainsChairInstance)));
-            // The turrets a ship shows by turret kind (PLTurret.GetTurretPrefabPath).
+            // The turrets a ship shows.
             foreach (var turret in Turrets)
                 ResourceRegistry.Register("NetworkPrefabs/Component_Prefabs/" + turret, Prefab(turret, typeof(PLTurretInstance)));
             // The crews' starting ships (PLUICreateGameMenu's list) by their prefab names.
@@ -63,7 +66,6 @@ namespace Player
             var dice = NetworkPrefab("NetworkPrefabs/LiarsDiceGame", typeof(PLLiarsDiceGame)).GetComponent<PLLiarsDiceGame>();
             Add(dice.Canvas.gameObject, new[] { typeof(PLGraphicRaycaster) });
             // The crew's pawns by race (PLPlayer.GetPawnPrefabName).
-            // The crew's pawns by race (PLPlayer.GetPawnPrefabName).
             foreach (var race in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" })
                 Pawn(NetworkPrefab("NetworkPrefabs/" + race));
         }
@@ -78,10 +80,10 @@ namespace Player
             global.ClassNames = Enumerable.Range(0, Classes).Select(PLPlayer.GetClassNameFromID).ToArray();
             global.ClassDesc = Placeholders.Many<string>(Classes, "ClassDesc");
             classMenu.Class_PlayerName = Placeholders.Many<Text>(Classes, "ClassPlayerName", classMenu);
-            // The skyboxes by index (PLGlobal.GetSkyboxIndex picks up to index 19).
+            // The skyboxes by index.
             global.SkyboxMats = Placeholders.Many<Material>(Skyboxes, "SkyboxMat");
             global.SkyboxColors = new Color[Skyboxes];
-            // The factions' colours by faction id (as many as the crew's reputation levels).
+            // The factions' colours by faction id.
             global.Galaxy.FactionColors = new Color[Factions];
             // The player ships' prefab names by ship type (the starting ship a new crew spawns with).
             global.PlayerShipNetworkPrefabNames = Enumerable.Range(0, (int)EShipType.E_ABYSS_PLAYERSHIP + 1).Select(t => PLPersistantEncounterInstance.GetPrefabNameForShipType((EShipType)t)).ToArray();
@@ -91,8 +93,8 @@ namespace Player
             Obj("PLReadableStringManager", typeof(PLReadableStringManager), typeof(PLDontDestroyOnLoad));
             Obj("PLGameStatic", typeof(PLGameStatic), typeof(PLDontDestroyOnLoad));
             Obj("PLVoiceChatManager", typeof(PLVoiceChatManager), typeof(PLDontDestroyOnLoad));
-            // Starting a crew: the play menu (its sort buttons are indexed 0..2) and the new-game menu with a button per
-            // starting ship (PLUICreateGameMenu.Enter lists 15).
+            // Starting a crew: the play menu (its sort buttons are indexed 0..2) and the new-crew menu with a button per
+            // starting ship.
             var play = Obj("PLUIPlayMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIPlayMenu), typeof(PLDontDestroyOnLoad)).GetComponent<PLUIPlayMenu>();
             play.SortModeButtons = Placeholders.Many<Button>(3, "SortModeButton", play);
             var create = Obj("PLUICreateGameMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUICreateGameMenu), typeof(PLDontDestroyOnLoad)).GetComponent<PLUICreateGameMenu>();
@@ -118,15 +120,17 @@ namespace Player
             tab.BotInvLabels = Placeholders.Many<Text>(4, "BotInvLabel", tab);
         }
 
-        // A level: its game (space or planet) and nothing else the code needs.
-        static void BuildLevel(Type game)
+        // The colonial hub, where a Colonial Union crew starts: a planet level.
+        static void BuildColonialHub()
         {
-            Obj("Game", game);
+            Obj("Game", typeof(PLGamePlanet));
             ActivateBuilt();
         }
 
-        // The academy and its combat training: a planet level (its teleporter location is the surface, sub-hub 9001) with
-        // the academy's training ship and the academy itself, whose own crewman and pawn the player plays (scene views 1-3).
+        // The academy: a planet level (its teleporter location is the surface, sub-hub 9001) with the academy's training
+        // ship and the academy itself, whose own crewman and pawn the player plays (scene views 1-3). Combat training is
+        // started the same way (no crewman logs in, PLNetworkManager.ServerWaitForHubIDAndLoadLevel), so its level holds
+        // the academy's too.
         static void BuildAcademy()
         {
             var game = Obj("Game", typeof(PLGamePlanet), typeof(PLTeleportationLocationInstance));
@@ -172,7 +176,7 @@ namespace Player
         static void Teleporter(PLTeleportationLocationInstance tli) =>
             tli.AllTTIs = new[] { Child(tli.gameObject, "TeleporterTarget", typeof(PLTeleportationTargetInstance)).GetComponent<PLTeleportationTargetInstance>() };
 
-        // A ship: a crew's ship (team 0); a scene ship's view has the scene view id it is given.
+        // A ship with the parts the code works through; a scene ship's view has the scene view id it is given.
         static PLShipInfo Ship(GameObject go, int sceneViewID = 0)
         {
             var ship = go.GetComponent<PLShipInfo>();
@@ -202,6 +206,7 @@ namespace Player
             return ship;
         }
 
+        // One of a ship's systems, a part of it.
         static T System<T>(PLShipInfo ship) where T : PLMainSystem
         {
             var system = Child(ship.gameObject, typeof(T).Name, typeof(T)).GetComponent<T>();
