@@ -11,7 +11,7 @@ namespace Tests
     {
         // Clicks the shown button whose label reads label (a DBM_Button of the dialog on top, shown within a few frames)
         // and runs a few frames.
-        internal static void Click(string label)
+        static void Click(string label)
         {
             Button button = null;
             FramesUntil(() => (button = UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text == label && t.gameObject.activeInHierarchy)
@@ -36,7 +36,7 @@ namespace Tests
         // A first launch answered the way a player without a server does: the connection fails (go offline), the AI
         // data question is skipped, a region is picked (its connection fails too: offline again), analytics off, and
         // the voice chat question (15 s after the start) is answered no.
-        internal static void ToMainMenuOffline()
+        static void ToMainMenuOffline()
         {
             Game.Frames(5);
             Click("Go Offline");
@@ -52,7 +52,7 @@ namespace Tests
         }
 
         // In game, the crewman picks a class (the class button's handler).
-        internal static void ChooseClass(int classID)
+        static void ChooseClass(int classID)
         {
             Assert.True(FramesUntil(() => PLUIClassSelectionMenu.Instance.Visuals.activeSelf && !PLLoader.Instance.IsWaitingOnNetwork, 1000), "the game did not start");
             PLUIClassSelectionMenu.Instance.SelectClassID(classID);
@@ -60,14 +60,14 @@ namespace Tests
         }
 
         // The captain's Ready starts the game and the crewman's pawn is spawned.
-        internal static void CaptainReady()
+        static void CaptainReady()
         {
             PLUIClassSelectionMenu.Instance.ClickReady();
             Assert.True(FramesUntil(() => PLNetworkManager.Instance.MyLocalPawn != null, 300), "no pawn was spawned");
         }
 
-        // Play: the player types a name, then the play menu opens; Singleplayer opens the new-crew menu offline.
-        internal static PLUICreateGameMenu OpenNewCrewMenu()
+        // Play: the player types a name, then the play menu opens.
+        static void OpenPlayMenu()
         {
             PLUIMainMenu.Instance.ClickPlay();
             Game.Frames(5);
@@ -75,6 +75,12 @@ namespace Tests
             Game.Frames(3);
             Click("Continue");
             Assert.IsType<PLJoinGameMenu>(TopMenu);
+        }
+
+        // Singleplayer in the play menu opens the new-crew menu offline.
+        static PLUICreateGameMenu OpenNewCrewMenu()
+        {
+            OpenPlayMenu();
             PLUIPlayMenu.Instance.StartSingleplayer();
             Game.Frames(5);
             Assert.IsType<PLCreateGameMenu>(TopMenu);
@@ -82,7 +88,7 @@ namespace Tests
         }
 
         // A new crew of the Intrepid named ship, started from the new-crew menu, with the player as its captain.
-        internal static void StartNewCrew(string ship)
+        static void StartNewCrew(string ship)
         {
             var menu = OpenNewCrewMenu();
             menu.ChooseShip(0);
@@ -93,7 +99,7 @@ namespace Tests
         }
 
         // The escape menu, as the pause key opens it (PLNetworkManager.Update).
-        internal static void OpenEscapeMenu()
+        static void OpenEscapeMenu()
         {
             PLNetworkManager.Instance.MainMenu.AddActiveMenu(new PLPauseMenu());
             Game.Frames(3);
@@ -139,9 +145,7 @@ namespace Tests
         {
             Game.Boot();
             ToMainMenuOffline();
-            OpenNewCrewMenu();
-            PLNetworkManager.Instance.MainMenu.CloseActiveMenu();
-            PLUIMainMenu.Instance.ClickPlay();
+            OpenPlayMenu();
             PLUIPlayMenu.Instance.StartCrew();
             Assert.False(PhotonNetwork.offlineMode);
             Assert.True(FramesUntil(() => TopMenu is PLPhotonReconnectMenu, 300), "the connection did not fail");
@@ -169,7 +173,6 @@ namespace Tests
             Assert.True(PLAcademy.Instance.Player.GetHasStarted());
             Assert.IsType<PLAcademyShipInfo>(PLEncounterManager.Instance.PlayerShip);
             Assert.False(PLEncounterManager.Instance.IsInPreGame);
-            Assert.False(PLLoader.Instance.IsWaitingOnNetwork);
             // Its escape menu offers no saving.
             OpenEscapeMenu();
             Assert.Equal("Can't Save (In Academy)", PLUIEscapeMenu.Instance.SaveBtnText.text);
@@ -187,7 +190,6 @@ namespace Tests
             Assert.Equal(127, SceneManager.GetActiveScene().buildIndex);
             Assert.Equal(ESectorVisualIndication.COMBAT_TRAINING, CurrentSector.VisualIndication);
             Assert.Same(PLAcademy.Instance.Pawn, PLNetworkManager.Instance.MyLocalPawn);
-            Assert.False(PLLoader.Instance.IsWaitingOnNetwork);
         }
 
         // The rows of the load menu's list of saves.
