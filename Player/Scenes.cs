@@ -21,6 +21,7 @@ namespace Player
         {
             SceneRegistry.Register(0, "Intro", BuildIntro);
             SceneRegistry.Register(PLGlobal.MainMenuLevelID, "MainMenu", BuildMainMenu);
+            RegisterGame();
         }
 
         static void BuildIntro()
@@ -98,6 +99,7 @@ namespace Player
             BuildSettingsMenus();
 
             Obj("PLIntro", typeof(PLIntro));
+            BuildIntroForGame();
             ActivateBuilt();
         }
 

@@ -1,0 +1,236 @@
+// The game once a crew starts: the prefabs the game instantiates over the network (PhotonNetwork.Instantiate by
+// their Resources path) as placeholders carrying the real components, and the level scenes the game loads.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static partial class Scenes
+    {
+        // Lengths of inspector arrays the code indexes: starting ships (PLUICreateGameMenu.Enter lists 15), skyboxes
+        // (PLGlobal.GetSkyboxIndex picks up to 19), factions (as many as the crew's reputation levels), research materials.
+        const int StartingShips = 15, Skyboxes = 20, Factions = 6, ResearchMaterials = 6;
+        // The starting ships' classes (PLUICreateGameMenu.CreateShipInfoFromType).
+        static readonly Dictionary<EShipType, Type> StartingShipClasses = new Dictionary<EShipType, Type>
+        {
+            { EShipType.E_INTREPID, typeof(PLIntrepidInfo) }, { EShipType.E_WDCRUISER, typeof(PLCruiserInfo) }, { EShipType.E_STARGAZER, typeof(PLStarGazerInfo) },
+            { EShipType.E_ROLAND, typeof(PLRolandInfo) }, { EShipType.E_DESTROYER, typeof(PLWDDestroyerInfo) }, { EShipType.E_CARRIER, typeof(PLCarrierInfo) },
+            { EShipType.E_OUTRIDER, typeof(PLOutriderInfo) }, { EShipType.E_FLUFFY_DELIVERY, typeof(PLFluffyShipInfo) }, { EShipType.E_ANNIHILATOR, typeof(PLWDAnnihilatorInfo) },
+            { EShipType.E_CIVILIAN_STARTING_SHIP, typeof(PLCivilianStartingShipInfo) }, { EShipType.OLDWARS_HUMAN, typeof(PLOldWarsShip_Human) },
+            { EShipType.OLDWARS_SYLVASSI, typeof(PLOldWarsShip_Sylvassi) }, { EShipType.E_POLYTECH_SHIP, typeof(PLPolytechShipInfo) },
+            { EShipType.E_FLUFFY_TWO, typeof(PLFluffyShipInfo2) }, { EShipType.E_ABYSS_PLAYERSHIP, typeof(PLAbyssShipInfo) },
+        };
+        // The turret prefabs by name (PLTurret.GetTurretPrefabPath of each turret kind).
+        static readonly string[] Turrets = { "AbyssMegaTurret", "AbyssTurret", "AbyssWardenTurret", "BioHazardTurret", "CorruptedLaserTurret",
+            "DefenderTurret", "FlamelanceTurret", "FocusLaserTurret", "LaserTurret", "LightningTurret", "MegaTurret", "MegaTurret2", "MegaTurret3",
+            "MegaTurret_Proj", "MegaTurret_RF", "MegaTurret_WDExperiment", "MissileTurret", "PhaseTurret", "RailgunTurret", "RailgunTurretAncient",
+            "ScrapperTurret", "SporeTurret", "SpreadshotTurret", "SylvassiTurret", "Turret" };
+        // The level scenes by the ids the game loads them with (PLEncounterManager.ASyncLoadLevel).
+        const int ColonialHubLevelID = 3, AcademyLevelID = 120, CombatTrainingLevelID = 127;
+
+        static void RegisterGame()
+        {
+            SceneRegistry.Register(ColonialHubLevelID, "ColonialHub", BuildColonialHub);
+            SceneRegistry.Register(AcademyLevelID, "Academy", BuildAcademy);
+            SceneRegistry.Register(CombatTrainingLevelID, "CombatTraining", BuildAcademy);
+
+            // The moons a planet level adds around its planet: a renderer with its material.
+            foreach (var moon in new[] { "Prefabs/Moon", "Prefabs/Moon2", "Prefabs/Moon3" })
+            {
+                var go = Prefab(moon.Substring(8), typeof(MeshRenderer));
+                go.GetComponent<MeshRenderer>().sharedMaterial = (Material)Placeholders.Make(typeof(Material), "Moon");
+                ResourceRegistry.Register(moon, go);
+            }
+            // The path finder the game instantiates once (PLPathfinder.GetInstance), with its A* object.
+            ResourceRegistry.Register("Pathfinder", Prefab("Pathfinder", typeof(PLPathfinder)));
+            // The captain's chairs a ship shows by chair type (PLCaptainsChair.Tick).
+            for (int i = 0; i < (int)ECaptainsChairType.E_MAX; i++)
+                ResourceRegistry.Register("NetworkPrefabs/Component_Prefabs/CaptainsChair_" + i, Prefab("CaptainsChair_" + i, typeof(PLCaptainsChairInstance)));
+            // The turrets a ship shows.
+            foreach (var turret in Turrets)
+                ResourceRegistry.Register("NetworkPrefabs/Component_Prefabs/" + turret, Prefab(turret, typeof(PLTurretInstance)));
+            // The crews' starting ships (PLUICreateGameMenu's list) by their prefab names.
+            foreach (var ship in StartingShipClasses)
+                Ship(NetworkPrefab("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(ship.Key), ship.Value));
+            NetworkPrefab("NetworkPrefabs/PlayerVoice", typeof(AudioSource), typeof(PhotonVoiceRecorder), typeof(PhotonVoiceSpeaker), typeof(PLPhotonVoice));
+            NetworkPrefab("NetworkPrefabs/PLServer", typeof(PLServer));
+            var classInfo = NetworkPrefab("NetworkPrefabs/ServerClassInfo", typeof(PLServerClassInfo), typeof(PLPawnInventoryBase)).GetComponent<PLServerClassInfo>();
+            classInfo.ClassLockerInventory = classInfo.GetComponent<PLPawnInventoryBase>();
+            CrewPlayer(NetworkPrefab("NetworkPrefabs/PLPlayer"));
+            NetworkPrefab("NetworkPrefabs/BasicLongRangeDialogueActor", typeof(PLHailTarget_BasicLongRangeActor));
+            // The dice game a crew plays aboard (PLShipInfo.CreateDiceGame).
+            var dice = NetworkPrefab("NetworkPrefabs/LiarsDiceGame", typeof(PLLiarsDiceGame)).GetComponent<PLLiarsDiceGame>();
+            Add(dice.Canvas.gameObject, new[] { typeof(PLGraphicRaycaster) });
+            // The crew's pawns by race (PLPlayer.GetPawnPrefabName).
+            foreach (var race in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" })
+                Pawn(NetworkPrefab("NetworkPrefabs/" + race));
+        }
+
+        // Scene 0's managers and UI parts that only a running game uses.
+        static void BuildIntroForGame()
+        {
+            var global = Built<PLGlobal>();
+            var tab = Built<PLTabMenu>();
+            var classMenu = Built<PLUIClassSelectionMenu>();
+            // The classes' names (as the game names them) and descriptions, and the class menu's player name labels.
+            global.ClassNames = Enumerable.Range(0, Classes).Select(PLPlayer.GetClassNameFromID).ToArray();
+            global.ClassDesc = Placeholders.Many<string>(Classes, "ClassDesc");
+            classMenu.Class_PlayerName = Placeholders.Many<Text>(Classes, "ClassPlayerName", classMenu);
+            // The skyboxes by index.
+            global.SkyboxMats = Placeholders.Many<Material>(Skyboxes, "SkyboxMat");
+            global.SkyboxColors = new Color[Skyboxes];
+            // The factions' colours by faction id.
+            global.Galaxy.FactionColors = new Color[Factions];
+            // The player ships' prefab names by ship type (the starting ship a new crew spawns with).
+            global.PlayerShipNetworkPrefabNames = Enumerable.Range(0, (int)EShipType.E_ABYSS_PLAYERSHIP + 1).Select(t => PLPersistantEncounterInstance.GetPrefabNameForShipType((EShipType)t)).ToArray();
+            global.ResearchMaterialTypeSprites = Placeholders.Many<Sprite>(ResearchMaterials, "ResearchMaterialTypeSprite");
+            Obj("PLSaveGameIO", typeof(PLSaveGameIO), typeof(PLDontDestroyOnLoad));
+            Obj("PLCampaignIO", typeof(PLCampaignIO), typeof(PLDontDestroyOnLoad));
+            Obj("PLReadableStringManager", typeof(PLReadableStringManager), typeof(PLDontDestroyOnLoad));
+            Obj("PLGameStatic", typeof(PLGameStatic), typeof(PLDontDestroyOnLoad));
+            Obj("PLVoiceChatManager", typeof(PLVoiceChatManager), typeof(PLDontDestroyOnLoad));
+            // Starting a crew: the play menu (its sort buttons are indexed 0..2) and the new-crew menu with a button per
+            // starting ship.
+            var play = Obj("PLUIPlayMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIPlayMenu), typeof(PLDontDestroyOnLoad)).GetComponent<PLUIPlayMenu>();
+            play.SortModeButtons = Placeholders.Many<Button>(3, "SortModeButton", play);
+            var create = Obj("PLUICreateGameMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUICreateGameMenu), typeof(PLDontDestroyOnLoad)).GetComponent<PLUICreateGameMenu>();
+            create.ShipSelectionButtons = Placeholders.Many<Button>(StartingShips, "ShipSelectionButton", create);
+            // The campaigns' pictures, each with its caption.
+            foreach (var campaign in new[] { create.LCCampaignImageRoot, create.PTCampaignImageRoot, create.AbyssCampaignImageRoot })
+            {
+                Add(campaign.gameObject, new[] { typeof(Image) });
+                Child(campaign.gameObject, "Caption", typeof(Text));
+            }
+            // In game, the escape menu; continuing a saved voyage, the load menu listing the saves, a row per save
+            // (a button with its name, time, cloud icon and delete button).
+            Obj("PLUIEscapeMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIEscapeMenu), typeof(PLDontDestroyOnLoad));
+            var load = Obj("PLUILoadMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUILoadMenu), typeof(PLDontDestroyOnLoad)).GetComponent<PLUILoadMenu>();
+            load.LoadGamePrefab = Prefab("LoadGamePrefab", typeof(RectTransform), typeof(Image), typeof(Button));
+            Child(load.LoadGamePrefab, "Text", typeof(RectTransform), typeof(Text));
+            Child(load.LoadGamePrefab, "Time", typeof(RectTransform), typeof(Text));
+            Child(load.LoadGamePrefab, "SteamCloudIcon", typeof(RectTransform), typeof(Image));
+            Child(load.LoadGamePrefab, "DeleteSave", typeof(RectTransform), typeof(Image), typeof(Button));
+            tab.ItemShopMenu = Child(tab.gameObject, "ItemShopMenu", typeof(PLItemShopMenu)).GetComponent<PLItemShopMenu>();
+            tab.DialogueMenu = Child(tab.gameObject, "DialogueMenu", typeof(PLDialogueMenu)).GetComponent<PLDialogueMenu>();
+            tab.BotInvBtns = Placeholders.Many<Button>(4, "BotInvBtn", tab);
+            tab.BotInvLabels = Placeholders.Many<Text>(4, "BotInvLabel", tab);
+        }
+
+        // The colonial hub, where a Colonial Union crew starts: a planet level.
+        static void BuildColonialHub()
+        {
+            Obj("Game", typeof(PLGamePlanet));
+            ActivateBuilt();
+        }
+
+        // The academy: a planet level (its teleporter location is the surface, sub-hub 9001) with the academy's training
+        // ship and the academy itself, whose own crewman and pawn the player plays (scene views 1-3). Combat training is
+        // started the same way (no crewman logs in, PLNetworkManager.ServerWaitForHubIDAndLoadLevel), so its level holds
+        // the academy's too.
+        static void BuildAcademy()
+        {
+            var game = Obj("Game", typeof(PLGamePlanet), typeof(PLTeleportationLocationInstance));
+            Teleporter(game.GetComponent<PLTeleportationLocationInstance>());
+            var academy = Obj("Academy", typeof(PLAcademy)).GetComponent<PLAcademy>();
+            academy.Ship = Ship(Obj("AcademyShip", typeof(PhotonView), typeof(PLAcademyShipInfo)), 1);
+            academy.Ship.TeamID = 0;
+            academy.Player = CrewPlayer(Obj("AcademyPlayer"), 2);
+            academy.Pawn = Pawn(Obj("AcademyPawn"), 3);
+            // The rooms of the training ship the pawn walks through, the levers of its simulations, the scrap the pilot
+            // collects.
+            foreach (var f in typeof(PLAcademy).GetFields().Where(f => f.FieldType == typeof(PLAABB)))
+                f.SetValue(academy, Child(academy.gameObject, f.Name, typeof(PLAABB)).GetComponent<PLAABB>());
+            academy.EngReacSimulation = Child(academy.gameObject, "EngReacSimulation", typeof(PLAcademyLever)).GetComponent<PLAcademyLever>();
+            academy.SciWarpSimulation = Child(academy.gameObject, "SciWarpSimulation", typeof(PLAcademyLever)).GetComponent<PLAcademyLever>();
+            academy.PilotingGoalScrap = Child(academy.gameObject, "PilotingGoalScrap", typeof(PLSpaceScrap)).GetComponent<PLSpaceScrap>();
+            ActivateBuilt();
+        }
+
+        // A crewman (PLPlayer) who carries his inventory; a scene one has its scene view id.
+        static PLPlayer CrewPlayer(GameObject go, int sceneViewID = 0)
+        {
+            Add(go, new[] { typeof(PhotonView), typeof(PLPlayer), typeof(PLPawnInventory) });
+            var player = go.GetComponent<PLPlayer>();
+            player.MyInventory = go.GetComponent<PLPawnInventory>();
+            if (sceneViewID != 0) go.GetComponent<PhotonView>().viewID = sceneViewID;
+            return player;
+        }
+
+        // A crewman's pawn: the body turns with the horizontal mouse look, the camera point with the vertical one.
+        static PLPawn Pawn(GameObject go, int sceneViewID = 0)
+        {
+            Add(go, new[] { typeof(PhotonView), typeof(CharacterController), typeof(PLPawn), typeof(PLMouseLook) });
+            var pawn = go.GetComponent<PLPawn>();
+            pawn.HorizontalMouseLook = go.GetComponent<PLMouseLook>();
+            pawn.VerticalMouseLook = Child(pawn.CameraRotationPoint.gameObject, "VerticalMouseLook", typeof(PLMouseLook)).GetComponent<PLMouseLook>();
+            pawn.VerticalMouseLook.IsVerticalMouseLook = true;
+            if (sceneViewID != 0) go.GetComponent<PhotonView>().viewID = sceneViewID;
+            return pawn;
+        }
+
+        // A teleporter location with its one target.
+        static void Teleporter(PLTeleportationLocationInstance tli) =>
+            tli.AllTTIs = new[] { Child(tli.gameObject, "TeleporterTarget", typeof(PLTeleportationTargetInstance)).GetComponent<PLTeleportationTargetInstance>() };
+
+        // A ship with the parts the code works through; a scene ship's view has the scene view id it is given.
+        static PLShipInfo Ship(GameObject go, int sceneViewID = 0)
+        {
+            var ship = go.GetComponent<PLShipInfo>();
+            // The exterior is the flying body (rigidbody and controls), the shield bubble is drawn around it.
+            Add(ship.Exterior, new[] { typeof(Rigidbody), typeof(PLShipControl) });
+            ship.MyShipControl = ship.Exterior.GetComponent<PLShipControl>();
+            ship.MyShipControl.ShipInfo = ship;
+            Drawn(ship.Shield);
+            // Its interior is a teleporter location of its own.
+            Add(go, new[] { typeof(PLTeleportationLocationInstance) });
+            ship.MyTLI = go.GetComponent<PLTeleportationLocationInstance>();
+            ship.MyTLI.MyShipInfo = ship;
+            Teleporter(ship.MyTLI);
+            // Where each class's pawn starts aboard.
+            ship.Spawners = Placeholders.Many<GameObject>(Classes, "Spawner", ship);
+            // It flies itself by its flight AI when nobody pilots it.
+            Add(go, new[] { typeof(PLFlightAI) });
+            ship.MyFlightAI = go.GetComponent<PLFlightAI>();
+            ship.MyFlightAI.MyShipInfo = ship;
+            // The ship's five systems (engineering, weapons, computer, life support, piloting) are parts of it.
+            ship.EngineeringSystem = System<PLEngineeringSystem>(ship);
+            ship.WeaponsSystem = System<PLWeaponsSystem>(ship);
+            ship.ComputerSystem = System<PLComputerSystem>(ship);
+            ship.LifeSupportSystem = System<PLLifeSupportSystem>(ship);
+            ship.PilotingSystem = System<PLPilotingSystem>(ship);
+            if (sceneViewID != 0) go.GetComponent<PhotonView>().viewID = sceneViewID;
+            return ship;
+        }
+
+        // One of a ship's systems, a part of it.
+        static T System<T>(PLShipInfo ship) where T : PLMainSystem
+        {
+            var system = Child(ship.gameObject, typeof(T).Name, typeof(T)).GetComponent<T>();
+            system.MyShipInfo = ship;
+            return system;
+        }
+
+        // A part that is drawn: a renderer with its material.
+        static void Drawn(GameObject go)
+        {
+            Add(go, new[] { typeof(MeshRenderer) });
+            go.GetComponent<MeshRenderer>().sharedMaterial = (Material)Placeholders.Make(typeof(Material), go.name);
+        }
+
+        // The component T of a root built for the scene being built.
+        static T Built<T>() where T : Component => s_Built.Select(go => go.GetComponent<T>()).First(c => c != null);
+
+        // A prefab under Resources/path: a PhotonView and the components, filled as the prefab asset holds them.
+        static GameObject NetworkPrefab(string path, params Type[] components)
+        {
+            var go = Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(PhotonView));
+            Add(go, components);
+            ResourceRegistry.Register(path, go);
+            return go;
+        }
+    }
+}
