@@ -33,23 +33,13 @@ namespace Player
                 Data = new UnlockDataForCosmetic { CosmeticName = "Spiky Hair" },
             });
 
-            // The registry of live pawns (the menu keeps its preview pawn out of it).
-            Obj("PLGameStatic", typeof(PLGameStatic), typeof(PLDontDestroyOnLoad));
             foreach (var race in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" }) PawnPrefab(race);
-            // The path finder a pawn asks for its area (PLPathfinder.GetInstance instantiates it once).
-            if (Resources.Load<GameObject>("Pathfinder") == null) ResourceRegistry.Register("Pathfinder", Prefab("Pathfinder", typeof(PLPathfinder)));
         }
 
-        // The pawn prefab of a race (NetworkPrefabs/<race>), with the parts the appearance menu previews.
+        // The parts the appearance menu previews, on the pawn prefab of a race (NetworkPrefabs/<race>, see RegisterGame).
         static PLPawn PawnPrefab(string race)
         {
-            var path = "NetworkPrefabs/" + race;
-            var go = Resources.Load<GameObject>(path);
-            if (go == null)
-            {
-                go = Prefab(race, typeof(PhotonView), typeof(CharacterController), typeof(PLPawn), typeof(PLMouseLook));
-                ResourceRegistry.Register(path, go);
-            }
+            var go = Resources.Load<GameObject>("NetworkPrefabs/" + race);
             var pawn = go.GetComponent<PLPawn>();
             if (pawn.HorizontalMouseLook == null) pawn.HorizontalMouseLook = go.GetComponent<PLMouseLook>();
             if (pawn.VerticalMouseLook == null) pawn.VerticalMouseLook = Child(pawn.CameraRotationPoint.gameObject, "VerticalMouseLook", typeof(PLMouseLook)).GetComponent<PLMouseLook>();

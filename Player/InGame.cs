@@ -93,11 +93,8 @@ namespace Player
             Obj("PLReadableStringManager", typeof(PLReadableStringManager), typeof(PLDontDestroyOnLoad));
             Obj("PLGameStatic", typeof(PLGameStatic), typeof(PLDontDestroyOnLoad));
             Obj("PLVoiceChatManager", typeof(PLVoiceChatManager), typeof(PLDontDestroyOnLoad));
-            // Starting a crew: the play menu (its sort buttons are indexed 0..2) and the new-crew menu with a button per
-            // starting ship.
-            var play = Obj("PLUIPlayMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIPlayMenu), typeof(PLDontDestroyOnLoad)).GetComponent<PLUIPlayMenu>();
-            play.SortModeButtons = Placeholders.Many<Button>(3, "SortModeButton", play);
-            var create = Obj("PLUICreateGameMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUICreateGameMenu), typeof(PLDontDestroyOnLoad)).GetComponent<PLUICreateGameMenu>();
+            // Starting a crew: the new-crew menu with a button per starting ship.
+            var create = Menu<PLUICreateGameMenu>();
             create.ShipSelectionButtons = Placeholders.Many<Button>(StartingShips, "ShipSelectionButton", create);
             // The campaigns' pictures, each with its caption.
             foreach (var campaign in new[] { create.LCCampaignImageRoot, create.PTCampaignImageRoot, create.AbyssCampaignImageRoot })
@@ -107,8 +104,8 @@ namespace Player
             }
             // In game, the escape menu; continuing a saved voyage, the load menu listing the saves, a row per save
             // (a button with its name, time, cloud icon and delete button).
-            Obj("PLUIEscapeMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIEscapeMenu), typeof(PLDontDestroyOnLoad));
-            var load = Obj("PLUILoadMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUILoadMenu), typeof(PLDontDestroyOnLoad)).GetComponent<PLUILoadMenu>();
+            Menu<PLUIEscapeMenu>();
+            var load = Menu<PLUILoadMenu>();
             load.LoadGamePrefab = Prefab("LoadGamePrefab", typeof(RectTransform), typeof(Image), typeof(Button));
             Child(load.LoadGamePrefab, "Text", typeof(RectTransform), typeof(Text));
             Child(load.LoadGamePrefab, "Time", typeof(RectTransform), typeof(Text));
