@@ -38,13 +38,9 @@ namespace Player
             SceneRegistry.Register(AcademyLevelID, "Academy", BuildAcademy);
             SceneRegistry.Register(CombatTrainingLevelID, "CombatTraining", BuildAcademy);
 
-            // The moons a planet level adds around its planet: a renderer with its material.
+            // The moons a planet level adds around its planet, drawn.
             foreach (var moon in new[] { "Prefabs/Moon", "Prefabs/Moon2", "Prefabs/Moon3" })
-            {
-                var go = Prefab(moon.Substring(8), typeof(MeshRenderer));
-                go.GetComponent<MeshRenderer>().sharedMaterial = (Material)Placeholders.Make(typeof(Material), "Moon");
-                ResourceRegistry.Register(moon, go);
-            }
+                ResourceRegistry.Register(moon, Drawn(Prefab(moon.Substring(8))));
             // The path finder the game instantiates once (PLPathfinder.GetInstance), with its A* object.
             ResourceRegistry.Register("Pathfinder", Prefab("Pathfinder", typeof(PLPathfinder)));
             // The captain's chairs a ship shows by chair type (PLCaptainsChair.Tick).
@@ -64,10 +60,10 @@ namespace Player
             NetworkPrefab("NetworkPrefabs/BasicLongRangeDialogueActor", typeof(PLHailTarget_BasicLongRangeActor));
             // The dice game a crew plays aboard (PLShipInfo.CreateDiceGame).
             var dice = NetworkPrefab("NetworkPrefabs/LiarsDiceGame", typeof(PLLiarsDiceGame)).GetComponent<PLLiarsDiceGame>();
-            Add(dice.Canvas.gameObject, new[] { typeof(PLGraphicRaycaster) });
-            // The crew's pawns by race (PLPlayer.GetPawnPrefabName).
+            Add(dice.Canvas.gameObject, typeof(PLGraphicRaycaster));
+            // The crew's pawns by race (PLPlayer.GetPawnPrefabName), which the appearance menu previews too.
             foreach (var race in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" })
-                Pawn(NetworkPrefab("NetworkPrefabs/" + race));
+                Customizable(Pawn(NetworkPrefab("NetworkPrefabs/" + race)));
         }
 
         // Scene 0's managers and UI parts that only a running game uses.
@@ -99,7 +95,7 @@ namespace Player
             // The campaigns' pictures, each with its caption.
             foreach (var campaign in new[] { create.LCCampaignImageRoot, create.PTCampaignImageRoot, create.AbyssCampaignImageRoot })
             {
-                Add(campaign.gameObject, new[] { typeof(Image) });
+                Add(campaign.gameObject, typeof(Image));
                 Child(campaign.gameObject, "Caption", typeof(Text));
             }
             // In game, the escape menu; continuing a saved voyage, the load menu listing the saves, a row per save
@@ -150,7 +146,7 @@ namespace Player
         // A crewman (PLPlayer) who carries his inventory; a scene one has its scene view id.
         static PLPlayer CrewPlayer(GameObject go, int sceneViewID = 0)
         {
-            Add(go, new[] { typeof(PhotonView), typeof(PLPlayer), typeof(PLPawnInventory) });
+            Add(go, typeof(PhotonView), typeof(PLPlayer), typeof(PLPawnInventory));
             var player = go.GetComponent<PLPlayer>();
             player.MyInventory = go.GetComponent<PLPawnInventory>();
             if (sceneViewID != 0) go.GetComponent<PhotonView>().viewID = sceneViewID;
@@ -160,7 +156,7 @@ namespace Player
         // A crewman's pawn: the body turns with the horizontal mouse look, the camera point with the vertical one.
         static PLPawn Pawn(GameObject go, int sceneViewID = 0)
         {
-            Add(go, new[] { typeof(PhotonView), typeof(CharacterController), typeof(PLPawn), typeof(PLMouseLook) });
+            Add(go, typeof(PhotonView), typeof(CharacterController), typeof(PLPawn), typeof(PLMouseLook));
             var pawn = go.GetComponent<PLPawn>();
             pawn.HorizontalMouseLook = go.GetComponent<PLMouseLook>();
             pawn.VerticalMouseLook = Child(pawn.CameraRotationPoint.gameObject, "VerticalMouseLook", typeof(PLMouseLook)).GetComponent<PLMouseLook>();
@@ -178,19 +174,19 @@ namespace Player
         {
             var ship = go.GetComponent<PLShipInfo>();
             // The exterior is the flying body (rigidbody and controls), the shield bubble is drawn around it.
-            Add(ship.Exterior, new[] { typeof(Rigidbody), typeof(PLShipControl) });
+            Add(ship.Exterior, typeof(Rigidbody), typeof(PLShipControl));
             ship.MyShipControl = ship.Exterior.GetComponent<PLShipControl>();
             ship.MyShipControl.ShipInfo = ship;
             Drawn(ship.Shield);
             // Its interior is a teleporter location of its own.
-            Add(go, new[] { typeof(PLTeleportationLocationInstance) });
+            Add(go, typeof(PLTeleportationLocationInstance));
             ship.MyTLI = go.GetComponent<PLTeleportationLocationInstance>();
             ship.MyTLI.MyShipInfo = ship;
             Teleporter(ship.MyTLI);
             // Where each class's pawn starts aboard.
             ship.Spawners = Placeholders.Many<GameObject>(Classes, "Spawner", ship);
             // It flies itself by its flight AI when nobody pilots it.
-            Add(go, new[] { typeof(PLFlightAI) });
+            Add(go, typeof(PLFlightAI));
             ship.MyFlightAI = go.GetComponent<PLFlightAI>();
             ship.MyFlightAI.MyShipInfo = ship;
             // The ship's five systems (engineering, weapons, computer, life support, piloting) are parts of it.
@@ -209,13 +205,6 @@ namespace Player
             var system = Child(ship.gameObject, typeof(T).Name, typeof(T)).GetComponent<T>();
             system.MyShipInfo = ship;
             return system;
-        }
-
-        // A part that is drawn: a renderer with its material.
-        static void Drawn(GameObject go)
-        {
-            Add(go, new[] { typeof(MeshRenderer) });
-            go.GetComponent<MeshRenderer>().sharedMaterial = (Material)Placeholders.Make(typeof(Material), go.name);
         }
 
         // The component T of a root built for the scene being built.

@@ -24,16 +24,9 @@ namespace Player
 
             // The logos at the end of the credits.
             foreach (var logo in new[] { "Powered_By_Teamspeak", "POWEREDBY_WWISE_LOGO_REV_Med_PNG", "Leafy_Logo" })
-                ResourceRegistry.Register(logo, Blank(logo));
+                ResourceRegistry.Register(logo, (Sprite)Placeholders.Make(typeof(Sprite), logo));
         }
 
-        static Sprite[] Pages(string category) => new[] { Blank("Manual_" + category + "_1"), Blank("Manual_" + category + "_2") };
-
-        static Sprite Blank(string name)
-        {
-            var sprite = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
-            sprite.name = name;
-            return sprite;
-        }
+        static Sprite[] Pages(string category) => Placeholders.Many<Sprite>(2, "Manual_" + category + "_");
     }
 }

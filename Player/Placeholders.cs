@@ -61,7 +61,12 @@ namespace Player
             }
             if (t == typeof(Texture2D) || t == typeof(Texture)) return new Texture2D(2, 2) { name = name };
             if (t == typeof(Material)) return new Material((Shader)null) { name = name };
-            if (t == typeof(Sprite)) return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+            if (t == typeof(Sprite))
+            {
+                var sprite = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+                sprite.name = name;
+                return sprite;
+            }
             if (typeof(ScriptableObject).IsAssignableFrom(t)) return t.IsAbstract ? null : Activator.CreateInstance(t, true);
             if (typeof(Object).IsAssignableFrom(t))
             {

@@ -74,16 +74,16 @@ namespace Player
             tab.FragmentCircleBGPrefab = Prefab("FragmentCircleBGPrefab", typeof(RectTransform), typeof(Image));
             Child(tab.FragmentCircleBGPrefab, "Inner", typeof(RectTransform), typeof(Image));
 
-            Obj("PLInGameUI", typeof(Canvas), typeof(CanvasScaler), typeof(PLInGameUI), typeof(PLDontDestroyOnLoad));
-            Obj("PLUIMainMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIMainMenu), typeof(PLDontDestroyOnLoad));
-            Obj("PLUIInsideWorldUI", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIInsideWorldUI), typeof(PLDontDestroyOnLoad));
-            Obj("PLUIOutsideWorldUI", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIOutsideWorldUI), typeof(PLDontDestroyOnLoad));
+            Menu<PLInGameUI>();
+            Menu<PLUIMainMenu>();
+            Menu<PLUIInsideWorldUI>();
+            Menu<PLUIOutsideWorldUI>();
 
             var pawnMenu = Obj("PLUIPawnAppearanceMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIPawnAppearanceMenu)).GetComponent<PLUIPawnAppearanceMenu>();
             pawnMenu.NewItemVisuals = Placeholders.Many<GameObject>(5, "NewItemVisual", pawnMenu);
             pawnMenu.UnlockCosmeticManager = Child(pawnMenu.gameObject, "UnlockCosmeticManager", typeof(PLUnlockCosmeticManager)).GetComponent<PLUnlockCosmeticManager>();
 
-            var classMenu = Obj("PLUIClassSelectionMenu", typeof(Canvas), typeof(CanvasScaler), typeof(PLUIClassSelectionMenu), typeof(PLDontDestroyOnLoad)).GetComponent<PLUIClassSelectionMenu>();
+            var classMenu = Menu<PLUIClassSelectionMenu>();
             classMenu.ClassButtons = Placeholders.Many<Button>(Classes, "ClassButton", classMenu);
             BuildCustomize(pawnMenu);
 
@@ -126,6 +126,9 @@ namespace Player
             Add(go, components);
             return go;
         }
+        // A UI canvas carrying T (a menu, a HUD), kept across scenes by the game's PLDontDestroyOnLoad.
+        static T Menu<T>() where T : MonoBehaviour =>
+            Obj(typeof(T).Name, typeof(Canvas), typeof(CanvasScaler), typeof(T), typeof(PLDontDestroyOnLoad)).GetComponent<T>();
         // A prefab asset (outside the scenes) carrying the components, as a prefab field of a scene object holds.
         static GameObject Prefab(string name, params Type[] components)
         {
@@ -133,7 +136,18 @@ namespace Player
             Add(go, components);
             return go;
         }
-        static void Add(GameObject go, Type[] components)
+        // A part that is drawn: a mesh renderer with its material, the mesh filter beside it with its mesh.
+        static GameObject Drawn(GameObject go)
+        {
+            Add(go, typeof(MeshRenderer), typeof(MeshFilter));
+            var renderer = go.GetComponent<MeshRenderer>();
+            if (renderer.sharedMaterial == null) renderer.sharedMaterial = (Material)Placeholders.Make(typeof(Material), go.name);
+            var filter = go.GetComponent<MeshFilter>();
+            if (filter.sharedMesh == null) filter.sharedMesh = (Mesh)Placeholders.Make(typeof(Mesh), go.name);
+            return go;
+        }
+        // Adds the components go lacks and fills them.
+        static void Add(GameObject go, params Type[] components)
         {
             foreach (var t in components) Placeholders.Fill(go.GetComponent(t) ?? go.AddComponent(t));
         }

@@ -63,9 +63,6 @@ namespace Player
             play.SortModeButtons = Placeholders.Many<Button>(3, "SortModeButton", play);
         }
 
-        static T Menu<T>() where T : PLUIMenu =>
-            Obj(typeof(T).Name, typeof(Canvas), typeof(CanvasScaler), typeof(T), typeof(PLDontDestroyOnLoad)).GetComponent<T>();
-
         static PLUI_Dropdown Dropdown(GameObject parent, string name, int options)
         {
             var dropdown = Child(parent, name, typeof(PLUI_Dropdown)).GetComponent<PLUI_Dropdown>();

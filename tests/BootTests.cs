@@ -1,4 +1,5 @@
 using Xunit;
+using static Tests.Game;
 
 namespace Tests
 {
@@ -7,7 +8,7 @@ namespace Tests
         [Fact]
         public void FirstLaunchOpensTheMainMenuAndAsksForARegion()
         {
-            Game.Boot();
+            Boot();
             Assert.True(Player.Program.MainMenuOpen());
             Assert.Contains(PLNetworkManager.Instance.MainMenu.ActiveMenus, m => m is PLRegionSelect);
         }

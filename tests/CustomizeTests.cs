@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Game;
 using static Tests.MainMenuUser;
 
 namespace Tests
@@ -18,12 +19,12 @@ namespace Tests
         static void CustomizeHair()
         {
             PLUIMainMenu.Instance.ClickCustomize();
-            Game.Frames(30);
+            Frames(30);
             Assert.IsType<PLCustomPawnMenu>(Top);
             Assert.True(Appearance.Visuals.activeSelf);
             Appearance.SetRaceAndGender("HumanMale");
             Appearance.OpenTab(Hair);
-            Game.Frames(10);
+            Frames(10);
         }
 
         // The hair tab's button of a hair style (the first button is "no hair").
@@ -35,35 +36,31 @@ namespace Tests
         {
             var file = Path.Combine(data, "progress.data");
             var written = File.Exists(file) ? File.GetLastWriteTimeUtc(file) : default;
-            for (int i = 0; i < 2000 && (!File.Exists(file) || File.GetLastWriteTimeUtc(file) == written); i++) Game.Frames(1);
-            Assert.True(File.Exists(file) && File.GetLastWriteTimeUtc(file) != written, "progress.data was not saved");
+            Until(() => File.Exists(file) && File.GetLastWriteTimeUtc(file) != written, "progress.data to be saved");
             return file;
         }
 
         [Fact]
         public void TheAppearanceIsSavedInTheSettingsAndShownOnTheNextBoot()
         {
-            var data = Boot();
+            var data = BootReturning();
             CustomizeHair();
             HairButton(2).onClick.Invoke();
             Appearance.HairColorPicker.CurrentColor = new Color(1f, 0f, 0f);
-            Game.Frames(5);
+            Frames(5);
             Assert.Equal(2, Preview.GetCurrentCustomPawnData().GetData(13));
             Appearance.ClickClose();
-            Game.Frames(2);
+            Frames(2);
             Assert.Equal(0, Menu.GetActiveMenuCount());
             Assert.True(PLUIMainMenu.Instance.MainMenuVisuals.activeSelf);
 
-            var settings = Path.Combine(data, "settings.xml");
-            for (int i = 0; i < 2000 && !File.ReadAllText(settings).Contains("<CPD_0_13>2</CPD_0_13>"); i++) Game.Frames(1);
-            var saved = File.ReadAllText(settings);
-            Assert.Contains("<CPD_0_13>2</CPD_0_13>", saved);   // human man's hair
-            Assert.Contains("<CPD_0_9>255</CPD_0_9>", saved);   // hair colour, red
-            Assert.Contains("<Gender>Male</Gender>", saved);
+            Until(() => Saved(data, "CPD_0_13") == "2", "the saved hair style");   // human man's hair
+            Assert.Equal("255", Saved(data, "CPD_0_9"));                             // hair colour, red
+            Assert.Equal("Male", Saved(data, "Gender"));
 
-            Boot(d => File.Copy(settings, Path.Combine(d, "settings.xml"), true));
+            BootReturning(d => Copy(data, d, "settings.xml"));
             PLUIMainMenu.Instance.ClickCustomize();
-            Game.Frames(80);                                     // the menu reloads the saved data a second after opening
+            Frames(80);                                          // the menu reloads the saved data a second after opening
             Assert.True(Preview.Gender_IsMale);
             Assert.Equal(0, (int)Preview.RaceID);
             Assert.Equal(2, Preview.GetCurrentCustomPawnData().GetData(13));
@@ -73,7 +70,7 @@ namespace Tests
         [Fact]
         public void ALockedHairStyleStaysLockedUntilItsJumpsAreDoneThenOpensBeforeItCanBeWorn()
         {
-            var data = Boot();
+            var data = BootReturning();
             CustomizeHair();
             var spiky = HairButton(1);
             Assert.False(spiky.interactable);
@@ -83,7 +80,7 @@ namespace Tests
             for (int i = 0; i < 30; i++)
             {
                 Appearance.ClickRandomize();
-                Game.Frames(2);
+                Frames(2);
                 Assert.NotEqual(1, Preview.GetCurrentCustomPawnData().GetData(13));
             }
             Assert.False(PLUIMainMenu.Instance.NewCosmeticItemVisual.activeSelf);
@@ -92,8 +89,8 @@ namespace Tests
             Appearance.ClickClose();
             for (int i = 0; i < 10; i++) PLGameProgressManager.Instance.OnWarpCompleted();
             var progress = WaitForProgressSave(data);
-            data = Boot(d => File.Copy(progress, Path.Combine(d, "progress.data")));
-            Game.Frames(5);
+            data = BootReturning(d => File.Copy(progress, Path.Combine(d, "progress.data")));
+            Frames(5);
             Assert.True(PLUIMainMenu.Instance.NewCosmeticItemVisual.activeSelf);
             CustomizeHair();
             spiky = HairButton(1);
@@ -102,18 +99,18 @@ namespace Tests
             Assert.Equal(Color.green, LockedIcon(spiky).color);
 
             spiky.onClick.Invoke();                              // the first click opens it
-            Game.Frames(3);
+            Frames(3);
             Assert.NotEqual(1, Preview.GetCurrentCustomPawnData().GetData(13));
             Assert.False(LockedIcon(spiky).enabled);
             spiky.onClick.Invoke();                              // the second wears it
-            Game.Frames(3);
+            Frames(3);
             Assert.Equal(1, Preview.GetCurrentCustomPawnData().GetData(13));
 
             Appearance.ClickClose();
-            Game.Frames(3);
+            Frames(3);
             Assert.False(PLUIMainMenu.Instance.NewCosmeticItemVisual.activeSelf);
             progress = WaitForProgressSave(data);                // the opened item is kept too
-            Boot(d => File.Copy(progress, Path.Combine(d, "progress.data")));
+            BootReturning(d => File.Copy(progress, Path.Combine(d, "progress.data")));
             Assert.True(PLGameProgressManager.Instance.IsCosmeticItemOpened(0, Hair, 1));
         }
     }

@@ -1,4 +1,4 @@
-// Test helper: boots the Player's game the way `build/play.sh` does, each time into a new data folder.
+// Test helper: boots the Player's game the way `build/play.sh` does, each time into a new data folder, and runs its frames.
 using System;
 using System.IO;
 using UnityEngine.StandIn;
@@ -12,7 +12,7 @@ namespace Tests
     {
         // Clears the engine and the network state of a previous boot (its pending network events, a paused message
         // queue, the offline room), writes the files prepare puts in the new data folder, boots to the main menu and
-        // returns the folder.
+        // returns the folder. With no files prepared this is a first launch.
         public static string Boot(Action<string> prepare = null)
         {
             PlayerLoop.Reset();
@@ -32,6 +32,19 @@ namespace Tests
         {
             PlayerLoop.RunFrames(n);
             Assert.Equal(0, PlayerLoop.ExceptionCount);
+        }
+
+        // Runs frames until done holds (at most 30 s of game time); fails naming what it waited for.
+        public static void Until(Func<bool> done, string what = "the condition")
+        {
+            for (int i = 0; i < 1500 && !done(); i++) Frames(1);
+            Assert.True(done(), "waited in vain for " + what);
+        }
+
+        // Copies files of one data folder into another (replacing what is there).
+        public static void Copy(string from, string to, params string[] files)
+        {
+            foreach (var f in files) File.Copy(Path.Combine(from, f), Path.Combine(to, f), true);
         }
     }
 }

@@ -1,8 +1,9 @@
-// Test helper: a user at the main menu — boots past the first-run notices the way a user clears them, clicks the
-// dynamic menu's buttons by their label and reads what it shows.
+// Test helper: a user at the main menu — boots as a returning user past the first-launch dialogs, clicks the dynamic
+// menu's buttons by their label, types into its input field, reads what it shows and what the game saved.
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml;
 using UnityEngine.UI;
 using Xunit;
 
@@ -12,44 +13,68 @@ namespace Tests
     {
         public static PLMainMenu Menu => PLNetworkManager.Instance.MainMenu;
         public static PLMenu Top => Menu.GetTopActiveMenu();
+        public static PLOptionsData Options => PLXMLOptionsIO.Instance.CurrentOptions;
 
-        // A settings.xml with the options a returning user has (plus extra "Key=Value" string options).
+        // A settings.xml as the game writes it, with the options a returning user has: a region chosen, the analytics
+        // and voice chat questions answered, a player name (plus or instead "Key=Value" string options; "Key=" clears one).
         public static void WriteSettings(string data, params string[] options)
         {
-            var all = new[] { "PhotonRegion=eu", "AnalyticsOptInShown=true", "PlayerName=Tester" }.Concat(options)
+            var all = new[] { "PhotonRegion=eu", "AnalyticsOptInShown=true", "VoiceChatFirstTimeSetupCompleted=1", "PlayerName=Tester" }.Concat(options)
                 .Select(o => o.Split(new[] { '=' }, 2)).GroupBy(kv => kv[0]).Select(g => $"<{g.Key}>{g.Last()[1]}</{g.Key}>");
-            File.WriteAllText(Path.Combine(data, "settings.xml"), "<Options><StringOptions>" + string.Concat(all) + "</StringOptions></Options>");
+            File.WriteAllText(Path.Combine(data, "settings.xml"), "<playerInfo><StringOptions>" + string.Concat(all) + "</StringOptions></playerInfo>");
         }
 
-        // Boots a returning user (settings as above, prepare adds files), skips the AI-data notice if it shows and answers the
-        // failed Photon connection with "Go Offline": the main menu is free. Returns the data folder.
-        public static string Boot(Action<string> prepare = null, params string[] options)
+        // Boots a returning user (settings as above, then prepare adds or replaces files): only the failed Photon
+        // connection asks something; the user goes offline and the main menu has no dialog open. Returns the data folder.
+        public static string BootReturning(Action<string> prepare = null, params string[] options)
         {
             var data = Game.Boot(d => { WriteSettings(d, options); prepare?.Invoke(d); });
-            Game.Frames(5);
-            if (Top is PLAIDataVersionMenu)
-            {
-                Click("Skip (Not Recommended)");
-                Game.Frames(5);
-            }
-            Assert.IsType<PLPhotonReconnectMenu>(Top);
+            Game.Until(() => Top is PLPhotonReconnectMenu, "the failed connection's question");
             Click("Go Offline");
-            Game.Frames(5);
-            Assert.Equal(0, Menu.GetActiveMenuCount());
+            Assert.Empty(Menu.ActiveMenus);
             return data;
         }
 
-        // Clicks the button of the dynamic menu that shows label.
+        // Clicks the button of the dynamic menu that shows label (once it shows it, within a few frames) and runs two frames.
         public static void Click(string label)
         {
-            var button = Buttons().FirstOrDefault(b => b.GetComponentInChildren<Text>().text == label);
-            Assert.True(button != null, "no button " + label + " among: " + string.Join(", ", Buttons().Select(b => b.GetComponentInChildren<Text>().text)));
-            button.onClick.Invoke();
+            Button button = null;
+            for (int i = 0; i < 10 && button == null; i++)
+            {
+                Game.Frames(1);
+                button = Buttons().FirstOrDefault(b => b.GetComponentInChildren<Text>().text == label);
+            }
+            Assert.True(button != null, "no button " + label + " on " + Top + " among: " + string.Join(", ", Labels()));
+            button.OnPointerClick(null);
+            Game.Frames(2);
         }
 
         public static Button[] Buttons() => PLUIDynamicBasicMenu.Instance.Visuals.GetComponentsInChildren<Button>();
 
+        // The captions of the dynamic menu's buttons.
+        public static string[] Labels() => Buttons().Select(b => b.GetComponentInChildren<Text>().text).ToArray();
+
         // The texts the dynamic menu shows (labels and button captions).
         public static string[] Texts() => PLUIDynamicBasicMenu.Instance.Visuals.GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
+
+        // The dynamic menu's input field.
+        public static InputField Field() => PLUIDynamicBasicMenu.Instance.Visuals.GetComponentInChildren<InputField>();
+
+        // Types into it once the menu shows it.
+        public static void Type(string text)
+        {
+            Game.Until(() => Field() != null, "an input field");
+            Field().text = text;
+        }
+
+        // An option as saved in the data folder's settings.xml ("" if the file or the option isn't there).
+        public static string Saved(string data, string name)
+        {
+            var file = Path.Combine(data, "settings.xml");
+            if (!File.Exists(file)) return "";
+            var doc = new XmlDocument();
+            doc.Load(file);
+            return doc.DocumentElement.SelectSingleNode("*/" + name)?.InnerText ?? "";
+        }
     }
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Game;
 using static Tests.MainMenuUser;
 
 namespace Tests
@@ -13,22 +14,22 @@ namespace Tests
         [Fact]
         public void CreditsRollThroughTheBackerListsAndBackReturnsToTheMainMenu()
         {
-            Boot();
+            BootReturning();
             PLUIMainMenu.Instance.ClickCredits();
-            Game.Frames(3);
+            Frames(3);
             Assert.IsType<PLCreditsMenu>(Top);
             Assert.False(PLUIMainMenu.Instance.MainMenuVisuals.activeSelf);
             var seen = new HashSet<string>(Texts());
             Assert.Contains("PULSAR: LOST COLONY", seen);
             PlayerLoop.FrameStep = 0.5f;
-            try { for (int i = 0; i < 200; i++) { Game.Frames(1); seen.UnionWith(Texts()); } }
+            try { for (int i = 0; i < 200; i++) { Frames(1); seen.UnionWith(Texts()); } }
             finally { PlayerLoop.FrameStep = 0.02f; }
             Assert.Contains("Jo Backer", seen);                 // src/Resources/alphabacker_names.txt
             Assert.Contains("Drew Sample", seen);               // backer_names.txt
             Assert.Contains("Quinn Placeholder", seen);         // supporter_names.txt
             Assert.Contains("Copyright 2016-2021 Brightfern Studio, LLC", seen);
             Click("Back");
-            Game.Frames(3);
+            Frames(3);
             Assert.Equal(0, Menu.GetActiveMenuCount());
             Assert.True(PLUIMainMenu.Instance.MainMenuVisuals.activeSelf);
         }
@@ -36,44 +37,43 @@ namespace Tests
         [Fact]
         public void ManualShowsThePagesOfTheChosenCategory()
         {
-            Boot();
+            BootReturning();
             PLUIMainMenu.Instance.ClickManual();
-            Game.Frames(3);
+            Frames(3);
             Assert.IsType<PLManualMenu>(Top);
             Assert.Equal(new[] { "Intro", "Captain", "Pilot", "Scientist", "Weapons Spec.", "Engineer", "Galaxy Info", "Crew AI" },
-                Buttons().Select(b => b.GetComponentInChildren<Text>().text).Where(t => t != "Back"));
+                Labels().Where(t => t != "Back"));
             Assert.Equal(PLGlobal.Instance.ManualPages_Images_Intro, Pages());
             Click("Pilot");
-            Game.Frames(5);
+            Frames(5);
             Assert.Equal(PLGlobal.Instance.ManualPages_Images_Pilot, Pages());
             Click("Back");
-            Game.Frames(1);
+            Frames(1);
             Assert.Equal(0, Menu.GetActiveMenuCount());
         }
 
         [Fact]
         public void StatsShowTheProgressTheGameSavedInProgressData()
         {
-            var first = Boot();
+            var first = BootReturning();
             var progress = PLGameProgressManager.Instance;
             progress.OnWarpCompleted();
             progress.OnWarpCompleted();
             progress.OnEnemyShipDestroyed();
             progress.OnCreditsEarned(1500);
             var file = Path.Combine(first, "progress.data");
-            for (int i = 0; i < 1000 && !File.Exists(file); i++) Game.Frames(1);   // saved once the game has run 20 s
-            Assert.True(File.Exists(file));
+            Until(() => File.Exists(file), "progress.data");   // saved once the game has run 20 s
 
-            Boot(d => File.Copy(file, Path.Combine(d, "progress.data")));
+            BootReturning(d => Copy(first, d, "progress.data"));
             PLUIMainMenu.Instance.ClickStats();
-            Game.Frames(3);
+            Frames(3);
             Assert.IsType<PLUIGameStatisticsMenu>(Top);
             var texts = Texts();
             Assert.Contains("\n0\n0\n0\n0\n0\n\n2", texts);                 // jumps: per class, total
             Assert.Contains("\n1,500\n0", texts);                               // credits earned, spent
             Assert.Contains(texts, t => t.StartsWith("\n0\n0\n1\n0\n"));       // system dmg fixed, footsteps, enemy ships, missions
             Click("Back");
-            Game.Frames(1);
+            Frames(1);
             Assert.Equal(0, Menu.GetActiveMenuCount());
         }
 
@@ -83,22 +83,22 @@ namespace Tests
             var log = new StringWriter();
             var console = System.Console.Out;
             System.Console.SetOut(log);
-            try { Boot(d => File.WriteAllBytes(Path.Combine(d, "progress.data"), System.BitConverter.GetBytes(-9854))); }
+            try { BootReturning(d => File.WriteAllBytes(Path.Combine(d, "progress.data"), System.BitConverter.GetBytes(-9854))); }
             finally { System.Console.SetOut(console); }
             Assert.Contains("GameProgressManager.Load() EXCEPTION", log.ToString());
             Assert.False(PLGameProgressManager.Instance.LoadedFromFile);
             PLUIMainMenu.Instance.ClickStats();
-            Game.Frames(3);
+            Frames(3);
             Assert.Contains("\n0\n0\n0\n0\n0\n\n0", Texts());
         }
 
         [Fact]
         public void SteamCloudInfoIsHiddenWithoutSteamAndListsNoFiles()
         {
-            Boot();
+            BootReturning();
             Assert.False(PLUIMainMenu.Instance.SteamCloud.gameObject.activeSelf);
             PLUIMainMenu.Instance.SteamCloud.onClick.Invoke();
-            Game.Frames(3);
+            Frames(3);
             Assert.IsType<PLSteamCloudInfoMenu>(Top);
             Assert.Contains("0 files found in the Steam Cloud", Texts());
             Assert.Empty(Buttons());

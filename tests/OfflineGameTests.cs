@@ -4,77 +4,37 @@ using System.Linq;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Game;
+using static Tests.MainMenuUser;
 
 namespace Tests
 {
     public class OfflineGameTests
     {
-        // Clicks the shown button whose label reads label (a DBM_Button of the dialog on top, shown within a few frames)
-        // and runs a few frames.
-        static void Click(string label)
-        {
-            Button button = null;
-            FramesUntil(() => (button = UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text == label && t.gameObject.activeInHierarchy)
-                .Select(t => t.GetComponentInParent<Button>()).FirstOrDefault(b => b != null)) != null, 10);
-            Assert.True(button != null, "no button " + label);
-            button.onClick.Invoke();
-            Game.Frames(5);
-        }
-
-        // Runs frames until done holds (at most max); false if it never did.
-        static bool FramesUntil(Func<bool> done, int max)
-        {
-            for (int i = 0; i < max && !done(); i++) Game.Frames(1);
-            return done();
-        }
-
         // The sector the crew is in (PLServer.GetCurrentSector caches it across games in one process).
         static PLSectorInfo CurrentSector => PLGlobal.Instance.Galaxy.AllSectorInfos[PLServer.Instance.GetCurrentHubID()];
-
-        static PLMenu TopMenu => PLNetworkManager.Instance.MainMenu.GetTopActiveMenu();
-
-        // A first launch answered the way a player without a server does: the connection fails (go offline), the AI
-        // data question is skipped, a region is picked (its connection fails too: offline again), analytics off, and
-        // the voice chat question (15 s after the start) is answered no.
-        static void ToMainMenuOffline()
-        {
-            Game.Frames(5);
-            Click("Go Offline");
-            Click("Skip (Not Recommended)");
-            Click("Europe");
-            Assert.True(FramesUntil(() => TopMenu is PLPhotonReconnectMenu, 300), "the region's connection did not fail");
-            Click("Go Offline");
-            Click("Continue With Analytics OFF");
-            Assert.True(FramesUntil(() => TopMenu is PLVoiceChatActivationMenu, 1000), "no voice chat question");
-            Click("DISABLE\nIn-Game Voice Chat");
-            Assert.Null(TopMenu);
-            Assert.True(PhotonNetwork.offlineMode);
-        }
 
         // In game, the crewman picks a class (the class button's handler).
         static void ChooseClass(int classID)
         {
-            Assert.True(FramesUntil(() => PLUIClassSelectionMenu.Instance.Visuals.activeSelf && !PLLoader.Instance.IsWaitingOnNetwork, 1000), "the game did not start");
+            Until(() => PLUIClassSelectionMenu.Instance.Visuals.activeSelf && !PLLoader.Instance.IsWaitingOnNetwork, "the class menu of the started game");
             PLUIClassSelectionMenu.Instance.SelectClassID(classID);
-            Game.Frames(5);
+            Frames(5);
         }
 
         // The captain's Ready starts the game and the crewman's pawn is spawned.
         static void CaptainReady()
         {
             PLUIClassSelectionMenu.Instance.ClickReady();
-            Assert.True(FramesUntil(() => PLNetworkManager.Instance.MyLocalPawn != null, 300), "no pawn was spawned");
+            Until(() => PLNetworkManager.Instance.MyLocalPawn != null, "the crewman's pawn");
         }
 
-        // Play: the player types a name, then the play menu opens.
+        // Play opens the play menu (the user has a name).
         static void OpenPlayMenu()
         {
             PLUIMainMenu.Instance.ClickPlay();
-            Game.Frames(5);
-            PLUIDynamicBasicMenu.Instance.Visuals.GetComponentInChildren<InputField>().text = "Tester";
-            Game.Frames(3);
-            Click("Continue");
-            Assert.IsType<PLJoinGameMenu>(TopMenu);
+            Frames(5);
+            Assert.IsType<PLJoinGameMenu>(Top);
         }
 
         // Singleplayer in the play menu opens the new-crew menu offline.
@@ -82,8 +42,8 @@ namespace Tests
         {
             OpenPlayMenu();
             PLUIPlayMenu.Instance.StartSingleplayer();
-            Game.Frames(5);
-            Assert.IsType<PLCreateGameMenu>(TopMenu);
+            Frames(5);
+            Assert.IsType<PLCreateGameMenu>(Top);
             return PLUICreateGameMenu.Instance;
         }
 
@@ -101,16 +61,15 @@ namespace Tests
         // The escape menu, as the pause key opens it (PLNetworkManager.Update).
         static void OpenEscapeMenu()
         {
-            PLNetworkManager.Instance.MainMenu.AddActiveMenu(new PLPauseMenu());
-            Game.Frames(3);
+            Menu.AddActiveMenu(new PLPauseMenu());
+            Frames(3);
             Assert.True(PLUIEscapeMenu.Instance.Visuals.activeSelf);
         }
 
         [Fact]
         public void ANewCrewStartsOfflineAboardItsNamedShipAtTheColonialHub()
         {
-            Game.Boot();
-            ToMainMenuOffline();
+            BootReturning();
             StartNewCrew("Endeavour");
 
             Assert.True(PhotonNetwork.offlineMode);
@@ -127,15 +86,14 @@ namespace Tests
         [Fact]
         public void TheNewCrewMenuRefusesALockedShipAndAnEmptyShipName()
         {
-            Game.Boot();
-            ToMainMenuOffline();
+            BootReturning();
             var menu = OpenNewCrewMenu();
             menu.ChooseShip(6);   // the Outrider is earned with 20 levels aligned with the Colonial Union
             Assert.Equal("Ship is locked!", PLTabMenu.Instance.TimedErrorMsg);
             menu.ChooseShip(1);
             menu.ShipNameField.text = "";
             menu.ClickEngage();
-            Assert.IsType<PLErrorMessageMenu>(TopMenu);
+            Assert.IsType<PLErrorMessageMenu>(Top);
             Assert.Null(PhotonNetwork.room);
             Assert.True(PLServer.Instance == null);
         }
@@ -143,12 +101,11 @@ namespace Tests
         [Fact]
         public void StartingACrewOnlineFindsNoServerAndOffersToReconnect()
         {
-            Game.Boot();
-            ToMainMenuOffline();
+            BootReturning();
             OpenPlayMenu();
             PLUIPlayMenu.Instance.StartCrew();
             Assert.False(PhotonNetwork.offlineMode);
-            Assert.True(FramesUntil(() => TopMenu is PLPhotonReconnectMenu, 300), "the connection did not fail");
+            Until(() => Top is PLPhotonReconnectMenu, "the failed connection's question");
             Assert.False(PhotonNetwork.connected);
             PLUICreateGameMenu.Instance.ClickEngage();
             Assert.Null(PhotonNetwork.room);
@@ -158,10 +115,9 @@ namespace Tests
         [Fact]
         public void TheAcademyStartsOfflineWithItsCrewmanAboardTheTrainingShip()
         {
-            Game.Boot();
-            ToMainMenuOffline();
+            BootReturning();
             PLUIMainMenu.Instance.ClickAcademy();
-            Assert.True(FramesUntil(() => PLNetworkManager.Instance.MyLocalPawn != null && !PLLoader.Instance.IsWaitingOnNetwork, 1000), "the academy did not start");
+            Until(() => PLNetworkManager.Instance.MyLocalPawn != null && !PLLoader.Instance.IsWaitingOnNetwork, "the academy's start");
 
             Assert.Equal("The Academy", PhotonNetwork.room.name);
             Assert.Equal(120, SceneManager.GetActiveScene().buildIndex);
@@ -181,10 +137,9 @@ namespace Tests
         [Fact]
         public void CombatTrainingStartsOfflineInItsOwnSector()
         {
-            Game.Boot();
-            ToMainMenuOffline();
+            BootReturning();
             PLUIMainMenu.Instance.ClickCombatTraining();
-            Assert.True(FramesUntil(() => PLNetworkManager.Instance.MyLocalPawn != null && !PLLoader.Instance.IsWaitingOnNetwork, 1000), "combat training did not start");
+            Until(() => PLNetworkManager.Instance.MyLocalPawn != null && !PLLoader.Instance.IsWaitingOnNetwork, "combat training's start");
 
             Assert.Equal("Combat Training", PhotonNetwork.room.name);
             Assert.Equal(127, SceneManager.GetActiveScene().buildIndex);
@@ -201,8 +156,7 @@ namespace Tests
         [Fact]
         public void ASavedVoyageIsContinuedFromTheMainMenuWithWhatWasSaved()
         {
-            var data = Game.Boot();
-            ToMainMenuOffline();
+            var data = BootReturning();
             StartNewCrew("Endeavour");
             PLServer.Instance.CurrentCrewCredits = 1234;
             PLEncounterManager.Instance.PlayerShip.NumberOfFuelCapsules = 7;
@@ -213,38 +167,38 @@ namespace Tests
             OpenEscapeMenu();
             Assert.Equal("Save Game", PLUIEscapeMenu.Instance.SaveBtnText.text);
             PLUIEscapeMenu.Instance.OnClick_Save();
-            Game.Frames(5);
-            Assert.IsType<PLSaveGameMenu>(TopMenu);
-            PLUIDynamicBasicMenu.Instance.Visuals.GetComponentInChildren<InputField>().text = "voyage1";
+            Frames(5);
+            Assert.IsType<PLSaveGameMenu>(Top);
+            Type("voyage1");
             Click("SAVE");
             Assert.True(File.Exists(Path.Combine(data, "Saves", "voyage1.plsave")));
-            Assert.Null(TopMenu);
+            Assert.Null(Top);
 
             // Escape menu > Disconnect leaves the game for the main menu.
             OpenEscapeMenu();
             PLUIEscapeMenu.Instance.OnClick_Disconnect();
-            Assert.True(FramesUntil(Player.Program.MainMenuOpen, 500), "the main menu did not open");
+            Until(Player.Program.MainMenuOpen, "the main menu");
             Assert.Null(PhotonNetwork.room);
             Assert.True(PLEncounterManager.Instance.PlayerShip == null);
 
             // Load Game lists the save; picking it fills in its names; Engage starts the crew from it.
             PLUIMainMenu.Instance.ClickLoadGame();
-            Game.Frames(5);
-            Assert.IsType<PLLoadGameMenu>(TopMenu);
+            Frames(5);
+            Assert.IsType<PLLoadGameMenu>(Top);
             var row = Assert.Single(SaveRows());
             Assert.Equal("voyage1.plsave", RowLabel(row));
             row.onClick.Invoke();
-            Game.Frames(5);
+            Frames(5);
             Assert.Equal("Endeavour", PLUILoadMenu.Instance.ShipNameField.text);
             Assert.False(PLUILoadMenu.Instance.OnlinePlay.isOn);
             // Asking to play it online while offline is answered by the offline-mode question; the player stays offline.
             PLUILoadMenu.Instance.OnlinePlay.isOn = true;
             PLUILoadMenu.Instance.ClickEngage();
-            Assert.IsType<PLOfflineModeMenu>(TopMenu);
+            Assert.IsType<PLOfflineModeMenu>(Top);
             Click("Continue in offline mode");
-            Assert.IsType<PLLoadGameMenu>(TopMenu);
+            Assert.IsType<PLLoadGameMenu>(Top);
             PLUILoadMenu.Instance.OnlinePlay.isOn = false;
-            Game.Frames(60);
+            Frames(60);
             PLUILoadMenu.Instance.ClickEngage();
             ChooseClass(0);
             CaptainReady();
@@ -275,27 +229,26 @@ namespace Tests
         [Fact]
         public void TheLoadMenuRefusesAnOutdatedSaveAndATruncatedOne()
         {
-            Game.Boot(data =>
+            BootReturning(data =>
             {
                 WriteSaveHeader(Path.Combine(data, "Saves", "old.plsave"), 27);
                 WriteSaveHeader(Path.Combine(data, "Saves", "cut.plsave"), 60);
             });
-            ToMainMenuOffline();
             PLUIMainMenu.Instance.ClickLoadGame();
-            Game.Frames(5);
+            Frames(5);
             var rows = SaveRows().ToDictionary(RowLabel);
             Assert.Equal(new[] { "cut.plsave", "old.plsave     (OUTDATED VERSION)" }, rows.Keys.OrderBy(k => k));
 
             // An outdated format is refused with a message.
             rows["old.plsave     (OUTDATED VERSION)"].onClick.Invoke();
-            Game.Frames(5);
-            Assert.IsType<PLErrorMessageMenu>(TopMenu);
+            Frames(5);
+            Assert.IsType<PLErrorMessageMenu>(Top);
             Click("Confirm");
-            Assert.IsType<PLLoadGameMenu>(TopMenu);
+            Assert.IsType<PLLoadGameMenu>(Top);
 
             // A save cut short can't be read to its end: reading it fails and nothing is loaded.
             Assert.Throws<EndOfStreamException>(() => rows["cut.plsave"].onClick.Invoke());
-            Game.Frames(5);
+            Frames(5);
             Assert.False(PLUILoadMenu.Instance.GameInfo.activeSelf);
             Assert.Null(PhotonNetwork.room);
         }

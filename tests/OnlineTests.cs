@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Game;
 using static Tests.MainMenuUser;
 
 namespace Tests
@@ -11,9 +12,9 @@ namespace Tests
         [Fact]
         public void JoiningACrewFindsNoPhotonServerAndOffersToGoOffline()
         {
-            Boot();
+            BootReturning();
             PLUIMainMenu.Instance.ClickPlay();
-            Game.Frames(3);
+            Frames(3);
             Assert.IsType<PLJoinGameMenu>(Top);
             var list = PLUIPlayMenu.Instance;
             Assert.True(list.Visuals.activeSelf);
@@ -21,14 +22,14 @@ namespace Tests
             Assert.True(list.OfflineModeMsgRoot.activeSelf);
 
             list.GoOnline();
-            Game.Frames(60);                                       // the queue resumes a second after the menu level loaded
+            Frames(60);                                            // the queue resumes a second after the menu level loaded
             Assert.IsType<PLPhotonReconnectMenu>(Top);
             Assert.False(PhotonNetwork.connected);
             Assert.Contains("Connection failure to Photon Cloud!", Texts());
             Assert.Contains("Current Connection State: Disconnected", Texts());
 
             Click("Go Offline");
-            Game.Frames(3);
+            Frames(3);
             Assert.IsType<PLJoinGameMenu>(Top);
             Assert.True(PhotonNetwork.offlineMode);
             Assert.Equal(1, Menu.GetActiveMenuCount());
@@ -37,32 +38,31 @@ namespace Tests
         [Fact]
         public void TheCrewListsFiltersAndSortingAreShownAndTheFiltersKeptInTheSettings()
         {
-            var data = Boot();
+            var data = BootReturning();
             PLUIMainMenu.Instance.ClickPlay();
-            Game.Frames(3);
+            Frames(3);
             var list = PLUIPlayMenu.Instance;
             Assert.False(list.ShowFullGamesToggle.isOn);        // the defaults: full crews hidden, private ones shown
             Assert.True(list.ShowPrivateGamesToggle.isOn);
             list.ShowPrivateGamesToggle.isOn = false;
             list.SetSortMode(2);
-            Game.Frames(2);
-            Assert.Equal("false", PLXMLOptionsIO.Instance.CurrentOptions.GetStringValue("ShowPrivateGames"));
+            Frames(2);
+            Assert.Equal("false", Options.GetStringValue("ShowPrivateGames"));
             Assert.Equal(new[] { 0.75f, 0.75f, 1f }, list.SortModeButtons.Select(b => b.colors.colorMultiplier));   // the chosen one stands out
             list.ShowFullGamesToggle.isOn = true;
-            Game.Frames(2);
-            var settings = Path.Combine(data, "settings.xml");
-            for (int i = 0; i < 2000 && !File.ReadAllText(settings).Contains("<ShowPrivateGames>false</ShowPrivateGames>"); i++) Game.Frames(1);
+            Frames(2);
+            Until(() => Saved(data, "ShowPrivateGames") == "false", "the saved filter");
 
-            Boot(d => File.Copy(settings, Path.Combine(d, "settings.xml"), true));
+            BootReturning(d => Copy(data, d, "settings.xml"));
             PLUIMainMenu.Instance.ClickPlay();
-            Game.Frames(3);
+            Frames(3);
             list = PLUIPlayMenu.Instance;
             Assert.True(list.ShowFullGamesToggle.isOn);
             Assert.False(list.ShowPrivateGamesToggle.isOn);
             list.ClearFilters();                                   // shows every crew again
-            Game.Frames(2);
+            Frames(2);
             Assert.True(list.ShowPrivateGamesToggle.isOn);
-            Assert.Equal("true", PLXMLOptionsIO.Instance.CurrentOptions.GetStringValue("ShowPrivateGames"));
+            Assert.Equal("true", Options.GetStringValue("ShowPrivateGames"));
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Linq;
 using UnityEngine.StandIn;
 using Xunit;
+using static Tests.Game;
 using static Tests.MainMenuUser;
 
 namespace Tests
@@ -12,7 +13,7 @@ namespace Tests
         [Fact]
         public void QuitStopsThePlayer()
         {
-            Boot();
+            BootReturning();
             PLUIMainMenu.Instance.ClickQuit();
             Assert.True(PlayerLoop.QuitRequested);
             Assert.True(PLNetworkManager.Instance.IsShuttingDown);
@@ -22,13 +23,13 @@ namespace Tests
         [Fact]
         public void CancelQuitKeepsTheMainMenu()
         {
-            Boot();
+            BootReturning();
             var quit = Choice(Menu.RootMenuChoice, "QUIT");
             quit.OnActivate();
             Assert.Same(quit, Menu.CurrentMenuChoice);
             Assert.Equal("CONFIRM QUIT", Menu.CurrentChoiceSelection.Name);
             Choice(quit, "CANCEL QUIT").OnActivate();
-            Game.Frames(2);
+            Frames(2);
             Assert.Same(Menu.RootMenuChoice, Menu.CurrentMenuChoice);
             Assert.False(PlayerLoop.QuitRequested);
             Assert.True(Player.Program.MainMenuOpen());
@@ -40,7 +41,7 @@ namespace Tests
         {
             if (Environment.GetEnvironmentVariable("PULSAR_TEST_CONFIRM_QUIT") == "1")
             {
-                Boot();
+                BootReturning();
                 Console.WriteLine("CONFIRMING QUIT");
                 var quit = Choice(Menu.RootMenuChoice, "QUIT");
                 quit.OnActivate();

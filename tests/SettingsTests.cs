@@ -2,13 +2,13 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Xml;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.Game;
+using static Tests.MainMenuUser;
 
 namespace Tests
 {
@@ -29,7 +29,10 @@ namespace Tests
             Assert.False(PhotonNetwork.connected);
             Until(() => Saved(data, "PhotonRegion") == "eu");
 
-            Frames(160);
+            // 15 s after the start a first launch asks about voice chat, over the failed connection's menu.
+            Until(() => Top is PLVoiceChatActivationMenu, "the voice chat question");
+            Click("DISABLE\nIn-Game Voice Chat");
+            Assert.IsType<PLPhotonReconnectMenu>(Top);
             Click("Try To Reconnect");
             Frames(10);
             Assert.IsType<PLPhotonReconnectMenu>(Top);
@@ -38,7 +41,7 @@ namespace Tests
             Assert.IsType<PLOptInStatCollectionMenu>(Top);
 
             Boot(d => Copy(data, d, "settings.xml"));
-            Assert.DoesNotContain(Menus.ActiveMenus, m => m is PLRegionSelect);
+            Assert.DoesNotContain(Menu.ActiveMenus, m => m is PLRegionSelect);
             Assert.Equal("eu", Options.GetStringValue("PhotonRegion"));
             Assert.IsType<PLPhotonReconnectMenu>(Top);
         }
@@ -46,7 +49,7 @@ namespace Tests
         [Fact]
         public void PlayWithoutANameAsksForOneAndSavesIt()
         {
-            var data = BootReturning();
+            var data = BootReturning(null, "PlayerName=");   // a returning user who never gave a name
             PLUIMainMenu.Instance.ClickPlay();
             Assert.IsType<PLInputPlayerNameMenu>(Top);
             Click("Continue");
@@ -55,7 +58,7 @@ namespace Tests
             Type("Nova");
             Click("Continue");
             Assert.IsType<PLJoinGameMenu>(Top);
-            Assert.DoesNotContain(Menus.ActiveMenus, m => m is PLInputPlayerNameMenu);
+            Assert.DoesNotContain(Menu.ActiveMenus, m => m is PLInputPlayerNameMenu);
             Until(() => Saved(data, "PlayerName") == "Nova");
         }
 
@@ -115,7 +118,7 @@ namespace Tests
 
             var data = Boot(d => File.WriteAllText(Path.Combine(d, "settings.xml"), "<playerInfo><StringOptions><FieldOfView>100"));
             Assert.Equal("80", Options.GetStringValue("FieldOfView"));
-            Assert.Contains(Menus.ActiveMenus, m => m is PLRegionSelect);
+            Assert.Contains(Menu.ActiveMenus, m => m is PLRegionSelect);
             Until(() => Saved(data, "FieldOfView") == "80");
         }
 
@@ -180,12 +183,12 @@ namespace Tests
             Assert.Equal("f", PLInput.Instance.FindActionsByID("flashlight")[0].Keys[0].ID);
 
             var old = File.ReadAllText(Path.Combine(data, "default.bindings")).Replace("version=\"27\"", "version=\"20\"").Replace("id=\"f\"", "id=\"k\"");
-            data = Boot(d => { WriteReturningSettings(d); File.WriteAllText(Path.Combine(d, "default.bindings"), old); });
-            Assert.Contains(Menus.ActiveMenus, m => m is PLInputBindingOldVersionMenu);
+            data = Boot(d => { WriteSettings(d); File.WriteAllText(Path.Combine(d, "default.bindings"), old); });
+            Assert.Contains(Menu.ActiveMenus, m => m is PLInputBindingOldVersionMenu);
             Assert.Equal("k", PLInput.Instance.FindActionsByID("flashlight")[0].Keys[0].ID);
             Click("Go Offline");
             Click("Recreate Default File (Latest Version)");
-            Assert.Empty(Menus.ActiveMenus);
+            Assert.Empty(Menu.ActiveMenus);
             Assert.Equal("f", PLInput.Instance.FindActionsByID("flashlight")[0].Keys[0].ID);
             Assert.Contains("version=\"27\"", File.ReadAllText(Path.Combine(data, "default.bindings")));
         }
@@ -223,7 +226,7 @@ namespace Tests
             Click("Go Offline");
             Assert.IsType<PLOptInStatCollectionMenu>(Top);
             Click("Continue With Analytics ON");
-            Assert.Empty(Menus.ActiveMenus);
+            Assert.Empty(Menu.ActiveMenus);
             Frames(1);
             Assert.True(UnityEngine.Analytics.Analytics.enabled);
             Until(() => Saved(data, "AnalyticsOptInShown") == "true");
@@ -242,100 +245,29 @@ namespace Tests
         public void AIPriorityDataIsWrittenOnFirstLaunchAndAnOutdatedOrBrokenFileIsReset()
         {
             var data = Boot();
-            Assert.DoesNotContain(Menus.ActiveMenus, m => m is PLAIDataVersionMenu);
+            Assert.DoesNotContain(Menu.ActiveMenus, m => m is PLAIDataVersionMenu);
             var file = Path.Combine(data, "stored.aidata");
             Assert.Equal(PLAIIO.CurrentAIFileVersion, BitConverter.ToInt32(File.ReadAllBytes(file), 0));
 
             var outdated = File.ReadAllBytes(file);
             BitConverter.GetBytes(40).CopyTo(outdated, 0);
-            data = Boot(d => { WriteReturningSettings(d); File.WriteAllBytes(Path.Combine(d, "stored.aidata"), outdated); });
-            Assert.Contains(Menus.ActiveMenus, m => m is PLAIDataVersionMenu);
+            data = Boot(d => { WriteSettings(d); File.WriteAllBytes(Path.Combine(d, "stored.aidata"), outdated); });
+            Assert.Contains(Menu.ActiveMenus, m => m is PLAIDataVersionMenu);
             Click("Reset AI Priorities (Latest Version)");
             Click("Go Offline");
-            Assert.Empty(Menus.ActiveMenus);
+            Assert.Empty(Menu.ActiveMenus);
             Assert.Equal(PLAIIO.CurrentAIFileVersion, BitConverter.ToInt32(File.ReadAllBytes(Path.Combine(data, "stored.aidata")), 0));
 
-            data = Boot(d => { WriteReturningSettings(d); File.WriteAllText(Path.Combine(d, "stored.aidata"), "not ai data"); });
-            Assert.DoesNotContain(Menus.ActiveMenus, m => m is PLAIDataVersionMenu);
+            data = Boot(d => { WriteSettings(d); File.WriteAllText(Path.Combine(d, "stored.aidata"), "not ai data"); });
+            Assert.DoesNotContain(Menu.ActiveMenus, m => m is PLAIDataVersionMenu);
             Assert.NotEmpty(PLGlobal.Instance.LoadedAIData.ClassData[0].Priorities);
             Assert.Equal(PLAIIO.CurrentAIFileVersion, BitConverter.ToInt32(File.ReadAllBytes(Path.Combine(data, "stored.aidata")), 0));
-        }
-
-        static PLMainMenu Menus => PLNetworkManager.Instance.MainMenu;
-        static PLMenu Top => Menus.GetTopActiveMenu();
-        static PLOptionsData Options => PLXMLOptionsIO.Instance.CurrentOptions;
-
-        // A returning player's boot: the region is chosen and the analytics question answered, so only the failed
-        // connection asks something; the player goes offline and the main menu has no dialog open.
-        static string BootReturning(Action<string> prepare = null)
-        {
-            var data = Boot(d => { prepare?.Invoke(d); WriteReturningSettings(d); });
-            Click("Go Offline");
-            Assert.Empty(Menus.ActiveMenus);
-            return data;
-        }
-
-        static void WriteReturningSettings(string data)
-        {
-            var file = Path.Combine(data, "settings.xml");
-            if (!File.Exists(file))
-                File.WriteAllText(file, "<playerInfo><StringOptions><PhotonRegion>us</PhotonRegion><AnalyticsOptInShown>true</AnalyticsOptInShown></StringOptions></playerInfo>");
         }
 
         static void Press(Button button)
         {
             button.OnPointerClick(null);
             Frames(2);
-        }
-
-        // The input field of the dynamic dialog.
-        static InputField Field() => PLUIDynamicBasicMenu.Instance.Visuals.GetComponentInChildren<InputField>();
-
-        // Types into it once the dialog shows it.
-        static void Type(string text)
-        {
-            Until(() => Field() != null);
-            Field().text = text;
-        }
-
-        // The labels of the dynamic dialog's buttons.
-        static string[] Labels() => PLUIDynamicBasicMenu.Instance.Visuals.GetComponentsInChildren<Button>().Select(b => b.GetComponentInChildren<Text>().text).ToArray();
-
-        // Clicks the button of the dynamic dialog that shows this label (once the dialog shows it).
-        static void Click(string label)
-        {
-            Button button = null;
-            for (int i = 0; i < 10 && button == null; i++)
-            {
-                Frames(1);
-                button = PLUIDynamicBasicMenu.Instance.Visuals.GetComponentsInChildren<Button>()
-                    .FirstOrDefault(b => b.GetComponentInChildren<Text>().text == label);
-            }
-            Assert.True(button != null, "no button " + label + " on " + Top + " among " + string.Join(", ", Labels()));
-            button.OnPointerClick(null);
-            Frames(2);
-        }
-
-        // Runs frames until the condition holds (at most 30 s of game time).
-        static void Until(Func<bool> condition)
-        {
-            for (int i = 0; i < 1500 && !condition(); i++) Frames(1);
-            Assert.True(condition());
-        }
-
-        // A value of settings.xml in the data folder ("" if the file or the value isn't there).
-        static string Saved(string data, string name)
-        {
-            var file = Path.Combine(data, "settings.xml");
-            if (!File.Exists(file)) return "";
-            var doc = new XmlDocument();
-            doc.Load(file);
-            return doc.DocumentElement.SelectSingleNode("*/" + name)?.InnerText ?? "";
-        }
-
-        static void Copy(string from, string to, params string[] files)
-        {
-            foreach (var f in files) File.Copy(Path.Combine(from, f), Path.Combine(to, f));
         }
     }
 }

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Game;
 using Forms = System.Windows.Forms;
 using static Tests.MainMenuUser;
 
@@ -13,16 +14,16 @@ namespace Tests
         static void StartNewTranslation(string title)
         {
             Menu.AddActiveMenu(new PLCreateNewLanguageStartMenu());
-            Game.Frames(3);
-            PLUIDynamicBasicMenu.Instance.Visuals.GetComponentInChildren<InputField>().text = title;
+            Frames(3);
+            Type(title);
             Click("Submit");
-            Game.Frames(3);
+            Frames(3);
         }
 
         [Fact]
         public void ANewTranslationStartsAsACopyOfTheBuiltInLanguageAndLoadsOnTheNextBoot()
         {
-            var data = Boot();
+            var data = BootReturning();
             StartNewTranslation("Pirate/Speak");
             var folder = Path.Combine(data, "translations", "Pirate_Speak");    // the file name's invalid characters are replaced
             Assert.Equal(Directory.GetFiles(Path.Combine(UnityEngine.Application.dataPath, "StreamingAssets", "LanguageDataFiles")).Select(Path.GetFileName),
@@ -36,10 +37,10 @@ namespace Tests
             Assert.Equal("Local language", editor.ContentInfo.text.Trim());
             Assert.False(editor.UpgradeLanguageFilesBtn.activeSelf);
             editor.SubmitChanges();
-            Game.Frames(3);
+            Frames(3);
             Assert.Equal(0, Menu.GetActiveMenuCount());
 
-            Boot(d => CopyFolder(folder, Path.Combine(d, "translations", "Pirate_Speak")));
+            BootReturning(d => CopyFolder(folder, Path.Combine(d, "translations", "Pirate_Speak")));
             var loaded = PLLocalize.Instance.AllInstalledWorkshopItemCache.Values.Single();
             Assert.Equal("Pirate_Speak", loaded.m_rgchTitle);
             Assert.True(loaded.Local);
@@ -49,22 +50,22 @@ namespace Tests
         [Fact]
         public void DeletingATranslationAsksFirstAndRemovesItsFolder()
         {
-            var data = Boot();
+            var data = BootReturning();
             StartNewTranslation("Doomed");
             var folder = Path.Combine(data, "translations", "Doomed");
             var editor = PLUICreateOrEditLanguageMenu.Instance;
 
             editor.Delete();
-            Game.Frames(3);
+            Frames(3);
             Click("Cancel");
-            Game.Frames(3);
+            Frames(3);
             Assert.True(Directory.Exists(folder));
             Assert.IsType<PLCreateOrEditLanguageMenu>(Top);
 
             editor.Delete();
-            Game.Frames(3);
+            Frames(3);
             Click("Confirm");
-            Game.Frames(3);
+            Frames(3);
             Assert.False(Directory.Exists(folder));
             Assert.Equal(0, Menu.GetActiveMenuCount());
         }
@@ -72,7 +73,7 @@ namespace Tests
         [Fact]
         public void ChoosingAThumbnailTakesTheFilePickedInTheFileDialog()
         {
-            var data = Boot();
+            var data = BootReturning();
             StartNewTranslation("Thumbs");
             File.WriteAllBytes(Path.Combine(data, "thumb.jpg"), new byte[16]);
             var editor = PLUICreateOrEditLanguageMenu.Instance;
@@ -110,11 +111,11 @@ namespace Tests
         [Fact]
         public void CancellingTheStartMenuCreatesNothing()
         {
-            var data = Boot();
+            var data = BootReturning();
             Menu.AddActiveMenu(new PLCreateNewLanguageStartMenu());
-            Game.Frames(3);
+            Frames(3);
             Click("Cancel");
-            Game.Frames(3);
+            Frames(3);
             Assert.Equal(0, Menu.GetActiveMenuCount());
             Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(data, "translations")));
         }
