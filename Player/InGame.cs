@@ -117,6 +117,7 @@ namespace Player
         static void BuildColonialHub()
         {
             Obj("Game", typeof(PLGamePlanet));
+            BuildEconomy();
             ActivateBuilt();
         }
 

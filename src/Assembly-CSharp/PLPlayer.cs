@@ -378,7 +378,7 @@ public partial class PLPlayer : PLMonoBehaviour
                 break;
             }
         }
-        PLNetworkManager.Instance.MyLocalPawn = SpawnPawnForPlayer(PLNetworkManager.Instance.LocalPlayer, spawnTransform);
+        PLNetworkManager.Instance.ViewedPawn = PLNetworkManager.Instance.MyLocalPawn = SpawnPawnForPlayer(PLNetworkManager.Instance.LocalPlayer, spawnTransform);
         this.MyPawn = PLNetworkManager.Instance.MyLocalPawn;
 
         PLCameraSystem.Instance.ChangeCameraMode(new PLCameraMode_LocalPawn());

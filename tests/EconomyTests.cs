@@ -1,0 +1,118 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.Game;
+using static Tests.MainMenuUser;
+
+namespace Tests
+{
+    public class EconomyTests
+    {
+        static PLShipInfo Ship => (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+        static PLItemShopMenu ShopMenu => PLTabMenu.Instance.ItemShopMenu;
+        static int Credits => PLServer.Instance.CurrentCrewCredits;
+        // The ship's cargo slot.
+        static PLSlot Cargo => Ship.MyStats.GetSlot(ESlotType.E_COMP_CARGO);
+
+        // The dialogue choices the ship's comms show (the buttons of its dialogue panel, by their captions).
+        static Button[] CommsChoices() => Object.FindObjectsOfType<Button>().Where(b => b.name == "DHTC").ToArray();
+        static string[] CommsChoiceTexts() => CommsChoices().Select(b => b.GetComponentInChildren<Text>().text).ToArray();
+
+        // Clicks the comms' choice with the caption, once it shows, and runs the frames its actions take.
+        static void ChooseOnComms(string caption)
+        {
+            Until(() => CommsChoiceTexts().Contains(caption), "the choice " + caption);
+            CommsChoices().First(b => b.GetComponentInChildren<Text>().text == caption).onClick.Invoke();
+            Frames(60);
+        }
+
+        // A new crew at the colonial hub hails the hub's trading station from the comms (the station's row on the comms
+        // screen) and picks "Browse Goods": the item shop menu opens on the station's wares.
+        static PLShop BrowseTradingStation()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            var station = Object.FindObjectOfType<PLHailTarget_CustomGeneralShop>();
+            PLCommsScreen.SelectHailTarget(station, Ship);
+            ChooseOnComms("Browse Goods");
+            Until(() => Wares(false).Length == station.MyShop.MyPDE.Wares.Count, "the station's wares on the shop menu");
+            return station.MyShop;
+        }
+
+        // The shop menu's rows for wares, in its buy view or its sell view.
+        static PLShopItemDisplay_Ware[] Wares(bool sellView) => ShopMenu.AllSIDs.OfType<PLShopItemDisplay_Ware>().Where(s => s.IsSellView == sellView).ToArray();
+
+        // Clicks the row's BUY (or SELL) button.
+        static void ClickBuySell(PLShopItemDisplay row)
+        {
+            row.BuySellButton.onClick.Invoke();
+            Frames(60);
+        }
+
+        [Fact]
+        public void HailingTheColonialHubsTradingStationOpensItsGoodsInTheShopMenu()
+        {
+            var shop = BrowseTradingStation();
+
+            Assert.Same(shop, ShopMenu.GetTraderInfo());
+            Assert.True(ShopMenu.RootWidget.gameObject.activeSelf);
+            Assert.Equal("Automated Trading Station", ShopMenu.ShopTitle.text);
+            // A general shop stocks at least 40 random components, all shown for sale with their prices.
+            Assert.True(Wares(false).Length >= 40);
+            var row = Wares(false)[0];
+            Assert.Equal(shop.GetWarePrice(false, row.MyWare).ToString("N0") + " CR", row.PriceLabel.text);
+        }
+
+        [Fact]
+        public void BuyingAComponentPutsItInTheCargoForTheCrewsCredits()
+        {
+            var shop = BrowseTradingStation();
+            var row = Wares(false).OrderBy(w => w.GetPrice(false)).First();
+            int price = row.GetPrice(false), credits = Credits;
+            string name = row.MyWare.GetItemName(true);
+
+            ClickBuySell(row);
+
+            Assert.Equal(credits - price, Credits);
+            Assert.Equal(name, ((PLShipComponent)Assert.Single(Cargo)).GetItemName(true));
+            Assert.DoesNotContain(row.MyWare, shop.MyPDE.Wares.Values);
+            Until(() => !ShopMenu.AllSIDs.Contains(row), "the bought ware gone from the shop menu");
+        }
+
+        [Fact]
+        public void SellingACargoComponentPaysItsSellPrice()
+        {
+            var shop = BrowseTradingStation();
+            ClickBuySell(Wares(false).OrderBy(w => w.GetPrice(false)).First());
+            int wares = shop.MyPDE.Wares.Count;
+            ShopMenu.OnClickSELL();
+            Until(() => Wares(true).Length == 1, "the cargo on the sell view");
+            var row = Wares(true)[0];
+            int price = row.GetPrice(true), credits = Credits;
+
+            ClickBuySell(row);
+
+            Assert.Equal(credits + price, Credits);
+            Assert.Empty(Cargo);
+            // The station buys it into its wares.
+            Assert.Equal(wares + 1, shop.MyPDE.Wares.Count);
+        }
+
+        [Fact]
+        public void TheShopRefusesAComponentTheCrewCannotAfford()
+        {
+            var shop = BrowseTradingStation();
+            var row = Wares(false).OrderBy(w => w.GetPrice(false)).Last();
+            int credits = Credits, wares = shop.MyPDE.Wares.Count;
+            Assert.True(row.GetPrice(false) > credits);
+
+            ClickBuySell(row);
+
+            Assert.Equal("Not enough credits to complete transaction!", PLTabMenu.Instance.TimedErrorMsg);
+            Assert.Equal(credits, Credits);
+            Assert.Empty(Cargo);
+            Assert.Equal(wares, shop.MyPDE.Wares.Count);
+        }
+    }
+}
