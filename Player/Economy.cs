@@ -1,7 +1,8 @@
-// Trading and talking at the colonial hub: the hub's automated trading station, a general goods shop (PLShop_General,
-// a trader whose wares the level's encounter sets up) that the crew hails from the ship's comms
-// (PLHailTarget_CustomGeneralShop: "Browse Goods" opens the item shop menu on it), seen by the sensors under its name.
-using UnityEngine;
+// Trading and talking: the colonial hub's automated trading station, a general goods shop (PLShop_General, a trader
+// whose wares the level's encounter sets up) that the crew hails from the ship's comms (PLHailTarget_CustomGeneralShop:
+// "Browse Goods" opens the item shop menu on it), seen by the sensors under its name; and the mission a dialogue starts
+// (PLServer.AttemptStartMissionOfTypeID instantiates it over the network).
+using UnityEngine.StandIn;
 
 namespace Player
 {
@@ -10,7 +11,14 @@ namespace Player
         // The station's scene view id in the colonial hub level.
         const int TradingStationViewID = 1;
 
-        static void BuildEconomy()
+        static void RegisterEconomy()
+        {
+            // The colonial hub holds the station besides what BuildColonialHub builds there (and activates).
+            SceneRegistry.Register(ColonialHubLevelID, "ColonialHub", () => { BuildTradingStation(); BuildColonialHub(); });
+            NetworkPrefab("NetworkPrefabs/Missions/BasicMission", typeof(PLMissionBase));
+        }
+
+        static void BuildTradingStation()
         {
             var station = Obj("AutomatedTradingStation", typeof(PhotonView), typeof(PLSensorObject), typeof(PLShop_General), typeof(PLHailTarget_CustomGeneralShop));
             station.GetComponent<PhotonView>().viewID = TradingStationViewID;

@@ -37,6 +37,7 @@ namespace Player
             SceneRegistry.Register(ColonialHubLevelID, "ColonialHub", BuildColonialHub);
             SceneRegistry.Register(AcademyLevelID, "Academy", BuildAcademy);
             SceneRegistry.Register(CombatTrainingLevelID, "CombatTraining", BuildAcademy);
+            RegisterEconomy();
 
             // The moons a planet level adds around its planet, drawn.
             foreach (var moon in new[] { "Prefabs/Moon", "Prefabs/Moon2", "Prefabs/Moon3" })
@@ -117,7 +118,6 @@ namespace Player
         static void BuildColonialHub()
         {
             Obj("Game", typeof(PLGamePlanet));
-            BuildEconomy();
             ActivateBuilt();
         }
 

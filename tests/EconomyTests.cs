@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -113,6 +114,82 @@ namespace Tests
             Assert.Equal(credits, Credits);
             Assert.Empty(Cargo);
             Assert.Equal(wares, shop.MyPDE.Wares.Count);
+        }
+    
+        // A campaign as the game reads it from its working folder in place of the built-in one: the transmission that hails
+        // a new crew asks for a courier; accepting starts mission 7001 (its one objective completed by a dialogue event),
+        // "Pay us." ends it for its reward of 1500 credits and 2 XP; refusing ends the conversation.
+        const string Campaign = @"<campaign>
+<actorType name=""TheTransmission"">
+ <line><option>Can you hear us? We need a courier.</option>
+  <line><option>We'll do it.</option><action type=""3"" param=""7001""/><action type=""0""/>
+   <line><option>Good. Load the cargo and report back.</option>
+    <line><option>The cargo is aboard.</option><action type=""5"" param=""LoadCargo""/></line>
+    <line><option>Pay us.</option><action type=""4"" param=""7001""/></line>
+   </line>
+  </line>
+  <line><option>Not interested.</option><action type=""10""/></line>
+ </line>
+</actorType>
+<mission id=""7001"" name=""The Courier"" Reward_Credits=""1500"" Reward_XP=""2""><objective type=""0""><data key=""ScriptName"" value=""LoadCargo""/></objective></mission>
+</campaign>";
+
+        // A new crew started with that campaign; the transmission's hail is on the comms.
+        static PLHailTarget StartCrewHailedByTheTransmission()
+        {
+            BootReturning(data => File.WriteAllText(Path.Combine(data, "default_campaign.xml"), Campaign));
+            OfflineGameTests.StartNewCrew("Endeavour");
+            Until(() => CommsChoices().Length > 0, "the transmission's hail");
+            return Ship.CurrentHailTargetSelection;
+        }
+
+        static PLMissionBase Mission(int id) => PLServer.Instance.AllMissions.SingleOrDefault(m => m.MissionTypeID == id);
+
+        [Fact]
+        public void TheTransmissionHailsTheNewCrewAndRefusingOnTheCommsEndsTheConversation()
+        {
+            var transmission = StartCrewHailedByTheTransmission();
+
+            Assert.Equal("Unknown (LONG RANGE)", transmission.GetName());
+            Assert.Equal("Can you hear us? We need a courier.", transmission.GetCurrentDialogueText());
+            Assert.Equal(new[] { "We'll do it.", "Not interested." }, CommsChoiceTexts());
+            ChooseOnComms("Not interested.");
+            Assert.Empty(transmission.GetAvailableChoices());
+            Until(() => Ship.CurrentHailTargetSelection == null, "the comms closing");
+            Assert.Null(Mission(7001));
+        }
+
+        [Fact]
+        public void AMissionAcceptedInDialogueIsCompletedAndPaysItsReward()
+        {
+            var transmission = StartCrewHailedByTheTransmission();
+            int credits = Credits, level = PLServer.Instance.CurrentCrewLevel;
+
+            ChooseOnComms("We'll do it.");
+            var objective = Assert.Single(Mission(7001).Objectives);
+            Assert.False(objective.IsCompleted);
+            Assert.EndsWith("Good. Load the cargo and report back.", transmission.GetCurrentDialogueText());
+            ChooseOnComms("The cargo is aboard.");
+            Assert.True(objective.IsCompleted);
+            ChooseOnComms("Pay us.");
+
+            Assert.True(Mission(7001).Ended);
+            Assert.Equal(credits + 1500, Credits);
+            // Two XP take a level 1 crew to level 2.
+            Until(() => PLServer.Instance.CurrentCrewLevel == level + 1, "the crew's level up");
+        }
+
+        [Fact]
+        public void AMissionPaysNothingBeforeItsObjectivesAreCompleted()
+        {
+            StartCrewHailedByTheTransmission();
+            int credits = Credits;
+
+            ChooseOnComms("We'll do it.");
+            ChooseOnComms("Pay us.");
+
+            Assert.False(Mission(7001).Ended);
+            Assert.Equal(credits, Credits);
         }
     }
 }
