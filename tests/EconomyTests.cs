@@ -1,3 +1,6 @@
+// Trading and talking in a new crew's game: the colonial hub's trading station hailed from the ship's comms and its
+// shop menu (browse, buy, sell, fuel, trade, the refusal when credits are short); the transmission that hails a new
+// crew, its dialogue on the comms and the mission it offers (accepted, its objective, completion, reward).
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -115,7 +118,54 @@ namespace Tests
             Assert.Empty(Cargo);
             Assert.Equal(wares, shop.MyPDE.Wares.Count);
         }
-    
+
+        [Fact]
+        public void BuyingFuelAtTheStationAddsACapsuleForItsPrice()
+        {
+            BrowseTradingStation();
+            PLShopItemDisplay_Custom Fuel() => ShopMenu.AllSIDs.OfType<PLShopItemDisplay_Custom>().SingleOrDefault(s => s.GetItemName().StartsWith("Fuel Capsules"));
+            Until(() => Fuel()?.NameLabel.text.Length > 0, "fuel on the shop menu");
+            var fuel = Fuel();
+            int capsules = Ship.NumberOfFuelCapsules, price = fuel.GetPrice(false), credits = Credits;
+            Assert.Equal("Fuel Capsules (" + capsules + " / 200)", fuel.NameLabel.text);
+
+            ClickBuySell(fuel);
+
+            Assert.Equal(capsules + 1, Ship.NumberOfFuelCapsules);
+            Assert.Equal(credits - price, Credits);
+            Assert.Equal("Fuel Capsules (" + (capsules + 1) + " / 200)", fuel.NameLabel.text);
+        }
+
+        [Fact]
+        public void TradingAnInstalledComponentForAShopOneEquipsItAndPaysTheDifference()
+        {
+            var shop = BrowseTradingStation();
+            // A component for a slot that holds one installed component, affordable with that one traded in.
+            PLShipComponent Installed(PLShopItemDisplay_Ware w)
+            {
+                var installed = Ship.MyStats.GetComponentsOfType(((PLShipComponent)w.MyWare).ActualSlotType, false);
+                return installed.Count == 1 ? installed[0] : null;
+            }
+            var row = Wares(false).First(w => w.MyWare is PLShipComponent && Installed(w) != null && w.GetPrice(false) - shop.GetWarePrice(true, Installed(w)) <= Credits);
+            var old = Installed(row);
+            var bought = (PLShipComponent)row.MyWare;
+            int credits = Credits, cost = row.GetPrice(false) - shop.GetWarePrice(true, old);
+
+            // TRADE opens the trade menu: the shop's component against the installed one.
+            row.TradeButton.onClick.Invoke();
+            Frames(5);
+            Assert.True(ShopMenu.TradeMenu.activeSelf);
+            Assert.Same(old, ShopMenu.SelectedRightDisplay.Ware);
+            ShopMenu.OnConfirmTrade();
+            Frames(60);
+
+            Assert.Equal(credits - cost, Credits);
+            Assert.Equal(bought.GetItemName(true), Assert.Single(Ship.MyStats.GetComponentsOfType(bought.ActualSlotType, false)).GetItemName(true));
+            Assert.DoesNotContain(old, Ship.MyStats.AllComponents);
+            Assert.Contains(shop.MyPDE.Wares.Values, w => w.GetItemName(true) == old.GetItemName(true));
+            Assert.Empty(Cargo);
+        }
+
         // A campaign as the game reads it from its working folder in place of the built-in one: the transmission that hails
         // a new crew asks for a courier; accepting starts mission 7001 (its one objective completed by a dialogue event),
         // "Pay us." ends it for its reward of 1500 credits and 2 XP; refusing ends the conversation.
