@@ -37,6 +37,7 @@ namespace Player
             SceneRegistry.Register(ColonialHubLevelID, "ColonialHub", BuildColonialHub);
             SceneRegistry.Register(AcademyLevelID, "Academy", BuildAcademy);
             SceneRegistry.Register(CombatTrainingLevelID, "CombatTraining", BuildAcademy);
+            RegisterTravel();
 
             // The moons a planet level adds around its planet, drawn.
             foreach (var moon in new[] { "Prefabs/Moon", "Prefabs/Moon2", "Prefabs/Moon3" })
@@ -84,6 +85,7 @@ namespace Player
             // The player ships' prefab names by ship type (the starting ship a new crew spawns with).
             global.PlayerShipNetworkPrefabNames = Enumerable.Range(0, (int)EShipType.E_ABYSS_PLAYERSHIP + 1).Select(t => PLPersistantEncounterInstance.GetPrefabNameForShipType((EShipType)t)).ToArray();
             global.ResearchMaterialTypeSprites = Placeholders.Many<Sprite>(ResearchMaterials, "ResearchMaterialTypeSprite");
+            BuildTravel(global);
             Obj("PLSaveGameIO", typeof(PLSaveGameIO), typeof(PLDontDestroyOnLoad));
             Obj("PLCampaignIO", typeof(PLCampaignIO), typeof(PLDontDestroyOnLoad));
             Obj("PLReadableStringManager", typeof(PLReadableStringManager), typeof(PLDontDestroyOnLoad));
@@ -195,6 +197,7 @@ namespace Player
             ship.ComputerSystem = System<PLComputerSystem>(ship);
             ship.LifeSupportSystem = System<PLLifeSupportSystem>(ship);
             ship.PilotingSystem = System<PLPilotingSystem>(ship);
+            ShipScreens(ship);
             if (sceneViewID != 0) go.GetComponent<PhotonView>().viewID = sceneViewID;
             return ship;
         }

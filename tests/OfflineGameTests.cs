@@ -12,10 +12,10 @@ namespace Tests
     public class OfflineGameTests
     {
         // The sector the crew is in (PLServer.GetCurrentSector caches it across games in one process).
-        static PLSectorInfo CurrentSector => PLGlobal.Instance.Galaxy.AllSectorInfos[PLServer.Instance.GetCurrentHubID()];
+        internal static PLSectorInfo CurrentSector => PLGlobal.Instance.Galaxy.AllSectorInfos[PLServer.Instance.GetCurrentHubID()];
 
         // In game, the crewman picks a class (the class button's handler).
-        static void ChooseClass(int classID)
+        internal static void ChooseClass(int classID)
         {
             Until(() => PLUIClassSelectionMenu.Instance.Visuals.activeSelf && !PLLoader.Instance.IsWaitingOnNetwork, "the class menu of the started game");
             PLUIClassSelectionMenu.Instance.SelectClassID(classID);
@@ -23,14 +23,14 @@ namespace Tests
         }
 
         // The captain's Ready starts the game and the crewman's pawn is spawned.
-        static void CaptainReady()
+        internal static void CaptainReady()
         {
             PLUIClassSelectionMenu.Instance.ClickReady();
             Until(() => PLNetworkManager.Instance.MyLocalPawn != null, "the crewman's pawn");
         }
 
         // Play opens the play menu (the user has a name).
-        static void OpenPlayMenu()
+        internal static void OpenPlayMenu()
         {
             PLUIMainMenu.Instance.ClickPlay();
             Frames(5);
@@ -38,7 +38,7 @@ namespace Tests
         }
 
         // Singleplayer in the play menu opens the new-crew menu offline.
-        static PLUICreateGameMenu OpenNewCrewMenu()
+        internal static PLUICreateGameMenu OpenNewCrewMenu()
         {
             OpenPlayMenu();
             PLUIPlayMenu.Instance.StartSingleplayer();
@@ -48,7 +48,7 @@ namespace Tests
         }
 
         // A new crew of the Intrepid named ship, started from the new-crew menu, with the player as its captain.
-        static void StartNewCrew(string ship)
+        internal static void StartNewCrew(string ship)
         {
             var menu = OpenNewCrewMenu();
             menu.ChooseShip(0);

@@ -380,6 +380,7 @@ public partial class PLPlayer : PLMonoBehaviour
         }
         PLNetworkManager.Instance.MyLocalPawn = SpawnPawnForPlayer(PLNetworkManager.Instance.LocalPlayer, spawnTransform);
         this.MyPawn = PLNetworkManager.Instance.MyLocalPawn;
+        PLNetworkManager.Instance.ViewedPawn = this.MyPawn;
 
         PLCameraSystem.Instance.ChangeCameraMode(new PLCameraMode_LocalPawn());
         PLMusic.PostEvent("play_sx_player_spawn", gameObject);

@@ -321,7 +321,7 @@ public abstract class PLInputBase : MonoBehaviour
 		switch_target_missle_dest_3 = item7,
 		switch_target_missle_dest_4 = item8,
 		switch_to_shipscreen = prev_menu,
-		tab = tabmenu,
+		tab = view_starmap,
 		tab_menu = tabmenu,
 		tab_menu_secondary = toggle_expanded_component_view,
 		toggle_ctrl = none,

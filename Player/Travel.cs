@@ -1,0 +1,51 @@
+// Travel: the ship's screens (a screen hub, as a ship interior holds it, with the warp drive screen the crew charges and
+// engages the warp drive on) and the NGUI root each screen hub draws its screens under.
+using UnityEngine;
+using UnityEngine.StandIn;
+
+namespace Player
+{
+    public static partial class Scenes
+    {
+        // Sectors in open space a crew warps to: plain space (the level of a sector with no encounter of its own) and a
+        // green nebula.
+        const int SpaceLevelID = 2, GreenNebulaLevelID = 68;
+
+        static void RegisterTravel()
+        {
+            SceneRegistry.Register(SpaceLevelID, "Space", BuildSpace);
+            SceneRegistry.Register(GreenNebulaLevelID, "GreenNebula", BuildSpace);
+        }
+
+        static void BuildSpace()
+        {
+            Obj("Game", typeof(PLGameShip));
+            ActivateBuilt();
+        }
+
+        // The UI root a screen hub instantiates (PLUIScreen.InitScreen): its camera and its root panel; the asteroids an
+        // asteroid field sector is strewn with (PLPersistantEncounterInstance.CreateAsteroids picks among them) and the
+        // wrecks of a ship graveyard (generated from the sector's seed, PLGraveyardEncounter.InitGame).
+        static void BuildTravel(PLGlobal global)
+        {
+            global.AsteroidPrefabs = new[] { Drawn(Prefab("Asteroid0")), Drawn(Prefab("Asteroid1")), Drawn(Prefab("Asteroid2")) };
+            global.GraveyardPrefab = Prefab("GraveyardPrefab", typeof(PLRandomChildItem));
+            global.UIRootPrefab = Prefab("UIRootPrefab", typeof(UIRoot));
+            Child(global.UIRootPrefab, "Camera", typeof(Camera), typeof(UICamera));
+            Child(global.UIRootPrefab, "Panel", typeof(UIPanel));
+        }
+
+        // A ship is the root of its parts (kept across the levels it warps through), with a screen hub and its warp drive
+        // screen (a drawn screen of the hub).
+        static void ShipScreens(PLShipInfo ship)
+        {
+            ship.ShipRoot = ship.gameObject;
+            var hub = Child(ship.gameObject, "ScreenHub", typeof(PLScreenHubBase)).GetComponent<PLScreenHubBase>();
+            hub.OptionalShipInfo = ship;
+            hub.OptionalTLI = ship.MyTLI;
+            ship.MyScreenBase = hub;
+            var screen = Drawn(Child(hub.gameObject, "WarpDriveScreen", typeof(MeshRenderer), typeof(MeshFilter), typeof(PLWarpDriveScreen))).GetComponent<PLWarpDriveScreen>();
+            screen.MyScreenHubBase = hub;
+        }
+    }
+}

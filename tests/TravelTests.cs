@@ -1,0 +1,156 @@
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using Xunit;
+using static Tests.Game;
+using static Tests.MainMenuUser;
+using static Tests.OfflineGameTests;
+
+namespace Tests
+{
+    public class TravelTests
+    {
+        static PLShipInfo Ship => (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+        static PLWarpDriveScreen WarpScreen => Ship.GetComponentInChildren<PLWarpDriveScreen>();
+
+        // A new crew (in the galaxy of one random seed) whose ship has gone through its startup (its reactor powers the
+        // systems).
+        static void StartCrewAboardARunningShip()
+        {
+            BootReturning();
+            Settings.SeedRandom(1);
+            StartNewCrew("Endeavour");
+            Ship.StartupStepIndex = 5;
+            Frames(10);
+        }
+
+        // The pilot turns the ship's nose to the sector (what the ship's controls do in flight) and holds it there.
+        static void PointShipAt(PLSectorInfo sector)
+        {
+            Ship.Exterior.transform.rotation = Quaternion.LookRotation(PLGlobal.GetRelPos_PlayerToSector(sector, CurrentSector));
+            Frames(20);
+        }
+
+        // A click on the warp drive screen's jump button (the screen's handler of a click on its button); the server sends
+        // its queued calls five times a second.
+        static void ClickJump()
+        {
+            WarpScreen.OnButtonClick(WarpScreen.MyRootPanel.GetComponentsInChildren<UIWidget>(true).Single(w => w.name == "Jump"));
+            Frames(12);
+        }
+
+        // A neighbouring sector the ship can reach with no ships in it: a ship graveyard (a sector in open space).
+        static PLSectorInfo QuietNeighbourInRange() => CurrentSector.Neighbors.First(n => n.IsThisSectorWithinPlayerWarpRange()
+            && n.VisualIndication == ESectorVisualIndication.GRAVEYARD && !PLServer.Instance.AllPSIs.Any(p => p.MyCurrentSector == n));
+
+        // A key pressed and released.
+        static void Press(UnityEngine.InputSystem.Controls.ButtonControl key)
+        {
+            InputState.Press(key);
+            Frames(1);
+            InputState.Release(key);
+            Frames(1);
+        }
+
+        [Fact]
+        public void TheStarmapKeyOpensTheStarmapWhereTheCaptainsRightClickPlotsACourse()
+        {
+            StartCrewAboardARunningShip();
+            InputState.AddDevice(new Keyboard());
+            var goal = QuietNeighbourInRange();
+
+            Press(Keyboard.current[UnityEngine.InputSystem.Key.M]);
+            Assert.True(PLStarmap.Instance.IsActive);
+            PLStarmap.Instance.OpenStarmapToSector(goal);
+            Frames(2);
+            InputState.PressMouse(1);
+            Frames(1);
+            InputState.ReleaseMouse(1);
+            Frames(1);
+            Assert.Equal(new[] { goal.ID }, PLServer.Instance.m_ShipCourseGoals);
+        }
+    
+        [Fact]
+        public void PointingTheShipAtASectorInWarpRangeMakesItTheWarpTarget()
+        {
+            StartCrewAboardARunningShip();
+            var goal = QuietNeighbourInRange();
+            Assert.Equal(-1, Ship.WarpTargetID);
+
+            PointShipAt(goal);
+            Assert.Equal(goal.ID, Ship.WarpTargetID);
+        }
+
+        [Fact]
+        public void TheJumpButtonChargesTheWarpDriveAndPausesTheCharge()
+        {
+            StartCrewAboardARunningShip();
+            Assert.Equal(EWarpChargeStage.E_WCS_COLD_START, Ship.WarpChargeStage);
+
+            ClickJump();
+            Assert.Equal(EWarpChargeStage.E_WCS_PREPPING, Ship.WarpChargeStage);
+            Frames(100);
+            float calculated = Ship.WarpChargeState_Levels[0];
+            Assert.True(calculated > 0f && Ship.WarpChargeState_Levels[1] > 0f);
+            // A second click pauses the jump prep: the jump calculation holds.
+            ClickJump();
+            Assert.Equal(EWarpChargeStage.E_WCS_PAUSED, Ship.WarpChargeStage);
+            calculated = Ship.WarpChargeState_Levels[0];
+            Frames(100);
+            Assert.Equal(calculated, Ship.WarpChargeState_Levels[0], 2);
+            // Resumed, the drive charges until it is ready.
+            ClickJump();
+            Until(() => Ship.WarpChargeStage == EWarpChargeStage.E_WCS_READY, "the charged warp drive");
+            Assert.All(Ship.WarpChargeState_Levels, level => Assert.True(level > 0.99f));
+        }
+
+        [Fact]
+        public void EngagingTheChargedDriveWarpsTheShipToTheTargetSector()
+        {
+            StartCrewAboardARunningShip();
+            var from = CurrentSector;
+            var goal = QuietNeighbourInRange();
+            PointShipAt(goal);
+            Ship.WarpChargeStage = EWarpChargeStage.E_WCS_READY;
+            int fuel = Ship.NumberOfFuelCapsules, jumps = PLNetworkManager.Instance.NumJumps;
+
+            ClickJump();
+            Assert.True(Ship.InWarp);
+            Assert.Equal(EWarpChargeStage.E_WCS_ACTIVE, Ship.WarpChargeStage);
+            Assert.Equal(fuel - 1, Ship.NumberOfFuelCapsules);
+            // The target sector's level loads while the ship is in warp.
+            Until(() => PLNetworkManager.Instance.NumJumps == jumps + 1, "the target sector's level");
+            Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
+            Assert.Same(from, CurrentSector);
+            Assert.Same(Ship, PLNetworkManager.Instance.MyLocalPawn.CurrentShip);
+            // After eight seconds (of the server's clock) the jump button skips the rest of the warp: the ship arrives.
+            Thread.Sleep(8100);
+            ClickJump();
+            Until(() => !Ship.InWarp, "the end of the warp");
+            Assert.Same(goal, CurrentSector);
+            Assert.Equal(EWarpChargeStage.E_WCS_COLD_START, Ship.WarpChargeStage);
+        }
+
+        [Fact]
+        public void TheDriveRefusesToJumpWithoutFuelOrWithoutATargetInRange()
+        {
+            StartCrewAboardARunningShip();
+            Ship.WarpChargeStage = EWarpChargeStage.E_WCS_READY;
+            // Pointed at a neighbour beyond the warp range, the ship has no target; the jump button does nothing.
+            PointShipAt(CurrentSector.Neighbors.First(n => !n.IsThisSectorWithinPlayerWarpRange()));
+            Assert.Equal(-1, Ship.WarpTargetID);
+            ClickJump();
+            Assert.False(Ship.InWarp);
+            // With a target but no fuel, neither.
+            PointShipAt(QuietNeighbourInRange());
+            Ship.NumberOfFuelCapsules = 0;
+            ClickJump();
+            Assert.False(Ship.InWarp);
+            Assert.Equal(EWarpChargeStage.E_WCS_READY, Ship.WarpChargeStage);
+            Assert.Equal(0, PLServer.GetCurrentSector().ID);
+        }
+}
+}
