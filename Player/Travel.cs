@@ -1,5 +1,6 @@
-// Travel: the ship's screens (a screen hub, as a ship interior holds it, with the warp drive screen the crew charges and
-// engages the warp drive on) and the NGUI root each screen hub draws its screens under.
+// Travel: the level of a sector in open space and what it is strewn with; the ship's screens (a screen hub, as a ship
+// interior holds it, with the warp drive screen the crew charges and engages the warp drive on) and the NGUI root each
+// screen hub draws its screens under.
 using UnityEngine;
 using UnityEngine.StandIn;
 
@@ -7,15 +8,10 @@ namespace Player
 {
     public static partial class Scenes
     {
-        // Sectors in open space a crew warps to: plain space (the level of a sector with no encounter of its own) and a
-        // green nebula.
-        const int SpaceLevelID = 2, GreenNebulaLevelID = 68;
+        // A sector in open space a crew warps to (the level of a sector with no encounter of its own, such as a graveyard).
+        const int SpaceLevelID = 2;
 
-        static void RegisterTravel()
-        {
-            SceneRegistry.Register(SpaceLevelID, "Space", BuildSpace);
-            SceneRegistry.Register(GreenNebulaLevelID, "GreenNebula", BuildSpace);
-        }
+        static void RegisterTravel() => SceneRegistry.Register(SpaceLevelID, "Space", BuildSpace);
 
         static void BuildSpace()
         {

@@ -2,6 +2,7 @@ using System.Linq;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.InputSystem.Controls;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
@@ -46,8 +47,17 @@ namespace Tests
         static PLSectorInfo QuietNeighbourInRange() => CurrentSector.Neighbors.First(n => n.IsThisSectorWithinPlayerWarpRange()
             && n.VisualIndication == ESectorVisualIndication.GRAVEYARD && !PLServer.Instance.AllPSIs.Any(p => p.MyCurrentSector == n));
 
+        // A right click (the mouse's second button pressed and released).
+        static void RightClick()
+        {
+            InputState.PressMouse(1);
+            Frames(1);
+            InputState.ReleaseMouse(1);
+            Frames(1);
+        }
+
         // A key pressed and released.
-        static void Press(UnityEngine.InputSystem.Controls.ButtonControl key)
+        static void Press(ButtonControl key)
         {
             InputState.Press(key);
             Frames(1);
@@ -62,17 +72,17 @@ namespace Tests
             InputState.AddDevice(new Keyboard());
             var goal = QuietNeighbourInRange();
 
-            Press(Keyboard.current[UnityEngine.InputSystem.Key.M]);
+            Press(Keyboard.current[Key.M]);   // View Starmap
             Assert.True(PLStarmap.Instance.IsActive);
-            PLStarmap.Instance.OpenStarmapToSector(goal);
+            PLStarmap.Instance.OpenStarmapToSector(goal);   // its cursor on the sector
             Frames(2);
-            InputState.PressMouse(1);
-            Frames(1);
-            InputState.ReleaseMouse(1);
-            Frames(1);
+            RightClick();
             Assert.Equal(new[] { goal.ID }, PLServer.Instance.m_ShipCourseGoals);
+            // A right click on a sector of the course takes it off again.
+            RightClick();
+            Assert.Empty(PLServer.Instance.m_ShipCourseGoals);
         }
-    
+
         [Fact]
         public void PointingTheShipAtASectorInWarpRangeMakesItTheWarpTarget()
         {
@@ -114,7 +124,7 @@ namespace Tests
             var from = CurrentSector;
             var goal = QuietNeighbourInRange();
             PointShipAt(goal);
-            Ship.WarpChargeStage = EWarpChargeStage.E_WCS_READY;
+            Ship.WarpChargeStage = EWarpChargeStage.E_WCS_READY;   // charged as the jump button charges it
             int fuel = Ship.NumberOfFuelCapsules, jumps = PLNetworkManager.Instance.NumJumps;
 
             ClickJump();
@@ -132,12 +142,14 @@ namespace Tests
             Until(() => !Ship.InWarp, "the end of the warp");
             Assert.Same(goal, CurrentSector);
             Assert.Equal(EWarpChargeStage.E_WCS_COLD_START, Ship.WarpChargeStage);
+            Until(() => goal.Visited, "the new sector marked visited");
         }
 
         [Fact]
         public void TheDriveRefusesToJumpWithoutFuelOrWithoutATargetInRange()
         {
             StartCrewAboardARunningShip();
+            var start = CurrentSector;
             Ship.WarpChargeStage = EWarpChargeStage.E_WCS_READY;
             // Pointed at a neighbour beyond the warp range, the ship has no target; the jump button does nothing.
             PointShipAt(CurrentSector.Neighbors.First(n => !n.IsThisSectorWithinPlayerWarpRange()));
@@ -150,7 +162,30 @@ namespace Tests
             ClickJump();
             Assert.False(Ship.InWarp);
             Assert.Equal(EWarpChargeStage.E_WCS_READY, Ship.WarpChargeStage);
-            Assert.Equal(0, PLServer.GetCurrentSector().ID);
+            Assert.Same(start, CurrentSector);
         }
-}
+
+        [Fact]
+        public void TheCaptainUnlocksTheBlindJumpWhichWarpsTheShipWithoutATargetAtACost()
+        {
+            StartCrewAboardARunningShip();
+            var button = WarpScreen.MyRootPanel.GetComponentsInChildren<UIWidget>(true).Single(w => w.name == "BlindJump");
+            var label = button.GetComponentInChildren<UILabel>();
+            Assert.Equal("CLICK TO UNLOCK", label.text);
+            WarpScreen.OnButtonClick(button);
+            Frames(12);
+            Assert.True(Ship.BlindJumpUnlocked);
+            Assert.Equal("BLIND JUMP", label.text);
+
+            Assert.Equal(-1, Ship.WarpTargetID);
+            float hull = Ship.MyStats.HullCurrent;
+            int fuel = Ship.NumberOfFuelCapsules;
+            WarpScreen.OnButtonClick(button);
+            Until(() => Ship.InWarp, "the blind jump");
+            Assert.NotEqual(-1, Ship.WarpTargetID);
+            Assert.True(Ship.MyStats.HullCurrent < hull);
+            Assert.Equal(fuel - 1, Ship.NumberOfFuelCapsules);
+            Assert.False(Ship.BlindJumpUnlocked);
+        }
+    }
 }
