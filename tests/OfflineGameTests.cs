@@ -15,7 +15,7 @@ namespace Tests
         static PLSectorInfo CurrentSector => PLGlobal.Instance.Galaxy.AllSectorInfos[PLServer.Instance.GetCurrentHubID()];
 
         // In game, the crewman picks a class (the class button's handler).
-        static void ChooseClass(int classID)
+        internal static void ChooseClass(int classID)
         {
             Until(() => PLUIClassSelectionMenu.Instance.Visuals.activeSelf && !PLLoader.Instance.IsWaitingOnNetwork, "the class menu of the started game");
             PLUIClassSelectionMenu.Instance.SelectClassID(classID);
@@ -48,7 +48,7 @@ namespace Tests
         }
 
         // A new crew of the Intrepid named ship, started from the new-crew menu, with the player as its captain.
-        static void StartNewCrew(string ship)
+        internal static void StartNewCrew(string ship)
         {
             var menu = OpenNewCrewMenu();
             menu.ChooseShip(0);
