@@ -1,5 +1,6 @@
-// What a crewman does with his character and crew in game (the tab menu's crew pages): the ship components' and items'
-// default icon the tab menu draws them with.
+// What a crewman does with his character and crew in game (the tab menu's crew pages): the crew list with its row
+// buttons, the ship components' and items' default icon the tab menu draws them with, the component drag UI.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -8,12 +9,38 @@ namespace Player
 {
     public static partial class Scenes
     {
+        // Buttons on a row of the crew list (PLOverviewPlayerInfoDisplay.UpdateButtons fills up to four).
+        const int CrewRowButtons = 4;
+
         static void BuildCrew(PLTabMenu tab)
         {
+            // A crewman's inventory belongs to him (the crewman prefab's inspector link).
+            var crewman = ((GameObject)Resources.Load("NetworkPrefabs/PLPlayer")).GetComponent<PLPlayer>();
+            crewman.MyInventory.MyPlayer = crewman;
+            // A pawn holds its active item by its inverse kinematics.
+            foreach (var race in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" })
+            {
+                var pawn = ((GameObject)Resources.Load("NetworkPrefabs/" + race)).GetComponent<PLPawn>();
+                pawn.MyIK = Child(pawn.gameObject, "IK", typeof(PLPawnIK)).GetComponent<PLPawnIK>();
+                pawn.MyIK.MyPawn = pawn;
+                // Its full-body IK moves the hands' effector targets from the right hand.
+                var body = pawn.MyIK.MyFBBIK;
+                body.references.rightHand = Placeholders.Part("RightHand", body.transform).transform;
+                body.solver.rightHandEffector.target = Placeholders.Part("RightHandTarget", body.transform).transform;
+                body.solver.leftHandEffector.target = Placeholders.Part("LeftHandTarget", body.transform).transform;
+            }
             // The icon a ware shows until it has its own (PLWare.IconTexture).
             ResourceRegistry.Register("defaultShipCompIcon", (Texture2D)Placeholders.Make(typeof(Texture2D), "defaultShipCompIcon"));
             // The ship component a crewman drags over the tab menu, drawn at the pointer.
             Child(tab.gameObject, "PLDraggedShipCompUI", typeof(RawImage), typeof(PLDraggedShipCompUI));
+            // The crew list: a row per class, each with its buttons (a hover button with its label).
+            tab.PlayerInfoDisplays = Enumerable.Range(0, Classes).Select(i =>
+            {
+                var row = Child(tab.gameObject, "PlayerInfoDisplay" + i, typeof(PLOverviewPlayerInfoDisplay)).GetComponent<PLOverviewPlayerInfoDisplay>();
+                row.Buttons = Enumerable.Range(0, CrewRowButtons).Select(j => Child(row.gameObject, "Button" + j, typeof(Image),
+                    typeof(PLUnityUIHoverButton), typeof(PLTabMenuPlayerInfoButton)).GetComponent<PLTabMenuPlayerInfoButton>()).ToArray();
+                return row;
+            }).ToArray();
         }
     }
 }

@@ -80,5 +80,50 @@ namespace Tests
             Assert.Equal(1, (int)Me.TalentPointsAvailable);
             Assert.Equal("1 talent point available", Tab.TalentPointsAvailable.text);
         }
+
+        // The crew list's buttons showing label.
+        static PLUnityUIHoverButton[] CrewListButtons(string label) => Tab.PlayerInfoDisplays.SelectMany(r => r.Buttons)
+            .Where(b => b.m_Label.gameObject.activeSelf && b.m_Label.text == label).Select(b => b.GetComponent<PLUnityUIHoverButton>()).ToArray();
+
+        [Fact]
+        public void TheCrewListShowsTheCrewAndOffersTheCaptainABotForEachOpenRole()
+        {
+            StartAsCaptain();
+            OpenTabMenu();
+            var rows = Tab.PlayerInfoDisplays;
+            Assert.Equal("Tester", rows[0].PlayerName.text);
+            Assert.Equal("THE CAPTAIN", rows[0].ClassName.text);
+            Assert.All(rows[0].Buttons, b => Assert.False(b.m_Label.gameObject.activeSelf));
+            foreach (var row in rows.Skip(1))
+            {
+                Assert.Equal("Role Available", row.PlayerName.text);
+                Assert.Equal(new[] { "Add PiBot", "Add SciBot", "Add WeapBot", "Add EngBot" }, row.Buttons.Select(b => b.m_Label.text));
+            }
+        }
+
+        [Fact]
+        public void TheCaptainAddsABotCrewmanOfAClassFromTheCrewListAndRemovesIt()
+        {
+            StartAsCaptain();
+            OpenTabMenu();
+            CrewListButtons("Add SciBot").First().OnPointerClick(null);
+            Frames(5);
+            var bot = Assert.Single(PLServer.Instance.AllPlayers, p => p != null && p.IsBot);
+            Assert.Equal(2, bot.GetClassID());
+            Assert.Equal("SciBot", bot.GetPlayerName(false));
+            Assert.Same(PLEncounterManager.Instance.PlayerShip, bot.GetPawn().CurrentShip);
+            Assert.Contains("SciBot has joined the crew!", PLServer.Instance.ShipLogRight);
+            // The list shows it in its class's place, and no longer offers a scientist bot.
+            var row = Tab.PlayerInfoDisplays[1];
+            Until(() => row.PlayerName.text == "SciBot", "the bot in the crew list");
+            Assert.Equal("THE SCIENTIST", row.ClassName.text);
+            Until(() => CrewListButtons("Add SciBot").Length == 0, "no more scientist bots offered");
+            Assert.Equal(3, CrewListButtons("Add PiBot").Length);
+            CrewListButtons("Remove Bot").Single().OnPointerClick(null);
+            Frames(5);
+            Assert.DoesNotContain(PLServer.Instance.AllPlayers, p => p != null && p.IsBot);
+            Assert.True(bot == null);
+            Until(() => row.PlayerName.text == "Role Available" && CrewListButtons("Add SciBot").Length == 4, "the scientist's role open again");
+        }
     }
 }
