@@ -9,8 +9,15 @@ namespace Player
 {
     public static partial class Scenes
     {
-        // Buttons on a row of the crew list (PLOverviewPlayerInfoDisplay.UpdateButtons fills up to four).
-        const int CrewRowButtons = 4;
+        // The held items' prefabs (PLPawnItem_Gun.GetGunPrefab of each gun kind).
+        static readonly string[] Guns = { "AntiFireGrenadeLauncherPrefab", "BurstRiflePrefab", "FBSellToolPrefab", "FireGunPrefab",
+            "HealGrenadeLauncherPrefab", "HeavyPiercingBeamPistolPrefab", "HeavyPistolPrefab", "HeldBeamHealingPistolPrefab", "HeldBeamPistolPrefab",
+            "IceSpikesPrefab", "LaserPistolPrefab", "MiniGrenadeLauncherPrefab", "PhasePistolPrefab", "PiercingBeamPistolPrefab",
+            "PulseGrenadeLauncherPrefab", "RepairGrenadeLauncherPrefab", "RepairGunPrefab", "ShotgunPrefab", "SmugglersPistolPrefab",
+            "StunGrenadeLauncherPrefab", "VortexPrefab", "WDHeavyPrefab" };
+        // Buttons on a row of the crew list (PLOverviewPlayerInfoDisplay.UpdateButtons fills up to four); the equipment slots
+        // an item is equipped to and the crewmen an item is sent to (PLTabMenu.UpdatePIDs).
+        const int CrewRowButtons = 4, EquipmentSlots = 6, SendTargets = 4;
 
         static void BuildCrew(PLTabMenu tab)
         {
@@ -33,6 +40,13 @@ namespace Player
             ResourceRegistry.Register("defaultShipCompIcon", (Texture2D)Placeholders.Make(typeof(Texture2D), "defaultShipCompIcon"));
             // The ship component a crewman drags over the tab menu, drawn at the pointer.
             Child(tab.gameObject, "PLDraggedShipCompUI", typeof(RawImage), typeof(PLDraggedShipCompUI));
+            // A held item is an instance of its gun prefab, drawn.
+            var global = Built<PLGlobal>();
+            foreach (var gun in Guns)
+                Add(Drawn((GameObject)typeof(PLGlobal).GetField(gun).GetValue(global)), typeof(PLPawnItemInstance));
+            // The inventory page's menus: to equip an item to a slot, to send it to a crewman.
+            tab.Slots = Placeholders.Many<Text>(EquipmentSlots, "Slot", tab);
+            tab.SendItem_Targets = Placeholders.Many<Text>(SendTargets, "SendItem_Target", tab);
             // The crew list: a row per class, each with its buttons (a hover button with its label).
             tab.PlayerInfoDisplays = Enumerable.Range(0, Classes).Select(i =>
             {

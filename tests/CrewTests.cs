@@ -25,10 +25,7 @@ namespace Tests
         // Tab (released) opens the tab menu.
         static void OpenTabMenu()
         {
-            InputState.Press(KeyCode.Tab);
-            Frames(1);
-            InputState.Release(KeyCode.Tab);
-            Frames(2);
+            Key(KeyCode.Tab);
             Assert.True(Tab.TabMenuActive);
         }
 
@@ -124,6 +121,64 @@ namespace Tests
             Assert.DoesNotContain(PLServer.Instance.AllPlayers, p => p != null && p.IsBot);
             Assert.True(bot == null);
             Until(() => row.PlayerName.text == "Role Available" && CrewListButtons("Add SciBot").Length == 4, "the scientist's role open again");
+        }
+
+        // Presses and releases key.
+        static void Key(KeyCode key)
+        {
+            InputState.Press(key);
+            Frames(1);
+            InputState.Release(key);
+            Frames(2);
+        }
+
+        // The inventory page's row of an item (a button showing its name) in grid.
+        static Button ItemRow(Transform grid, string name) =>
+            grid.GetComponentsInChildren<Button>().Single(b => b.GetComponentInChildren<Text>().text == name);
+
+        [Fact]
+        public void AnItemIsEquippedToASlotHeldByItsKeyAndUnequipped()
+        {
+            StartAsCaptain();
+            // The crewman has a phase pistol (as the server hands out items), unequipped.
+            Me.MyInventory.UpdateItem(PLServer.Instance.PawnInvItemIDCounter++, 2, 0, 0, -1);
+            var pistol = Me.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_PHASEPISTOL);
+            Key(KeyCode.Tab);
+            Tab.SelectTab(2);
+            Frames(2);
+            ItemRow(Tab.InventoryGrid, "Phase Pistol").Select();
+            Frames(2);
+            Assert.Equal("Equip", Tab.UseItemText.text);
+            Assert.Equal("Drop", Tab.DiscardItemText.text);
+            // Equip opens the slot menu; slot 2 takes it.
+            Tab.ClickUseItem();
+            Frames(2);
+            Assert.True(Tab.EquipItemMenu.activeSelf);
+            Assert.Equal("[2]  (EMPTY)", Tab.Slots[1].text);
+            Tab.ClickEquipmentSlot(2);
+            Frames(2);
+            Assert.Equal(1, pistol.EquipID);
+            ItemRow(Tab.EquipmentGrid, "Phase Pistol").Select();
+            Frames(2);
+            Assert.Equal("Change Slot", Tab.UseItemText.text);
+            Assert.Equal("Unequip", Tab.DiscardItemText.text);
+            // Out of the tab menu (escape), its key (2) makes it the item in hand.
+            Key(KeyCode.Escape);
+            Assert.False(Tab.TabMenuActive);
+            Assert.Equal(EPawnItemType.E_HANDS, Me.MyInventory.ActiveItem.PawnItemType);
+            Key(KeyCode.Alpha2);
+            Assert.Same(pistol, Me.MyInventory.ActiveItem);
+            // Unequipped, it is back in the inventory and the hands are in hand again.
+            Key(KeyCode.Tab);
+            Tab.SelectTab(2);
+            Frames(2);
+            ItemRow(Tab.EquipmentGrid, "Phase Pistol").Select();
+            Frames(2);
+            Tab.ClickDiscardItem();
+            Frames(3);
+            Assert.Equal(-1, pistol.EquipID);
+            Assert.NotNull(ItemRow(Tab.InventoryGrid, "Phase Pistol"));
+            Assert.Equal(EPawnItemType.E_HANDS, Me.MyInventory.ActiveItem.PawnItemType);
         }
     }
 }
