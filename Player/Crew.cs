@@ -18,6 +18,8 @@ namespace Player
         // Buttons on a row of the crew list (PLOverviewPlayerInfoDisplay.UpdateButtons fills up to four); the equipment slots
         // an item is equipped to and the crewmen an item is sent to (PLTabMenu.UpdatePIDs).
         const int CrewRowButtons = 4, EquipmentSlots = 6, SendTargets = 4;
+        // The captain's orders on the order menu (PLInGameUI.GetTextOfCaptainOrderID: at ease ... repel invaders).
+        const int CaptainsOrders = 8;
 
         static void BuildCrew(PLTabMenu tab)
         {
@@ -47,6 +49,19 @@ namespace Player
             // The inventory page's menus: to equip an item to a slot, to send it to a crewman.
             tab.Slots = Placeholders.Many<Text>(EquipmentSlots, "Slot", tab);
             tab.SendItem_Targets = Placeholders.Many<Text>(SendTargets, "SendItem_Target", tab);
+            // The order menu (the order key held): a button (with its label) per equipment slot to take an item in hand, and a
+            // button per captain's order, giving its order when clicked.
+            tab.OrderDisplay_EquipmentButtons = Placeholders.Many<Button>(EquipmentSlots, "OrderDisplay_EquipmentButton", tab);
+            foreach (var button in tab.OrderDisplay_EquipmentButtons) Child(button.gameObject, "Label", typeof(Text));
+            tab.CaptainOrderGridButtons = Placeholders.Many<Button>(CaptainsOrders, "CaptainOrderGridButton", tab);
+            tab.CaptainOrderGridLabels = Placeholders.Many<Text>(CaptainsOrders, "CaptainOrderGridLabel", tab);
+            for (int i = 0; i < CaptainsOrders; i++)
+            {
+                Add(tab.CaptainOrderGridButtons[i].gameObject, typeof(PLOverview_CaptainsOrderButton));
+                var order = tab.CaptainOrderGridButtons[i].GetComponent<PLOverview_CaptainsOrderButton>();
+                order.CaptainsOrderIDTarget = i;
+                tab.CaptainOrderGridButtons[i].onClick.AddListener(order.OnRelease);
+            }
             // The crew list: a row per class, each with its buttons (a hover button with its label).
             tab.PlayerInfoDisplays = Enumerable.Range(0, Classes).Select(i =>
             {

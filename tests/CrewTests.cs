@@ -180,5 +180,58 @@ namespace Tests
             Assert.NotNull(ItemRow(Tab.InventoryGrid, "Phase Pistol"));
             Assert.Equal(EPawnItemType.E_HANDS, Me.MyInventory.ActiveItem.PawnItemType);
         }
+
+        [Fact]
+        public void InTheClassMenuOfANewCrewTheCaptainBecomesThePilotWhoCannotStartTheGame()
+        {
+            BootReturning();
+            var menu = OfflineGameTests.OpenNewCrewMenu();
+            menu.ChooseShip(0);
+            menu.ShipNameField.text = "Endeavour";
+            menu.ClickEngage();
+            OfflineGameTests.ChooseClass(0);
+            var classMenu = PLUIClassSelectionMenu.Instance;
+            Assert.True(classMenu.ReadyButton.interactable);
+            classMenu.SelectClassID(1);
+            Frames(5);
+            Assert.Equal(1, Me.GetClassID());
+            Assert.Contains("Tester is now The Pilot", PLServer.Instance.ShipLogRight);
+            Assert.Equal("Tester", classMenu.Class_PlayerName[1].text);
+            Assert.Equal("-", classMenu.Class_PlayerName[0].text);
+            // Only the captain starts the game.
+            Assert.False(classMenu.ReadyButton.interactable);
+            classMenu.ClickReady();
+            Frames(30);
+            Assert.False(PLServer.Instance.GameHasStarted);
+            Assert.True(PLNetworkManager.Instance.MyLocalPawn == null);
+            classMenu.SelectClassID(0);
+            Frames(5);
+            OfflineGameTests.CaptainReady();
+            Assert.True(PLServer.Instance.GameHasStarted);
+            Assert.Equal(0, Me.GetClassID());
+        }
+
+        [Fact]
+        public void TheCaptainGivesTheCrewAnOrderFromTheOrderMenu()
+        {
+            StartAsCaptain();
+            Assert.Equal(0, (int)PLServer.Instance.CaptainsOrdersID);
+            // The order menu shows while the order key (O) is held.
+            InputState.Press(KeyCode.O);
+            Frames(2);
+            Assert.True(Tab.OrderDisplayRoot.gameObject.activeSelf);
+            Assert.Equal("Offensive Attack", Tab.CaptainOrderGridLabels[4].text);
+            Tab.CaptainOrderGridButtons[4].OnPointerClick(null);
+            InputState.Release(KeyCode.O);
+            Frames(5);
+            Assert.False(Tab.OrderDisplayRoot.gameObject.activeSelf);
+            Assert.Equal(4, (int)PLServer.Instance.CaptainsOrdersID);
+            // The menu shows the order given lit.
+            InputState.Press(KeyCode.O);
+            Frames(2);
+            Assert.Equal(Color.white, Tab.CaptainOrderGridButtons[4].colors.normalColor);
+            Assert.Equal(Color.grey, Tab.CaptainOrderGridButtons[0].colors.normalColor);
+            InputState.Release(KeyCode.O);
+        }
     }
 }

@@ -23,7 +23,7 @@ namespace Tests
         }
 
         // The captain's Ready starts the game and the crewman's pawn is spawned.
-        static void CaptainReady()
+        internal static void CaptainReady()
         {
             PLUIClassSelectionMenu.Instance.ClickReady();
             Until(() => PLNetworkManager.Instance.MyLocalPawn != null, "the crewman's pawn");
@@ -38,7 +38,7 @@ namespace Tests
         }
 
         // Singleplayer in the play menu opens the new-crew menu offline.
-        static PLUICreateGameMenu OpenNewCrewMenu()
+        internal static PLUICreateGameMenu OpenNewCrewMenu()
         {
             OpenPlayMenu();
             PLUIPlayMenu.Instance.StartSingleplayer();
