@@ -1,5 +1,6 @@
-// What a crewman does with his character and crew in game (the tab menu's crew pages): the crew list with its row
-// buttons, the ship components' and items' default icon the tab menu draws them with, the component drag UI.
+// What a crewman does with his character and crew in game: his inventory and pawn holding items (the crewman and pawn
+// prefabs' links, the held items' prefabs), the tab menu's pages (the crew list with its row buttons, the inventory
+// page's slot and send menus, the default ware icon, the component drag UI) and the order menu.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;

@@ -1,7 +1,5 @@
-using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
@@ -15,7 +13,16 @@ namespace Tests
         static PLPlayer Me => PLNetworkManager.Instance.LocalPlayer;
         static PLTabMenu Tab => PLTabMenu.Instance;
 
-        // The captain of a new crew aboard, with a keyboard.
+        // Presses and releases key.
+        static void Key(KeyCode key)
+        {
+            InputState.Press(key);
+            Frames(1);
+            InputState.Release(key);
+            Frames(2);
+        }
+
+        // The captain of a new crew aboard.
         static void StartAsCaptain()
         {
             BootReturning();
@@ -35,7 +42,7 @@ namespace Tests
             StartAsCaptain();
             Assert.Equal(1, PLServer.Instance.CurrentCrewLevel);
             Assert.Equal(0, (int)Me.TalentPointsAvailable);
-            // A level takes one more XP than the level the crew is at.
+            // XP comes one at a time (as for a newly visited sector); a level takes one more XP than the level the crew is at.
             PLServer.Instance.AddOneCrewXP();
             Frames(30);
             Assert.Equal(1, PLServer.Instance.CurrentCrewLevel);
@@ -123,13 +130,32 @@ namespace Tests
             Until(() => row.PlayerName.text == "Role Available" && CrewListButtons("Add SciBot").Length == 4, "the scientist's role open again");
         }
 
-        // Presses and releases key.
-        static void Key(KeyCode key)
+        [Fact]
+        public void TheTalentsPageRefusesATalentWithoutPointsUnresearchedOrBeforeTheTalentItExtends()
         {
-            InputState.Press(key);
-            Frames(1);
-            InputState.Release(key);
+            StartAsCaptain();
+            OpenTabMenu();
+            Tab.SetCrewPage(1);
             Frames(2);
+            // Without talent points nothing is ranked.
+            TalentRow("Health Boost").OnPointerClick(null);
+            Frames(2);
+            Assert.Equal(0, (int)Me.Talents[(int)ETalents.HEALTH_BOOST]);
+            // (Offline, the game pauses while the tab menu is open.)
+            Key(KeyCode.Escape);
+            LevelUp();
+            OpenTabMenu();
+            Tab.SetCrewPage(1);
+            Frames(2);
+            // A talent still to be researched, and one extending a talent not fully ranked, are refused with a message.
+            TalentRow("Crew Heavy Armor Training").OnPointerClick(null);
+            Assert.Equal("Can't upgrade Talent. It needs to be researched!", Tab.TimedErrorMsg);
+            TalentRow("Quick Reload II").OnPointerClick(null);
+            Assert.Equal("Can't upgrade Talent. It requires Quick Reload I to be fully upgraded!", Tab.TimedErrorMsg);
+            Frames(2);
+            Assert.Equal(0, (int)Me.Talents[(int)ETalents.CAP_ARMOR_BOOST]);
+            Assert.Equal(0, (int)Me.Talents[(int)ETalents.WPNS_RELOAD_SPEED_2]);
+            Assert.Equal(2, (int)Me.TalentPointsAvailable);
         }
 
         // The inventory page's row of an item (a button showing its name) in grid.
@@ -143,7 +169,7 @@ namespace Tests
             // The crewman has a phase pistol (as the server hands out items), unequipped.
             Me.MyInventory.UpdateItem(PLServer.Instance.PawnInvItemIDCounter++, 2, 0, 0, -1);
             var pistol = Me.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_PHASEPISTOL);
-            Key(KeyCode.Tab);
+            OpenTabMenu();
             Tab.SelectTab(2);
             Frames(2);
             ItemRow(Tab.InventoryGrid, "Phase Pistol").Select();
@@ -169,7 +195,7 @@ namespace Tests
             Key(KeyCode.Alpha2);
             Assert.Same(pistol, Me.MyInventory.ActiveItem);
             // Unequipped, it is back in the inventory and the hands are in hand again.
-            Key(KeyCode.Tab);
+            OpenTabMenu();
             Tab.SelectTab(2);
             Frames(2);
             ItemRow(Tab.EquipmentGrid, "Phase Pistol").Select();
@@ -181,6 +207,7 @@ namespace Tests
             Assert.Equal(EPawnItemType.E_HANDS, Me.MyInventory.ActiveItem.PawnItemType);
         }
 
+        // In the class menu shown once a new crew's game is loaded.
         [Fact]
         public void InTheClassMenuOfANewCrewTheCaptainBecomesThePilotWhoCannotStartTheGame()
         {
@@ -232,6 +259,35 @@ namespace Tests
             Assert.Equal(Color.white, Tab.CaptainOrderGridButtons[4].colors.normalColor);
             Assert.Equal(Color.grey, Tab.CaptainOrderGridButtons[0].colors.normalColor);
             InputState.Release(KeyCode.O);
+        }
+
+        [Fact]
+        public void TheHandsKeepTheFirstSlotNoItemTakesItAndTheyMoveToNoOther()
+        {
+            StartAsCaptain();
+            Me.MyInventory.UpdateItem(PLServer.Instance.PawnInvItemIDCounter++, 2, 0, 0, -1);
+            var pistol = Me.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_PHASEPISTOL);
+            // Slot 1 is the hands': the pistol doesn't go there, nor do the hands go to slot 3.
+            var hands = Me.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_HANDS);
+            OpenTabMenu();
+            Tab.SelectTab(2);
+            Frames(2);
+            ItemRow(Tab.InventoryGrid, "Phase Pistol").Select();
+            Frames(2);
+            Tab.ClickUseItem();
+            Frames(2);
+            Assert.Equal("[1]  Hands", Tab.Slots[0].text);
+            Tab.ClickEquipmentSlot(1);
+            Frames(2);
+            Assert.Equal(-1, pistol.EquipID);
+            ItemRow(Tab.EquipmentGrid, "Hands").Select();
+            Frames(2);
+            Tab.ClickUseItem();
+            Frames(2);
+            Tab.ClickEquipmentSlot(3);
+            Frames(2);
+            Assert.Equal(0, hands.EquipID);
+            Assert.Null(Me.MyInventory.GetItemAtEquipID(2));
         }
     }
 }
