@@ -162,49 +162,48 @@ namespace Tests
         static Button ItemRow(Transform grid, string name) =>
             grid.GetComponentsInChildren<Button>().Single(b => b.GetComponentInChildren<Text>().text == name);
 
+        // The crewman's phase pistol, once he has his class's items (his pawn takes them from the class locker, equipped).
+        static PLPawnItem StartingPistol()
+        {
+            Until(() => Me.AttemptedToMoveDefaultItemsFromLocker, "the crewman's items from his class locker");
+            return Me.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_PHASEPISTOL);
+        }
+
         [Fact]
-        public void AnItemIsEquippedToASlotHeldByItsKeyAndUnequipped()
+        public void AnItemIsUnequippedEquippedToAnotherSlotAndHeldByItsKey()
         {
             StartAsCaptain();
-            // The crewman has a phase pistol (as the server hands out items), unequipped.
-            Me.MyInventory.UpdateItem(PLServer.Instance.PawnInvItemIDCounter++, 2, 0, 0, -1);
-            var pistol = Me.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_PHASEPISTOL);
+            var pistol = StartingPistol();
+            Assert.Equal(1, pistol.EquipID);
             OpenTabMenu();
             Tab.SelectTab(2);
             Frames(2);
-            ItemRow(Tab.InventoryGrid, "Phase Pistol").Select();
-            Frames(2);
-            Assert.Equal("Equip", Tab.UseItemText.text);
-            Assert.Equal("Drop", Tab.DiscardItemText.text);
-            // Equip opens the slot menu; slot 2 takes it.
-            Tab.ClickUseItem();
-            Frames(2);
-            Assert.True(Tab.EquipItemMenu.activeSelf);
-            Assert.Equal("[2]  (EMPTY)", Tab.Slots[1].text);
-            Tab.ClickEquipmentSlot(2);
-            Frames(2);
-            Assert.Equal(1, pistol.EquipID);
             ItemRow(Tab.EquipmentGrid, "Phase Pistol").Select();
             Frames(2);
             Assert.Equal("Change Slot", Tab.UseItemText.text);
             Assert.Equal("Unequip", Tab.DiscardItemText.text);
-            // Out of the tab menu (escape), its key (2) makes it the item in hand.
+            Tab.ClickDiscardItem();
+            Frames(2);
+            Assert.Equal(-1, pistol.EquipID);
+            ItemRow(Tab.InventoryGrid, "Phase Pistol").Select();
+            Frames(2);
+            Assert.Equal("Equip", Tab.UseItemText.text);
+            Assert.Equal("Drop", Tab.DiscardItemText.text);
+            // Equip opens the slot menu; slot 5 takes it.
+            Tab.ClickUseItem();
+            Frames(2);
+            Assert.True(Tab.EquipItemMenu.activeSelf);
+            Assert.Equal("[5]  (EMPTY)", Tab.Slots[4].text);
+            Tab.ClickEquipmentSlot(5);
+            Frames(2);
+            Assert.Equal(4, pistol.EquipID);
+            Assert.NotNull(ItemRow(Tab.EquipmentGrid, "Phase Pistol"));
+            // Out of the tab menu (escape), its key (5) puts it in hand.
             Key(KeyCode.Escape);
             Assert.False(Tab.TabMenuActive);
-            Assert.Equal(EPawnItemType.E_HANDS, Me.MyInventory.ActiveItem.PawnItemType);
-            Key(KeyCode.Alpha2);
+            Assert.NotSame(pistol, Me.MyInventory.ActiveItem);
+            Key(KeyCode.Alpha5);
             Assert.Same(pistol, Me.MyInventory.ActiveItem);
-            // Unequipped, it is back in the inventory and the hands are in hand again.
-            OpenTabMenu();
-            Tab.SelectTab(2);
-            Frames(2);
-            ItemRow(Tab.EquipmentGrid, "Phase Pistol").Select();
-            Frames(2);
-            Tab.ClickDiscardItem();
-            Frames(3);
-            Assert.Equal(-1, pistol.EquipID);
-            Assert.NotNull(ItemRow(Tab.InventoryGrid, "Phase Pistol"));
-            Assert.Equal(EPawnItemType.E_HANDS, Me.MyInventory.ActiveItem.PawnItemType);
         }
 
         // In the class menu shown once a new crew's game is loaded.
@@ -265,21 +264,21 @@ namespace Tests
         public void TheHandsKeepTheFirstSlotNoItemTakesItAndTheyMoveToNoOther()
         {
             StartAsCaptain();
-            Me.MyInventory.UpdateItem(PLServer.Instance.PawnInvItemIDCounter++, 2, 0, 0, -1);
-            var pistol = Me.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_PHASEPISTOL);
-            // Slot 1 is the hands': the pistol doesn't go there, nor do the hands go to slot 3.
+            var pistol = StartingPistol();
             var hands = Me.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_HANDS);
+            var repairGun = Me.MyInventory.GetItemAtEquipID(2);
             OpenTabMenu();
             Tab.SelectTab(2);
             Frames(2);
-            ItemRow(Tab.InventoryGrid, "Phase Pistol").Select();
+            // Slot 1 is the hands': the pistol doesn't go there, nor do the hands go to slot 3.
+            ItemRow(Tab.EquipmentGrid, "Phase Pistol").Select();
             Frames(2);
             Tab.ClickUseItem();
             Frames(2);
             Assert.Equal("[1]  Hands", Tab.Slots[0].text);
             Tab.ClickEquipmentSlot(1);
             Frames(2);
-            Assert.Equal(-1, pistol.EquipID);
+            Assert.Equal(1, pistol.EquipID);
             ItemRow(Tab.EquipmentGrid, "Hands").Select();
             Frames(2);
             Tab.ClickUseItem();
@@ -287,7 +286,7 @@ namespace Tests
             Tab.ClickEquipmentSlot(3);
             Frames(2);
             Assert.Equal(0, hands.EquipID);
-            Assert.Null(Me.MyInventory.GetItemAtEquipID(2));
+            Assert.Equal(2, repairGun.EquipID);
         }
     }
 }
