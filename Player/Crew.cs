@@ -10,8 +10,8 @@ namespace Player
 {
     public static partial class Scenes
     {
-        // The held items' prefabs (PLPawnItem_Gun.GetGunPrefab of each gun kind).
-        static readonly string[] Guns = { "AntiFireGrenadeLauncherPrefab", "BurstRiflePrefab", "FBSellToolPrefab", "FireGunPrefab",
+        // The held items' prefabs (PLPawnItem_Gun.GetGunPrefab of each gun kind, the scanner's visual prefab).
+        static readonly string[] HeldItems = { "ScannerPrefab", "AntiFireGrenadeLauncherPrefab", "BurstRiflePrefab", "FBSellToolPrefab", "FireGunPrefab",
             "HealGrenadeLauncherPrefab", "HeavyPiercingBeamPistolPrefab", "HeavyPistolPrefab", "HeldBeamHealingPistolPrefab", "HeldBeamPistolPrefab",
             "IceSpikesPrefab", "LaserPistolPrefab", "MiniGrenadeLauncherPrefab", "PhasePistolPrefab", "PiercingBeamPistolPrefab",
             "PulseGrenadeLauncherPrefab", "RepairGrenadeLauncherPrefab", "RepairGunPrefab", "ShotgunPrefab", "SmugglersPistolPrefab",
@@ -39,14 +39,20 @@ namespace Player
                 body.solver.rightHandEffector.target = Placeholders.Part("RightHandTarget", body.transform).transform;
                 body.solver.leftHandEffector.target = Placeholders.Part("LeftHandTarget", body.transform).transform;
             }
+            // The label a crewmate's pawn shows over its head (PLUIInsideWorldUI.CreateUIElementForTransform): its name, damage,
+            // health bars and voice chat icon.
+            var target = Built<PLUIInsideWorldUI>().TargetUIPrefab;
+            Child(target, "Label", typeof(RectTransform), typeof(Text), typeof(Shadow));
+            Child(target, "DamageLabel", typeof(RectTransform), typeof(Text));
+            foreach (var part in new[] { "LabelBG", "HP", "HPBG", "HPSlow", "VoiceChat" }) Child(target, part, typeof(RectTransform), typeof(Image));
             // The icon a ware shows until it has its own (PLWare.IconTexture).
             ResourceRegistry.Register("defaultShipCompIcon", (Texture2D)Placeholders.Make(typeof(Texture2D), "defaultShipCompIcon"));
             // The ship component a crewman drags over the tab menu, drawn at the pointer.
             Child(tab.gameObject, "PLDraggedShipCompUI", typeof(RawImage), typeof(PLDraggedShipCompUI));
-            // A held item is an instance of its gun prefab, drawn.
+            // A held item is an instance of its prefab, drawn.
             var global = Built<PLGlobal>();
-            foreach (var gun in Guns)
-                Add(Drawn((GameObject)typeof(PLGlobal).GetField(gun).GetValue(global)), typeof(PLPawnItemInstance));
+            foreach (var item in HeldItems)
+                Add(Drawn((GameObject)typeof(PLGlobal).GetField(item).GetValue(global)), typeof(PLPawnItemInstance));
             // The inventory page's menus: to equip an item to a slot, to send it to a crewman.
             tab.Slots = Placeholders.Many<Text>(EquipmentSlots, "Slot", tab);
             tab.SendItem_Targets = Placeholders.Many<Text>(SendTargets, "SendItem_Target", tab);

@@ -162,6 +162,36 @@ namespace Tests
         static Button ItemRow(Transform grid, string name) =>
             grid.GetComponentsInChildren<Button>().Single(b => b.GetComponentInChildren<Text>().text == name);
 
+        [Fact]
+        public void TheCaptainRanksAndResetsABotsTalents()
+        {
+            StartAsCaptain();
+            OpenTabMenu();
+            CrewListButtons("Add SciBot").First().OnPointerClick(null);
+            Key(KeyCode.Escape);
+            var bot = Assert.Single(PLServer.Instance.AllPlayers, p => p != null && p.IsBot);
+            LevelUp();
+            Assert.Equal(2, (int)bot.TalentPointsAvailable);
+            OpenTabMenu();
+            Tab.SetCrewPage(1);
+            Frames(2);
+            // The arrow turns the page to the next crewman, the bot, whose talents the captain may rank and reset.
+            Tab.Talents_ClassSelectArrowRelease(true);
+            Frames(2);
+            Assert.Equal("SCIENTIST", Tab.TalentPlayerName.text);
+            Assert.True(Tab.ResetBotTalentsBtn.activeSelf);
+            TalentRow("Health Boost").OnPointerClick(null);
+            Frames(2);
+            Assert.Equal(1, (int)bot.Talents[(int)ETalents.HEALTH_BOOST]);
+            Assert.Equal(1, (int)bot.TalentPointsAvailable);
+            Assert.Equal(2, (int)Me.TalentPointsAvailable);
+            Tab.ClickResetBotTalents();
+            Frames(2);
+            Assert.Equal(0, (int)bot.Talents[(int)ETalents.HEALTH_BOOST]);
+            Assert.Equal(2, (int)bot.TalentPointsAvailable);
+            Assert.False(Tab.ResetBotTalentsBtn.activeSelf);
+        }
+
         // The crewman's phase pistol, once he has his class's items (his pawn takes them from the class locker, equipped).
         static PLPawnItem StartingPistol()
         {
