@@ -236,6 +236,33 @@ namespace Tests
             Assert.Same(pistol, Me.MyInventory.ActiveItem);
         }
 
+        [Fact]
+        public void AnItemIsSentFromTheInventoryPageToABotCrewman()
+        {
+            StartAsCaptain();
+            var pistol = StartingPistol();
+            OpenTabMenu();
+            CrewListButtons("Add SciBot").First().OnPointerClick(null);
+            Key(KeyCode.Escape);
+            var bot = Assert.Single(PLServer.Instance.AllPlayers, p => p != null && p.IsBot);
+            Frames(60);   // (a crewman receives items once he has been aboard a second)
+            OpenTabMenu();
+            Tab.SelectTab(2);
+            Frames(2);
+            ItemRow(Tab.EquipmentGrid, "Phase Pistol").Select();
+            Frames(2);
+            // Send lists the crewmen to send it to.
+            Tab.ClickSendItem();
+            Frames(2);
+            Assert.True(Tab.SendItemMenu.activeSelf);
+            Assert.Equal(new[] { "SciBot", "-", "-", "-" }, Tab.SendItem_Targets.Select(t => t.text));
+            Tab.ClickSendItemOfIndex(0);
+            Frames(5);
+            Assert.DoesNotContain(pistol, Me.MyInventory.AllItems);
+            Assert.Contains(pistol, bot.MyInventory.AllItems);
+            Assert.False(Tab.SendItemMenu.activeSelf);
+        }
+
         // In the class menu shown once a new crew's game is loaded.
         [Fact]
         public void InTheClassMenuOfANewCrewTheCaptainBecomesThePilotWhoCannotStartTheGame()
