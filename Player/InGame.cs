@@ -111,12 +111,14 @@ namespace Player
             tab.DialogueMenu = Child(tab.gameObject, "DialogueMenu", typeof(PLDialogueMenu)).GetComponent<PLDialogueMenu>();
             tab.BotInvBtns = Placeholders.Many<Button>(4, "BotInvBtn", tab);
             tab.BotInvLabels = Placeholders.Many<Text>(4, "BotInvLabel", tab);
+            BuildShip(tab);
         }
 
         // The colonial hub, where a Colonial Union crew starts: a planet level.
         static void BuildColonialHub()
         {
             Obj("Game", typeof(PLGamePlanet));
+            BuildShipHub();
             ActivateBuilt();
         }
 

@@ -1,0 +1,171 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using Xunit;
+using static Tests.Game;
+using static Tests.MainMenuUser;
+
+namespace Tests
+{
+    // The captain manages the ship's components on the tab menu's ship page, at the colonial hub's repair depot.
+    public class ShipTests
+    {
+        static PLShipInfoBase Ship => PLEncounterManager.Instance.PlayerShip;
+        static PLShipStats Stats => Ship.MyStats;
+        static PLTabMenu Tab => PLTabMenu.Instance;
+
+        // A new crew at the hub; the captain opens the tab menu (Tab key) on its ship page (the page's tab button).
+        static void OpenShipPage()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            InputState.Press(KeyCode.Tab);
+            Frames(1);
+            InputState.Release(KeyCode.Tab);
+            Frames(1);
+            Tab.SelectTab(1);
+            Frames(3);
+            Assert.True(Tab.TabMenuActive);
+        }
+
+        // The ship page's slot showing component c.
+        static PLTabMenu.ShipComponentDisplay Display(PLShipComponent c) => Tab.allSCDs.Single(d => d.Component == c);
+
+        // Clicking a slot selects it: the page shows its component.
+        static void Select(PLShipComponent c)
+        {
+            Display(c).Button.Select();
+            Frames(2);
+            Assert.Equal(c.Name, Tab.SHIP_CompName.text);
+        }
+
+        // A component in the cargo hold, as one bought into cargo arrives.
+        static T InCargo<T>(T c) where T : PLShipComponent
+        {
+            Stats.AddShipComponent(c, -1, ESlotType.E_COMP_CARGO);
+            Frames(2);
+            Assert.True(c.InCargoSlot());
+            return c;
+        }
+
+        static PLShieldGenerator Shield => Stats.GetShipComponent<PLShieldGenerator>(ESlotType.E_COMP_SHLD);
+        static PLShieldGenerator Shield2(PLShieldGenerator like, int level) => (PLShieldGenerator)PLShipComponent.CreateShipComponentFromHash(
+            (int)PLShipComponent.createHashFromInfo((int)ESlotType.E_COMP_SHLD, like.SubType, level, 0, (int)ESlotType.E_COMP_CARGO));
+
+        [Fact]
+        public void TheEscapeMenusShipComponentsButtonShowsTheShipsStatusAndComponents()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            Menu.AddActiveMenu(new PLPauseMenu());
+            Frames(3);
+            PLUIEscapeMenu.Instance.OnClick_ShipComponents();
+            Frames(3);
+
+            Assert.True(Tab.TabMenuActive && Tab.ExpandedComponentView);
+            Assert.Null(Top);
+            Assert.StartsWith("Intrepid Attributes", Tab.SHIP_Stats1.text);
+            Assert.Contains($"/{Stats.HullMax:0} Hull", Tab.SHIP_Stats2.text);
+            Assert.Contains($"/{Stats.ShieldsMax:0} Shields", Tab.SHIP_Stats2.text);
+            Assert.Contains("Reactor Output", Tab.SHIP_Stats3.text);
+            // Every slot of the ship shows, its components in them: the shield generator among the basics.
+            Assert.Same(Tab.ShipComponentsGrid_Basics, Display(Shield).Button.transform.parent);
+            Assert.Equal(12, Tab.allSCDs.Count(d => d.Slot.Type == ESlotType.E_COMP_CARGO));
+        }
+
+        [Fact]
+        public void MovingAComponentToCargoUninstallsIt()
+        {
+            OpenShipPage();
+            var shield = Shield;
+            Assert.True(Stats.ShieldsMax > 0);
+            Select(shield);
+            Assert.Equal("Move to Cargo", Tab.SHIP_EquipButtonLabel.text);
+            Tab.SHIP_EquipButton.OnPointerClick(null);
+            Frames(3);
+
+            Assert.True(shield.InCargoSlot());
+            Assert.Null(Stats.GetShipComponent<PLShieldGenerator>(ESlotType.E_COMP_SHLD));
+            Assert.Equal(0f, Stats.ShieldsMax);
+            Assert.Equal(ESlotType.E_COMP_CARGO, Display(shield).Slot.Type);
+        }
+
+        [Fact]
+        public void EquippingAComponentFromCargoInstallsItInAFreeSlot()
+        {
+            OpenShipPage();
+            var cpu = InCargo(new PLCPU(ECPUClass.E_WARP_RANGE_EXTENTION));
+            float range = Stats.WarpRange;
+            int cpus = Stats.GetSlot(ESlotType.E_COMP_CPU).Count;
+            Select(cpu);
+            Assert.Equal("Equip Component", Tab.SHIP_EquipButtonLabel.text);
+            Tab.SHIP_EquipButton.OnPointerClick(null);
+            Frames(3);
+
+            Assert.False(cpu.InCargoSlot());
+            Assert.Equal(cpus + 1, Stats.GetSlot(ESlotType.E_COMP_CPU).Count);
+            Assert.True(Stats.WarpRange > range);
+        }
+
+        [Fact]
+        public void DraggingACargoComponentOntoAnInstalledOneSwapsThem()
+        {
+            OpenShipPage();
+            var installed = Shield;
+            var better = InCargo(Shield2(installed, 5));
+            float shields = Stats.ShieldsMax;
+            // The captain holds the mouse button on the cargo slot, drags it over the shield slot and lets go.
+            InputState.PressMouse(0);
+            Frames(1);
+            Display(better).Button.GetComponent<EventTrigger>().OnBeginDrag(null);
+            Frames(1);
+            Assert.Same(better, PLDraggedShipCompUI.Instance.DraggedComponent);
+            Display(installed).Button.GetComponent<EventTrigger>().OnPointerEnter(null);
+            InputState.ReleaseMouse(0);
+            Frames(3);
+
+            Assert.Null(PLDraggedShipCompUI.Instance.DraggedComponent);
+            Assert.Same(better, Shield);
+            Assert.True(installed.InCargoSlot());
+            Assert.True(Stats.ShieldsMax > shields);
+        }
+
+        [Fact]
+        public void DiscardingAComponentFlushesItOutOfTheAirlock()
+        {
+            OpenShipPage();
+            var spare = InCargo(Shield2(Shield, 0));
+            Select(spare);
+            Assert.True(Tab.SHIP_DiscardButton.gameObject.activeInHierarchy);
+            Tab.SHIP_DiscardButton.OnPointerClick(null);
+            Frames(3);
+
+            Assert.DoesNotContain(spare, Stats.AllComponents);
+            Assert.Equal(0, Stats.GetSlot(ESlotType.E_COMP_CARGO).Count);
+        }
+
+        [Fact]
+        public void TheShipPageRefusesToEquipIntoAFullSlotAndToUnequipIntoAFullHold()
+        {
+            OpenShipPage();
+            // The one shield slot is taken: a second shield stays in cargo.
+            var spare = InCargo(Shield2(Shield, 0));
+            Select(spare);
+            Tab.SHIP_EquipButton.OnPointerClick(null);
+            Frames(3);
+            Assert.Equal("No room for component in destination slot", Tab.TimedErrorMsg);
+            Assert.True(spare.InCargoSlot());
+
+            // With the hold full, the installed shield can't be moved to cargo.
+            while (Stats.GetSlot(ESlotType.E_COMP_CARGO).Count < Stats.GetSlot(ESlotType.E_COMP_CARGO).MaxItems) InCargo(Shield2(Shield, 0));
+            Tab.TimedErrorMsg = "";
+            var shield = Shield;
+            Select(shield);
+            Tab.SHIP_EquipButton.OnPointerClick(null);
+            Frames(3);
+            Assert.Equal("No room for component in destination slot", Tab.TimedErrorMsg);
+            Assert.False(shield.InCargoSlot());
+        }
+    }
+}
