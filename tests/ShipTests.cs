@@ -146,6 +146,23 @@ namespace Tests
         }
 
         [Fact]
+        public void TheCaptainRenamesTheShipInTheGameSettings()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            Menu.AddActiveMenu(new PLPauseMenu());
+            Frames(3);
+            PLUIEscapeMenu.Instance.OnClick_EditGameSettings();
+            Frames(3);
+            Assert.IsType<PLEditGameSettingsMenu>(Top);
+            Assert.Equal("Endeavour", Field().text);
+            Type("Nostromo");
+            Click("Apply");
+
+            Assert.Equal("Nostromo", Ship.ShipNameValue);
+        }
+
+        [Fact]
         public void TheShipPageRefusesToEquipIntoAFullSlotAndToUnequipIntoAFullHold()
         {
             OpenShipPage();
