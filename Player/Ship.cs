@@ -20,6 +20,24 @@ namespace Player
             tab.SHIP_DiscardButton.onClick.AddListener(tab.DiscardComponent);
             // The icon a ship component shows (PLWare.IconTexture).
             ResourceRegistry.Register("defaultShipCompIcon", (Texture2D)Placeholders.Make(typeof(Texture2D), "defaultShipCompIcon"));
+
+            // The ships' screens draw into an NGUI root the game instantiates once per screen hub: its camera and top panel.
+            var root = Built<PLGlobal>().UIRootPrefab;
+            Add(root, typeof(UIRoot));
+            Child(root, "Camera", typeof(Camera), typeof(UICamera));
+            Child(root, "Panel", typeof(UIPanel));
+            foreach (var type in StartingShipClasses.Keys)
+                Screens(((GameObject)Resources.Load("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(type))).GetComponent<PLShipInfo>());
+        }
+
+        // A ship's screen hub (it sets up its NGUI root itself) and the engineer's screens on it (reactor; coolant, fuel
+        // and distress signal), drawn.
+        static void Screens(PLShipInfo ship)
+        {
+            ship.MyScreenBase = Placeholders.Part("ScreenHub", ship.transform).AddComponent<PLScreenHubBase>();
+            ship.MyScreenBase.OptionalShipInfo = ship;
+            foreach (var type in new[] { typeof(PLEngineerReactorScreen), typeof(PLEngineerCoolantScreen) })
+                ((PLUIScreen)Drawn(Child(ship.gameObject, type.Name, type)).GetComponent(type)).MyScreenHubBase = ship.MyScreenBase;
         }
 
         // The colonial hub's repair depot: its sensor object, which the level's encounter lists, allows component editing.

@@ -14,6 +14,7 @@ namespace Tests
         static PLShipInfoBase Ship => PLEncounterManager.Instance.PlayerShip;
         static PLShipStats Stats => Ship.MyStats;
         static PLTabMenu Tab => PLTabMenu.Instance;
+        static PLScreenHubBase Hub => ((PLShipInfo)Ship).MyScreenBase;
 
         // A new crew at the hub; the captain opens the tab menu (Tab key) on its ship page (the page's tab button).
         static void OpenShipPage()
@@ -52,6 +53,20 @@ namespace Tests
         static PLShieldGenerator Shield => Stats.GetShipComponent<PLShieldGenerator>(ESlotType.E_COMP_SHLD);
         static PLShieldGenerator Shield2(PLShieldGenerator like, int level) => (PLShieldGenerator)PLShipComponent.CreateShipComponentFromHash(
             (int)PLShipComponent.createHashFromInfo((int)ESlotType.E_COMP_SHLD, like.SubType, level, 0, (int)ESlotType.E_COMP_CARGO));
+
+        // An engineer's screen aboard the ship, once its UI is set up; its button named name is clicked.
+        static T Screen<T>() where T : PLUIScreen
+        {
+            Until(() => Hub.AllScreens.OfType<T>().Any(s => s.UIIsSetup()), typeof(T).Name);
+            return Hub.AllScreens.OfType<T>().Single();
+        }
+        static UIWidget ScreenWidget(string name) => Hub.ScreenRoot.GetComponentsInChildren<UIWidget>(true).First(w => w.name == name);
+        static string[] ScreenTexts() => Hub.ScreenRoot.GetComponentsInChildren<UILabel>(true).Select(l => l.text).ToArray();
+        static void ClickOnScreen(PLUIScreen screen, string button)
+        {
+            screen.OnButtonClick(ScreenWidget(button));
+            Frames(5);
+        }
 
         [Fact]
         public void TheEscapeMenusShipComponentsButtonShowsTheShipsStatusAndComponents()
@@ -160,6 +175,62 @@ namespace Tests
             Click("Apply");
 
             Assert.Equal("Nostromo", Ship.ShipNameValue);
+        }
+
+        [Fact]
+        public void TheReactorScreenOverclocksTheReactor()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            var screen = Screen<PLEngineerReactorScreen>();
+            Assert.Contains(Ship.MyReactor.Name, ScreenTexts());
+            float output = Stats.ReactorBoostedOutputMax;
+            ClickOnScreen(screen, "OC");
+
+            Assert.True(Ship.Reactor_OCActive);
+            Assert.Equal(output * 1.5f, Stats.ReactorBoostedOutputMax, 1);
+        }
+
+        [Fact]
+        public void TheCoolantScreensPumpDrawsOnTheCoolantReserves()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            var screen = Screen<PLEngineerCoolantScreen>();
+            Assert.Equal(1f, Ship.ReactorCoolantLevelPercent);
+            ClickOnScreen(screen, "CoolantPumpBtn_High");
+            Frames(50);
+
+            Assert.Equal(2, Ship.ReactorCoolingPumpState);
+            Assert.True(Ship.ReactorCoolantLevelPercent < 1f);
+        }
+
+        [Fact]
+        public void TheCoolantScreenLoadsAFuelCapsuleIntoTheJumpDrive()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            var screen = Screen<PLEngineerCoolantScreen>();
+            Assert.False(Ship.WarpCapsuleIsLoaded);
+            Assert.Contains("Load Fuel", ScreenTexts());
+            ClickOnScreen(screen, "LoadFuel");
+
+            Assert.True(Ship.WarpCapsuleIsLoaded);
+            Assert.Contains("Unload Fuel", ScreenTexts());
+            Assert.Contains((Ship.NumberOfFuelCapsules - 1).ToString(), ScreenTexts());
+        }
+
+        [Fact]
+        public void WithoutFuelCapsulesNothingIsLoaded()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            var screen = Screen<PLEngineerCoolantScreen>();
+            Ship.NumberOfFuelCapsules = 0;
+            ClickOnScreen(screen, "LoadFuel");
+
+            Assert.False(Ship.WarpCapsuleIsLoaded);
+            Assert.Contains("Load Fuel", ScreenTexts());
         }
 
         [Fact]

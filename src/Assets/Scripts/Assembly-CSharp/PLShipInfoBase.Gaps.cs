@@ -234,6 +234,12 @@ public partial class PLShipInfoBase : PLSpaceTarget
 	}
 
 	[PunRPC]
+	public void SetReactorOCStatus(bool inOCActive)
+	{
+		this.Reactor_OCActive = inOCActive;
+	}
+
+	[PunRPC]
 	public void FireProbe(Vector3 inStartPos, Quaternion inStartRot, int inStartMs, int inPlayerIDOwner, int inEndMs, Vector3 inEndPos)
 	{
 		this.LastFireProbeTime = Time.time;
