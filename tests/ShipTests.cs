@@ -68,6 +68,21 @@ namespace Tests
             Frames(5);
         }
 
+        // The engineer presses the mouse button at fraction x along the screen's bar labelled label: the screen's input
+        // gets the pointer's place on the screen (0-1 across, 0-1 down; the screen is 512 units square around its panel).
+        static void PressOnBar(PLUIScreen screen, string label, float x)
+        {
+            var bar = Hub.ScreenRoot.GetComponentsInChildren<UILabel>(true).First(l => l.text == label).transform.parent.GetComponent<UIWidget>();
+            var rect = screen.GetUIRectOfWidget(bar);
+            var panel = screen.MyRootPanel.cachedTransform.localPosition;
+            var at = new Vector2((rect.x + rect.width * x - panel.x + 256f) / 512f, (256f - (rect.y - 1f - panel.y)) / 512f);
+            InputState.PressMouse(0);
+            Frames(1);
+            screen.DoInput(at, true, screen);
+            InputState.ReleaseMouse(0);
+            Frames(2);
+        }
+
         [Fact]
         public void TheEscapeMenusShipComponentsButtonShowsTheShipsStatusAndComponents()
         {
@@ -189,6 +204,19 @@ namespace Tests
 
             Assert.True(Ship.Reactor_OCActive);
             Assert.Equal(output * 1.5f, Stats.ReactorBoostedOutputMax, 1);
+        }
+
+        [Fact]
+        public void TheReactorScreensShieldsBarSetsTheShieldsPowerLevel()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            var screen = Screen<PLEngineerReactorScreen>();
+            Assert.Equal(new[] { 0.5f, 0.5f, 0.5f, 0.5f }, Ship.SystemPowerLevels);
+            PressOnBar(screen, "Shields", 0.2f);
+
+            // Engineering, science, shields, weapons.
+            Assert.Equal(new[] { 0.5f, 0.5f, 0.2f, 0.5f }, Ship.SystemPowerLevels);
         }
 
         [Fact]
