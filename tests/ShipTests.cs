@@ -283,5 +283,30 @@ namespace Tests
             Assert.Equal("No room for component in destination slot", Tab.TimedErrorMsg);
             Assert.False(shield.InCargoSlot());
         }
+
+        [Fact]
+        public void OnlyTheCaptainMovesAndDiscardsComponents()
+        {
+            OpenShipPage();
+            // The player takes the engineer's post (the class menu's button).
+            PLUIClassSelectionMenu.Instance.SelectClassID(4);
+            Frames(3);
+            Assert.Equal(4, PLNetworkManager.Instance.LocalPlayer.GetClassID());
+            var shield = Shield;
+            Select(shield);
+            Tab.SHIP_EquipButton.OnPointerClick(null);
+            Frames(3);
+            Assert.Equal("You need to be the Captain to move components", Tab.TimedErrorMsg);
+            Tab.SHIP_DiscardButton.OnPointerClick(null);
+            InputState.PressMouse(0);
+            Frames(1);
+            Display(shield).Button.GetComponent<EventTrigger>().OnBeginDrag(null);
+            Assert.Null(PLDraggedShipCompUI.Instance.DraggedComponent);
+            InputState.ReleaseMouse(0);
+            Frames(3);
+
+            Assert.Same(shield, Shield);
+            Assert.Contains(shield, Stats.AllComponents);
+        }
     }
 }
