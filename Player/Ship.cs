@@ -1,5 +1,6 @@
 // Ship management: the tab menu's ship page (the ship's components by slot, the component being dragged between
-// slots) and, at the colonial hub, a repair depot whose sensor object lets the captain install and uninstall components.
+// slots), the engineer's screens aboard the crews' ships and, at the colonial hub, a repair depot whose sensor object
+// lets the captain install and uninstall components.
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;

@@ -8,7 +8,8 @@ using static Tests.MainMenuUser;
 
 namespace Tests
 {
-    // The captain manages the ship's components on the tab menu's ship page, at the colonial hub's repair depot.
+    // The crew manages its ship: the captain its components on the tab menu's ship page (at the colonial hub's repair
+    // depot) and its name, the engineer its reactor, coolant, fuel and distress signal on the ship's screens.
     public class ShipTests
     {
         static PLShipInfoBase Ship => PLEncounterManager.Instance.PlayerShip;
@@ -54,7 +55,7 @@ namespace Tests
         static PLShieldGenerator Shield2(PLShieldGenerator like, int level) => (PLShieldGenerator)PLShipComponent.CreateShipComponentFromHash(
             (int)PLShipComponent.createHashFromInfo((int)ESlotType.E_COMP_SHLD, like.SubType, level, 0, (int)ESlotType.E_COMP_CARGO));
 
-        // An engineer's screen aboard the ship, once its UI is set up; its button named name is clicked.
+        // An engineer's screen aboard the ship, once its UI is set up; its widgets and texts.
         static T Screen<T>() where T : PLUIScreen
         {
             Until(() => Hub.AllScreens.OfType<T>().Any(s => s.UIIsSetup()), typeof(T).Name);
@@ -62,23 +63,34 @@ namespace Tests
         }
         static UIWidget ScreenWidget(string name) => Hub.ScreenRoot.GetComponentsInChildren<UIWidget>(true).First(w => w.name == name);
         static string[] ScreenTexts() => Hub.ScreenRoot.GetComponentsInChildren<UILabel>(true).Select(l => l.text).ToArray();
-        static void ClickOnScreen(PLUIScreen screen, string button)
+
+        // The screen's input is where the pointer is on it (0-1 across, 0-1 down; the screen is 512 units square around its
+        // panel): here at fraction x across the widget, just below its top edge.
+        static Vector2 PointerOn(PLUIScreen screen, UIWidget widget, float x)
         {
-            screen.OnButtonClick(ScreenWidget(button));
-            Frames(5);
+            var rect = screen.GetUIRectOfWidget(widget);
+            var panel = screen.MyRootPanel.cachedTransform.localPosition;
+            return new Vector2((rect.x + rect.width * x - panel.x + 256f) / 512f, (256f - (rect.y - 1f - panel.y)) / 512f);
         }
 
-        // The engineer presses the mouse button at fraction x along the screen's bar labelled label: the screen's input
-        // gets the pointer's place on the screen (0-1 across, 0-1 down; the screen is 512 units square around its panel).
+        // The engineer clicks (presses and releases the mouse button) on the screen's widget.
+        static void ClickOn(PLUIScreen screen, UIWidget widget)
+        {
+            InputState.PressMouse(0);
+            Frames(1);
+            InputState.ReleaseMouse(0);
+            screen.DoInput(PointerOn(screen, widget, 0.5f), true, screen);
+            Frames(5);
+        }
+        static void ClickOn(PLUIScreen screen, string button) => ClickOn(screen, ScreenWidget(button));
+
+        // The engineer holds the mouse button at fraction x along the screen's bar labelled label.
         static void PressOnBar(PLUIScreen screen, string label, float x)
         {
             var bar = Hub.ScreenRoot.GetComponentsInChildren<UILabel>(true).First(l => l.text == label).transform.parent.GetComponent<UIWidget>();
-            var rect = screen.GetUIRectOfWidget(bar);
-            var panel = screen.MyRootPanel.cachedTransform.localPosition;
-            var at = new Vector2((rect.x + rect.width * x - panel.x + 256f) / 512f, (256f - (rect.y - 1f - panel.y)) / 512f);
             InputState.PressMouse(0);
             Frames(1);
-            screen.DoInput(at, true, screen);
+            screen.DoInput(PointerOn(screen, bar, x), true, screen);
             InputState.ReleaseMouse(0);
             Frames(2);
         }
@@ -200,7 +212,7 @@ namespace Tests
             var screen = Screen<PLEngineerReactorScreen>();
             Assert.Contains(Ship.MyReactor.Name, ScreenTexts());
             float output = Stats.ReactorBoostedOutputMax;
-            ClickOnScreen(screen, "OC");
+            ClickOn(screen, "OC");
 
             Assert.True(Ship.Reactor_OCActive);
             Assert.Equal(output * 1.5f, Stats.ReactorBoostedOutputMax, 1);
@@ -226,7 +238,7 @@ namespace Tests
             OfflineGameTests.StartNewCrew("Endeavour");
             var screen = Screen<PLEngineerCoolantScreen>();
             Assert.Equal(1f, Ship.ReactorCoolantLevelPercent);
-            ClickOnScreen(screen, "CoolantPumpBtn_High");
+            ClickOn(screen, "CoolantPumpBtn_High");
             Frames(50);
 
             Assert.Equal(2, Ship.ReactorCoolingPumpState);
@@ -241,11 +253,29 @@ namespace Tests
             var screen = Screen<PLEngineerCoolantScreen>();
             Assert.False(Ship.WarpCapsuleIsLoaded);
             Assert.Contains("Load Fuel", ScreenTexts());
-            ClickOnScreen(screen, "LoadFuel");
+            ClickOn(screen, "LoadFuel");
 
             Assert.True(Ship.WarpCapsuleIsLoaded);
             Assert.Contains("Unload Fuel", ScreenTexts());
             Assert.Contains((Ship.NumberOfFuelCapsules - 1).ToString(), ScreenTexts());
+        }
+
+        [Fact]
+        public void TheCoolantScreenSendsAChosenDistressSignal()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            var screen = Screen<PLEngineerCoolantScreen>();
+            // Switched on with no signal chosen, it goes off again.
+            ClickOn(screen, "DistressSignal_On");
+            Assert.False(Ship.DistressSignalActive);
+            // The up arrow picks the first of the ship's distress signals.
+            var arrow = Hub.ScreenRoot.GetComponentsInChildren<UITexture>(true).First(t => t.mainTexture == PLGlobal.Instance.VerticalArrow_256);
+            ClickOn(screen, arrow);
+            ClickOn(screen, "DistressSignal_On");
+
+            Assert.IsType<PLDistressSignal>(Stats.GetComponentFromNetID(Ship.SelectedDistressSignalNetID));
+            Assert.True(Ship.DistressSignalActive);
         }
 
         [Fact]
@@ -255,7 +285,7 @@ namespace Tests
             OfflineGameTests.StartNewCrew("Endeavour");
             var screen = Screen<PLEngineerCoolantScreen>();
             Ship.NumberOfFuelCapsules = 0;
-            ClickOnScreen(screen, "LoadFuel");
+            ClickOn(screen, "LoadFuel");
 
             Assert.False(Ship.WarpCapsuleIsLoaded);
             Assert.Contains("Load Fuel", ScreenTexts());
