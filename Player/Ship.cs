@@ -24,19 +24,25 @@ namespace Player
 
             // The ships' screens draw into an NGUI root the game instantiates once per screen hub: its camera and top panel.
             var root = Built<PLGlobal>().UIRootPrefab;
-            Add(root, typeof(UIRoot));
-            Child(root, "Camera", typeof(Camera), typeof(UICamera));
-            Child(root, "Panel", typeof(UIPanel));
+            if (root.GetComponent<UIRoot>() == null)
+            {
+                Add(root, typeof(UIRoot));
+                Child(root, "Camera", typeof(Camera), typeof(UICamera));
+                Child(root, "Panel", typeof(UIPanel));
+            }
             foreach (var type in StartingShipClasses.Keys)
-                Screens(((GameObject)Resources.Load("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(type))).GetComponent<PLShipInfo>());
+                EngineerScreens(((GameObject)Resources.Load("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(type))).GetComponent<PLShipInfo>());
         }
 
-        // A ship's screen hub (it sets up its NGUI root itself) and the engineer's screens on it (reactor; coolant, fuel
-        // and distress signal), drawn.
-        static void Screens(PLShipInfo ship)
+        // The engineer's screens of a ship (reactor; coolant, fuel and distress signal), drawn, on its screen hub (one is
+        // made if the ship has none: it sets up its NGUI root itself).
+        static void EngineerScreens(PLShipInfo ship)
         {
-            ship.MyScreenBase = Placeholders.Part("ScreenHub", ship.transform).AddComponent<PLScreenHubBase>();
-            ship.MyScreenBase.OptionalShipInfo = ship;
+            if (ship.MyScreenBase == null)
+            {
+                ship.MyScreenBase = Placeholders.Part("ScreenHub", ship.transform).AddComponent<PLScreenHubBase>();
+                ship.MyScreenBase.OptionalShipInfo = ship;
+            }
             foreach (var type in new[] { typeof(PLEngineerReactorScreen), typeof(PLEngineerCoolantScreen) })
                 ((PLUIScreen)Drawn(Child(ship.gameObject, type.Name, type)).GetComponent(type)).MyScreenHubBase = ship.MyScreenBase;
         }

@@ -61,8 +61,8 @@ namespace Tests
             Until(() => Hub.AllScreens.OfType<T>().Any(s => s.UIIsSetup()), typeof(T).Name);
             return Hub.AllScreens.OfType<T>().Single();
         }
-        static UIWidget ScreenWidget(string name) => Hub.ScreenRoot.GetComponentsInChildren<UIWidget>(true).First(w => w.name == name);
-        static string[] ScreenTexts() => Hub.ScreenRoot.GetComponentsInChildren<UILabel>(true).Select(l => l.text).ToArray();
+        static UIWidget ScreenWidget(string name) => Hub.ScreenRootPanel.GetComponentsInChildren<UIWidget>(true).First(w => w.name == name);
+        static string[] ScreenTexts() => Hub.ScreenRootPanel.GetComponentsInChildren<UILabel>(true).Select(l => l.text).ToArray();
 
         // The screen's input is where the pointer is on it (0-1 across, 0-1 down; the screen is 512 units square around its
         // panel): here at fraction x across the widget, just below its top edge.
@@ -87,7 +87,7 @@ namespace Tests
         // The engineer holds the mouse button at fraction x along the screen's bar labelled label.
         static void PressOnBar(PLUIScreen screen, string label, float x)
         {
-            var bar = Hub.ScreenRoot.GetComponentsInChildren<UILabel>(true).First(l => l.text == label).transform.parent.GetComponent<UIWidget>();
+            var bar = Hub.ScreenRootPanel.GetComponentsInChildren<UILabel>(true).First(l => l.text == label).transform.parent.GetComponent<UIWidget>();
             InputState.PressMouse(0);
             Frames(1);
             screen.DoInput(PointerOn(screen, bar, x), true, screen);
@@ -270,7 +270,7 @@ namespace Tests
             ClickOn(screen, "DistressSignal_On");
             Assert.False(Ship.DistressSignalActive);
             // The up arrow picks the first of the ship's distress signals.
-            var arrow = Hub.ScreenRoot.GetComponentsInChildren<UITexture>(true).First(t => t.mainTexture == PLGlobal.Instance.VerticalArrow_256);
+            var arrow = Hub.ScreenRootPanel.GetComponentsInChildren<UITexture>(true).First(t => t.mainTexture == PLGlobal.Instance.VerticalArrow_256);
             ClickOn(screen, arrow);
             ClickOn(screen, "DistressSignal_On");
 
