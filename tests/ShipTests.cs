@@ -17,11 +17,24 @@ namespace Tests
         static PLTabMenu Tab => PLTabMenu.Instance;
         static PLScreenHubBase Hub => ((PLShipInfo)Ship).MyScreenBase;
 
-        // A new crew at the hub; the captain opens the tab menu (Tab key) on its ship page (the page's tab button).
-        static void OpenShipPage()
+        // A new crew aboard the Endeavour at the colonial hub, the player its captain.
+        static void NewCrew()
         {
             BootReturning();
             OfflineGameTests.StartNewCrew("Endeavour");
+        }
+
+        // The escape menu, as the pause key opens it.
+        static void OpenEscapeMenu()
+        {
+            Menu.AddActiveMenu(new PLPauseMenu());
+            Frames(3);
+        }
+
+        // The captain opens the tab menu (Tab key) on its ship page (the page's tab button).
+        static void OpenShipPage()
+        {
+            NewCrew();
             InputState.Press(KeyCode.Tab);
             Frames(1);
             InputState.Release(KeyCode.Tab);
@@ -98,10 +111,8 @@ namespace Tests
         [Fact]
         public void TheEscapeMenusShipComponentsButtonShowsTheShipsStatusAndComponents()
         {
-            BootReturning();
-            OfflineGameTests.StartNewCrew("Endeavour");
-            Menu.AddActiveMenu(new PLPauseMenu());
-            Frames(3);
+            NewCrew();
+            OpenEscapeMenu();
             PLUIEscapeMenu.Instance.OnClick_ShipComponents();
             Frames(3);
 
@@ -190,10 +201,8 @@ namespace Tests
         [Fact]
         public void TheCaptainRenamesTheShipInTheGameSettings()
         {
-            BootReturning();
-            OfflineGameTests.StartNewCrew("Endeavour");
-            Menu.AddActiveMenu(new PLPauseMenu());
-            Frames(3);
+            NewCrew();
+            OpenEscapeMenu();
             PLUIEscapeMenu.Instance.OnClick_EditGameSettings();
             Frames(3);
             Assert.IsType<PLEditGameSettingsMenu>(Top);
@@ -207,8 +216,7 @@ namespace Tests
         [Fact]
         public void TheReactorScreenOverclocksTheReactor()
         {
-            BootReturning();
-            OfflineGameTests.StartNewCrew("Endeavour");
+            NewCrew();
             var screen = Screen<PLEngineerReactorScreen>();
             Assert.Contains(Ship.MyReactor.Name, ScreenTexts());
             float output = Stats.ReactorBoostedOutputMax;
@@ -221,8 +229,7 @@ namespace Tests
         [Fact]
         public void TheReactorScreensShieldsBarSetsTheShieldsPowerLevel()
         {
-            BootReturning();
-            OfflineGameTests.StartNewCrew("Endeavour");
+            NewCrew();
             var screen = Screen<PLEngineerReactorScreen>();
             Assert.Equal(new[] { 0.5f, 0.5f, 0.5f, 0.5f }, Ship.SystemPowerLevels);
             PressOnBar(screen, "Shields", 0.2f);
@@ -234,8 +241,7 @@ namespace Tests
         [Fact]
         public void TheCoolantScreensPumpDrawsOnTheCoolantReserves()
         {
-            BootReturning();
-            OfflineGameTests.StartNewCrew("Endeavour");
+            NewCrew();
             var screen = Screen<PLEngineerCoolantScreen>();
             Assert.Equal(1f, Ship.ReactorCoolantLevelPercent);
             ClickOn(screen, "CoolantPumpBtn_High");
@@ -248,8 +254,7 @@ namespace Tests
         [Fact]
         public void TheCoolantScreenLoadsAFuelCapsuleIntoTheJumpDrive()
         {
-            BootReturning();
-            OfflineGameTests.StartNewCrew("Endeavour");
+            NewCrew();
             var screen = Screen<PLEngineerCoolantScreen>();
             Assert.False(Ship.WarpCapsuleIsLoaded);
             Assert.Contains("Load Fuel", ScreenTexts());
@@ -263,8 +268,7 @@ namespace Tests
         [Fact]
         public void TheCoolantScreenSendsAChosenDistressSignal()
         {
-            BootReturning();
-            OfflineGameTests.StartNewCrew("Endeavour");
+            NewCrew();
             var screen = Screen<PLEngineerCoolantScreen>();
             // Switched on with no signal chosen, it goes off again.
             ClickOn(screen, "DistressSignal_On");
@@ -281,8 +285,7 @@ namespace Tests
         [Fact]
         public void WithoutFuelCapsulesNothingIsLoaded()
         {
-            BootReturning();
-            OfflineGameTests.StartNewCrew("Endeavour");
+            NewCrew();
             var screen = Screen<PLEngineerCoolantScreen>();
             Ship.NumberOfFuelCapsules = 0;
             ClickOn(screen, "LoadFuel");
