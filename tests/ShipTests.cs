@@ -318,7 +318,7 @@ namespace Tests
         }
 
         [Fact]
-        public void OnlyTheCaptainMovesAndDiscardsComponents()
+        public void OnlyTheCaptainMovesAndDiscardsComponentsAndRenamesTheShip()
         {
             OpenShipPage();
             // The player takes the engineer's post (the class menu's button).
@@ -340,6 +340,11 @@ namespace Tests
 
             Assert.Same(shield, Shield);
             Assert.Contains(shield, Stats.AllComponents);
+            // Nor can the engineer rename the ship: the game settings only show him the galaxy's settings.
+            OpenEscapeMenu();
+            PLUIEscapeMenu.Instance.OnClick_EditGameSettings();
+            Frames(3);
+            Assert.IsType<PLViewGalaxySettingsMenu>(Top);
         }
     }
 }
