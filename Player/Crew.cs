@@ -1,6 +1,6 @@
 // What a crewman does with his character and crew in game: his inventory and pawn holding items (the crewman and pawn
 // prefabs' links, the held items' prefabs), the tab menu's pages (the crew list with its row buttons, the inventory
-// page's slot and send menus, the default ware icon, the component drag UI) and the order menu.
+// page's slot and send menus) and the order menu.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -45,10 +45,6 @@ namespace Player
             Child(target, "Label", typeof(RectTransform), typeof(Text), typeof(Shadow));
             Child(target, "DamageLabel", typeof(RectTransform), typeof(Text));
             foreach (var part in new[] { "LabelBG", "HP", "HPBG", "HPSlow", "VoiceChat" }) Child(target, part, typeof(RectTransform), typeof(Image));
-            // The icon a ware shows until it has its own (PLWare.IconTexture).
-            ResourceRegistry.Register("defaultShipCompIcon", (Texture2D)Placeholders.Make(typeof(Texture2D), "defaultShipCompIcon"));
-            // The ship component a crewman drags over the tab menu, drawn at the pointer.
-            Child(tab.gameObject, "PLDraggedShipCompUI", typeof(RawImage), typeof(PLDraggedShipCompUI));
             // A held item is an instance of its prefab, drawn.
             var global = Built<PLGlobal>();
             foreach (var item in HeldItems)

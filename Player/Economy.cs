@@ -13,8 +13,6 @@ namespace Player
 
         static void RegisterEconomy()
         {
-            // The colonial hub holds the station besides what BuildColonialHub builds there (and activates).
-            SceneRegistry.Register(ColonialHubLevelID, "ColonialHub", () => { BuildTradingStation(); BuildColonialHub(); });
             NetworkPrefab("NetworkPrefabs/Missions/BasicMission", typeof(PLMissionBase));
         }
 

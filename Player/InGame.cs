@@ -114,6 +114,7 @@ namespace Player
             tab.DialogueMenu = Child(tab.gameObject, "DialogueMenu", typeof(PLDialogueMenu)).GetComponent<PLDialogueMenu>();
             tab.BotInvBtns = Placeholders.Many<Button>(4, "BotInvBtn", tab);
             tab.BotInvLabels = Placeholders.Many<Text>(4, "BotInvLabel", tab);
+            BuildShip(tab);
             BuildCrew(tab);
         }
 
@@ -121,6 +122,8 @@ namespace Player
         static void BuildColonialHub()
         {
             Obj("Game", typeof(PLGamePlanet));
+            BuildShipHub();
+            BuildTradingStation();
             ActivateBuilt();
         }
 

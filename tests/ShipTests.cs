@@ -1,0 +1,350 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using Xunit;
+using static Tests.Game;
+using static Tests.MainMenuUser;
+
+namespace Tests
+{
+    // The crew manages its ship: the captain its components on the tab menu's ship page (at the colonial hub's repair
+    // depot) and its name, the engineer its reactor, coolant, fuel and distress signal on the ship's screens.
+    public class ShipTests
+    {
+        static PLShipInfoBase Ship => PLEncounterManager.Instance.PlayerShip;
+        static PLShipStats Stats => Ship.MyStats;
+        static PLTabMenu Tab => PLTabMenu.Instance;
+        static PLScreenHubBase Hub => ((PLShipInfo)Ship).MyScreenBase;
+
+        // A new crew aboard the Endeavour at the colonial hub, the player its captain.
+        static void NewCrew()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+        }
+
+        // The escape menu, as the pause key opens it.
+        static void OpenEscapeMenu()
+        {
+            Menu.AddActiveMenu(new PLPauseMenu());
+            Frames(3);
+        }
+
+        // The captain opens the tab menu (Tab key) on its ship page (the page's tab button).
+        static void OpenShipPage()
+        {
+            NewCrew();
+            InputState.Press(KeyCode.Tab);
+            Frames(1);
+            InputState.Release(KeyCode.Tab);
+            Frames(1);
+            Tab.SelectTab(1);
+            Frames(3);
+            Assert.True(Tab.TabMenuActive);
+        }
+
+        // The ship page's slot showing component c.
+        static PLTabMenu.ShipComponentDisplay Display(PLShipComponent c) => Tab.allSCDs.Single(d => d.Component == c);
+
+        // Clicking a slot selects it: the page shows its component.
+        static void Select(PLShipComponent c)
+        {
+            Display(c).Button.Select();
+            Frames(2);
+            Assert.Equal(c.Name, Tab.SHIP_CompName.text);
+        }
+
+        // A component in the cargo hold, as one bought into cargo arrives.
+        static T InCargo<T>(T c) where T : PLShipComponent
+        {
+            Stats.AddShipComponent(c, -1, ESlotType.E_COMP_CARGO);
+            Frames(2);
+            Assert.True(c.InCargoSlot());
+            return c;
+        }
+
+        static PLShieldGenerator Shield => Stats.GetShipComponent<PLShieldGenerator>(ESlotType.E_COMP_SHLD);
+        static PLShieldGenerator Shield2(PLShieldGenerator like, int level) => (PLShieldGenerator)PLShipComponent.CreateShipComponentFromHash(
+            (int)PLShipComponent.createHashFromInfo((int)ESlotType.E_COMP_SHLD, like.SubType, level, 0, (int)ESlotType.E_COMP_CARGO));
+
+        // An engineer's screen aboard the ship, once its UI is set up; its widgets and texts.
+        static T Screen<T>() where T : PLUIScreen
+        {
+            Until(() => Hub.AllScreens.OfType<T>().Any(s => s.UIIsSetup()), typeof(T).Name);
+            return Hub.AllScreens.OfType<T>().Single();
+        }
+        static UIWidget ScreenWidget(string name) => Hub.ScreenRootPanel.GetComponentsInChildren<UIWidget>(true).First(w => w.name == name);
+        static string[] ScreenTexts() => Hub.ScreenRootPanel.GetComponentsInChildren<UILabel>(true).Select(l => l.text).ToArray();
+
+        // The screen's input is where the pointer is on it (0-1 across, 0-1 down; the screen is 512 units square around its
+        // panel): here at fraction x across the widget, just below its top edge.
+        static Vector2 PointerOn(PLUIScreen screen, UIWidget widget, float x)
+        {
+            var rect = screen.GetUIRectOfWidget(widget);
+            var panel = screen.MyRootPanel.cachedTransform.localPosition;
+            return new Vector2((rect.x + rect.width * x - panel.x + 256f) / 512f, (256f - (rect.y - 1f - panel.y)) / 512f);
+        }
+
+        // The engineer clicks (presses and releases the mouse button) on the screen's widget.
+        static void ClickOn(PLUIScreen screen, UIWidget widget)
+        {
+            InputState.PressMouse(0);
+            Frames(1);
+            InputState.ReleaseMouse(0);
+            screen.DoInput(PointerOn(screen, widget, 0.5f), true, screen);
+            Frames(5);
+        }
+        static void ClickOn(PLUIScreen screen, string button) => ClickOn(screen, ScreenWidget(button));
+
+        // The engineer holds the mouse button at fraction x along the screen's bar labelled label.
+        static void PressOnBar(PLUIScreen screen, string label, float x)
+        {
+            var bar = Hub.ScreenRootPanel.GetComponentsInChildren<UILabel>(true).First(l => l.text == label).transform.parent.GetComponent<UIWidget>();
+            InputState.PressMouse(0);
+            Frames(1);
+            screen.DoInput(PointerOn(screen, bar, x), true, screen);
+            InputState.ReleaseMouse(0);
+            Frames(2);
+        }
+
+        [Fact]
+        public void TheEscapeMenusShipComponentsButtonShowsTheShipsStatusAndComponents()
+        {
+            NewCrew();
+            OpenEscapeMenu();
+            PLUIEscapeMenu.Instance.OnClick_ShipComponents();
+            Frames(3);
+
+            Assert.True(Tab.TabMenuActive && Tab.ExpandedComponentView);
+            Assert.Null(Top);
+            Assert.StartsWith("Intrepid Attributes", Tab.SHIP_Stats1.text);
+            Assert.Contains($"/{Stats.HullMax:0} Hull", Tab.SHIP_Stats2.text);
+            Assert.Contains($"/{Stats.ShieldsMax:0} Shields", Tab.SHIP_Stats2.text);
+            Assert.Contains("Reactor Output", Tab.SHIP_Stats3.text);
+            // Every slot of the ship shows, its components in them: the shield generator among the basics.
+            Assert.Same(Tab.ShipComponentsGrid_Basics, Display(Shield).Button.transform.parent);
+            Assert.Equal(12, Tab.allSCDs.Count(d => d.Slot.Type == ESlotType.E_COMP_CARGO));
+        }
+
+        [Fact]
+        public void MovingAComponentToCargoUninstallsIt()
+        {
+            OpenShipPage();
+            var shield = Shield;
+            Assert.True(Stats.ShieldsMax > 0);
+            Select(shield);
+            Assert.Equal("Move to Cargo", Tab.SHIP_EquipButtonLabel.text);
+            Tab.SHIP_EquipButton.OnPointerClick(null);
+            Frames(3);
+
+            Assert.True(shield.InCargoSlot());
+            Assert.Null(Stats.GetShipComponent<PLShieldGenerator>(ESlotType.E_COMP_SHLD));
+            Assert.Equal(0f, Stats.ShieldsMax);
+            Assert.Equal(ESlotType.E_COMP_CARGO, Display(shield).Slot.Type);
+        }
+
+        [Fact]
+        public void EquippingAComponentFromCargoInstallsItInAFreeSlot()
+        {
+            OpenShipPage();
+            var cpu = InCargo(new PLCPU(ECPUClass.E_WARP_RANGE_EXTENTION));
+            float range = Stats.WarpRange;
+            int cpus = Stats.GetSlot(ESlotType.E_COMP_CPU).Count;
+            Select(cpu);
+            Assert.Equal("Equip Component", Tab.SHIP_EquipButtonLabel.text);
+            Tab.SHIP_EquipButton.OnPointerClick(null);
+            Frames(3);
+
+            Assert.False(cpu.InCargoSlot());
+            Assert.Equal(cpus + 1, Stats.GetSlot(ESlotType.E_COMP_CPU).Count);
+            Assert.True(Stats.WarpRange > range);
+        }
+
+        [Fact]
+        public void DraggingACargoComponentOntoAnInstalledOneSwapsThem()
+        {
+            OpenShipPage();
+            var installed = Shield;
+            var better = InCargo(Shield2(installed, 5));
+            float shields = Stats.ShieldsMax;
+            // The captain holds the mouse button on the cargo slot, drags it over the shield slot and lets go.
+            InputState.PressMouse(0);
+            Frames(1);
+            Display(better).Button.GetComponent<EventTrigger>().OnBeginDrag(null);
+            Frames(1);
+            Assert.Same(better, PLDraggedShipCompUI.Instance.DraggedComponent);
+            Display(installed).Button.GetComponent<EventTrigger>().OnPointerEnter(null);
+            InputState.ReleaseMouse(0);
+            Frames(3);
+
+            Assert.Null(PLDraggedShipCompUI.Instance.DraggedComponent);
+            Assert.Same(better, Shield);
+            Assert.True(installed.InCargoSlot());
+            Assert.True(Stats.ShieldsMax > shields);
+        }
+
+        [Fact]
+        public void DiscardingAComponentFlushesItOutOfTheAirlock()
+        {
+            OpenShipPage();
+            var spare = InCargo(Shield2(Shield, 0));
+            Select(spare);
+            Assert.True(Tab.SHIP_DiscardButton.gameObject.activeInHierarchy);
+            Tab.SHIP_DiscardButton.OnPointerClick(null);
+            Frames(3);
+
+            Assert.DoesNotContain(spare, Stats.AllComponents);
+            Assert.Equal(0, Stats.GetSlot(ESlotType.E_COMP_CARGO).Count);
+        }
+
+        [Fact]
+        public void TheCaptainRenamesTheShipInTheGameSettings()
+        {
+            NewCrew();
+            OpenEscapeMenu();
+            PLUIEscapeMenu.Instance.OnClick_EditGameSettings();
+            Frames(3);
+            Assert.IsType<PLEditGameSettingsMenu>(Top);
+            Assert.Equal("Endeavour", Field().text);
+            Type("Nostromo");
+            Click("Apply");
+
+            Assert.Equal("Nostromo", Ship.ShipNameValue);
+        }
+
+        [Fact]
+        public void TheReactorScreenOverclocksTheReactor()
+        {
+            NewCrew();
+            var screen = Screen<PLEngineerReactorScreen>();
+            Assert.Contains(Ship.MyReactor.Name, ScreenTexts());
+            float output = Stats.ReactorBoostedOutputMax;
+            ClickOn(screen, "OC");
+
+            Assert.True(Ship.Reactor_OCActive);
+            Assert.Equal(output * 1.5f, Stats.ReactorBoostedOutputMax, 1);
+        }
+
+        [Fact]
+        public void TheReactorScreensShieldsBarSetsTheShieldsPowerLevel()
+        {
+            NewCrew();
+            var screen = Screen<PLEngineerReactorScreen>();
+            Assert.Equal(new[] { 0.5f, 0.5f, 0.5f, 0.5f }, Ship.SystemPowerLevels);
+            PressOnBar(screen, "Shields", 0.2f);
+
+            // Engineering, science, shields, weapons.
+            Assert.Equal(new[] { 0.5f, 0.5f, 0.2f, 0.5f }, Ship.SystemPowerLevels);
+        }
+
+        [Fact]
+        public void TheCoolantScreensPumpDrawsOnTheCoolantReserves()
+        {
+            NewCrew();
+            var screen = Screen<PLEngineerCoolantScreen>();
+            Assert.Equal(1f, Ship.ReactorCoolantLevelPercent);
+            ClickOn(screen, "CoolantPumpBtn_High");
+            Frames(50);
+
+            Assert.Equal(2, Ship.ReactorCoolingPumpState);
+            Assert.True(Ship.ReactorCoolantLevelPercent < 1f);
+        }
+
+        [Fact]
+        public void TheCoolantScreenLoadsAFuelCapsuleIntoTheJumpDrive()
+        {
+            NewCrew();
+            var screen = Screen<PLEngineerCoolantScreen>();
+            Assert.False(Ship.WarpCapsuleIsLoaded);
+            Assert.Contains("Load Fuel", ScreenTexts());
+            ClickOn(screen, "LoadFuel");
+
+            Assert.True(Ship.WarpCapsuleIsLoaded);
+            Assert.Contains("Unload Fuel", ScreenTexts());
+            Assert.Contains((Ship.NumberOfFuelCapsules - 1).ToString(), ScreenTexts());
+        }
+
+        [Fact]
+        public void TheCoolantScreenSendsAChosenDistressSignal()
+        {
+            NewCrew();
+            var screen = Screen<PLEngineerCoolantScreen>();
+            // Switched on with no signal chosen, it goes off again.
+            ClickOn(screen, "DistressSignal_On");
+            Assert.False(Ship.DistressSignalActive);
+            // The up arrow picks the first of the ship's distress signals.
+            var arrow = Hub.ScreenRootPanel.GetComponentsInChildren<UITexture>(true).First(t => t.mainTexture == PLGlobal.Instance.VerticalArrow_256);
+            ClickOn(screen, arrow);
+            ClickOn(screen, "DistressSignal_On");
+
+            Assert.IsType<PLDistressSignal>(Stats.GetComponentFromNetID(Ship.SelectedDistressSignalNetID));
+            Assert.True(Ship.DistressSignalActive);
+        }
+
+        [Fact]
+        public void WithoutFuelCapsulesNothingIsLoaded()
+        {
+            NewCrew();
+            var screen = Screen<PLEngineerCoolantScreen>();
+            Ship.NumberOfFuelCapsules = 0;
+            ClickOn(screen, "LoadFuel");
+
+            Assert.False(Ship.WarpCapsuleIsLoaded);
+            Assert.Contains("Load Fuel", ScreenTexts());
+        }
+
+        [Fact]
+        public void TheShipPageRefusesToEquipIntoAFullSlotAndToUnequipIntoAFullHold()
+        {
+            OpenShipPage();
+            // The one shield slot is taken: a second shield stays in cargo.
+            var spare = InCargo(Shield2(Shield, 0));
+            Select(spare);
+            Tab.SHIP_EquipButton.OnPointerClick(null);
+            Frames(3);
+            Assert.Equal("No room for component in destination slot", Tab.TimedErrorMsg);
+            Assert.True(spare.InCargoSlot());
+
+            // With the hold full, the installed shield can't be moved to cargo.
+            while (Stats.GetSlot(ESlotType.E_COMP_CARGO).Count < Stats.GetSlot(ESlotType.E_COMP_CARGO).MaxItems) InCargo(Shield2(Shield, 0));
+            Tab.TimedErrorMsg = "";
+            var shield = Shield;
+            Select(shield);
+            Tab.SHIP_EquipButton.OnPointerClick(null);
+            Frames(3);
+            Assert.Equal("No room for component in destination slot", Tab.TimedErrorMsg);
+            Assert.False(shield.InCargoSlot());
+        }
+
+        [Fact]
+        public void OnlyTheCaptainMovesAndDiscardsComponentsAndRenamesTheShip()
+        {
+            OpenShipPage();
+            // The player takes the engineer's post (the class menu's button).
+            PLUIClassSelectionMenu.Instance.SelectClassID(4);
+            Frames(3);
+            Assert.Equal(4, PLNetworkManager.Instance.LocalPlayer.GetClassID());
+            var shield = Shield;
+            Select(shield);
+            Tab.SHIP_EquipButton.OnPointerClick(null);
+            Frames(3);
+            Assert.Equal("You need to be the Captain to move components", Tab.TimedErrorMsg);
+            Tab.SHIP_DiscardButton.OnPointerClick(null);
+            InputState.PressMouse(0);
+            Frames(1);
+            Display(shield).Button.GetComponent<EventTrigger>().OnBeginDrag(null);
+            Assert.Null(PLDraggedShipCompUI.Instance.DraggedComponent);
+            InputState.ReleaseMouse(0);
+            Frames(3);
+
+            Assert.Same(shield, Shield);
+            Assert.Contains(shield, Stats.AllComponents);
+            // Nor can the engineer rename the ship: the game settings only show him the galaxy's settings.
+            OpenEscapeMenu();
+            PLUIEscapeMenu.Instance.OnClick_EditGameSettings();
+            Frames(3);
+            Assert.IsType<PLViewGalaxySettingsMenu>(Top);
+        }
+    }
+}
