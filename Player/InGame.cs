@@ -72,6 +72,7 @@ namespace Player
             var global = Built<PLGlobal>();
             var tab = Built<PLTabMenu>();
             var classMenu = Built<PLUIClassSelectionMenu>();
+            BuildCombat(global);
             // The classes' names (as the game names them) and descriptions, and the class menu's player name labels.
             global.ClassNames = Enumerable.Range(0, Classes).Select(PLPlayer.GetClassNameFromID).ToArray();
             global.ClassDesc = Placeholders.Many<string>(Classes, "ClassDesc");
@@ -140,6 +141,7 @@ namespace Player
             academy.EngReacSimulation = Child(academy.gameObject, "EngReacSimulation", typeof(PLAcademyLever)).GetComponent<PLAcademyLever>();
             academy.SciWarpSimulation = Child(academy.gameObject, "SciWarpSimulation", typeof(PLAcademyLever)).GetComponent<PLAcademyLever>();
             academy.PilotingGoalScrap = Child(academy.gameObject, "PilotingGoalScrap", typeof(PLSpaceScrap)).GetComponent<PLSpaceScrap>();
+            BuildAcademyCombat(academy);
             ActivateBuilt();
         }
 

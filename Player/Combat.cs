@@ -1,0 +1,75 @@
+// Ship combat: the enemy ships the game spawns (PLPersistantEncounterInstance.SpawnEnemyShip by their prefab names),
+// the turrets' parts a gunner works through, and the academy's drone spawn points (combat training spawns a drone
+// there once the player takes the main turret).
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+namespace Player
+{
+    public static partial class Scenes
+    {
+        // The number of ship explosions (PLShipInfoBase.ShipExplosionID runs up to the abyss boss's, 20).
+        const int ShipExplosions = 21;
+
+        static void BuildCombat(PLGlobal global)
+        {
+            // A destroyed ship's explosion, and the hull hits it throws around.
+            global.ShipExplosions = Enumerable.Range(0, ShipExplosions).Select(i => Prefab("ShipExplosion" + i)).ToArray();
+            ResourceRegistry.Register("HullHit", Prefab("HullHit"));
+            ResourceRegistry.Register("AbyssHullHit", Prefab("AbyssHullHit"));
+            // The security drone (E_WDDRONE1) the academy's weapons test and the sectors' drone patrols spawn.
+            Drone(NetworkPrefab("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(EShipType.E_WDDRONE1), typeof(PLWDDroneInfo)));
+            // A ship's bridge has the startup switchboard (its first switch powers the ship's stations).
+            foreach (var ship in StartingShipClasses)
+                Switchboard((GameObject)Resources.Load("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(ship.Key)));
+            // A turret shows its gunner the turret HUD.
+            foreach (var turret in Turrets)
+            {
+                var instance = ((GameObject)Resources.Load("NetworkPrefabs/Component_Prefabs/" + turret)).GetComponent<PLTurretInstance>();
+                instance.TurretHUD = Child(instance.gameObject, "TurretHUD", typeof(PLTurretHUD)).GetComponent<PLTurretHUD>();
+            }
+        }
+
+        // The academy's spawn points of the drones its weapons and science tests fight.
+        static void BuildAcademyCombat(PLAcademy academy)
+        {
+            academy.DroneSpawnTransforms = Placeholders.Many<Transform>(3, "DroneSpawn", academy);
+            academy.ScienceDroneSpawnTransforms = Placeholders.Many<Transform>(3, "ScienceDroneSpawn", academy);
+            Switchboard(academy.Ship.gameObject);
+            // The main turret's station stands apart from the pilot's seat.
+            academy.Ship.WeaponsSystem.MainTurretStationTransform.localPosition = new Vector3(0f, 0f, 20f);
+        }
+
+        // A drone: a ship without crew or interior, its exterior the flying body it steers by its flight AI.
+        static PLShipInfoBase Drone(GameObject go)
+        {
+            var ship = go.GetComponent<PLShipInfoBase>();
+            ship.ShipRoot = go;
+            Add(ship.Exterior, typeof(Rigidbody), typeof(PLShipControl));
+            ship.MyShipControl = ship.Exterior.GetComponent<PLShipControl>();
+            ship.MyShipControl.ShipInfo = ship;
+            Drawn(ship.Shield);
+            Add(go, typeof(PLFlightAI));
+            ship.MyFlightAI = go.GetComponent<PLFlightAI>();
+            ship.MyFlightAI.MyShipInfo = ship;
+            ship.EngineeringSystem = DroneSystem<PLEngineeringSystem>(ship);
+            ship.WeaponsSystem = DroneSystem<PLWeaponsSystem>(ship);
+            ship.ComputerSystem = DroneSystem<PLComputerSystem>(ship);
+            ship.LifeSupportSystem = DroneSystem<PLLifeSupportSystem>(ship);
+            ship.PilotingSystem = DroneSystem<PLPilotingSystem>(ship);
+            return ship;
+        }
+    
+        // One of a drone's systems, a part of it.
+        static T DroneSystem<T>(PLShipInfoBase ship) where T : PLMainSystem
+        {
+            var system = Child(ship.gameObject, typeof(T).Name, typeof(T)).GetComponent<T>();
+            system.MyShipInfo = ship;
+            return system;
+        }
+
+        static void Switchboard(GameObject ship) =>
+            ship.GetComponent<PLShipInfo>().StartupSwitchBoard = Child(ship, "StartupSwitchBoard", typeof(PLStartupSwitchBoard)).GetComponent<PLStartupSwitchBoard>();
+    }
+}

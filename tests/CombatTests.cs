@@ -1,0 +1,112 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.StandIn;
+using Xunit;
+using static Tests.Game;
+using static Tests.MainMenuUser;
+
+namespace Tests
+{
+    public class CombatTests
+    {
+        static void P(string s) => Console.WriteLine("@@ " + s);
+
+        // Combat training started from the main menu, with a keyboard to play it.
+        static Keyboard StartCombatTraining()
+        {
+            BootReturning();
+            var keyboard = new Keyboard();
+            InputState.AddDevice(keyboard);
+            PLUIMainMenu.Instance.ClickCombatTraining();
+            Until(() => PLNetworkManager.Instance.MyLocalPawn != null && !PLLoader.Instance.IsWaitingOnNetwork, "combat training's start");
+            return keyboard;
+        }
+
+        // The crewman walks to the training ship's main turret station.
+        static void WalkToMainTurret()
+        {
+            PLNetworkManager.Instance.MyLocalPawn.transform.position = PLAcademy.Instance.Ship.WeaponsSystem.MainTurretStationTransform.position;
+            Frames(2);
+        }
+
+        // He presses the activate key there (PLWeaponsSystem.Update claims the station's turret).
+        static void PressActivate(Keyboard keyboard)
+        {
+            InputState.Press(keyboard[Key.E]);
+            Frames(1);
+            InputState.Release(keyboard[Key.E]);
+            Frames(2);
+        }
+
+        // Combat training's gunner: the crewman has taken the main turret and the training drone is out.
+        static PLShipInfoBase TrainingDrone()
+        {
+            var keyboard = StartCombatTraining();
+            WalkToMainTurret();
+            PressActivate(keyboard);
+            Until(() => PLAcademy.Instance.WeapTestDroneSpawn != null, "the training drone");
+            return PLAcademy.Instance.WeapTestDroneSpawn;
+        }
+
+        // A hit as a turret reports it to everyone (PLTurret's ClientShipTakeDamage RPC): energy damage from the attacker's turret.
+        static void Hit(PLShipInfoBase target, float damage, PLShipInfoBase attacker, int turretID = 0) =>
+            PLServer.Instance.photonView.RPC("ClientShipTakeDamage", PhotonTargets.All, target.ShipID, damage, false, (int)EDamageType.E_BEAM, 0.5f, -1, attacker.ShipID, turretID);
+
+        [Fact]
+        public void TakingTheMainTurretInCombatTrainingSpawnsAnEnemyDrone()
+        {
+            var keyboard = StartCombatTraining();
+            var ship = PLAcademy.Instance.Ship;
+            WalkToMainTurret();
+            Assert.Equal("use <Main Turret>", ship.WeaponsSystem.TurretActivateStringToDraw);
+            Assert.True(PLAcademy.Instance.WeapTestDroneSpawn == null);
+
+            PressActivate(keyboard);
+            Assert.Equal(PLNetworkManager.Instance.LocalPlayer.GetPlayerID(), ship.GetCurrentTurretControllerPlayerID(0));
+            Assert.Equal("Turret", PLCameraSystem.Instance.GetModeString());
+            Until(() => PLAcademy.Instance.WeapTestDroneSpawn != null, "the training drone");
+            var drone = Assert.IsType<PLWDDroneInfo>(PLAcademy.Instance.WeapTestDroneSpawn);
+            Assert.Equal(1, drone.TeamID);
+            Assert.Same(drone, PLEncounterManager.Instance.GetShipFromID(drone.ShipID));
+            Assert.True(drone.MyStats.HullCurrent > 0 && drone.MyStats.ShieldsCurrent > 0);
+        }
+
+        [Fact]
+        public void ATurretHitWearsDownTheShieldsFirstThenTheHull()
+        {
+            var drone = TrainingDrone();
+            var ship = PLAcademy.Instance.Ship;
+            float hull = drone.MyStats.HullMax, shields = drone.MyStats.ShieldsCurrent;
+
+            // The shields take a light hit whole; the drone now counts the training ship as hostile.
+            Hit(drone, 50, ship);
+            Assert.True(drone.MyStats.ShieldsCurrent < shields);
+            Assert.Equal(hull, drone.MyStats.HullCurrent);
+            Assert.Contains(ship.ShipID, drone.HostileShips);
+            // A heavy one breaks through them into the hull; with the shields down the next hits the hull alone.
+            Hit(drone, 400, ship);
+            Assert.Equal(0, drone.MyStats.ShieldsCurrent);
+            var damaged = drone.MyStats.HullCurrent;
+            Assert.True(damaged < hull);
+            Hit(drone, 50, ship);
+            Assert.True(drone.MyStats.HullCurrent < damaged);
+            Frames(5);
+            Assert.True(drone != null);
+        }
+
+        [Fact]
+        public void ADestroyedDroneCountsForTheWeaponsTestAndTheNextOneComesOut()
+        {
+            var drone = TrainingDrone();
+            Hit(drone, 5000, PLAcademy.Instance.Ship);
+            Frames(2);
+            Assert.True(drone == null);
+            Assert.Equal(1, PLAcademy.Instance.DronesKilledCount);
+            Assert.Equal(1, (int)PLNetworkManager.Instance.NumEnemiesDestroyed);
+            Until(() => PLAcademy.Instance.WeapTestDroneSpawn != null, "the next drone");
+            Assert.NotSame(drone, PLAcademy.Instance.WeapTestDroneSpawn);
+        }
+    }
+}
