@@ -20,9 +20,14 @@ namespace Player
             ResourceRegistry.Register("AbyssHullHit", Prefab("AbyssHullHit"));
             // The security drone (E_WDDRONE1) the academy's weapons test and the sectors' drone patrols spawn.
             Drone(NetworkPrefab("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(EShipType.E_WDDRONE1), typeof(PLWDDroneInfo)));
-            // A ship's bridge has the startup switchboard (its first switch powers the ship's stations).
-            foreach (var ship in StartingShipClasses)
-                Switchboard((GameObject)Resources.Load("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(ship.Key)));
+            // A crew's ship is the root of its prefab (destroyed, it is removed from the network whole), and its bridge
+            // has the startup switchboard (its first switch powers the ship's stations).
+            foreach (var type in StartingShipClasses.Keys)
+            {
+                var ship = (GameObject)Resources.Load("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(type));
+                ship.GetComponent<PLShipInfo>().ShipRoot = ship;
+                Switchboard(ship);
+            }
             // A turret shows its gunner the turret HUD.
             foreach (var turret in Turrets)
             {

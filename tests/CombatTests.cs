@@ -108,5 +108,41 @@ namespace Tests
             Until(() => PLAcademy.Instance.WeapTestDroneSpawn != null, "the next drone");
             Assert.NotSame(drone, PLAcademy.Instance.WeapTestDroneSpawn);
         }
+    
+        // Runs frames until done holds, for at most 10 s of real time: the server clock of an offline game is the
+        // machine's (PLServer.GetEstimatedServerMs), and the game-over check waits for 4 s of it.
+        static void UntilRealTime(Func<bool> done, string what)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && watch.Elapsed.TotalSeconds < 10)
+            {
+                Frames(1);
+                System.Threading.Thread.Sleep(5);
+            }
+            Assert.True(done(), "waited in vain for " + what);
+        }
+
+        [Fact]
+        public void ThePlayersShipDestroyedEndsTheRunWithTheCrewPerished()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            var ship = PLEncounterManager.Instance.PlayerShip;
+            Frames(500);   // the crew has been playing for a while
+
+            Hit(ship, 100000, ship, -1);
+            Frames(2);
+            Assert.True(ship == null);
+            Assert.True(PLEncounterManager.Instance.PlayerShip == null);
+            Assert.True(PLNetworkManager.Instance.MyLocalPawn == null);
+            UntilRealTime(() => Top is PLGameOverScreen, "the game over screen");
+            Assert.True(PLServer.Instance.PlayerShipIsDestroyed);
+            Until(() => Texts().Contains("Your Crew Has Perished!"), "the game over screen's title");
+            Assert.Equal(new[] { "Retry", "Load", "Leave" }, Labels());
+
+            Click("Leave");
+            Until(Player.Program.MainMenuOpen, "the main menu");
+            Assert.Null(PhotonNetwork.room);
+        }
     }
 }

@@ -48,7 +48,7 @@ namespace Tests
         }
 
         // A new crew of the Intrepid named ship, started from the new-crew menu, with the player as its captain.
-        static void StartNewCrew(string ship)
+        internal static void StartNewCrew(string ship)
         {
             var menu = OpenNewCrewMenu();
             menu.ChooseShip(0);
