@@ -27,6 +27,10 @@ namespace Player
                 var ship = (GameObject)Resources.Load("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(type));
                 ship.GetComponent<PLShipInfo>().ShipRoot = ship;
                 Switchboard(ship);
+                // Its atrium, in a room of its own, respawns the crew who died.
+                var atrium = Child(ship, "Atrium", typeof(PLAtrium));
+                atrium.transform.localPosition = new Vector3(0f, 0f, -10f);
+                atrium.GetComponent<PLAtrium>().MyShipInfo = ship.GetComponent<PLShipInfo>();
             }
             // A turret shows its gunner the turret HUD.
             foreach (var turret in Turrets)

@@ -144,5 +144,36 @@ namespace Tests
             Until(Player.Program.MainMenuOpen, "the main menu");
             Assert.Null(PhotonNetwork.room);
         }
+    
+        [Fact]
+        public void APawnHitByAWeaponDiesAndRespawnsAtItsShipsAtrium()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            var ship = PLEncounterManager.Instance.PlayerShip;
+            var pawn = PLNetworkManager.Instance.MyLocalPawn;
+            Frames(100);
+
+            // A weapon's hit as it reaches the pawn (its TakeDamage RPC, as the pawn items send it).
+            pawn.photonView.RPC("TakeDamage", PhotonTargets.All, 30f, true, -1);
+            Assert.True(pawn.Health < pawn.MaxHealth);
+            Assert.False(pawn.IsDead);
+            pawn.photonView.RPC("TakeDamage", PhotonTargets.All, 300f, true, -1);
+            Frames(2);
+            Assert.True(pawn.IsDead);
+            Assert.IsType<PLPlayerDiedMenu>(Top);
+            Until(() => Texts().Any(t => t.StartsWith("Respawning in")), "the respawn countdown");
+
+            // The atrium brings the crewman back aboard after its processing time (30 s).
+            Frames(1000);
+            Until(() => PLNetworkManager.Instance.MyLocalPawn != null, "the respawned pawn");
+            var respawned = PLNetworkManager.Instance.MyLocalPawn;
+            Assert.False(respawned.IsDead);
+            Assert.Equal(respawned.MaxHealth, respawned.Health);
+            Assert.Same(ship, respawned.CurrentShip);
+            Assert.Equal(ship.MyAtrium.transform.position, respawned.transform.position);
+            Frames(2);
+            Assert.Null(Top);
+        }
     }
 }
