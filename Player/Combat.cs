@@ -18,6 +18,14 @@ namespace Player
             global.ShipExplosions = Enumerable.Range(0, ShipExplosions).Select(i => Prefab("ShipExplosion" + i)).ToArray();
             ResourceRegistry.Register("HullHit", Prefab("HullHit"));
             ResourceRegistry.Register("AbyssHullHit", Prefab("AbyssHullHit"));
+            // The probe a powered ship's sensor dish fires now and then, unmanned.
+            ResourceRegistry.Register("Probe", Prefab("Probe", typeof(PLProbeInstance)));
+            // A ship's screens (the training ship's startup screen) draw into an NGUI root the game instantiates once per
+            // screen hub: its camera and top panel.
+            var root = global.UIRootPrefab;
+            Add(root, typeof(UIRoot));
+            Child(root, "Camera", typeof(Camera), typeof(UICamera));
+            Child(root, "Panel", typeof(UIPanel));
             // The security drone (E_WDDRONE1) the academy's weapons test and the sectors' drone patrols spawn.
             Drone(NetworkPrefab("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(EShipType.E_WDDRONE1), typeof(PLWDDroneInfo)));
             // A crew's ship is the root of its prefab (destroyed, it is removed from the network whole), and its bridge
@@ -46,6 +54,10 @@ namespace Player
             academy.DroneSpawnTransforms = Placeholders.Many<Transform>(3, "DroneSpawn", academy);
             academy.ScienceDroneSpawnTransforms = Placeholders.Many<Transform>(3, "ScienceDroneSpawn", academy);
             Switchboard(academy.Ship.gameObject);
+            var ship = academy.Ship;
+            ship.MyScreenBase = Placeholders.Part("ScreenHub", ship.transform).AddComponent<PLScreenHubBase>();
+            ship.MyScreenBase.OptionalShipInfo = ship;
+            ((PLUIScreen)Drawn(Child(ship.gameObject, "PLStartupScreen", typeof(PLStartupScreen))).GetComponent<PLStartupScreen>()).MyScreenHubBase = ship.MyScreenBase;
             // The main turret's station stands apart from the pilot's seat.
             academy.Ship.WeaponsSystem.MainTurretStationTransform.localPosition = new Vector3(0f, 0f, 20f);
         }

@@ -46,7 +46,7 @@ namespace Tests
             var keyboard = StartCombatTraining();
             WalkToMainTurret();
             PressActivate(keyboard);
-            Until(() => PLAcademy.Instance.WeapTestDroneSpawn != null, "the training drone");
+            Until(() => PLAcademy.Instance.WeapTestDroneSpawn != null && PLAcademy.Instance.WeapTestDroneSpawn.ShieldIsActive, "the training drone, shields up");
             return PLAcademy.Instance.WeapTestDroneSpawn;
         }
 
@@ -174,6 +174,26 @@ namespace Tests
             Assert.Equal(ship.MyAtrium.transform.position, respawned.transform.position);
             Frames(2);
             Assert.Null(Top);
+        }
+    
+        [Fact]
+        public void TheGunnerFiresTheChargedMainTurret()
+        {
+            TrainingDrone();
+            var ship = PLAcademy.Instance.Ship;
+            var turret = (PLMegaTurret)ship.MyStats.GetMainTurret();
+            // The started-up ship powers the turret, which charges up.
+            Assert.True(ship.StartupStepIndex >= 1);
+            Until(() => turret.ChargeAmount >= 1f, "the main turret charged");
+            Assert.Equal(0, turret.Heat);
+
+            // Holding the fire button spends the charge on a shot the turret charges up (on the server clock) and fires.
+            InputState.PressMouse(0);
+            Until(() => turret.IsCharging, "the main turret's shot charging");
+            Assert.True(turret.ChargeAmount < 1f);
+            InputState.ReleaseMouse(0);
+            UntilRealTime(() => !turret.IsCharging, "the shot");
+            Assert.True(turret.Heat > 0);
         }
     }
 }
