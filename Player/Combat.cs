@@ -18,6 +18,8 @@ namespace Player
             global.ShipExplosions = Enumerable.Range(0, ShipExplosions).Select(i => Prefab("ShipExplosion" + i)).ToArray();
             ResourceRegistry.Register("HullHit", Prefab("HullHit"));
             ResourceRegistry.Register("AbyssHullHit", Prefab("AbyssHullHit"));
+            // The scrap a destroyed ship leaves in space, for a ship to fly by and collect.
+            Add(global.ScrapPrefab, typeof(Rigidbody), typeof(PLSpaceScrap));
             // The probe a powered ship's sensor dish fires now and then, unmanned.
             ResourceRegistry.Register("Probe", Prefab("Probe", typeof(PLProbeInstance)));
             // A ship's screens (the training ship's startup screen) draw into an NGUI root the game instantiates once per

@@ -195,5 +195,30 @@ namespace Tests
             UntilRealTime(() => !turret.IsCharging, "the shot");
             Assert.True(turret.Heat > 0);
         }
+    
+        [Fact]
+        public void ADestroyedEnemyLeavesScrapThatTheShipCollectsIntoItsCargo()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            var ship = PLEncounterManager.Instance.PlayerShip;
+            // A drone in the sector, as an encounter spawns one (away from the crew's ship).
+            var drone = PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE1, null);
+            Frames(10);
+            Assert.Empty(ship.MyStats.GetCargo());
+
+            Hit(drone, 5000, ship);
+            Frames(2);
+            Assert.True(drone == null);
+            var scrap = UnityEngine.Object.FindObjectsOfType<PLSpaceScrap>();
+            Assert.InRange(scrap.Length, 2, 5);
+            Assert.DoesNotContain(scrap, s => s.Collected);
+
+            // The pilot flies to it: the scrap is collected into the cargo hold.
+            ship.Exterior.transform.position = scrap[0].transform.position;
+            Frames(5);
+            Assert.All(scrap, s => Assert.True(s.Collected));
+            Assert.Equal(scrap.Length, ship.MyStats.GetCargo().Count);
+        }
     }
 }
