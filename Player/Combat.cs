@@ -37,6 +37,7 @@ namespace Player
                 var ship = (GameObject)Resources.Load("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(type));
                 ship.GetComponent<PLShipInfo>().ShipRoot = ship;
                 Switchboard(ship);
+                MainTurretStation(ship.GetComponent<PLShipInfo>());
                 // Its atrium, in a room of its own, respawns the crew who died.
                 var atrium = Child(ship, "Atrium", typeof(PLAtrium));
                 atrium.transform.localPosition = new Vector3(0f, 0f, -10f);
@@ -60,8 +61,7 @@ namespace Player
             ship.MyScreenBase = Placeholders.Part("ScreenHub", ship.transform).AddComponent<PLScreenHubBase>();
             ship.MyScreenBase.OptionalShipInfo = ship;
             ((PLUIScreen)Drawn(Child(ship.gameObject, "PLStartupScreen", typeof(PLStartupScreen))).GetComponent<PLStartupScreen>()).MyScreenHubBase = ship.MyScreenBase;
-            // The main turret's station stands apart from the pilot's seat.
-            academy.Ship.WeaponsSystem.MainTurretStationTransform.localPosition = new Vector3(0f, 0f, 20f);
+            MainTurretStation(ship);
         }
 
         // A drone: a ship without crew or interior, its exterior the flying body it steers by its flight AI.
@@ -91,6 +91,9 @@ namespace Player
             system.MyShipInfo = ship;
             return system;
         }
+
+        // A ship's main turret station stands apart from the pilot's seat.
+        static void MainTurretStation(PLShipInfo ship) => ship.WeaponsSystem.MainTurretStationTransform.localPosition = new Vector3(0f, 0f, 20f);
 
         static void Switchboard(GameObject ship) =>
             ship.GetComponent<PLShipInfo>().StartupSwitchBoard = Child(ship, "StartupSwitchBoard", typeof(PLStartupSwitchBoard)).GetComponent<PLStartupSwitchBoard>();

@@ -13,21 +13,29 @@ namespace Tests
     {
         static void P(string s) => Console.WriteLine("@@ " + s);
 
-        // Combat training started from the main menu, with a keyboard to play it.
+        // A keyboard to play with.
+        static Keyboard Keyboard()
+        {
+            var keyboard = new Keyboard();
+            InputState.AddDevice(keyboard);
+            return keyboard;
+        }
+
+        // Combat training started from the main menu.
         static Keyboard StartCombatTraining()
         {
             BootReturning();
-            var keyboard = new Keyboard();
-            InputState.AddDevice(keyboard);
+            var keyboard = Keyboard();
             PLUIMainMenu.Instance.ClickCombatTraining();
             Until(() => PLNetworkManager.Instance.MyLocalPawn != null && !PLLoader.Instance.IsWaitingOnNetwork, "combat training's start");
             return keyboard;
         }
 
-        // The crewman walks to the training ship's main turret station.
-        static void WalkToMainTurret()
+        // The crewman walks to the main turret station of his ship (in combat training, the training ship).
+        static void WalkToMainTurret(PLShipInfo ship = null)
         {
-            PLNetworkManager.Instance.MyLocalPawn.transform.position = PLAcademy.Instance.Ship.WeaponsSystem.MainTurretStationTransform.position;
+            ship = ship ?? PLAcademy.Instance.Ship;
+            PLNetworkManager.Instance.MyLocalPawn.transform.position = ship.WeaponsSystem.MainTurretStationTransform.position;
             Frames(2);
         }
 
@@ -219,6 +227,29 @@ namespace Tests
             Frames(5);
             Assert.All(scrap, s => Assert.True(s.Collected));
             Assert.Equal(scrap.Length, ship.MyStats.GetCargo().Count);
+        }
+    
+        [Fact]
+        public void ShootingAShipOfAFactionCostsTheCrewReputationWithItOnce()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            var keyboard = Keyboard();
+            var ship = PLEncounterManager.Instance.PlayerShip;
+            var drone = PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE1, null);
+            WalkToMainTurret(ship);
+            PressActivate(keyboard);
+            var turret = ship.MyStats.GetMainTurret();
+            Assert.True(turret.IsCurrentlyControlledByHuman());
+            int rep = PLServer.Instance.RepLevels[drone.FactionID];
+
+            // The gunner's hit costs a point of reputation with the drone's faction and makes the drone hostile.
+            Hit(drone, 10, ship, turret.TurretID);
+            Assert.Equal(rep - 1, (int)PLServer.Instance.RepLevels[drone.FactionID]);
+            Assert.Contains(ship.ShipID, drone.HostileShips);
+            // Hitting it again costs nothing more.
+            Hit(drone, 10, ship, turret.TurretID);
+            Assert.Equal(rep - 1, (int)PLServer.Instance.RepLevels[drone.FactionID]);
         }
     }
 }
