@@ -1,6 +1,7 @@
-// Ship combat: the enemy ships the game spawns (PLPersistantEncounterInstance.SpawnEnemyShip by their prefab names),
-// the turrets' parts a gunner works through, and the academy's drone spawn points (combat training spawns a drone
-// there once the player takes the main turret).
+// Ship combat: the enemy drone the game spawns (PLPersistantEncounterInstance.SpawnEnemyShip by its prefab name), what a
+// destroyed ship leaves (explosion, scrap), the parts of a crew's ship that fighting works through (startup switchboard,
+// main turret station, atrium, the turrets' HUD) and combat training's: the drone spawn points (a drone comes out once
+// the player takes the training ship's main turret) and the startup screen that powers the training ship.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -51,17 +52,19 @@ namespace Player
             }
         }
 
-        // The academy's spawn points of the drones its weapons and science tests fight.
+        // The academy's spawn points of the drones its weapons and science tests fight; its training ship's switchboard,
+        // main turret station and screen hub with the startup screen (which counts the ship's startup steps: with none
+        // done its reactor powers nothing).
         static void BuildAcademyCombat(PLAcademy academy)
         {
             academy.DroneSpawnTransforms = Placeholders.Many<Transform>(3, "DroneSpawn", academy);
             academy.ScienceDroneSpawnTransforms = Placeholders.Many<Transform>(3, "ScienceDroneSpawn", academy);
-            Switchboard(academy.Ship.gameObject);
             var ship = academy.Ship;
+            Switchboard(ship.gameObject);
+            MainTurretStation(ship);
             ship.MyScreenBase = Placeholders.Part("ScreenHub", ship.transform).AddComponent<PLScreenHubBase>();
             ship.MyScreenBase.OptionalShipInfo = ship;
             ((PLUIScreen)Drawn(Child(ship.gameObject, "PLStartupScreen", typeof(PLStartupScreen))).GetComponent<PLStartupScreen>()).MyScreenHubBase = ship.MyScreenBase;
-            MainTurretStation(ship);
         }
 
         // A drone: a ship without crew or interior, its exterior the flying body it steers by its flight AI.
@@ -83,7 +86,7 @@ namespace Player
             ship.PilotingSystem = DroneSystem<PLPilotingSystem>(ship);
             return ship;
         }
-    
+
         // One of a drone's systems, a part of it.
         static T DroneSystem<T>(PLShipInfoBase ship) where T : PLMainSystem
         {
@@ -95,6 +98,7 @@ namespace Player
         // A ship's main turret station stands apart from the pilot's seat.
         static void MainTurretStation(PLShipInfo ship) => ship.WeaponsSystem.MainTurretStationTransform.localPosition = new Vector3(0f, 0f, 20f);
 
+        // The startup switchboard on a ship's bridge.
         static void Switchboard(GameObject ship) =>
             ship.GetComponent<PLShipInfo>().StartupSwitchBoard = Child(ship, "StartupSwitchBoard", typeof(PLStartupSwitchBoard)).GetComponent<PLStartupSwitchBoard>();
     }

@@ -11,8 +11,6 @@ namespace Tests
 {
     public class CombatTests
     {
-        static void P(string s) => Console.WriteLine("@@ " + s);
-
         // A keyboard to play with.
         static Keyboard Keyboard()
         {
@@ -62,6 +60,19 @@ namespace Tests
         static void Hit(PLShipInfoBase target, float damage, PLShipInfoBase attacker, int turretID = 0) =>
             PLServer.Instance.photonView.RPC("ClientShipTakeDamage", PhotonTargets.All, target.ShipID, damage, false, (int)EDamageType.E_BEAM, 0.5f, -1, attacker.ShipID, turretID);
 
+        // Runs frames until done holds, for at most 20 s of real time: the server clock of an offline game is the
+        // machine's (PLServer.GetEstimatedServerMs), the game-over check waits for 4 s of it, a main turret shot charges for seconds of it.
+        static void UntilRealTime(Func<bool> done, string what)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && watch.Elapsed.TotalSeconds < 20)
+            {
+                Frames(1);
+                System.Threading.Thread.Sleep(5);
+            }
+            Assert.True(done(), "waited in vain for " + what);
+        }
+
         [Fact]
         public void TakingTheMainTurretInCombatTrainingSpawnsAnEnemyDrone()
         {
@@ -74,6 +85,11 @@ namespace Tests
             PressActivate(keyboard);
             Assert.Equal(PLNetworkManager.Instance.LocalPlayer.GetPlayerID(), ship.GetCurrentTurretControllerPlayerID(0));
             Assert.Equal("Turret", PLCameraSystem.Instance.GetModeString());
+            Frames(2);
+            // The gunner looks through the turret's camera at its HUD.
+            var hud = ship.MyStats.GetMainTurret().TurretInstance.TurretHUD;
+            Assert.True(hud.enabled);
+            Assert.Same(ship.MyStats.GetMainTurret(), hud.MyTurret);
             Until(() => PLAcademy.Instance.WeapTestDroneSpawn != null, "the training drone");
             var drone = Assert.IsType<PLWDDroneInfo>(PLAcademy.Instance.WeapTestDroneSpawn);
             Assert.Equal(1, drone.TeamID);
@@ -101,7 +117,7 @@ namespace Tests
             Hit(drone, 50, ship);
             Assert.True(drone.MyStats.HullCurrent < damaged);
             Frames(5);
-            Assert.True(drone != null);
+            Assert.True(drone != null);   // damaged, it flies on
         }
 
         [Fact]
@@ -115,19 +131,6 @@ namespace Tests
             Assert.Equal(1, (int)PLNetworkManager.Instance.NumEnemiesDestroyed);
             Until(() => PLAcademy.Instance.WeapTestDroneSpawn != null, "the next drone");
             Assert.NotSame(drone, PLAcademy.Instance.WeapTestDroneSpawn);
-        }
-    
-        // Runs frames until done holds, for at most 10 s of real time: the server clock of an offline game is the
-        // machine's (PLServer.GetEstimatedServerMs), and the game-over check waits for 4 s of it.
-        static void UntilRealTime(Func<bool> done, string what)
-        {
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (!done() && watch.Elapsed.TotalSeconds < 10)
-            {
-                Frames(1);
-                System.Threading.Thread.Sleep(5);
-            }
-            Assert.True(done(), "waited in vain for " + what);
         }
 
         [Fact]
@@ -152,7 +155,7 @@ namespace Tests
             Until(Player.Program.MainMenuOpen, "the main menu");
             Assert.Null(PhotonNetwork.room);
         }
-    
+
         [Fact]
         public void APawnHitByAWeaponDiesAndRespawnsAtItsShipsAtrium()
         {
@@ -183,7 +186,7 @@ namespace Tests
             Frames(2);
             Assert.Null(Top);
         }
-    
+
         [Fact]
         public void TheGunnerFiresTheChargedMainTurret()
         {
@@ -203,7 +206,7 @@ namespace Tests
             UntilRealTime(() => !turret.IsCharging, "the shot");
             Assert.True(turret.Heat > 0);
         }
-    
+
         [Fact]
         public void ADestroyedEnemyLeavesScrapThatTheShipCollectsIntoItsCargo()
         {
@@ -228,7 +231,7 @@ namespace Tests
             Assert.All(scrap, s => Assert.True(s.Collected));
             Assert.Equal(scrap.Length, ship.MyStats.GetCargo().Count);
         }
-    
+
         [Fact]
         public void ShootingAShipOfAFactionCostsTheCrewReputationWithItOnce()
         {
@@ -250,6 +253,19 @@ namespace Tests
             // Hitting it again costs nothing more.
             Hit(drone, 10, ship, turret.TurretID);
             Assert.Equal(rep - 1, (int)PLServer.Instance.RepLevels[drone.FactionID]);
+        }
+
+        [Fact]
+        public void TheTrainingShipIsNeverDestroyedItsHullIsRestored()
+        {
+            var drone = TrainingDrone();
+            var ship = PLAcademy.Instance.Ship;
+            Hit(ship, 100000, drone);
+            Frames(2);
+            Assert.True(ship != null);
+            Assert.False(ship.HasBeenDestroyed);
+            Assert.Equal(ship.MyStats.HullMax, ship.MyHull.Current);
+            Assert.Same(ship, PLEncounterManager.Instance.PlayerShip);
         }
     }
 }
