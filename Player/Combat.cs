@@ -1,0 +1,105 @@
+// Ship combat: the enemy drone the game spawns (PLPersistantEncounterInstance.SpawnEnemyShip by its prefab name), what a
+// destroyed ship leaves (explosion, scrap), the parts of a crew's ship that fighting works through (startup switchboard,
+// main turret station, atrium, the turrets' HUD) and combat training's: the drone spawn points (a drone comes out once
+// the player takes the training ship's main turret) and the startup screen that powers the training ship.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+namespace Player
+{
+    public static partial class Scenes
+    {
+        // The number of ship explosions (PLShipInfoBase.ShipExplosionID runs up to the abyss boss's, 20).
+        const int ShipExplosions = 21;
+
+        static void BuildCombat(PLGlobal global)
+        {
+            // A destroyed ship's explosion, and the hull hits it throws around.
+            global.ShipExplosions = Enumerable.Range(0, ShipExplosions).Select(i => Prefab("ShipExplosion" + i)).ToArray();
+            ResourceRegistry.Register("HullHit", Prefab("HullHit"));
+            ResourceRegistry.Register("AbyssHullHit", Prefab("AbyssHullHit"));
+            // The scrap a destroyed ship leaves in space, for a ship to fly by and collect.
+            Add(global.ScrapPrefab, typeof(Rigidbody), typeof(PLSpaceScrap));
+            // The probe a powered ship's sensor dish fires now and then, unmanned.
+            ResourceRegistry.Register("Probe", Prefab("Probe", typeof(PLProbeInstance)));
+            // A ship's screens (the training ship's startup screen) draw into an NGUI root the game instantiates once per
+            // screen hub: its camera and top panel.
+            var root = global.UIRootPrefab;
+            Add(root, typeof(UIRoot));
+            Child(root, "Camera", typeof(Camera), typeof(UICamera));
+            Child(root, "Panel", typeof(UIPanel));
+            // The security drone (E_WDDRONE1) the academy's weapons test and the sectors' drone patrols spawn.
+            Drone(NetworkPrefab("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(EShipType.E_WDDRONE1), typeof(PLWDDroneInfo)));
+            // A crew's ship is the root of its prefab (destroyed, it is removed from the network whole), and its bridge
+            // has the startup switchboard (its first switch powers the ship's stations).
+            foreach (var type in StartingShipClasses.Keys)
+            {
+                var ship = (GameObject)Resources.Load("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(type));
+                ship.GetComponent<PLShipInfo>().ShipRoot = ship;
+                Switchboard(ship);
+                MainTurretStation(ship.GetComponent<PLShipInfo>());
+                // Its atrium, in a room of its own, respawns the crew who died.
+                var atrium = Child(ship, "Atrium", typeof(PLAtrium));
+                atrium.transform.localPosition = new Vector3(0f, 0f, -10f);
+                atrium.GetComponent<PLAtrium>().MyShipInfo = ship.GetComponent<PLShipInfo>();
+            }
+            // A turret shows its gunner the turret HUD.
+            foreach (var turret in Turrets)
+            {
+                var instance = ((GameObject)Resources.Load("NetworkPrefabs/Component_Prefabs/" + turret)).GetComponent<PLTurretInstance>();
+                instance.TurretHUD = Child(instance.gameObject, "TurretHUD", typeof(PLTurretHUD)).GetComponent<PLTurretHUD>();
+            }
+        }
+
+        // The academy's spawn points of the drones its weapons and science tests fight; its training ship's switchboard,
+        // main turret station and screen hub with the startup screen (which counts the ship's startup steps: with none
+        // done its reactor powers nothing).
+        static void BuildAcademyCombat(PLAcademy academy)
+        {
+            academy.DroneSpawnTransforms = Placeholders.Many<Transform>(3, "DroneSpawn", academy);
+            academy.ScienceDroneSpawnTransforms = Placeholders.Many<Transform>(3, "ScienceDroneSpawn", academy);
+            var ship = academy.Ship;
+            Switchboard(ship.gameObject);
+            MainTurretStation(ship);
+            ship.MyScreenBase = Placeholders.Part("ScreenHub", ship.transform).AddComponent<PLScreenHubBase>();
+            ship.MyScreenBase.OptionalShipInfo = ship;
+            ((PLUIScreen)Drawn(Child(ship.gameObject, "PLStartupScreen", typeof(PLStartupScreen))).GetComponent<PLStartupScreen>()).MyScreenHubBase = ship.MyScreenBase;
+        }
+
+        // A drone: a ship without crew or interior, its exterior the flying body it steers by its flight AI.
+        static PLShipInfoBase Drone(GameObject go)
+        {
+            var ship = go.GetComponent<PLShipInfoBase>();
+            ship.ShipRoot = go;
+            Add(ship.Exterior, typeof(Rigidbody), typeof(PLShipControl));
+            ship.MyShipControl = ship.Exterior.GetComponent<PLShipControl>();
+            ship.MyShipControl.ShipInfo = ship;
+            Drawn(ship.Shield);
+            Add(go, typeof(PLFlightAI));
+            ship.MyFlightAI = go.GetComponent<PLFlightAI>();
+            ship.MyFlightAI.MyShipInfo = ship;
+            ship.EngineeringSystem = DroneSystem<PLEngineeringSystem>(ship);
+            ship.WeaponsSystem = DroneSystem<PLWeaponsSystem>(ship);
+            ship.ComputerSystem = DroneSystem<PLComputerSystem>(ship);
+            ship.LifeSupportSystem = DroneSystem<PLLifeSupportSystem>(ship);
+            ship.PilotingSystem = DroneSystem<PLPilotingSystem>(ship);
+            return ship;
+        }
+
+        // One of a drone's systems, a part of it.
+        static T DroneSystem<T>(PLShipInfoBase ship) where T : PLMainSystem
+        {
+            var system = Child(ship.gameObject, typeof(T).Name, typeof(T)).GetComponent<T>();
+            system.MyShipInfo = ship;
+            return system;
+        }
+
+        // A ship's main turret station stands apart from the pilot's seat.
+        static void MainTurretStation(PLShipInfo ship) => ship.WeaponsSystem.MainTurretStationTransform.localPosition = new Vector3(0f, 0f, 20f);
+
+        // The startup switchboard on a ship's bridge.
+        static void Switchboard(GameObject ship) =>
+            ship.GetComponent<PLShipInfo>().StartupSwitchBoard = Child(ship, "StartupSwitchBoard", typeof(PLStartupSwitchBoard)).GetComponent<PLStartupSwitchBoard>();
+    }
+}

@@ -1,0 +1,271 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.StandIn;
+using Xunit;
+using static Tests.Game;
+using static Tests.MainMenuUser;
+
+namespace Tests
+{
+    public class CombatTests
+    {
+        // A keyboard to play with.
+        static Keyboard Keyboard()
+        {
+            var keyboard = new Keyboard();
+            InputState.AddDevice(keyboard);
+            return keyboard;
+        }
+
+        // Combat training started from the main menu.
+        static Keyboard StartCombatTraining()
+        {
+            BootReturning();
+            var keyboard = Keyboard();
+            PLUIMainMenu.Instance.ClickCombatTraining();
+            Until(() => PLNetworkManager.Instance.MyLocalPawn != null && !PLLoader.Instance.IsWaitingOnNetwork, "combat training's start");
+            return keyboard;
+        }
+
+        // The crewman walks to the main turret station of his ship (in combat training, the training ship).
+        static void WalkToMainTurret(PLShipInfo ship = null)
+        {
+            ship = ship ?? PLAcademy.Instance.Ship;
+            PLNetworkManager.Instance.MyLocalPawn.transform.position = ship.WeaponsSystem.MainTurretStationTransform.position;
+            Frames(2);
+        }
+
+        // He presses the activate key there (PLWeaponsSystem.Update claims the station's turret).
+        static void PressActivate(Keyboard keyboard)
+        {
+            InputState.Press(keyboard[Key.E]);
+            Frames(1);
+            InputState.Release(keyboard[Key.E]);
+            Frames(2);
+        }
+
+        // Combat training's gunner: the crewman has taken the main turret and the training drone is out.
+        static PLShipInfoBase TrainingDrone()
+        {
+            var keyboard = StartCombatTraining();
+            WalkToMainTurret();
+            PressActivate(keyboard);
+            Until(() => PLAcademy.Instance.WeapTestDroneSpawn != null && PLAcademy.Instance.WeapTestDroneSpawn.ShieldIsActive, "the training drone, shields up");
+            return PLAcademy.Instance.WeapTestDroneSpawn;
+        }
+
+        // A hit as a turret reports it to everyone (PLTurret's ClientShipTakeDamage RPC): energy damage from the attacker's turret.
+        static void Hit(PLShipInfoBase target, float damage, PLShipInfoBase attacker, int turretID = 0) =>
+            PLServer.Instance.photonView.RPC("ClientShipTakeDamage", PhotonTargets.All, target.ShipID, damage, false, (int)EDamageType.E_BEAM, 0.5f, -1, attacker.ShipID, turretID);
+
+        // Runs frames until done holds, for at most 20 s of real time: the server clock of an offline game is the
+        // machine's (PLServer.GetEstimatedServerMs), the game-over check waits for 4 s of it, a main turret shot charges for seconds of it.
+        static void UntilRealTime(Func<bool> done, string what)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && watch.Elapsed.TotalSeconds < 20)
+            {
+                Frames(1);
+                System.Threading.Thread.Sleep(5);
+            }
+            Assert.True(done(), "waited in vain for " + what);
+        }
+
+        [Fact]
+        public void TakingTheMainTurretInCombatTrainingSpawnsAnEnemyDrone()
+        {
+            var keyboard = StartCombatTraining();
+            var ship = PLAcademy.Instance.Ship;
+            WalkToMainTurret();
+            Assert.Equal("use <Main Turret>", ship.WeaponsSystem.TurretActivateStringToDraw);
+            Assert.True(PLAcademy.Instance.WeapTestDroneSpawn == null);
+
+            PressActivate(keyboard);
+            Assert.Equal(PLNetworkManager.Instance.LocalPlayer.GetPlayerID(), ship.GetCurrentTurretControllerPlayerID(0));
+            Assert.Equal("Turret", PLCameraSystem.Instance.GetModeString());
+            Frames(2);
+            // The gunner looks through the turret's camera at its HUD.
+            var hud = ship.MyStats.GetMainTurret().TurretInstance.TurretHUD;
+            Assert.True(hud.enabled);
+            Assert.Same(ship.MyStats.GetMainTurret(), hud.MyTurret);
+            Until(() => PLAcademy.Instance.WeapTestDroneSpawn != null, "the training drone");
+            var drone = Assert.IsType<PLWDDroneInfo>(PLAcademy.Instance.WeapTestDroneSpawn);
+            Assert.Equal(1, drone.TeamID);
+            Assert.Same(drone, PLEncounterManager.Instance.GetShipFromID(drone.ShipID));
+            Assert.True(drone.MyStats.HullCurrent > 0 && drone.MyStats.ShieldsCurrent > 0);
+        }
+
+        [Fact]
+        public void ATurretHitWearsDownTheShieldsFirstThenTheHull()
+        {
+            var drone = TrainingDrone();
+            var ship = PLAcademy.Instance.Ship;
+            float hull = drone.MyStats.HullMax, shields = drone.MyStats.ShieldsCurrent;
+
+            // The shields take a light hit whole; the drone now counts the training ship as hostile.
+            Hit(drone, 50, ship);
+            Assert.True(drone.MyStats.ShieldsCurrent < shields);
+            Assert.Equal(hull, drone.MyStats.HullCurrent);
+            Assert.Contains(ship.ShipID, drone.HostileShips);
+            // A heavy one breaks through them into the hull; with the shields down the next hits the hull alone.
+            Hit(drone, 400, ship);
+            Assert.Equal(0, drone.MyStats.ShieldsCurrent);
+            var damaged = drone.MyStats.HullCurrent;
+            Assert.True(damaged < hull);
+            Hit(drone, 50, ship);
+            Assert.True(drone.MyStats.HullCurrent < damaged);
+            Frames(5);
+            Assert.True(drone != null);   // damaged, it flies on
+        }
+
+        [Fact]
+        public void ADestroyedDroneCountsForTheWeaponsTestAndTheNextOneComesOut()
+        {
+            var drone = TrainingDrone();
+            Hit(drone, 5000, PLAcademy.Instance.Ship);
+            Frames(2);
+            Assert.True(drone == null);
+            Assert.Equal(1, PLAcademy.Instance.DronesKilledCount);
+            Assert.Equal(1, (int)PLNetworkManager.Instance.NumEnemiesDestroyed);
+            Until(() => PLAcademy.Instance.WeapTestDroneSpawn != null, "the next drone");
+            Assert.NotSame(drone, PLAcademy.Instance.WeapTestDroneSpawn);
+        }
+
+        [Fact]
+        public void ThePlayersShipDestroyedEndsTheRunWithTheCrewPerished()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            var ship = PLEncounterManager.Instance.PlayerShip;
+            Frames(500);   // the crew has been playing for a while
+
+            Hit(ship, 100000, ship, -1);
+            Frames(2);
+            Assert.True(ship == null);
+            Assert.True(PLEncounterManager.Instance.PlayerShip == null);
+            Assert.True(PLNetworkManager.Instance.MyLocalPawn == null);
+            UntilRealTime(() => Top is PLGameOverScreen, "the game over screen");
+            Assert.True(PLServer.Instance.PlayerShipIsDestroyed);
+            Until(() => Texts().Contains("Your Crew Has Perished!"), "the game over screen's title");
+            Assert.Equal(new[] { "Retry", "Load", "Leave" }, Labels());
+
+            Click("Leave");
+            Until(Player.Program.MainMenuOpen, "the main menu");
+            Assert.Null(PhotonNetwork.room);
+        }
+
+        [Fact]
+        public void APawnHitByAWeaponDiesAndRespawnsAtItsShipsAtrium()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            var ship = PLEncounterManager.Instance.PlayerShip;
+            var pawn = PLNetworkManager.Instance.MyLocalPawn;
+            Frames(100);
+
+            // A weapon's hit as it reaches the pawn (its TakeDamage RPC, as the pawn items send it).
+            pawn.photonView.RPC("TakeDamage", PhotonTargets.All, 30f, true, -1);
+            Assert.True(pawn.Health < pawn.MaxHealth);
+            Assert.False(pawn.IsDead);
+            pawn.photonView.RPC("TakeDamage", PhotonTargets.All, 300f, true, -1);
+            Frames(2);
+            Assert.True(pawn.IsDead);
+            Assert.IsType<PLPlayerDiedMenu>(Top);
+            Until(() => Texts().Any(t => t.StartsWith("Respawning in")), "the respawn countdown");
+
+            // The atrium brings the crewman back aboard after its processing time (30 s).
+            Frames(1000);
+            Until(() => PLNetworkManager.Instance.MyLocalPawn != null, "the respawned pawn");
+            var respawned = PLNetworkManager.Instance.MyLocalPawn;
+            Assert.False(respawned.IsDead);
+            Assert.Equal(respawned.MaxHealth, respawned.Health);
+            Assert.Same(ship, respawned.CurrentShip);
+            Assert.Equal(ship.MyAtrium.transform.position, respawned.transform.position);
+            Frames(2);
+            Assert.Null(Top);
+        }
+
+        [Fact]
+        public void TheGunnerFiresTheChargedMainTurret()
+        {
+            TrainingDrone();
+            var ship = PLAcademy.Instance.Ship;
+            var turret = (PLMegaTurret)ship.MyStats.GetMainTurret();
+            // The started-up ship powers the turret, which charges up.
+            Assert.True(ship.StartupStepIndex >= 1);
+            Until(() => turret.ChargeAmount >= 1f, "the main turret charged");
+            Assert.Equal(0, turret.Heat);
+
+            // Holding the fire button spends the charge on a shot the turret charges up (on the server clock) and fires.
+            InputState.PressMouse(0);
+            Until(() => turret.IsCharging, "the main turret's shot charging");
+            Assert.True(turret.ChargeAmount < 1f);
+            InputState.ReleaseMouse(0);
+            UntilRealTime(() => !turret.IsCharging, "the shot");
+            Assert.True(turret.Heat > 0);
+        }
+
+        [Fact]
+        public void ADestroyedEnemyLeavesScrapThatTheShipCollectsIntoItsCargo()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            var ship = PLEncounterManager.Instance.PlayerShip;
+            // A drone in the sector, as an encounter spawns one (away from the crew's ship).
+            var drone = PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE1, null);
+            Frames(10);
+            Assert.Empty(ship.MyStats.GetCargo());
+
+            Hit(drone, 5000, ship);
+            Frames(2);
+            Assert.True(drone == null);
+            var scrap = UnityEngine.Object.FindObjectsOfType<PLSpaceScrap>();
+            Assert.InRange(scrap.Length, 2, 5);
+            Assert.DoesNotContain(scrap, s => s.Collected);
+
+            // The pilot flies to it: the scrap is collected into the cargo hold.
+            ship.Exterior.transform.position = scrap[0].transform.position;
+            Frames(5);
+            Assert.All(scrap, s => Assert.True(s.Collected));
+            Assert.Equal(scrap.Length, ship.MyStats.GetCargo().Count);
+        }
+
+        [Fact]
+        public void ShootingAShipOfAFactionCostsTheCrewReputationWithItOnce()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            var keyboard = Keyboard();
+            var ship = PLEncounterManager.Instance.PlayerShip;
+            var drone = PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE1, null);
+            WalkToMainTurret(ship);
+            PressActivate(keyboard);
+            var turret = ship.MyStats.GetMainTurret();
+            Assert.True(turret.IsCurrentlyControlledByHuman());
+            int rep = PLServer.Instance.RepLevels[drone.FactionID];
+
+            // The gunner's hit costs a point of reputation with the drone's faction and makes the drone hostile.
+            Hit(drone, 10, ship, turret.TurretID);
+            Assert.Equal(rep - 1, (int)PLServer.Instance.RepLevels[drone.FactionID]);
+            Assert.Contains(ship.ShipID, drone.HostileShips);
+            // Hitting it again costs nothing more.
+            Hit(drone, 10, ship, turret.TurretID);
+            Assert.Equal(rep - 1, (int)PLServer.Instance.RepLevels[drone.FactionID]);
+        }
+
+        [Fact]
+        public void TheTrainingShipIsNeverDestroyedItsHullIsRestored()
+        {
+            var drone = TrainingDrone();
+            var ship = PLAcademy.Instance.Ship;
+            Hit(ship, 100000, drone);
+            Frames(2);
+            Assert.True(ship != null);
+            Assert.False(ship.HasBeenDestroyed);
+            Assert.Equal(ship.MyStats.HullMax, ship.MyHull.Current);
+            Assert.Same(ship, PLEncounterManager.Instance.PlayerShip);
+        }
+    }
+}
