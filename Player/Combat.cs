@@ -23,20 +23,12 @@ namespace Player
             Add(global.ScrapPrefab, typeof(Rigidbody), typeof(PLSpaceScrap));
             // The probe a powered ship's sensor dish fires now and then, unmanned.
             ResourceRegistry.Register("Probe", Prefab("Probe", typeof(PLProbeInstance)));
-            // A ship's screens (the training ship's startup screen) draw into an NGUI root the game instantiates once per
-            // screen hub: its camera and top panel.
-            var root = global.UIRootPrefab;
-            Add(root, typeof(UIRoot));
-            Child(root, "Camera", typeof(Camera), typeof(UICamera));
-            Child(root, "Panel", typeof(UIPanel));
             // The security drone (E_WDDRONE1) the academy's weapons test and the sectors' drone patrols spawn.
             Drone(NetworkPrefab("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(EShipType.E_WDDRONE1), typeof(PLWDDroneInfo)));
-            // A crew's ship is the root of its prefab (destroyed, it is removed from the network whole), and its bridge
-            // has the startup switchboard (its first switch powers the ship's stations).
+            // A crew's ship's bridge has the startup switchboard (its first switch powers the ship's stations).
             foreach (var type in StartingShipClasses.Keys)
             {
                 var ship = (GameObject)Resources.Load("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(type));
-                ship.GetComponent<PLShipInfo>().ShipRoot = ship;
                 Switchboard(ship);
                 MainTurretStation(ship.GetComponent<PLShipInfo>());
                 // Its atrium, in a room of its own, respawns the crew who died.
@@ -53,7 +45,7 @@ namespace Player
         }
 
         // The academy's spawn points of the drones its weapons and science tests fight; its training ship's switchboard,
-        // main turret station and screen hub with the startup screen (which counts the ship's startup steps: with none
+        // main turret station and the startup screen on its screen hub (which counts the ship's startup steps: with none
         // done its reactor powers nothing).
         static void BuildAcademyCombat(PLAcademy academy)
         {
@@ -62,37 +54,15 @@ namespace Player
             var ship = academy.Ship;
             Switchboard(ship.gameObject);
             MainTurretStation(ship);
-            ship.MyScreenBase = Placeholders.Part("ScreenHub", ship.transform).AddComponent<PLScreenHubBase>();
-            ship.MyScreenBase.OptionalShipInfo = ship;
             ((PLUIScreen)Drawn(Child(ship.gameObject, "PLStartupScreen", typeof(PLStartupScreen))).GetComponent<PLStartupScreen>()).MyScreenHubBase = ship.MyScreenBase;
         }
 
-        // A drone: a ship without crew or interior, its exterior the flying body it steers by its flight AI.
+        // A drone: a ship without crew or interior, a flying body of its own.
         static PLShipInfoBase Drone(GameObject go)
         {
             var ship = go.GetComponent<PLShipInfoBase>();
             ship.ShipRoot = go;
-            Add(ship.Exterior, typeof(Rigidbody), typeof(PLShipControl));
-            ship.MyShipControl = ship.Exterior.GetComponent<PLShipControl>();
-            ship.MyShipControl.ShipInfo = ship;
-            Drawn(ship.Shield);
-            Add(go, typeof(PLFlightAI));
-            ship.MyFlightAI = go.GetComponent<PLFlightAI>();
-            ship.MyFlightAI.MyShipInfo = ship;
-            ship.EngineeringSystem = DroneSystem<PLEngineeringSystem>(ship);
-            ship.WeaponsSystem = DroneSystem<PLWeaponsSystem>(ship);
-            ship.ComputerSystem = DroneSystem<PLComputerSystem>(ship);
-            ship.LifeSupportSystem = DroneSystem<PLLifeSupportSystem>(ship);
-            ship.PilotingSystem = DroneSystem<PLPilotingSystem>(ship);
-            return ship;
-        }
-
-        // One of a drone's systems, a part of it.
-        static T DroneSystem<T>(PLShipInfoBase ship) where T : PLMainSystem
-        {
-            var system = Child(ship.gameObject, typeof(T).Name, typeof(T)).GetComponent<T>();
-            system.MyShipInfo = ship;
-            return system;
+            return Flying(ship);
         }
 
         // A ship's main turret station stands apart from the pilot's seat.

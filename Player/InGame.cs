@@ -181,12 +181,7 @@ namespace Player
         // A ship with the parts the code works through; a scene ship's view has the scene view id it is given.
         static PLShipInfo Ship(GameObject go, int sceneViewID = 0)
         {
-            var ship = go.GetComponent<PLShipInfo>();
-            // The exterior is the flying body (rigidbody and controls), the shield bubble is drawn around it.
-            Add(ship.Exterior, typeof(Rigidbody), typeof(PLShipControl));
-            ship.MyShipControl = ship.Exterior.GetComponent<PLShipControl>();
-            ship.MyShipControl.ShipInfo = ship;
-            Drawn(ship.Shield);
+            var ship = (PLShipInfo)Flying(go.GetComponent<PLShipInfo>());
             // Its interior is a teleporter location of its own.
             Add(go, typeof(PLTeleportationLocationInstance));
             ship.MyTLI = go.GetComponent<PLTeleportationLocationInstance>();
@@ -194,23 +189,33 @@ namespace Player
             Teleporter(ship.MyTLI);
             // Where each class's pawn starts aboard.
             ship.Spawners = Placeholders.Many<GameObject>(Classes, "Spawner", ship);
-            // It flies itself by its flight AI when nobody pilots it.
-            Add(go, typeof(PLFlightAI));
-            ship.MyFlightAI = go.GetComponent<PLFlightAI>();
-            ship.MyFlightAI.MyShipInfo = ship;
-            // The ship's five systems (engineering, weapons, computer, life support, piloting) are parts of it.
-            ship.EngineeringSystem = System<PLEngineeringSystem>(ship);
-            ship.WeaponsSystem = System<PLWeaponsSystem>(ship);
-            ship.ComputerSystem = System<PLComputerSystem>(ship);
-            ship.LifeSupportSystem = System<PLLifeSupportSystem>(ship);
-            ship.PilotingSystem = System<PLPilotingSystem>(ship);
             ShipScreens(ship);
             if (sceneViewID != 0) go.GetComponent<PhotonView>().viewID = sceneViewID;
             return ship;
         }
 
+        // A ship (a crew's or a drone) as a flying body: the exterior (rigidbody and controls) with the shield bubble drawn
+        // around it, its flight AI that flies it when nobody pilots it, and its five systems (engineering, weapons,
+        // computer, life support, piloting) as parts of it.
+        static PLShipInfoBase Flying(PLShipInfoBase ship)
+        {
+            Add(ship.Exterior, typeof(Rigidbody), typeof(PLShipControl));
+            ship.MyShipControl = ship.Exterior.GetComponent<PLShipControl>();
+            ship.MyShipControl.ShipInfo = ship;
+            Drawn(ship.Shield);
+            Add(ship.gameObject, typeof(PLFlightAI));
+            ship.MyFlightAI = ship.GetComponent<PLFlightAI>();
+            ship.MyFlightAI.MyShipInfo = ship;
+            ship.EngineeringSystem = System<PLEngineeringSystem>(ship);
+            ship.WeaponsSystem = System<PLWeaponsSystem>(ship);
+            ship.ComputerSystem = System<PLComputerSystem>(ship);
+            ship.LifeSupportSystem = System<PLLifeSupportSystem>(ship);
+            ship.PilotingSystem = System<PLPilotingSystem>(ship);
+            return ship;
+        }
+
         // One of a ship's systems, a part of it.
-        static T System<T>(PLShipInfo ship) where T : PLMainSystem
+        static T System<T>(PLShipInfoBase ship) where T : PLMainSystem
         {
             var system = Child(ship.gameObject, typeof(T).Name, typeof(T)).GetComponent<T>();
             system.MyShipInfo = ship;
