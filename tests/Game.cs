@@ -10,11 +10,14 @@ namespace Tests
 {
     public static class Game
     {
-        // Clears the engine and the network state of a previous boot (its pending network events, a paused message
-        // queue, the offline room), writes the files prepare puts in the new data folder, boots to the main menu and
-        // returns the folder. With no files prepared this is a first launch.
+        // Ends a game the previous boot left running the way a player leaving it for the main menu does (the game then
+        // clears what it keeps across games, such as PLServer.GetCurrentSector's cached sector), clears the engine and
+        // the network state of a previous boot (its pending network events, a paused message queue, the offline room),
+        // writes the files prepare puts in the new data folder, boots to the main menu and returns the folder. With no
+        // files prepared this is a first launch.
         public static string Boot(Action<string> prepare = null)
         {
+            if (PLServer.Instance != null) PLNetworkManager.Instance.GameOver(true);
             PlayerLoop.Reset();
             PhotonNetwork.isMessageQueueRunning = true;
             while (PhotonNetwork.networkingPeer.DispatchIncomingCommands()) { }
