@@ -38,13 +38,7 @@ namespace Tests
         }
 
         // He presses the activate key there (PLWeaponsSystem.Update claims the station's turret).
-        static void PressActivate(Keyboard keyboard)
-        {
-            InputState.Press(keyboard[Key.E]);
-            Frames(1);
-            InputState.Release(keyboard[Key.E]);
-            Frames(2);
-        }
+        static void PressActivate(Keyboard keyboard) => Press(keyboard[Key.E]);
 
         // Combat training's gunner: the crewman has taken the main turret and the training drone is out.
         static PLShipInfoBase TrainingDrone()

@@ -13,15 +13,6 @@ namespace Tests
         static PLPlayer Me => PLNetworkManager.Instance.LocalPlayer;
         static PLTabMenu Tab => PLTabMenu.Instance;
 
-        // Presses and releases key.
-        static void Key(KeyCode key)
-        {
-            InputState.Press(key);
-            Frames(1);
-            InputState.Release(key);
-            Frames(2);
-        }
-
         // The captain of a new crew aboard.
         static void StartAsCaptain()
         {
@@ -32,7 +23,7 @@ namespace Tests
         // Tab (released) opens the tab menu.
         static void OpenTabMenu()
         {
-            Key(KeyCode.Tab);
+            Press(KeyCode.Tab);
             Assert.True(Tab.TabMenuActive);
         }
 
@@ -142,7 +133,7 @@ namespace Tests
             Frames(2);
             Assert.Equal(0, (int)Me.Talents[(int)ETalents.HEALTH_BOOST]);
             // (Offline, the game pauses while the tab menu is open.)
-            Key(KeyCode.Escape);
+            Press(KeyCode.Escape);
             LevelUp();
             OpenTabMenu();
             Tab.SetCrewPage(1);
@@ -168,7 +159,7 @@ namespace Tests
             StartAsCaptain();
             OpenTabMenu();
             CrewListButtons("Add SciBot").First().OnPointerClick(null);
-            Key(KeyCode.Escape);
+            Press(KeyCode.Escape);
             var bot = Assert.Single(PLServer.Instance.AllPlayers, p => p != null && p.IsBot);
             LevelUp();
             Assert.Equal(2, (int)bot.TalentPointsAvailable);
@@ -229,10 +220,10 @@ namespace Tests
             Assert.Equal(4, pistol.EquipID);
             Assert.NotNull(ItemRow(Tab.EquipmentGrid, "Phase Pistol"));
             // Out of the tab menu (escape), its key (5) puts it in hand.
-            Key(KeyCode.Escape);
+            Press(KeyCode.Escape);
             Assert.False(Tab.TabMenuActive);
             Assert.NotSame(pistol, Me.MyInventory.ActiveItem);
-            Key(KeyCode.Alpha5);
+            Press(KeyCode.Alpha5);
             Assert.Same(pistol, Me.MyInventory.ActiveItem);
         }
 
@@ -243,7 +234,7 @@ namespace Tests
             var pistol = StartingPistol();
             OpenTabMenu();
             CrewListButtons("Add SciBot").First().OnPointerClick(null);
-            Key(KeyCode.Escape);
+            Press(KeyCode.Escape);
             var bot = Assert.Single(PLServer.Instance.AllPlayers, p => p != null && p.IsBot);
             Frames(60);   // (a crewman receives items once he has been aboard a second)
             OpenTabMenu();

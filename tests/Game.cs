@@ -1,6 +1,8 @@
 // Test helper: boots the Player's game the way `build/play.sh` does, each time into a new data folder, and runs its frames.
 using System;
 using System.IO;
+using UnityEngine;
+using UnityEngine.InputSystem.Controls;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -42,6 +44,22 @@ namespace Tests
         {
             for (int i = 0; i < 1500 && !done(); i++) Frames(1);
             Assert.True(done(), "waited in vain for " + what);
+        }
+
+        // A key pressed for a frame and released (a legacy key code or a control of an input device).
+        public static void Press(KeyCode key)
+        {
+            InputState.Press(key);
+            Frames(1);
+            InputState.Release(key);
+            Frames(2);
+        }
+        public static void Press(ButtonControl key)
+        {
+            InputState.Press(key);
+            Frames(1);
+            InputState.Release(key);
+            Frames(2);
         }
 
         // Copies files of one data folder into another (replacing what is there).

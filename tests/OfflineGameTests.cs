@@ -59,7 +59,7 @@ namespace Tests
         }
 
         // The escape menu, as the pause key opens it (PLNetworkManager.Update).
-        static void OpenEscapeMenu()
+        internal static void OpenEscapeMenu()
         {
             Menu.AddActiveMenu(new PLPauseMenu());
             Frames(3);

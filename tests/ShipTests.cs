@@ -24,13 +24,6 @@ namespace Tests
             OfflineGameTests.StartNewCrew("Endeavour");
         }
 
-        // The escape menu, as the pause key opens it.
-        static void OpenEscapeMenu()
-        {
-            Menu.AddActiveMenu(new PLPauseMenu());
-            Frames(3);
-        }
-
         // The captain opens the tab menu (Tab key) on its ship page (the page's tab button).
         static void OpenShipPage()
         {
@@ -112,7 +105,7 @@ namespace Tests
         public void TheEscapeMenusShipComponentsButtonShowsTheShipsStatusAndComponents()
         {
             NewCrew();
-            OpenEscapeMenu();
+            OfflineGameTests.OpenEscapeMenu();
             PLUIEscapeMenu.Instance.OnClick_ShipComponents();
             Frames(3);
 
@@ -202,7 +195,7 @@ namespace Tests
         public void TheCaptainRenamesTheShipInTheGameSettings()
         {
             NewCrew();
-            OpenEscapeMenu();
+            OfflineGameTests.OpenEscapeMenu();
             PLUIEscapeMenu.Instance.OnClick_EditGameSettings();
             Frames(3);
             Assert.IsType<PLEditGameSettingsMenu>(Top);
@@ -341,7 +334,7 @@ namespace Tests
             Assert.Same(shield, Shield);
             Assert.Contains(shield, Stats.AllComponents);
             // Nor can the engineer rename the ship: the game settings only show him the galaxy's settings.
-            OpenEscapeMenu();
+            OfflineGameTests.OpenEscapeMenu();
             PLUIEscapeMenu.Instance.OnClick_EditGameSettings();
             Frames(3);
             Assert.IsType<PLViewGalaxySettingsMenu>(Top);

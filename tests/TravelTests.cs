@@ -56,15 +56,6 @@ namespace Tests
             Frames(1);
         }
 
-        // A key pressed and released.
-        static void Press(ButtonControl key)
-        {
-            InputState.Press(key);
-            Frames(1);
-            InputState.Release(key);
-            Frames(1);
-        }
-
         [Fact]
         public void TheStarmapKeyOpensTheStarmapWhereTheCaptainsRightClickPlotsACourse()
         {
