@@ -35,6 +35,7 @@ namespace Player
                 var atrium = Child(ship, "Atrium", typeof(PLAtrium));
                 atrium.transform.localPosition = new Vector3(0f, 0f, -10f);
                 atrium.GetComponent<PLAtrium>().MyShipInfo = ship.GetComponent<PLShipInfo>();
+                SystemTerminals(ship.GetComponent<PLShipInfo>());
             }
             // A turret shows its gunner the turret HUD.
             foreach (var turret in Turrets)
@@ -67,6 +68,20 @@ namespace Player
 
         // A ship's main turret station stands apart from the pilot's seat.
         static void MainTurretStation(PLShipInfo ship) => ship.WeaponsSystem.MainTurretStationTransform.localPosition = new Vector3(0f, 0f, 20f);
+
+        // A crew's ship's five systems each have a terminal aboard, in a row ahead of the crew's spawn, that a repair gun
+        // fixes (PLShipInfo's repairable system instances).
+        static void SystemTerminals(PLShipInfo ship)
+        {
+            var systems = new PLMainSystem[] { ship.EngineeringSystem, ship.WeaponsSystem, ship.ComputerSystem, ship.LifeSupportSystem, ship.PilotingSystem };
+            ship.RepairableSystemInstances = systems.Select((system, i) =>
+            {
+                var terminal = Child(ship.gameObject, system.name + "Terminal", typeof(PLSystemInstance));
+                terminal.transform.localPosition = new Vector3(4f * i - 8f, 0f, 8f);
+                terminal.GetComponent<PLSystemInstance>().MySystem = system;
+                return terminal.GetComponent<PLSystemInstance>();
+            }).ToArray();
+        }
 
         // The startup switchboard on a ship's bridge.
         static void Switchboard(GameObject ship) =>

@@ -261,5 +261,40 @@ namespace Tests
             Assert.Equal(ship.MyStats.HullMax, ship.MyHull.Current);
             Assert.Same(ship, PLEncounterManager.Instance.PlayerShip);
         }
+    
+
+        [Fact]
+        public void ARepairGunHeldOnADamagedSystemsTerminalRepairsIt()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            var me = PLNetworkManager.Instance.LocalPlayer;
+            // The crewman takes his items from his class locker, the repair gun among them, and puts it in hand by its key.
+            Until(() => me.AttemptedToMoveDefaultItemsFromLocker, "the crewman's items from his class locker");
+            var gun = Assert.IsType<PLPawnItem_RepairGun>(me.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_REPAIRGUN));
+            Press(KeyCode.Alpha1 + gun.EquipID);
+            Assert.Same(gun, me.MyInventory.ActiveItem);
+            // The ship's engineering system is damaged; the crewman stands two paces before its terminal, facing it.
+            var ship = PLEncounterManager.Instance.PlayerShip;
+            var engineering = ship.EngineeringSystem;
+            engineering.TakeDamage(8f);
+            var damaged = (float)engineering.Health;
+            Assert.True(damaged < engineering.MaxHealth);
+            var pawn = PLNetworkManager.Instance.MyLocalPawn;
+            pawn.transform.position = engineering.MyInstance.transform.position - pawn.HorizontalMouseLook.transform.forward * 2f;
+            Frames(5);
+            Assert.False(gun.IsRepairingSystem);
+            Assert.Equal(damaged, (float)engineering.Health);
+
+            // He holds the fire button: the gun targets the terminal and the system's health rises.
+            InputState.Press(KeyCode.Mouse0);
+            Frames(30);
+            Assert.True(gun.IsRepairingSystem);
+            Assert.Same(engineering.MyInstance, gun.TargetedSysInst);
+            Assert.True(engineering.Health > damaged);
+            InputState.Release(KeyCode.Mouse0);
+            Frames(2);
+            Assert.False(gun.IsRepairingSystem);
+        }
     }
 }
