@@ -33,14 +33,18 @@ namespace Player
                 ((PLUIScreen)Drawn(Child(ship.gameObject, type.Name, type)).GetComponent(type)).MyScreenHubBase = ship.MyScreenBase;
         }
 
-        // The colonial hub's repair depot: its sensor object, which the level's encounter lists, allows component editing.
+        // The colonial hub's repair depot: its sensor object, which the level's encounter lists, allows component editing;
+        // the crew hails it from the comms (PLHailTarget_CustomRepairDepot: hull repair for credits).
         static void BuildShipHub()
         {
-            var depot = Obj("RepairDepot", typeof(PhotonView), typeof(PLSensorObject), typeof(PLRepairDepot));
+            var depot = Obj("RepairDepot", typeof(PhotonView), typeof(PLSensorObject), typeof(PLRepairDepot), typeof(PLHailTarget_CustomRepairDepot));
             depot.GetComponent<PhotonView>().viewID = RepairDepotViewID;
             var repair = depot.GetComponent<PLRepairDepot>();
             repair.MySensorObject = depot.GetComponent<PLSensorObject>();
             repair.MySensorObject.AllowsComponentEditing = true;
+            var hail = depot.GetComponent<PLHailTarget_CustomRepairDepot>();
+            hail.MyRepairDepot = repair;
+            hail.SensorObject = repair.MySensorObject;
         }
     }
 }

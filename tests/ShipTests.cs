@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 using static Tests.Game;
 using static Tests.MainMenuUser;
@@ -99,6 +100,41 @@ namespace Tests
             screen.DoInput(PointerOn(screen, bar, x), true, screen);
             InputState.ReleaseMouse(0);
             Frames(2);
+        }
+
+        // The dialogue choices the ship's comms show (the buttons of its dialogue panel) by their captions.
+        static Button[] CommsChoices() => Object.FindObjectsOfType<Button>().Where(b => b.name == "DHTC").ToArray();
+        static string[] CommsChoiceTexts() => CommsChoices().Select(b => b.GetComponentInChildren<Text>().text).ToArray();
+
+        // Clicks the comms' choice with the caption, once it shows, and runs the frames its actions take.
+        static void ChooseOnComms(string caption)
+        {
+            Until(() => CommsChoiceTexts().Contains(caption), "the choice " + caption);
+            CommsChoices().First(b => b.GetComponentInChildren<Text>().text == caption).onClick.Invoke();
+            Frames(60);
+        }
+
+        [Fact]
+        public void TheRepairDepotHailedFromTheCommsRepairsTheHullForTheCrewsCredits()
+        {
+            NewCrew();
+            Ship.MyHull.Current -= 100f;   // the hull hit
+            Until(() => Stats.HullCurrent == Stats.HullMax - 100f, "the hit on the ship's stats");
+            PLServer.Instance.CurrentCrewCredits = 150;
+            // The crew pulls the bridge's shields lever (the startup switchboard's third switch): the shields go down, as
+            // the depot's repair lasers need.
+            PLServer.Instance.photonView.RPC("SetStartupSwitchStatus", PhotonTargets.AllViaServer, Ship.ShipID, 2, false);
+            Until(() => !Ship.ShieldIsActive, "the shields down");
+            PLCommsScreen.SelectHailTarget(Object.FindObjectOfType<PLHailTarget_CustomRepairDepot>(), (PLShipInfo)Ship);
+            ChooseOnComms("Repair 50 HULL for 100 Cr");
+
+            Assert.Equal(50, PLServer.Instance.CurrentCrewCredits);
+            Until(() => Stats.HullCurrent == Stats.HullMax - 50f, "the repaired hull on the ship's stats");
+            // Short of the price, the fixed deal repairs nothing; the depot's other deal offers what the credits pay for.
+            ChooseOnComms("Repair 50 HULL for 100 Cr");
+            Assert.Equal(50, PLServer.Instance.CurrentCrewCredits);
+            Assert.Equal(Stats.HullMax - 50f, Stats.HullCurrent);
+            Until(() => CommsChoiceTexts().Contains("Repair 25 HULL for 50 Cr"), "the deal the credits pay for");
         }
 
         [Fact]
