@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
@@ -25,10 +26,14 @@ namespace Tests
             OfflineGameTests.StartNewCrew("Endeavour");
         }
 
-        // The captain opens the tab menu (Tab key) on its ship page (the page's tab button).
+        // The captain of a new crew opens the tab menu (Tab key) on its ship page (the page's tab button).
         static void OpenShipPage()
         {
             NewCrew();
+            ShowShipPage();
+        }
+        static void ShowShipPage()
+        {
             InputState.Press(KeyCode.Tab);
             Frames(1);
             InputState.Release(KeyCode.Tab);
@@ -135,6 +140,32 @@ namespace Tests
             Assert.Equal(50, PLServer.Instance.CurrentCrewCredits);
             Assert.Equal(Stats.HullMax - 50f, Stats.HullCurrent);
             Until(() => CommsChoiceTexts().Contains("Repair 25 HULL for 50 Cr"), "the deal the credits pay for");
+        }
+
+        [Fact]
+        public void AwayFromTheDepotTheShipPageRefusesToMoveComponents()
+        {
+            // The crew warps to a quiet neighbouring sector (its charged drive engaged; after eight seconds of the server's
+            // clock the jump button ends the warp).
+            TravelTests.StartCrewAboardARunningShip();
+            var goal = TravelTests.QuietNeighbourInRange();
+            TravelTests.PointShipAt(goal);
+            Ship.WarpChargeStage = EWarpChargeStage.E_WCS_READY;
+            int jumps = PLNetworkManager.Instance.NumJumps;
+            TravelTests.ClickJump();
+            Until(() => PLNetworkManager.Instance.NumJumps == jumps + 1, "the target sector's level");
+            Thread.Sleep(8100);
+            TravelTests.ClickJump();
+            Until(() => !Ship.InWarp, "the end of the warp");
+            Assert.Same(goal, OfflineGameTests.CurrentSector);
+
+            ShowShipPage();
+            var shield = Shield;
+            Select(shield);
+            Tab.SHIP_EquipButton.OnPointerClick(null);
+            Frames(3);
+            Assert.Equal("Can't install/uninstall components without depot or shop", Tab.TimedErrorMsg);
+            Assert.Same(shield, Shield);
         }
 
         [Fact]

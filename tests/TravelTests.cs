@@ -19,7 +19,7 @@ namespace Tests
 
         // A new crew (in the galaxy of one random seed) whose ship has gone through its startup (its reactor powers the
         // systems).
-        static void StartCrewAboardARunningShip()
+        internal static void StartCrewAboardARunningShip()
         {
             BootReturning();
             Settings.SeedRandom(1);
@@ -29,7 +29,7 @@ namespace Tests
         }
 
         // The pilot turns the ship's nose to the sector (what the ship's controls do in flight) and holds it there.
-        static void PointShipAt(PLSectorInfo sector)
+        internal static void PointShipAt(PLSectorInfo sector)
         {
             Ship.Exterior.transform.rotation = Quaternion.LookRotation(PLGlobal.GetRelPos_PlayerToSector(sector, CurrentSector));
             Frames(20);
@@ -37,14 +37,14 @@ namespace Tests
 
         // A click on the warp drive screen's jump button (the screen's handler of a click on its button); the server sends
         // its queued calls five times a second.
-        static void ClickJump()
+        internal static void ClickJump()
         {
             WarpScreen.OnButtonClick(WarpScreen.MyRootPanel.GetComponentsInChildren<UIWidget>(true).Single(w => w.name == "Jump"));
             Frames(12);
         }
 
         // A neighbouring sector the ship can reach with no ships in it: a ship graveyard (a sector in open space).
-        static PLSectorInfo QuietNeighbourInRange() => CurrentSector.Neighbors.First(n => n.IsThisSectorWithinPlayerWarpRange()
+        internal static PLSectorInfo QuietNeighbourInRange() => CurrentSector.Neighbors.First(n => n.IsThisSectorWithinPlayerWarpRange()
             && n.VisualIndication == ESectorVisualIndication.GRAVEYARD && !PLServer.Instance.AllPSIs.Any(p => p.MyCurrentSector == n));
 
         // A right click (the mouse's second button pressed and released).
