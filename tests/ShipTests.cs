@@ -1,7 +1,9 @@
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 using static Tests.Game;
 using static Tests.MainMenuUser;
@@ -24,10 +26,14 @@ namespace Tests
             OfflineGameTests.StartNewCrew("Endeavour");
         }
 
-        // The captain opens the tab menu (Tab key) on its ship page (the page's tab button).
+        // The captain of a new crew opens the tab menu (Tab key) on its ship page (the page's tab button).
         static void OpenShipPage()
         {
             NewCrew();
+            ShowShipPage();
+        }
+        static void ShowShipPage()
+        {
             InputState.Press(KeyCode.Tab);
             Frames(1);
             InputState.Release(KeyCode.Tab);
@@ -99,6 +105,67 @@ namespace Tests
             screen.DoInput(PointerOn(screen, bar, x), true, screen);
             InputState.ReleaseMouse(0);
             Frames(2);
+        }
+
+        // The dialogue choices the ship's comms show (the buttons of its dialogue panel) by their captions.
+        static Button[] CommsChoices() => Object.FindObjectsOfType<Button>().Where(b => b.name == "DHTC").ToArray();
+        static string[] CommsChoiceTexts() => CommsChoices().Select(b => b.GetComponentInChildren<Text>().text).ToArray();
+
+        // Clicks the comms' choice with the caption, once it shows, and runs the frames its actions take.
+        static void ChooseOnComms(string caption)
+        {
+            Until(() => CommsChoiceTexts().Contains(caption), "the choice " + caption);
+            CommsChoices().First(b => b.GetComponentInChildren<Text>().text == caption).onClick.Invoke();
+            Frames(60);
+        }
+
+        [Fact]
+        public void TheRepairDepotHailedFromTheCommsRepairsTheHullForTheCrewsCredits()
+        {
+            NewCrew();
+            Ship.MyHull.Current -= 100f;   // the hull hit
+            Until(() => Stats.HullCurrent == Stats.HullMax - 100f, "the hit on the ship's stats");
+            PLServer.Instance.CurrentCrewCredits = 150;
+            // The crew pulls the bridge's shields lever (the startup switchboard's third switch): the shields go down, as
+            // the depot's repair lasers need.
+            PLServer.Instance.photonView.RPC("SetStartupSwitchStatus", PhotonTargets.AllViaServer, Ship.ShipID, 2, false);
+            Until(() => !Ship.ShieldIsActive, "the shields down");
+            PLCommsScreen.SelectHailTarget(Object.FindObjectOfType<PLHailTarget_CustomRepairDepot>(), (PLShipInfo)Ship);
+            ChooseOnComms("Repair 50 HULL for 100 Cr");
+
+            Assert.Equal(50, PLServer.Instance.CurrentCrewCredits);
+            Until(() => Stats.HullCurrent == Stats.HullMax - 50f, "the repaired hull on the ship's stats");
+            // Short of the price, the fixed deal repairs nothing; the depot's other deal offers what the credits pay for.
+            ChooseOnComms("Repair 50 HULL for 100 Cr");
+            Assert.Equal(50, PLServer.Instance.CurrentCrewCredits);
+            Assert.Equal(Stats.HullMax - 50f, Stats.HullCurrent);
+            Until(() => CommsChoiceTexts().Contains("Repair 25 HULL for 50 Cr"), "the deal the credits pay for");
+        }
+
+        [Fact]
+        public void AwayFromTheDepotTheShipPageRefusesToMoveComponents()
+        {
+            // The crew warps to a quiet neighbouring sector (its charged drive engaged; after eight seconds of the server's
+            // clock the jump button ends the warp).
+            TravelTests.StartCrewAboardARunningShip();
+            var goal = TravelTests.QuietNeighbourInRange();
+            TravelTests.PointShipAt(goal);
+            Ship.WarpChargeStage = EWarpChargeStage.E_WCS_READY;
+            int jumps = PLNetworkManager.Instance.NumJumps;
+            TravelTests.ClickJump();
+            Until(() => PLNetworkManager.Instance.NumJumps == jumps + 1, "the target sector's level");
+            Thread.Sleep(8100);
+            TravelTests.ClickJump();
+            Until(() => !Ship.InWarp, "the end of the warp");
+            Assert.Same(goal, OfflineGameTests.CurrentSector);
+
+            ShowShipPage();
+            var shield = Shield;
+            Select(shield);
+            Tab.SHIP_EquipButton.OnPointerClick(null);
+            Frames(3);
+            Assert.Equal("Can't install/uninstall components without depot or shop", Tab.TimedErrorMsg);
+            Assert.Same(shield, Shield);
         }
 
         [Fact]
