@@ -20,11 +20,11 @@ namespace Tests
         static PLSlot Cargo => Ship.MyStats.GetSlot(ESlotType.E_COMP_CARGO);
 
         // The dialogue choices the ship's comms show (the buttons of its dialogue panel, by their captions).
-        static Button[] CommsChoices() => Object.FindObjectsOfType<Button>().Where(b => b.name == "DHTC").ToArray();
-        static string[] CommsChoiceTexts() => CommsChoices().Select(b => b.GetComponentInChildren<Text>().text).ToArray();
+        internal static Button[] CommsChoices() => Object.FindObjectsOfType<Button>().Where(b => b.name == "DHTC").ToArray();
+        internal static string[] CommsChoiceTexts() => CommsChoices().Select(b => b.GetComponentInChildren<Text>().text).ToArray();
 
         // Clicks the comms' choice with the caption, once it shows, and runs the frames its actions take.
-        static void ChooseOnComms(string caption)
+        internal static void ChooseOnComms(string caption)
         {
             Until(() => CommsChoiceTexts().Contains(caption), "the choice " + caption);
             CommsChoices().First(b => b.GetComponentInChildren<Text>().text == caption).onClick.Invoke();

@@ -107,18 +107,6 @@ namespace Tests
             Frames(2);
         }
 
-        // The dialogue choices the ship's comms show (the buttons of its dialogue panel) by their captions.
-        static Button[] CommsChoices() => Object.FindObjectsOfType<Button>().Where(b => b.name == "DHTC").ToArray();
-        static string[] CommsChoiceTexts() => CommsChoices().Select(b => b.GetComponentInChildren<Text>().text).ToArray();
-
-        // Clicks the comms' choice with the caption, once it shows, and runs the frames its actions take.
-        static void ChooseOnComms(string caption)
-        {
-            Until(() => CommsChoiceTexts().Contains(caption), "the choice " + caption);
-            CommsChoices().First(b => b.GetComponentInChildren<Text>().text == caption).onClick.Invoke();
-            Frames(60);
-        }
-
         [Fact]
         public void TheRepairDepotHailedFromTheCommsRepairsTheHullForTheCrewsCredits()
         {
@@ -131,15 +119,15 @@ namespace Tests
             PLServer.Instance.photonView.RPC("SetStartupSwitchStatus", PhotonTargets.AllViaServer, Ship.ShipID, 2, false);
             Until(() => !Ship.ShieldIsActive, "the shields down");
             PLCommsScreen.SelectHailTarget(Object.FindObjectOfType<PLHailTarget_CustomRepairDepot>(), (PLShipInfo)Ship);
-            ChooseOnComms("Repair 50 HULL for 100 Cr");
+            EconomyTests.ChooseOnComms("Repair 50 HULL for 100 Cr");
 
             Assert.Equal(50, PLServer.Instance.CurrentCrewCredits);
             Until(() => Stats.HullCurrent == Stats.HullMax - 50f, "the repaired hull on the ship's stats");
             // Short of the price, the fixed deal repairs nothing; the depot's other deal offers what the credits pay for.
-            ChooseOnComms("Repair 50 HULL for 100 Cr");
+            EconomyTests.ChooseOnComms("Repair 50 HULL for 100 Cr");
             Assert.Equal(50, PLServer.Instance.CurrentCrewCredits);
             Assert.Equal(Stats.HullMax - 50f, Stats.HullCurrent);
-            Until(() => CommsChoiceTexts().Contains("Repair 25 HULL for 50 Cr"), "the deal the credits pay for");
+            Until(() => EconomyTests.CommsChoiceTexts().Contains("Repair 25 HULL for 50 Cr"), "the deal the credits pay for");
         }
 
         [Fact]
