@@ -68,7 +68,7 @@ public class PLKickPlayerMenu : PLMenu
 	{
 		Player.GetPhotonPlayer().Verified = false;
 		Player.photonView.RPC("KickSelf", Player.GetPhotonPlayer(), new object[0]);
-		PLServer.Instance.ForceLeaveAfterSeconds(4f, Player.GetPhotonPlayer());
+		PLServer.Instance.StartCoroutine(PLServer.Instance.ForceLeaveAfterSeconds(4f, Player.GetPhotonPlayer()));
 		PLNetworkManager.Instance.MainMenu.CloseActiveMenu();
 		MainMenu.CloseActiveMenu();
 	}

@@ -1,4 +1,5 @@
-// Stand-in for Photon PUN classic: NetworkingPeer (local player, view registry, RPC execution, instantiation, callbacks) and PhotonHandler.
+// Stand-in for Photon PUN classic: NetworkingPeer (local player, view registry, RPC execution, instantiation, callbacks,
+// the remote clients of the local room as the master sees them) and PhotonHandler.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,6 +21,7 @@ public class NetworkingPeer : PhotonPeer
     readonly Dictionary<int, object[]> tempInstantiationData = new Dictionary<int, object[]>();
     readonly Dictionary<Type, List<MethodInfo>> monoRPCMethodsCache = new Dictionary<Type, List<MethodInfo>>();
     int lastUsedViewSubId, lastUsedViewSubIdStatic;
+    readonly Dictionary<int, int> lastUsedRemoteViewSubId = new Dictionary<int, int>();   // remote clients' instantiations
     Dictionary<string, int> rpcShortcuts;
 
     // Regions are listed by the name server, which never answers.
@@ -51,6 +53,13 @@ public class NetworkingPeer : PhotonPeer
     public bool OpRaiseEvent(byte eventCode, object customEventContent, bool sendReliable, RaiseEventOptions raiseEventOptions) => SendOperation(253);
 
     internal void ChangeLocalID(int newID) => LocalPlayer.ID = newID;
+
+    // What the server sends arrives in the queue the handler dispatches once a frame.
+    internal void Receive(Action received)
+    {
+        PhotonHandler.Ensure();
+        ActionQueue.Enqueue(received);
+    }
 
     // ---- connecting: the name server is asked, nobody answers ----
 
@@ -138,22 +147,22 @@ public class NetworkingPeer : PhotonPeer
     // Scene views get owner 0 (ids 1..999), a player's views player*1000 + n.
     internal int AllocateViewID(int ownerId)
     {
-        int subId = ownerId == 0 ? lastUsedViewSubIdStatic : lastUsedViewSubId;
+        int subId = ownerId == 0 ? lastUsedViewSubIdStatic : ownerId == LocalPlayer.ID ? lastUsedViewSubId : lastUsedRemoteViewSubId.TryGetValue(ownerId, out int last) ? last : 0;
         for (int i = 1; i < PhotonNetwork.MAX_VIEW_IDS; i++)
         {
             subId = (subId + 1) % PhotonNetwork.MAX_VIEW_IDS;
             if (subId == 0) continue;
             int viewId = subId + ownerId * PhotonNetwork.MAX_VIEW_IDS;
             if (photonViewList.ContainsKey(viewId)) continue;
-            if (ownerId == 0) lastUsedViewSubIdStatic = subId; else lastUsedViewSubId = subId;
+            if (ownerId == 0) lastUsedViewSubIdStatic = subId; else if (ownerId == LocalPlayer.ID) lastUsedViewSubId = subId; else lastUsedRemoteViewSubId[ownerId] = subId;
             return viewId;
         }
         throw new Exception(string.Format("AllocateViewID() failed. User {0} is out of subIds, as all viewIDs are used.", ownerId));
     }
 
-    // ---- instantiation: done locally the way a remote client would do it ----
+    // ---- instantiation: done locally the way a remote client would do it (for a remote owner, as his event arrives) ----
 
-    internal GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, object[] data, bool sceneObject)
+    internal GameObject Instantiate(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation, object[] data, bool sceneObject)
     {
         string what = sceneObject ? "InstantiateSceneObject" : "Instantiate";
         if (!PhotonNetwork.connected || !PhotonNetwork.inRoom)
@@ -161,7 +170,7 @@ public class NetworkingPeer : PhotonPeer
             Debug.LogError("Failed to " + what + " prefab: " + prefabName + ". Client should be in a room. Current connectionStateDetailed: " + PhotonNetwork.connectionStateDetailed);
             return null;
         }
-        if (sceneObject && !PhotonNetwork.isMasterClient)
+        if (sceneObject && !owner.IsMasterClient)
         {
             Debug.LogError("Failed to InstantiateSceneObject prefab: " + prefabName + ". Client is not the MasterClient in this room.");
             return null;
@@ -179,7 +188,7 @@ public class NetworkingPeer : PhotonPeer
         }
 
         PhotonView[] views = prefab.GetComponentsInChildren<PhotonView>(true);
-        int[] viewIDs = views.Select(v => AllocateViewID(sceneObject ? 0 : LocalPlayer.ID)).ToArray();
+        int[] viewIDs = views.Select(v => AllocateViewID(sceneObject ? 0 : owner.ID)).ToArray();
         int instantiationId = viewIDs[0];
         for (int i = 0; i < views.Length; i++) SetIds(views[i], viewIDs[i], instantiationId, true);
         tempInstantiationData[instantiationId] = data;
@@ -187,7 +196,7 @@ public class NetworkingPeer : PhotonPeer
         foreach (PhotonView view in views) SetIds(view, 0, 0, false);
         tempInstantiationData.Remove(instantiationId);
 
-        go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(LocalPlayer, PhotonNetwork.time, null), SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(owner, PhotonNetwork.time, null), SendMessageOptions.DontRequireReceiver);
         return go;
     }
 
@@ -238,16 +247,19 @@ public class NetworkingPeer : PhotonPeer
         foreach (GameObject go in instantiated) RemoveInstantiatedGO(go, true);
         tempInstantiationData.Clear();
         lastUsedViewSubId = lastUsedViewSubIdStatic = 0;
+        lastUsedRemoteViewSubId.Clear();
     }
 
-    // ---- RPCs: with one client in the room, only the targets that include this client run, at once ----
+    // ---- RPCs: the targets that include this client run at once; a remote client in the room gets his copy ----
 
     internal void RPC(PhotonView view, string methodName, PhotonTargets target, PhotonPlayer player, object[] parameters)
     {
         if (view.viewID < 1) Debug.LogError("Illegal view ID:" + view.viewID + " method: " + methodName + " GO:" + view.gameObject.name);
+        List<PhotonPlayer> remotes = PhotonNetwork.room != null ? PhotonNetwork.room.RemotePlayers : new List<PhotonPlayer>();
         if (player != null)
         {
-            if (player.ID == LocalPlayer.ID) ExecuteRpc(view, methodName, parameters);
+            if (player.ID == LocalPlayer.ID) ExecuteRpc(view, methodName, parameters, LocalPlayer);
+            else if (remotes.Contains(player)) player.Received.Add(new ReceivedRpc(view.viewID, methodName, parameters, LocalPlayer));
             return;
         }
         switch (target)
@@ -255,16 +267,61 @@ public class NetworkingPeer : PhotonPeer
             case PhotonTargets.All:
             case PhotonTargets.AllBuffered:
             case PhotonTargets.AllViaServer:   // offline the "server" echo is local
-                ExecuteRpc(view, methodName, parameters);
+                ExecuteRpc(view, methodName, parameters, LocalPlayer);
+                foreach (PhotonPlayer remote in remotes) remote.Received.Add(new ReceivedRpc(view.viewID, methodName, parameters, LocalPlayer));
                 break;
             case PhotonTargets.MasterClient:
-                if (MasterClientId == LocalPlayer.ID) ExecuteRpc(view, methodName, parameters);
+                if (MasterClientId == LocalPlayer.ID) ExecuteRpc(view, methodName, parameters, LocalPlayer);
                 break;
-            // Others: nobody else is in the room.
+            case PhotonTargets.Others:
+                foreach (PhotonPlayer remote in remotes) remote.Received.Add(new ReceivedRpc(view.viewID, methodName, parameters, LocalPlayer));
+                break;
         }
     }
 
-    void ExecuteRpc(PhotonView view, string methodName, object[] parameters)
+    // An RPC a remote client sent reaches this client (the master) if its targets include it.
+    internal void RemoteRpc(PhotonPlayer sender, int viewID, string methodName, PhotonTargets target, PhotonPlayer player, object[] parameters)
+    {
+        if (PhotonNetwork.room == null || !PhotonNetwork.room.RemotePlayers.Contains(sender)) return;
+        if (player != null ? player.ID != LocalPlayer.ID : target == PhotonTargets.MasterClient && MasterClientId != LocalPlayer.ID) return;
+        PhotonView view = GetPhotonView(viewID);
+        if (view == null)
+        {
+            Debug.LogWarning("Received RPC \"" + methodName + "\" for viewID " + viewID + " but this PhotonView does not exist! Was remote PV. Owner called. By: " + sender.ID);
+            return;
+        }
+        ExecuteRpc(view, methodName, parameters, sender);
+    }
+
+    // ---- the remote clients of the local room: joining, instantiating, leaving ----
+
+    internal void OnRemotePlayerJoined(PhotonPlayer player)
+    {
+        Room room = PhotonNetwork.room;
+        if (room == null || room.RemotePlayers.Contains(player)) return;
+        room.RemotePlayers.Add(player);
+        SendMonoMessage("OnPhotonPlayerConnected", player);
+    }
+
+    internal void RemoteInstantiate(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation, object[] data)
+    {
+        if (PhotonNetwork.room != null && PhotonNetwork.room.RemotePlayers.Contains(owner)) Instantiate(owner, prefabName, position, rotation, data, false);
+    }
+
+    // A client who leaves takes his instantiated objects with him (the room cleans up after leavers), then the master hears of it.
+    internal void OnRemotePlayerLeft(PhotonPlayer player)
+    {
+        Room room = PhotonNetwork.room;
+        if (room == null || !room.RemotePlayers.Contains(player)) return;
+        var his = new HashSet<GameObject>();
+        foreach (PhotonView view in photonViewList.Values)
+            if (view != null && view.isRuntimeInstantiated && view.ownerId == player.ID) his.Add(view.gameObject);
+        foreach (GameObject go in his) RemoveInstantiatedGO(go, true);
+        room.RemotePlayers.Remove(player);
+        SendMonoMessage("OnPhotonPlayerDisconnected", player);
+    }
+
+    void ExecuteRpc(PhotonView view, string methodName, object[] parameters, PhotonPlayer sender)
     {
         object[] args = parameters ?? new object[0];
         Type[] argTypes = args.Select(a => a?.GetType()).ToArray();
@@ -291,7 +348,7 @@ public class NetworkingPeer : PhotonPeer
                     {
                         callArgs = new object[args.Length + 1];
                         args.CopyTo(callArgs, 0);
-                        callArgs[args.Length] = new PhotonMessageInfo(LocalPlayer, PhotonNetwork.time, view);
+                        callArgs[args.Length] = new PhotonMessageInfo(sender, PhotonNetwork.time, view);
                     }
                 }
                 else if (ps.Length == 1 && ps[0].ParameterType.IsArray) callArgs = new object[] { args };

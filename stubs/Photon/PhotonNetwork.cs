@@ -37,7 +37,17 @@ public static class PhotonNetwork
     }
 
     public static PhotonPlayer player => networkingPeer.LocalPlayer;
-    public static PhotonPlayer[] playerList => room != null ? new[] { player } : new PhotonPlayer[0];
+    public static PhotonPlayer[] playerList
+    {
+        get
+        {
+            if (room == null) return new PhotonPlayer[0];
+            var all = new PhotonPlayer[room.RemotePlayers.Count + 1];
+            all[0] = player;
+            room.RemotePlayers.CopyTo(all, 1);
+            return all;
+        }
+    }
     public static Room room => offlineModeRoom;
     public static bool inRoom => connectionStateDetailed == ClientState.Joined;
     public static bool insideLobby => false;   // a lobby lives on a master server, which is never reached
@@ -150,6 +160,12 @@ public static class PhotonNetwork
             Debug.LogError("CloseConnection: No such player connected!");
             return false;
         }
+        // A remote client in the local room gets the close-connection event and leaves; the room then tells the master.
+        if (room != null && room.RemotePlayers.Contains(kickPlayer))
+        {
+            networkingPeer.Receive(() => networkingPeer.OnRemotePlayerLeft(kickPlayer));
+            return true;
+        }
         return networkingPeer.OpRaiseEvent(203, null, true, new RaiseEventOptions());
     }
 
@@ -218,13 +234,13 @@ public static class PhotonNetwork
     // ---- networked objects ----
 
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group) =>
-        networkingPeer.Instantiate(prefabName, position, rotation, null, false);
+        networkingPeer.Instantiate(player, prefabName, position, rotation, null, false);
 
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data) =>
-        networkingPeer.Instantiate(prefabName, position, rotation, data, false);
+        networkingPeer.Instantiate(player, prefabName, position, rotation, data, false);
 
     public static GameObject InstantiateSceneObject(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data) =>
-        networkingPeer.Instantiate(prefabName, position, rotation, data, true);
+        networkingPeer.Instantiate(player, prefabName, position, rotation, data, true);
 
     public static void Destroy(PhotonView targetView)
     {

@@ -1,4 +1,6 @@
-// Stand-in for Photon PUN classic: RoomInfo, Room (the offline room) and RoomOptions.
+// Stand-in for Photon PUN classic: RoomInfo, Room (the offline room, which remote players added through
+// UnityEngine.StandIn.RemoteClients may join) and RoomOptions.
+using System.Collections.Generic;
 using ExitGames.Client.Photon;
 
 public class RoomInfo
@@ -20,6 +22,10 @@ public class Room : RoomInfo
         MaxPlayers = (byte)options.maxPlayers;
         Merge(options.customRoomProperties);
     }
+
+    // The other clients in the room, as the master sees them; actor numbers count on from the master's 1.
+    internal readonly List<PhotonPlayer> RemotePlayers = new List<PhotonPlayer>();
+    internal int LastActorNumber = 1;
 
     public int PlayerCount => PhotonNetwork.playerList.Length;
     public int playerCount => PlayerCount;
