@@ -5,6 +5,7 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 
 namespace Player
 {
@@ -37,6 +38,13 @@ namespace Player
                 atrium.GetComponent<PLAtrium>().MyShipInfo = ship.GetComponent<PLShipInfo>();
                 SystemTerminals(ship.GetComponent<PLShipInfo>());
             }
+            // The marker the outside view shows on a detected ship (PLUIOutsideWorldUI.GetShipUIElementForShip finds its parts
+            // by name): its name, frame, hull and shield bars, lock, warp and distress icons, the lock-on icons of its systems.
+            var outside = Built<PLUIOutsideWorldUI>();
+            foreach (var part in new[] { "Corners", "HullValue", "ShldValue", "Shld", "Hull" }) Child(outside.ShipUIElement_Prefab, part, typeof(Image));
+            foreach (var part in new[] { "ShipName", "WarpCharge" }) Child(outside.ShipUIElement_Prefab, part, typeof(Text));
+            foreach (var part in new[] { "LockIcon", "Distress1", "Distress2", "Distress3", "WarpIcon" }) Child(outside.ShipUIElement_Prefab, part, typeof(RawImage));
+            for (int i = 0; i < 4; i++) Child(Child(outside.ShipUIElement_Prefab, "SystemLockOnIcon" + i, typeof(Image)), "Text", typeof(Text));
             // A turret shows its gunner the turret HUD.
             foreach (var turret in Turrets)
             {

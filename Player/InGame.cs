@@ -195,13 +195,17 @@ namespace Player
         }
 
         // A ship (a crew's or a drone) as a flying body: the exterior (rigidbody and controls) with the shield bubble drawn
-        // around it, its flight AI that flies it when nobody pilots it, and its five systems (engineering, weapons,
+        // around it, its sensor object, its flight AI that flies it when nobody pilots it, and its five systems (engineering, weapons,
         // computer, life support, piloting) as parts of it.
         static PLShipInfoBase Flying(PLShipInfoBase ship)
         {
             Add(ship.Exterior, typeof(Rigidbody), typeof(PLShipControl));
             ship.MyShipControl = ship.Exterior.GetComponent<PLShipControl>();
             ship.MyShipControl.ShipInfo = ship;
+            // What other ships' sensors detect, scan and target of it.
+            Add(ship.gameObject, typeof(PLSensorObjectShip));
+            ship.MySensorObjectShip = ship.GetComponent<PLSensorObjectShip>();
+            ship.MySensorObjectShip.MyShipInfo = ship;
             Drawn(ship.Shield);
             Add(ship.gameObject, typeof(PLFlightAI));
             ship.MyFlightAI = ship.GetComponent<PLFlightAI>();
