@@ -20,8 +20,9 @@ namespace Tests
 
         // A second player joins the crew, seen from the captain's (master's) side: what his client sends arrives
         // through the network stand-in's control surface — he enters the room (his client instantiates its voice
-        // object on joining), asks to be verified, logs in once verified (the master creates his crewman), picks a
-        // class with the player id the master gave him, and tells the crew his voice chat runs.
+        // object on joining), asks to be verified (a public crew: no password), logs in once verified (the master
+        // creates his crewman), and once his crewman is there picks a class with the player id the master gave him and
+        // tells the crew his voice chat runs. Nothing of his own play is run.
         static PhotonPlayer JoinCrewmate(string name, int classID)
         {
             var him = RemoteClients.Join(name);
