@@ -117,6 +117,7 @@ namespace Player
             tab.BotInvLabels = Placeholders.Many<Text>(4, "BotInvLabel", tab);
             BuildShip(tab);
             BuildCrew(tab);
+            BuildAI(global);
         }
 
         // The colonial hub, where a Colonial Union crew starts: a planet level.

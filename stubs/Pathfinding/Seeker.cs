@@ -1,5 +1,8 @@
-// Stand-in for the A* Pathfinding Project (Pathfinding): Seeker, Path and OnPathDelegate. A path looks up the
-// nearest start and end nodes and searches the node connections between them; with no graph it fails as A* does.
+// Stand-in for the A* Pathfinding Project (Pathfinding): Seeker, Path and OnPathDelegate. A path looks up the nodes
+// nearest its start and end points (under its nnConstraint) and searches the walkable node connections between them
+// for the cheapest way (A*: each step costs its length plus the penalty of the node stepped on, 1000 to the metre);
+// its vectorPath runs from the start point, clamped to the graph, through the nodes to the end point, clamped, as the
+// seeker's start and end modifier leaves it. With no graph, or no way, it fails as A* does.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,13 +26,45 @@ namespace Pathfinding
 
         internal void Calculate(AstarPath astar)
         {
-            GraphNode start = astar.GetNearest(startPoint, nnConstraint).node, end = astar.GetNearest(endPoint, nnConstraint).node;
-            if (start == null) { Fail("Couldn't find a node close to the start point"); return; }
-            if (end == null) { Fail("Couldn't find a node close to the end point"); return; }
-            Dictionary<GraphNode, GraphNode> from = PathUtilities.Flood(start);
-            if (!from.ContainsKey(end)) { Fail("Searched all reachable nodes, but could not find target"); return; }
-            for (GraphNode n = end; n != null; n = from[n]) path.Insert(0, n);
+            NNInfo start = astar.GetNearest(startPoint, nnConstraint), end = astar.GetNearest(endPoint, nnConstraint);
+            if (start.node == null) { Fail("Couldn't find a node close to the start point"); return; }
+            if (end.node == null) { Fail("Couldn't find a node close to the end point"); return; }
+            Dictionary<GraphNode, GraphNode> from = Search(start.node, end.node);
+            if (from == null) { Fail("Searched all reachable nodes, but could not find target"); return; }
+            for (GraphNode n = end.node; n != null; n = from[n]) path.Insert(0, n);
             foreach (GraphNode n in path) vectorPath.Add((Vector3)n.position);
+            if (vectorPath.Count == 1) vectorPath.Add(vectorPath[0]);
+            vectorPath[0] = start.position;
+            vectorPath[vectorPath.Count - 1] = end.position;
+        }
+
+        // A* over the walkable connections from start; maps each node on the cheapest way to end to the node before it
+        // (null if end can't be reached).
+        static Dictionary<GraphNode, GraphNode> Search(GraphNode start, GraphNode end)
+        {
+            var from = new Dictionary<GraphNode, GraphNode> { [start] = null };
+            var cost = new Dictionary<GraphNode, float> { [start] = 0f };
+            var closed = new HashSet<GraphNode>();
+            var open = new List<GraphNode> { start };
+            float Estimate(GraphNode n) => cost[n] + ((Vector3)n.position - (Vector3)end.position).magnitude;
+            while (open.Count > 0)
+            {
+                GraphNode n = open[0];
+                foreach (GraphNode o in open) if (Estimate(o) < Estimate(n)) n = o;
+                if (n == end) return from;
+                open.Remove(n);
+                closed.Add(n);
+                n.GetConnections(c =>
+                {
+                    if (!c.Walkable || closed.Contains(c)) return;
+                    float g = cost[n] + ((Vector3)c.position - (Vector3)n.position).magnitude + c.Penalty * 0.001f;
+                    if (cost.TryGetValue(c, out float known) && known <= g) return;
+                    cost[c] = g;
+                    from[c] = n;
+                    if (!open.Contains(c)) open.Add(c);
+                });
+            }
+            return null;
         }
     }
 

@@ -7,7 +7,7 @@ namespace Pathfinding.Util
 
         public TileHandler(RecastGraph graph) { this.graph = graph; }
 
-        // Tile types are built from the graph's tiles; a graph with no tiles gives none.
+        // Tile types are built from a navmesh's tiles; the stand-in's plain graphs have none.
         public void CreateTileTypesFromGraph() { }
     }
 }

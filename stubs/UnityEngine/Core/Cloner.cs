@@ -49,7 +49,10 @@ namespace UnityEngine
             if (root.InScene)
             {
                 Engine.SetInScene(root, true);
-                if (root.activeInHierarchy) Engine.Activate(root);
+                // Every active object of the copy is woken, as Unity does, even one an earlier Awake has moved out of it.
+                foreach (var go in Engine.Subtree(root).ToArray())
+                    foreach (var c in go.m_Components.ToArray())
+                        if (c is MonoBehaviour mb && !mb.m_Destroyed && go.activeInHierarchy) Engine.Awaken(mb);
             }
             return map[original];
         }

@@ -1,0 +1,62 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+using static Tests.Game;
+using static Tests.MainMenuUser;
+
+namespace Tests
+{
+    public class AITests
+    {
+        static PLShipInfo Ship => (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+
+        // The captain of a new crew aboard, once his ship has loaded its deck's navigation graph (a few seconds after it comes).
+        static void StartAsCaptain()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            Until(() => PLPathfinder.GetInstance().GetPGEforShip(Ship) != null, "the deck's navigation graph");
+        }
+
+        [Fact]
+        public void ADamagedSystemCatchesFireTheFireSpreadsAndTheCrewmansExtinguisherPutsItOut()
+        {
+            StartAsCaptain();
+            var me = PLNetworkManager.Instance.LocalPlayer;
+            Until(() => me.AttemptedToMoveDefaultItemsFromLocker, "the crewman's items from his class locker");
+            var extinguisher = Assert.IsType<PLPawnItem_FireGun>(me.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_FIREGUN));
+            // A drone's heavy hit aimed at the engineering system, as its turret reports it (the turret's ClientShipTakeDamage RPC).
+            var drone = PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE1, null);
+            Frames(5);
+            var engineering = Ship.EngineeringSystem;
+            PLServer.Instance.photonView.RPC("ClientShipTakeDamage", PhotonTargets.All, Ship.ShipID, 1500f, false, (int)EDamageType.E_BEAM, 0.5f, engineering.SystemID, drone.ShipID, 0);
+            Assert.True(engineering.GetHealthRatio() < 0.5f);
+            // It catches fire on the deck by its terminal; the fire spreads.
+            var fire = Assert.Single(Ship.AllFires.Values);
+            Assert.True(engineering.IsOnFire());
+            Assert.InRange(Vector3.Distance(fire.transform.position, engineering.MyInstance.transform.position), 0f, 1.5f);
+            Until(() => Ship.CountNonNullFires() > 1, "the fire spreading");
+
+            // The crewman takes his extinguisher in hand by its key and puts the fires out one by one, each from two paces
+            // before it (he walks there: the test places him, walking has no stand-in), holding the fire button.
+            Press(KeyCode.Alpha1 + extinguisher.EquipID);
+            Assert.Same(extinguisher, me.MyInventory.ActiveItem);
+            var pawn = PLNetworkManager.Instance.MyLocalPawn;
+            while (Ship.CountNonNullFires() > 0)
+            {
+                var next = Ship.AllFires.Values.Where(f => f != null).OrderBy(f => f.FireID).First();
+                pawn.transform.position = next.transform.position + Vector3.up - pawn.HorizontalMouseLook.transform.forward * 2f;
+                InputState.Press(KeyCode.Mouse0);
+                Frames(2);
+                Assert.True(extinguisher.IsPuttingOutFire);
+                Until(() => next == null || !next.GetFlamesActive(), "the fire put out");
+                InputState.Release(KeyCode.Mouse0);
+                Frames(2);
+            }
+            // The system is no longer on fire once the last of its fire has died down.
+            Until(() => !engineering.IsOnFire(), "the engineering system no longer on fire");
+            Assert.Equal(0, Ship.CountNonNullFires());
+        }
+    }
+}
