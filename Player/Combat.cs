@@ -17,10 +17,12 @@ namespace Player
         {
             // A destroyed ship's explosion, and the hull hits it throws around.
             global.ShipExplosions = Enumerable.Range(0, ShipExplosions).Select(i => Prefab("ShipExplosion" + i)).ToArray();
+            ShotEffects(global);
             ResourceRegistry.Register("HullHit", Prefab("HullHit"));
             ResourceRegistry.Register("AbyssHullHit", Prefab("AbyssHullHit"));
             // The scrap a destroyed ship leaves in space, for a ship to fly by and collect.
             Add(global.ScrapPrefab, typeof(Rigidbody), typeof(PLSpaceScrap));
+            global.ScrapPrefab.GetComponent<Rigidbody>().useGravity = false;
             // The probe a powered ship's sensor dish fires now and then, unmanned.
             ResourceRegistry.Register("Probe", Prefab("Probe", typeof(PLProbeInstance)));
             // The security drone (E_WDDRONE1) the academy's weapons test and the sectors' drone patrols spawn.
@@ -42,6 +44,7 @@ namespace Player
             {
                 var instance = ((GameObject)Resources.Load("NetworkPrefabs/Component_Prefabs/" + turret)).GetComponent<PLTurretInstance>();
                 instance.TurretHUD = Child(instance.gameObject, "TurretHUD", typeof(PLTurretHUD)).GetComponent<PLTurretHUD>();
+                Barrel(instance);
             }
         }
 
@@ -52,6 +55,7 @@ namespace Player
         {
             academy.DroneSpawnTransforms = Placeholders.Many<Transform>(3, "DroneSpawn", academy);
             academy.ScienceDroneSpawnTransforms = Placeholders.Many<Transform>(3, "ScienceDroneSpawn", academy);
+            DroneSpawnsAhead(academy);
             var ship = academy.Ship;
             Switchboard(ship.gameObject);
             MainTurretStation(ship);

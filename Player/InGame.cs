@@ -203,6 +203,7 @@ namespace Player
             ship.MyShipControl = ship.Exterior.GetComponent<PLShipControl>();
             ship.MyShipControl.ShipInfo = ship;
             Drawn(ship.Shield);
+            Body(ship);
             Add(ship.gameObject, typeof(PLFlightAI));
             ship.MyFlightAI = ship.GetComponent<PLFlightAI>();
             ship.MyFlightAI.MyShipInfo = ship;

@@ -14,7 +14,7 @@ namespace UnityEngine.StandIn
         // Set by Application.Quit; the Player stops running frames when it sees it.
         public static bool QuitRequested { get; set; }
 
-        // One frame: time, scene loads, Start, FixedUpdate, Update, coroutines, LateUpdate, OnGUI (one Repaint event),
+        // One frame: time, scene loads, Start, FixedUpdate and the physics step, Update, coroutines, LateUpdate, OnGUI (one Repaint event),
         // end-of-frame coroutines, destroys.
         public static void RunFrame()
         {
@@ -25,7 +25,7 @@ namespace UnityEngine.StandIn
             {
                 Time.s_Fixed += Time.fixedDeltaTime;
                 Time.s_InFixedUpdate = true;
-                try { Engine.RunUpdates("FixedUpdate"); } finally { Time.s_InFixedUpdate = false; }
+                try { Engine.RunUpdates("FixedUpdate"); Rigidbody.Simulate(Time.fixedDeltaTime); } finally { Time.s_InFixedUpdate = false; }
             }
             Engine.RunStarts();
             Engine.RunUpdates("Update");

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): colliders. Shapes are held; bounds and Collider.Raycast are computed from the shape and its transform.
+// Stand-in for the Unity engine (UnityEngine): colliders. Each holds its shape (sphere, capsule, box; a mesh collider is its
+// mesh's bounds) and answers the physics queries on it: a ray or a swept sphere against the shape, and overlap with a sphere.
 using System;
 
 namespace UnityEngine
@@ -16,17 +17,27 @@ namespace UnityEngine
         public Bounds bounds => Bounds.ToWorld(transform, LocalBounds);
         public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
 
+        // A ray against this collider alone (its layer and trigger flag don't matter); a ray starting inside misses it.
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = default;
-            if (!enabled || !gameObject.activeInHierarchy || !Intersect(ray, out float t, out Vector3 n) || t > maxDistance) return false;
-            hitInfo = new RaycastHit { point = ray.GetPoint(t), normal = n, distance = t, collider = this };
-            return true;
+            return enabled && gameObject.activeInHierarchy && Cast(ray, 0f, maxDistance, out hitInfo);
         }
 
-        internal virtual bool Intersect(Ray ray, out float t, out Vector3 normal) { t = 0f; normal = default; return false; }
+        // A sphere of the radius (0: a ray) swept along the ray up to maxDistance: the first contact with the shape, with
+        // the point on the shape's surface, its normal and the distance swept. A sweep starting in the shape misses it.
+        internal bool Cast(Ray ray, float radius, float maxDistance, out RaycastHit hit)
+        {
+            hit = default;
+            if (ray.direction == Vector3.zero || !Sweep(ray, radius, out float t, out Vector3 n) || t > maxDistance) return false;
+            hit = new RaycastHit { point = ray.GetPoint(t) - n * radius, normal = n, distance = t, collider = this };
+            return true;
+        }
+        internal virtual bool Sweep(Ray ray, float radius, out float t, out Vector3 normal) { t = 0f; normal = default; return false; }
+        // Whether a sphere at p of the radius touches the shape.
+        internal virtual bool Overlaps(Vector3 p, float radius) => false;
 
-        // Ray against a sphere in world space; t is the entry distance along the ray.
+        // Ray against a sphere in world space; t is the entry distance along the ray (none from inside).
         internal static bool RaySphere(Ray ray, Vector3 c, float r, out float t)
         {
             Vector3 oc = ray.origin - c;
@@ -35,19 +46,48 @@ namespace UnityEngine
             return disc >= 0f && cc > 0f && t >= 0f;
         }
         internal float MaxScale { get { Vector3 s = transform.lossyScale; return Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
-    }
 
-    public class BoxCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
-        internal override Bounds LocalBounds => new Bounds(center, size);
+        // A capsule in world space: the segment a-b swept by the radius r.
+        internal static bool RayCapsule(Ray ray, Vector3 a, Vector3 b, float r, out float t, out Vector3 normal)
+        {
+            normal = default; t = float.PositiveInfinity;
+            if ((ray.origin - ClosestOnSegment(ray.origin, a, b)).sqrMagnitude <= r * r) return false;
+            foreach (var end in new[] { a, b })
+                if (RaySphere(ray, end, r, out float ts) && ts < t) { t = ts; normal = (ray.GetPoint(ts) - end).normalized; }
+            Vector3 ab = b - a;
+            float len = ab.magnitude;
+            if (len > 1e-6f)
+            {
+                // The cylinder between the two end centres.
+                Vector3 ax = ab / len, oc = ray.origin - a, dp = ray.direction - ax * Vector3.Dot(ray.direction, ax), op = oc - ax * Vector3.Dot(oc, ax);
+                float qa = dp.sqrMagnitude, qb = 2f * Vector3.Dot(dp, op), qc = op.sqrMagnitude - r * r, disc = qb * qb - 4f * qa * qc;
+                if (qa > 1e-12f && disc >= 0f && qc > 0f)
+                {
+                    float tc = (-qb - Mathf.Sqrt(disc)) / (2f * qa);
+                    float h = Vector3.Dot(ray.GetPoint(tc) - a, ax);
+                    if (tc >= 0f && h >= 0f && h <= len && tc < t) { t = tc; normal = (ray.GetPoint(tc) - (a + ax * h)).normalized; }
+                }
+            }
+            return !float.IsPositiveInfinity(t);
+        }
+        internal static Vector3 ClosestOnSegment(Vector3 p, Vector3 a, Vector3 b)
+        {
+            Vector3 ab = b - a;
+            float l = ab.sqrMagnitude;
+            return l < 1e-12f ? a : a + ab * Mathf.Clamp01(Vector3.Dot(p - a, ab) / l);
+        }
 
-        internal override bool Intersect(Ray ray, out float t, out Vector3 normal)
+        // A box given in the collider's own space (centre, size), the sweep's radius added to it in world units.
+        internal bool RayBox(Ray ray, Vector3 center, Vector3 size, float radius, out float t, out Vector3 normal)
         {
             normal = default;
-            Vector3 o = transform.InverseTransformPoint(ray.origin), d = transform.InverseTransformVector(ray.direction);
-            Vector3 lo = center - size * 0.5f, hi = center + size * 0.5f;
+            Vector3 o = transform.InverseTransformPoint(ray.origin), d = transform.InverseTransformVector(ray.direction), sc = transform.lossyScale;
+            Vector3 lo = default, hi = default;
+            for (int i = 0; i < 3; i++)
+            {
+                float grow = radius / Math.Max(Math.Abs(sc[i]), 1e-6f);
+                lo[i] = center[i] - size[i] * 0.5f - grow; hi[i] = center[i] + size[i] * 0.5f + grow;
+            }
             float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
             int axis = -1; float sign = 0f;
             for (int i = 0; i < 3; i++)
@@ -61,11 +101,26 @@ namespace UnityEngine
             }
             t = tmin;
             if (axis < 0 || tmin > tmax || tmin < 0f) return false;
-            Vector3 n = Vector3.zero, sc = transform.lossyScale;
+            Vector3 n = Vector3.zero;
             n[axis] = sign / (sc[axis] == 0f ? 1f : sc[axis]);
             normal = (transform.rotation * n).normalized;
             return true;
         }
+        internal bool BoxOverlaps(Vector3 center, Vector3 size, Vector3 p, float radius)
+        {
+            Vector3 local = transform.InverseTransformPoint(p), lo = center - size * 0.5f, hi = center + size * 0.5f;
+            var closest = new Vector3(Mathf.Clamp(local.x, lo.x, hi.x), Mathf.Clamp(local.y, lo.y, hi.y), Mathf.Clamp(local.z, lo.z, hi.z));
+            return (transform.TransformPoint(closest) - p).sqrMagnitude <= radius * radius;
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+        internal override Bounds LocalBounds => new Bounds(center, size);
+        internal override bool Sweep(Ray ray, float radius, out float t, out Vector3 normal) => RayBox(ray, center, size, radius, out t, out normal);
+        internal override bool Overlaps(Vector3 p, float radius) => BoxOverlaps(center, size, p, radius);
     }
 
     public class SphereCollider : Collider
@@ -74,13 +129,14 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
         internal override Bounds LocalBounds => new Bounds(center, Vector3.one * radius * 2f);
 
-        internal override bool Intersect(Ray ray, out float t, out Vector3 normal)
+        internal override bool Sweep(Ray ray, float r, out float t, out Vector3 normal)
         {
             Vector3 c = transform.TransformPoint(center);
-            bool hit = RaySphere(ray, c, radius * MaxScale, out t);
+            bool hit = RaySphere(ray, c, radius * MaxScale + r, out t);
             normal = hit ? (ray.GetPoint(t) - c).normalized : default;
             return hit;
         }
+        internal override bool Overlaps(Vector3 p, float r) => (transform.TransformPoint(center) - p).magnitude <= radius * MaxScale + r;
     }
 
     public class CapsuleCollider : Collider
@@ -90,32 +146,30 @@ namespace UnityEngine
         public float height { get; set; } = 2f;
         public int direction { get; set; } = 1;
 
-        Vector3 Axis { get { var a = Vector3.zero; a[direction] = 1f; return a; } }
         internal override Bounds LocalBounds
         {
             get { Vector3 s = Vector3.one * radius * 2f; s[direction] = Math.Max(height, radius * 2f); return new Bounds(center, s); }
         }
-
-        internal override bool Intersect(Ray ray, out float t, out Vector3 normal)
+        // The capsule in world space: its segment's ends and radius.
+        internal void World(out Vector3 a, out Vector3 b, out float r) => WorldCapsule(this, center, radius, height, direction, out a, out b, out r);
+        internal static void WorldCapsule(Collider c, Vector3 center, float radius, float height, int direction, out Vector3 a, out Vector3 b, out float r)
         {
-            normal = default; t = float.PositiveInfinity;
-            Vector3 sc = transform.lossyScale;
-            float r = radius * Math.Max(Math.Abs(sc[(direction + 1) % 3]), Math.Abs(sc[(direction + 2) % 3]));
+            Vector3 sc = c.transform.lossyScale, axis = Vector3.zero;
+            axis[direction] = 1f;
+            r = radius * Math.Max(Math.Abs(sc[(direction + 1) % 3]), Math.Abs(sc[(direction + 2) % 3]));
             float half = Math.Max(height * Math.Abs(sc[direction]) * 0.5f - r, 0f);
-            Vector3 c = transform.TransformPoint(center), ax = transform.TransformDirection(Axis).normalized;
-            Vector3 a = c - ax * half, b = c + ax * half;
-            foreach (var end in new[] { a, b })
-                if (RaySphere(ray, end, r, out float ts) && ts < t) { t = ts; normal = (ray.GetPoint(ts) - end).normalized; }
-            // Cylinder body between the two end centres.
-            Vector3 oc = ray.origin - a, dp = ray.direction - ax * Vector3.Dot(ray.direction, ax), op = oc - ax * Vector3.Dot(oc, ax);
-            float qa = dp.sqrMagnitude, qb = 2f * Vector3.Dot(dp, op), qc = op.sqrMagnitude - r * r, disc = qb * qb - 4f * qa * qc;
-            if (qa > 1e-12f && disc >= 0f && qc > 0f)
-            {
-                float tc = (-qb - Mathf.Sqrt(disc)) / (2f * qa);
-                float h = Vector3.Dot(ray.GetPoint(tc) - a, ax);
-                if (tc >= 0f && h >= 0f && h <= half * 2f && tc < t) { t = tc; normal = (ray.GetPoint(tc) - (a + ax * h)).normalized; }
-            }
-            return !float.IsPositiveInfinity(t);
+            Vector3 mid = c.transform.TransformPoint(center), ax = c.transform.TransformDirection(axis).normalized;
+            a = mid - ax * half; b = mid + ax * half;
+        }
+        internal override bool Sweep(Ray ray, float radius, out float t, out Vector3 normal)
+        {
+            World(out var a, out var b, out float r);
+            return RayCapsule(ray, a, b, r + radius, out t, out normal);
+        }
+        internal override bool Overlaps(Vector3 p, float radius)
+        {
+            World(out var a, out var b, out float r);
+            return (ClosestOnSegment(p, a, b) - p).magnitude <= r + radius;
         }
     }
 
@@ -126,30 +180,14 @@ namespace UnityEngine
         public MeshColliderCookingOptions cookingOptions { get; set; } = MeshColliderCookingOptions.CookForFasterSimulation | MeshColliderCookingOptions.EnableMeshCleaning | MeshColliderCookingOptions.WeldColocatedVertices | MeshColliderCookingOptions.UseFastMidphase;
         internal override Bounds LocalBounds => sharedMesh != null ? sharedMesh.bounds : default;
 
-        internal override bool Intersect(Ray ray, out float t, out Vector3 normal)
+        // The mesh is taken as its bounding box; a collider without a mesh, or with an empty one, has no shape.
+        bool HasShape => sharedMesh != null && sharedMesh.bounds.extents != Vector3.zero;
+        internal override bool Sweep(Ray ray, float radius, out float t, out Vector3 normal)
         {
-            t = float.PositiveInfinity; normal = default;
-            if (sharedMesh == null) return false;
-            Vector3[] v = sharedMesh.vertices;
-            for (int i = 0; i < v.Length; i++) v[i] = transform.TransformPoint(v[i]);
-            int[] tris = sharedMesh.triangles;
-            for (int i = 0; i + 2 < tris.Length; i += 3)
-            {
-                Vector3 p0 = v[tris[i]], e1 = v[tris[i + 1]] - p0, e2 = v[tris[i + 2]] - p0;
-                Vector3 pv = Vector3.Cross(ray.direction, e2);
-                float det = Vector3.Dot(e1, pv);
-                if (det < 1e-12f) continue; // back faces are not hit, as in Unity
-                Vector3 tv = ray.origin - p0;
-                float u = Vector3.Dot(tv, pv) / det;
-                if (u < 0f || u > 1f) continue;
-                Vector3 qv = Vector3.Cross(tv, e1);
-                float w = Vector3.Dot(ray.direction, qv) / det;
-                if (w < 0f || u + w > 1f) continue;
-                float tt = Vector3.Dot(e2, qv) / det;
-                if (tt >= 0f && tt < t) { t = tt; normal = Vector3.Cross(e1, e2).normalized; }
-            }
-            return !float.IsPositiveInfinity(t);
+            t = 0f; normal = default;
+            return HasShape && RayBox(ray, sharedMesh.bounds.center, sharedMesh.bounds.size, radius, out t, out normal);
         }
+        internal override bool Overlaps(Vector3 p, float radius) => HasShape && BoxOverlaps(sharedMesh.bounds.center, sharedMesh.bounds.size, p, radius);
     }
 
     public class CharacterController : Collider
@@ -163,7 +201,19 @@ namespace UnityEngine
         public bool isGrounded => false;
         internal override Bounds LocalBounds => new Bounds(center, new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f));
 
-        // No geometry exists to collide with, so the whole motion is carried out and nothing is touched.
+        // An upright capsule, as the controller's shape is.
+        internal override bool Sweep(Ray ray, float r, out float t, out Vector3 normal)
+        {
+            CapsuleCollider.WorldCapsule(this, center, radius, height, 1, out var a, out var b, out float cr);
+            return RayCapsule(ray, a, b, cr + r, out t, out normal);
+        }
+        internal override bool Overlaps(Vector3 p, float r)
+        {
+            CapsuleCollider.WorldCapsule(this, center, radius, height, 1, out var a, out var b, out float cr);
+            return (ClosestOnSegment(p, a, b) - p).magnitude <= cr + r;
+        }
+
+        // The controller does not collide with anything while moving: the whole motion is carried out and nothing is touched.
         public CollisionFlags Move(Vector3 motion)
         {
             transform.position += motion;

@@ -1,6 +1,9 @@
-// Stand-in for the Unity engine (UnityEngine): Rigidbody, joints and collision records. Nothing is simulated:
-// forces change the stored velocities as one physics step would, Move* place the body, and no collision ever happens.
+// Stand-in for the Unity engine (UnityEngine): Rigidbody, joints and collision records. Each fixed step (after the
+// FixedUpdate calls) every active non-kinematic body integrates the forces and torques given since the last step, gravity,
+// drag and its velocities into its position and rotation; impulses and velocity changes take effect at once. Bodies never
+// collide with one another.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -9,11 +12,14 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
+        Vector3 m_Acceleration, m_AngularAcceleration;   // from the forces and torques given since the last step
+
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
+        public float maxAngularVelocity { get; set; } = 7f;
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public bool detectCollisions { get; set; } = true;
@@ -26,27 +32,57 @@ namespace UnityEngine
         public void MovePosition(Vector3 position) => transform.position = position;
         public void MoveRotation(Quaternion rot) => transform.rotation = rot;
 
-        Vector3 Delta(Vector3 v, ForceMode mode, float invMass)
-        {
-            switch (mode)
-            {
-                case ForceMode.Force: return v * invMass * Time.fixedDeltaTime;
-                case ForceMode.Acceleration: return v * Time.fixedDeltaTime;
-                case ForceMode.Impulse: return v * invMass;
-                default: return v;
-            }
-        }
-
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            if (!isKinematic) velocity += Delta(force, mode, 1f / mass);
+            if (isKinematic) return;
+            switch (mode)
+            {
+                case ForceMode.Force: m_Acceleration += force / mass; break;
+                case ForceMode.Acceleration: m_Acceleration += force; break;
+                case ForceMode.Impulse: velocity += force / mass; break;
+                default: velocity += force; break;
+            }
         }
         public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
 
-        // The centre of mass is taken at the body's origin and the inertia tensor as unit (Unity's values for a body without colliders).
+        // The centre of mass is the body's origin; the inertia tensor is a solid box of the body's mass over its colliders'
+        // extent (unit, as Unity has it, for a body without colliders).
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
-            if (!isKinematic) angularVelocity += Delta(torque, mode, 1f);
+            if (isKinematic) return;
+            switch (mode)
+            {
+                case ForceMode.Force: m_AngularAcceleration += ByInertia(torque); break;
+                case ForceMode.Acceleration: m_AngularAcceleration += torque; break;
+                case ForceMode.Impulse: angularVelocity += ByInertia(torque); break;
+                default: angularVelocity += torque; break;
+            }
+        }
+        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => AddTorque(transform.TransformDirection(torque), mode);
+
+        public Vector3 inertiaTensor
+        {
+            get
+            {
+                Vector3 e = Vector3.zero;
+                bool any = false;
+                foreach (var c in GetComponentsInChildren<Collider>())
+                {
+                    if (c.isTrigger || c.attachedRigidbody != this) continue;
+                    Bounds b = c.bounds;
+                    Vector3 lo = transform.InverseTransformDirection(b.min - transform.position), hi = transform.InverseTransformDirection(b.max - transform.position);
+                    e = Vector3.Max(e, Vector3.Max(Abs(lo), Abs(hi)));
+                    any = true;
+                }
+                if (!any || e == Vector3.zero) return Vector3.one;
+                return new Vector3(e.y * e.y + e.z * e.z, e.x * e.x + e.z * e.z, e.x * e.x + e.y * e.y) * (mass / 3f);
+            }
+        }
+        static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
+        Vector3 ByInertia(Vector3 torque)
+        {
+            Vector3 local = transform.InverseTransformDirection(torque), inertia = inertiaTensor;
+            return transform.TransformDirection(new Vector3(local.x / inertia.x, local.y / inertia.y, local.z / inertia.z));
         }
 
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
@@ -63,6 +99,32 @@ namespace UnityEngine
             if (explosionRadius > 0f && dist > explosionRadius) return;
             float scale = explosionRadius > 0f ? 1f - dist / explosionRadius : 1f;
             AddForce(dir.normalized * explosionForce * scale, mode);
+        }
+
+        // One simulation step of dt seconds: the accumulated accelerations and gravity change the velocities, drag damps
+        // them (v *= 1 - drag * dt, at least 0), the angular speed is held to maxAngularVelocity, then the body moves.
+        void Step(float dt)
+        {
+            Vector3 a = m_Acceleration, alpha = m_AngularAcceleration;
+            m_Acceleration = m_AngularAcceleration = Vector3.zero;
+            if (isKinematic) return;
+            Vector3 v = (velocity + (a + (useGravity ? Physics.gravity : Vector3.zero)) * dt) * Mathf.Clamp01(1f - drag * dt);
+            Vector3 w = freezeRotation ? Vector3.zero : (angularVelocity + alpha * dt) * Mathf.Clamp01(1f - angularDrag * dt);
+            if (w.magnitude > maxAngularVelocity) w = w.normalized * maxAngularVelocity;
+            velocity = v;
+            angularVelocity = w;
+            transform.position += v * dt;
+            if (w != Vector3.zero) transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w.normalized) * transform.rotation;
+        }
+
+        // The physics step over the bodies of the loaded scenes' active objects.
+        internal static void Simulate(float dt)
+        {
+            var bodies = new List<Rigidbody>();
+            foreach (var go in Engine.Objects)
+                if (!go.m_Destroyed && go.activeInHierarchy && go.InScene)
+                    foreach (var c in go.m_Components) if (c is Rigidbody rb && !rb.m_Destroyed) bodies.Add(rb);
+            foreach (var rb in bodies) rb.Step(dt);
         }
     }
 
