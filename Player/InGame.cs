@@ -207,6 +207,7 @@ namespace Player
             ship.MySensorObjectShip = ship.GetComponent<PLSensorObjectShip>();
             ship.MySensorObjectShip.MyShipInfo = ship;
             Drawn(ship.Shield);
+            Body(ship);
             Add(ship.gameObject, typeof(PLFlightAI));
             ship.MyFlightAI = ship.GetComponent<PLFlightAI>();
             ship.MyFlightAI.MyShipInfo = ship;
