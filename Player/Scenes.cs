@@ -100,6 +100,7 @@ namespace Player
 
             Obj("PLIntro", typeof(PLIntro));
             BuildIntroForGame();
+            BuildButtons();
             ActivateBuilt();
         }
 
