@@ -71,7 +71,6 @@ private void ClickSave()
 		{
 			text = text.Insert(text.Length, ".plsave");
 		}
-		PLXMLOptionsIO.Instance.CurrentOptions.SetStringValue("InputBindingsFilename", text);
 		PLSaveGameIO.Instance.SaveToFile(text);
 		this.MainMenu.CloseAllActiveMenus();
 	}

@@ -467,7 +467,7 @@ public partial class PLShipInfoBase : PLSpaceTarget
 				this.Exterior.transform.position,
 				this.Exterior.transform.rotation,
 				this.ShipExplosionID,
-				false
+				true
 			});
 			PhotonNetwork.Destroy(this.ShipRoot);
 			return;

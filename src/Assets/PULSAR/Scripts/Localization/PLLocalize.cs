@@ -433,17 +433,16 @@ public class PLLocalize : MonoBehaviour
     {
 		string[] files = System.IO.Directory.GetDirectories(System.IO.Directory.GetCurrentDirectory() + "/translations");
 
-		ulong fakeID = 0;
 		for (int index = 0; index < files.Length; ++index)
 		{
 			string fle = files[index];
+			ulong fakeID = (ulong)Path.GetFileName(fle).GetHashCode();
 			if (!IsLanguageLoaded(fakeID.ToString()))
 			{ 
 				LoadLangFile(fle, new PLLang(fakeID.ToString()), false);
 				UGCLanguage uGCLanguage = new UGCLanguage(Path.GetFileName(fle), fle, fakeID);
 				AllInstalledWorkshopItemCache.Add(fakeID, uGCLanguage);
 				AllPublishedWorkshopItemCache.Add(fakeID, uGCLanguage);
-				fakeID++;
 			}
 		}
 	}
