@@ -176,7 +176,7 @@ namespace Tests
             Assert.Equal(1, (int)bot.Talents[(int)ETalents.HEALTH_BOOST]);
             Assert.Equal(1, (int)bot.TalentPointsAvailable);
             Assert.Equal(2, (int)Me.TalentPointsAvailable);
-            Tab.ClickResetBotTalents();
+            Click(Tab.ResetBotTalentsBtn.GetComponent<Button>());
             Frames(2);
             Assert.Equal(0, (int)bot.Talents[(int)ETalents.HEALTH_BOOST]);
             Assert.Equal(2, (int)bot.TalentPointsAvailable);
@@ -203,7 +203,7 @@ namespace Tests
             Frames(2);
             Assert.Equal("Change Slot", Tab.UseItemText.text);
             Assert.Equal("Unequip", Tab.DiscardItemText.text);
-            Tab.ClickDiscardItem();
+            Click(Tab.DiscardItemButton);
             Frames(2);
             Assert.Equal(-1, pistol.EquipID);
             ItemRow(Tab.InventoryGrid, "Phase Pistol").Select();
@@ -211,11 +211,11 @@ namespace Tests
             Assert.Equal("Equip", Tab.UseItemText.text);
             Assert.Equal("Drop", Tab.DiscardItemText.text);
             // Equip opens the slot menu; slot 5 takes it.
-            Tab.ClickUseItem();
+            Click(Tab.UseItemButton);
             Frames(2);
             Assert.True(Tab.EquipItemMenu.activeSelf);
             Assert.Equal("[5]  (EMPTY)", Tab.Slots[4].text);
-            Tab.ClickEquipmentSlot(5);
+            Click(Tab.Slots[4].GetComponent<Button>());
             Frames(2);
             Assert.Equal(4, pistol.EquipID);
             Assert.NotNull(ItemRow(Tab.EquipmentGrid, "Phase Pistol"));
@@ -243,11 +243,11 @@ namespace Tests
             ItemRow(Tab.EquipmentGrid, "Phase Pistol").Select();
             Frames(2);
             // Send lists the crewmen to send it to.
-            Tab.ClickSendItem();
+            Click(Tab.UseItemButton.transform.parent.gameObject, "Send");
             Frames(2);
             Assert.True(Tab.SendItemMenu.activeSelf);
             Assert.Equal(new[] { "SciBot", "-", "-", "-" }, Tab.SendItem_Targets.Select(t => t.text));
-            Tab.ClickSendItemOfIndex(0);
+            Click(Tab.SendItem_Targets[0].GetComponent<Button>());
             Frames(5);
             Assert.DoesNotContain(pistol, Me.MyInventory.AllItems);
             Assert.Contains(pistol, bot.MyInventory.AllItems);
@@ -260,26 +260,26 @@ namespace Tests
         {
             BootReturning();
             var menu = OfflineGameTests.OpenNewCrewMenu();
-            menu.ChooseShip(0);
+            Click(menu.ShipSelectionButtons[0]);
             menu.ShipNameField.text = "Endeavour";
-            menu.ClickEngage();
+            Click(menu.Visuals, "Engage");
             OfflineGameTests.ChooseClass(0);
             var classMenu = PLUIClassSelectionMenu.Instance;
             Assert.True(classMenu.ReadyButton.interactable);
-            classMenu.SelectClassID(1);
-            Frames(5);
+            Click(classMenu.ClassButtons[1]);
+            Frames(12);   // (the names follow the server's crew by class, cached every 0.2 s)
             Assert.Equal(1, Me.GetClassID());
             Assert.Contains("Tester is now The Pilot", PLServer.Instance.ShipLogRight);
             Assert.Equal("Tester", classMenu.Class_PlayerName[1].text);
             Assert.Equal("-", classMenu.Class_PlayerName[0].text);
             // Only the captain starts the game.
             Assert.False(classMenu.ReadyButton.interactable);
-            classMenu.ClickReady();
+            Click(classMenu.ReadyButton);
             Frames(30);
             Assert.False(PLServer.Instance.GameHasStarted);
             Assert.True(PLNetworkManager.Instance.MyLocalPawn == null);
-            classMenu.SelectClassID(0);
-            Frames(5);
+            Click(classMenu.ClassButtons[0]);
+            Frames(3);
             OfflineGameTests.CaptainReady();
             Assert.True(PLServer.Instance.GameHasStarted);
             Assert.Equal(0, Me.GetClassID());
@@ -321,17 +321,17 @@ namespace Tests
             // Slot 1 is the hands': the pistol doesn't go there, nor do the hands go to slot 3.
             ItemRow(Tab.EquipmentGrid, "Phase Pistol").Select();
             Frames(2);
-            Tab.ClickUseItem();
+            Click(Tab.UseItemButton);
             Frames(2);
             Assert.Equal("[1]  Hands", Tab.Slots[0].text);
-            Tab.ClickEquipmentSlot(1);
+            Click(Tab.Slots[0].GetComponent<Button>());
             Frames(2);
             Assert.Equal(1, pistol.EquipID);
             ItemRow(Tab.EquipmentGrid, "Hands").Select();
             Frames(2);
-            Tab.ClickUseItem();
+            Click(Tab.UseItemButton);
             Frames(2);
-            Tab.ClickEquipmentSlot(3);
+            Click(Tab.Slots[2].GetComponent<Button>());
             Frames(2);
             Assert.Equal(0, hands.EquipID);
             Assert.Equal(2, repairGun.EquipID);

@@ -18,13 +18,13 @@ namespace Tests
         // Opens Customize as a human man on the hair tab.
         static void CustomizeHair()
         {
-            PLUIMainMenu.Instance.ClickCustomize();
+            ClickMainMenu("Customize");
             Frames(30);
             Assert.IsType<PLCustomPawnMenu>(Top);
             Assert.True(Appearance.Visuals.activeSelf);
-            Appearance.SetRaceAndGender("HumanMale");
-            Appearance.OpenTab(Hair);
-            Frames(10);
+            Click(Appearance.Visuals, "Human Male");
+            Click(Appearance.TabButtons[Hair]);
+            Frames(6);
         }
 
         // The hair tab's button of a hair style (the first button is "no hair").
@@ -49,8 +49,7 @@ namespace Tests
             Appearance.HairColorPicker.CurrentColor = new Color(1f, 0f, 0f);
             Frames(5);
             Assert.Equal(2, Preview.GetCurrentCustomPawnData().GetData(13));
-            Appearance.ClickClose();
-            Frames(2);
+            Click(Appearance.Visuals, "Close");
             Assert.Equal(0, Menu.GetActiveMenuCount());
             Assert.True(PLUIMainMenu.Instance.MainMenuVisuals.activeSelf);
 
@@ -59,7 +58,7 @@ namespace Tests
             Assert.Equal("Male", Saved(data, "Gender"));
 
             BootReturning(d => Copy(data, d, "settings.xml"));
-            PLUIMainMenu.Instance.ClickCustomize();
+            ClickMainMenu("Customize");
             Frames(80);                                          // the menu reloads the saved data a second after opening
             Assert.True(Preview.Gender_IsMale);
             Assert.Equal(0, (int)Preview.RaceID);
@@ -79,14 +78,13 @@ namespace Tests
             Assert.True(HairButton(2).interactable);
             for (int i = 0; i < 30; i++)
             {
-                Appearance.ClickRandomize();
-                Frames(2);
+                Click(Appearance.Visuals, "Randomize");
                 Assert.NotEqual(1, Preview.GetCurrentCustomPawnData().GetData(13));
             }
             Assert.False(PLUIMainMenu.Instance.NewCosmeticItemVisual.activeSelf);
 
             // Ten jumps later (kept in progress.data) the style is available, marked new until it is opened.
-            Appearance.ClickClose();
+            Click(Appearance.Visuals, "Close");
             for (int i = 0; i < 10; i++) PLGameProgressManager.Instance.OnWarpCompleted();
             var progress = WaitForProgressSave(data);
             data = BootReturning(d => File.Copy(progress, Path.Combine(d, "progress.data")));
@@ -106,8 +104,8 @@ namespace Tests
             Frames(3);
             Assert.Equal(1, Preview.GetCurrentCustomPawnData().GetData(13));
 
-            Appearance.ClickClose();
-            Frames(3);
+            Click(Appearance.Visuals, "Close");
+            Frames(1);
             Assert.False(PLUIMainMenu.Instance.NewCosmeticItemVisual.activeSelf);
             progress = WaitForProgressSave(data);                // the opened item is kept too
             BootReturning(d => File.Copy(progress, Path.Combine(d, "progress.data")));

@@ -1,5 +1,5 @@
-// Test helper: a user at the main menu — boots as a returning user past the first-launch dialogs, clicks the dynamic
-// menu's buttons by their label, types into its input field, reads what it shows and what the game saved.
+// Test helper: a user at the main menu — boots as a returning user past the first-launch dialogs, clicks the menus' buttons
+// (the dynamic menu's by their label), types into its input field, reads what it shows and what the game saved.
 using System;
 using System.IO;
 using System.Linq;
@@ -48,6 +48,24 @@ namespace Tests
             button.OnPointerClick(null);
             Game.Frames(2);
         }
+
+        // Clicks a button of the menus (it runs its handler if it shows and is interactable) and runs two frames.
+        public static void Click(Button button)
+        {
+            button.OnPointerClick(null);
+            Game.Frames(2);
+        }
+
+        // Clicks the button captioned caption among those visuals shows (or named so: a caption shows in the chosen language).
+        public static void Click(UnityEngine.GameObject visuals, string caption)
+        {
+            var button = visuals.GetComponentsInChildren<Button>().FirstOrDefault(b => b.GetComponentInChildren<Text>()?.text == caption || b.name == caption);
+            Assert.True(button != null, "no button " + caption + " shown in " + visuals.name);
+            Click(button);
+        }
+
+        // Clicks a button of the main menu by its caption.
+        public static void ClickMainMenu(string caption) => Click(PLUIMainMenu.Instance.MainMenuVisuals, caption);
 
         public static Button[] Buttons() => PLUIDynamicBasicMenu.Instance.Visuals.GetComponentsInChildren<Button>();
 

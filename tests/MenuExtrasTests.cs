@@ -15,7 +15,7 @@ namespace Tests
         public void CreditsRollThroughTheBackerListsAndBackReturnsToTheMainMenu()
         {
             BootReturning();
-            PLUIMainMenu.Instance.ClickCredits();
+            ClickMainMenu("Credits");
             Frames(3);
             Assert.IsType<PLCreditsMenu>(Top);
             Assert.False(PLUIMainMenu.Instance.MainMenuVisuals.activeSelf);
@@ -38,7 +38,7 @@ namespace Tests
         public void ManualShowsThePagesOfTheChosenCategory()
         {
             BootReturning();
-            PLUIMainMenu.Instance.ClickManual();
+            ClickMainMenu("Manual");
             Frames(3);
             Assert.IsType<PLManualMenu>(Top);
             Assert.Equal(new[] { "Intro", "Captain", "Pilot", "Scientist", "Weapons Spec.", "Engineer", "Galaxy Info", "Crew AI" },
@@ -65,7 +65,7 @@ namespace Tests
             Until(() => File.Exists(file), "progress.data");   // saved once the game has run 20 s
 
             BootReturning(d => Copy(first, d, "progress.data"));
-            PLUIMainMenu.Instance.ClickStats();
+            ClickMainMenu("Stats");
             Frames(3);
             Assert.IsType<PLUIGameStatisticsMenu>(Top);
             var texts = Texts();
@@ -87,7 +87,7 @@ namespace Tests
             finally { System.Console.SetOut(console); }
             Assert.Contains("GameProgressManager.Load() EXCEPTION", log.ToString());
             Assert.False(PLGameProgressManager.Instance.LoadedFromFile);
-            PLUIMainMenu.Instance.ClickStats();
+            ClickMainMenu("Stats");
             Frames(3);
             Assert.Contains("\n0\n0\n0\n0\n0\n\n0", Texts());
         }

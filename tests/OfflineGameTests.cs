@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using UnityEngine;
+using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.Game;
@@ -14,26 +17,26 @@ namespace Tests
         // The sector the crew is in (PLServer.GetCurrentSector caches it across games in one process).
         internal static PLSectorInfo CurrentSector => PLGlobal.Instance.Galaxy.AllSectorInfos[PLServer.Instance.GetCurrentHubID()];
 
-        // In game, the crewman picks a class (the class button's handler).
+        // In game, the crewman picks a class (its button in the class menu).
         internal static void ChooseClass(int classID)
         {
             Until(() => PLUIClassSelectionMenu.Instance.Visuals.activeSelf && !PLLoader.Instance.IsWaitingOnNetwork, "the class menu of the started game");
-            PLUIClassSelectionMenu.Instance.SelectClassID(classID);
-            Frames(5);
+            Click(PLUIClassSelectionMenu.Instance.ClassButtons[classID]);
+            Frames(3);
         }
 
         // The captain's Ready starts the game and the crewman's pawn is spawned.
         internal static void CaptainReady()
         {
-            PLUIClassSelectionMenu.Instance.ClickReady();
+            Click(PLUIClassSelectionMenu.Instance.ReadyButton);
             Until(() => PLNetworkManager.Instance.MyLocalPawn != null, "the crewman's pawn");
         }
 
         // Play opens the play menu (the user has a name).
         internal static void OpenPlayMenu()
         {
-            PLUIMainMenu.Instance.ClickPlay();
-            Frames(5);
+            ClickMainMenu("Play");
+            Frames(3);
             Assert.IsType<PLJoinGameMenu>(Top);
         }
 
@@ -41,8 +44,8 @@ namespace Tests
         internal static PLUICreateGameMenu OpenNewCrewMenu()
         {
             OpenPlayMenu();
-            PLUIPlayMenu.Instance.StartSingleplayer();
-            Frames(5);
+            Click(PLUIPlayMenu.Instance.Visuals, "Singleplayer");
+            Frames(1);
             Assert.IsType<PLCreateGameMenu>(Top);
             return PLUICreateGameMenu.Instance;
         }
@@ -51,9 +54,9 @@ namespace Tests
         internal static void StartNewCrew(string ship)
         {
             var menu = OpenNewCrewMenu();
-            menu.ChooseShip(0);
+            Click(menu.ShipSelectionButtons[0]);
             menu.ShipNameField.text = ship;
-            menu.ClickEngage();
+            Click(menu.Visuals, "Engage");
             ChooseClass(0);
             CaptainReady();
         }
@@ -88,11 +91,11 @@ namespace Tests
         {
             BootReturning();
             var menu = OpenNewCrewMenu();
-            menu.ChooseShip(6);   // the Outrider is earned with 20 levels aligned with the Colonial Union
+            Click(menu.ShipSelectionButtons[6]);   // the Outrider is earned with 20 levels aligned with the Colonial Union
             Assert.Equal("Ship is locked!", PLTabMenu.Instance.TimedErrorMsg);
-            menu.ChooseShip(1);
+            Click(menu.ShipSelectionButtons[1]);
             menu.ShipNameField.text = "";
-            menu.ClickEngage();
+            Click(menu.Visuals, "Engage");
             Assert.IsType<PLErrorMessageMenu>(Top);
             Assert.Null(PhotonNetwork.room);
             Assert.True(PLServer.Instance == null);
@@ -103,11 +106,12 @@ namespace Tests
         {
             BootReturning();
             OpenPlayMenu();
-            PLUIPlayMenu.Instance.StartCrew();
+            Frames(2);
+            Click(PLUIPlayMenu.Instance.Visuals, "Start A Crew");
             Assert.False(PhotonNetwork.offlineMode);
             Until(() => Top is PLPhotonReconnectMenu, "the failed connection's question");
             Assert.False(PhotonNetwork.connected);
-            PLUICreateGameMenu.Instance.ClickEngage();
+            Click(PLUICreateGameMenu.Instance.Visuals, "Engage");
             Assert.Null(PhotonNetwork.room);
             Assert.True(PLServer.Instance == null);
         }
@@ -116,7 +120,7 @@ namespace Tests
         public void TheAcademyStartsOfflineWithItsCrewmanAboardTheTrainingShip()
         {
             BootReturning();
-            PLUIMainMenu.Instance.ClickAcademy();
+            ClickMainMenu("Academy");
             Until(() => PLNetworkManager.Instance.MyLocalPawn != null && !PLLoader.Instance.IsWaitingOnNetwork, "the academy's start");
 
             Assert.Equal("The Academy", PhotonNetwork.room.name);
@@ -138,7 +142,7 @@ namespace Tests
         public void CombatTrainingStartsOfflineInItsOwnSector()
         {
             BootReturning();
-            PLUIMainMenu.Instance.ClickCombatTraining();
+            ClickMainMenu("Combat Training");
             Until(() => PLNetworkManager.Instance.MyLocalPawn != null && !PLLoader.Instance.IsWaitingOnNetwork, "combat training's start");
 
             Assert.Equal("Combat Training", PhotonNetwork.room.name);
@@ -166,24 +170,33 @@ namespace Tests
             // Escape menu > Save Game > a name > SAVE writes the save in the data folder.
             OpenEscapeMenu();
             Assert.Equal("Save Game", PLUIEscapeMenu.Instance.SaveBtnText.text);
-            PLUIEscapeMenu.Instance.OnClick_Save();
-            Frames(5);
+            Click(PLUIEscapeMenu.Instance.Visuals, "Save Game");
+            Frames(3);
             Assert.IsType<PLSaveGameMenu>(Top);
             Type("voyage1");
             Click("SAVE");
             Assert.True(File.Exists(Path.Combine(data, "Saves", "voyage1.plsave")));
             Assert.Null(Top);
 
-            // Escape menu > Disconnect leaves the game for the main menu.
+            // A key rebound afterwards (escape menu > Controls) is written to the bindings file, not over the save.
+            var keyboard = new Keyboard();
+            InputState.AddDevice(keyboard);
             OpenEscapeMenu();
-            PLUIEscapeMenu.Instance.OnClick_Disconnect();
+            Click(PLUIEscapeMenu.Instance.Visuals, "Controls");
+            SettingsTests.RebindFlashlight(KeyCode.J);
+            Assert.Contains("id=\"j\"", File.ReadAllText(Path.Combine(data, "default.bindings")));
+            Press(keyboard[Key.Escape]);
+
+            // Escape menu > Disconnect leaves the game for the main menu.
+            Assert.IsType<PLPauseMenu>(Top);
+            Click(PLUIEscapeMenu.Instance.Visuals, "Disconnect");
             Until(Player.Program.MainMenuOpen, "the main menu");
             Assert.Null(PhotonNetwork.room);
             Assert.True(PLEncounterManager.Instance.PlayerShip == null);
 
             // Load Game lists the save; picking it fills in its names; Engage starts the crew from it.
-            PLUIMainMenu.Instance.ClickLoadGame();
-            Frames(5);
+            ClickMainMenu("Load Game");
+            Frames(3);
             Assert.IsType<PLLoadGameMenu>(Top);
             var row = Assert.Single(SaveRows());
             Assert.Equal("voyage1.plsave", RowLabel(row));
@@ -193,13 +206,13 @@ namespace Tests
             Assert.False(PLUILoadMenu.Instance.OnlinePlay.isOn);
             // Asking to play it online while offline is answered by the offline-mode question; the player stays offline.
             PLUILoadMenu.Instance.OnlinePlay.isOn = true;
-            PLUILoadMenu.Instance.ClickEngage();
+            Click(PLUILoadMenu.Instance.GameInfo, "Engage");
             Assert.IsType<PLOfflineModeMenu>(Top);
             Click("Continue in offline mode");
             Assert.IsType<PLLoadGameMenu>(Top);
             PLUILoadMenu.Instance.OnlinePlay.isOn = false;
             Frames(60);
-            PLUILoadMenu.Instance.ClickEngage();
+            Click(PLUILoadMenu.Instance.GameInfo, "Engage");
             ChooseClass(0);
             CaptainReady();
 
@@ -234,8 +247,8 @@ namespace Tests
                 WriteSaveHeader(Path.Combine(data, "Saves", "old.plsave"), 27);
                 WriteSaveHeader(Path.Combine(data, "Saves", "cut.plsave"), 60);
             });
-            PLUIMainMenu.Instance.ClickLoadGame();
-            Frames(5);
+            ClickMainMenu("Load Game");
+            Frames(3);
             var rows = SaveRows().ToDictionary(RowLabel);
             Assert.Equal(new[] { "cut.plsave", "old.plsave     (OUTDATED VERSION)" }, rows.Keys.OrderBy(k => k));
 

@@ -13,7 +13,7 @@ namespace Tests
         public void JoiningACrewFindsNoPhotonServerAndOffersToGoOffline()
         {
             BootReturning();
-            PLUIMainMenu.Instance.ClickPlay();
+            ClickMainMenu("Play");
             Frames(3);
             Assert.IsType<PLJoinGameMenu>(Top);
             var list = PLUIPlayMenu.Instance;
@@ -39,7 +39,7 @@ namespace Tests
         public void TheCrewListsFiltersAndSortingAreShownAndTheFiltersKeptInTheSettings()
         {
             var data = BootReturning();
-            PLUIMainMenu.Instance.ClickPlay();
+            ClickMainMenu("Play");
             Frames(3);
             var list = PLUIPlayMenu.Instance;
             Assert.False(list.ShowFullGamesToggle.isOn);        // the defaults: full crews hidden, private ones shown
@@ -54,7 +54,7 @@ namespace Tests
             Until(() => Saved(data, "ShowPrivateGames") == "false", "the saved filter");
 
             BootReturning(d => Copy(data, d, "settings.xml"));
-            PLUIMainMenu.Instance.ClickPlay();
+            ClickMainMenu("Play");
             Frames(3);
             list = PLUIPlayMenu.Instance;
             Assert.True(list.ShowFullGamesToggle.isOn);

@@ -14,7 +14,7 @@ namespace Tests
         public void QuitStopsThePlayer()
         {
             BootReturning();
-            PLUIMainMenu.Instance.ClickQuit();
+            ClickMainMenu("Quit");
             Assert.True(PlayerLoop.QuitRequested);
             Assert.True(PLNetworkManager.Instance.IsShuttingDown);
             Assert.Equal(0, PlayerLoop.ExceptionCount);

@@ -50,7 +50,7 @@ namespace Tests
         public void PlayWithoutANameAsksForOneAndSavesIt()
         {
             var data = BootReturning(null, "PlayerName=");   // a returning user who never gave a name
-            PLUIMainMenu.Instance.ClickPlay();
+            ClickMainMenu("Play");
             Assert.IsType<PLInputPlayerNameMenu>(Top);
             Click("Continue");
             Assert.IsType<PLInputPlayerNameMenu>(Top);
@@ -66,27 +66,25 @@ namespace Tests
         public void ValuesChangedInTheSettingsScreensAreWrittenAndReadBackByTheNextBoot()
         {
             var data = BootReturning();
-            PLUIMainMenu.Instance.ClickOptions();
+            ClickMainMenu("Options");
             Assert.IsType<PLVideoSettingsMenu>(Top);
             var video = PLUIVideoSettingsMenu.Instance;
             Frames(30);
             video.GraphicsDropdown.value = 4;
             Assert.Equal("8", Options.GetStringValue("PixelLightCount"));
             video.FOVSlider.value = 95f;
-            video.Apply();
+            Click(video.Visuals, "Apply");
             Assert.Equal(4, QualitySettings.GetQualityLevel());
-            Frames(2);
-            PLUISettingsTopBar.Instance.ClickNav(1);
+            Click(PLUISettingsTopBar.Instance.AudioSettings);
             Assert.IsType<PLAudioSettingsMenu>(Top);
             Frames(2);
             PLUIAudioSettingsMenu.Instance.MusicSlider.value = 0.8f;
             Frames(2);
-            PLUISettingsTopBar.Instance.ClickNav(2);
-            Frames(2);
+            Click(PLUISettingsTopBar.Instance.GameSettings);
             PLUIGameSettingsMenu.Instance.GameNameInput.text = "Nova";
             PLUIGameSettingsMenu.Instance.AutoSave.isOn = false;
             Frames(2);
-            PLUISettingsTopBar.Instance.ClickNav(4);
+            Click(PLUISettingsTopBar.Instance.VRSettings);
             Assert.IsType<PLVRSettings>(Top);
             Frames(2);
             PLUIVRSettings.Instance.SnapTurnAngle.value = 30f;
@@ -100,7 +98,7 @@ namespace Tests
             Assert.Equal("Nova", Options.GetStringValue("PlayerName"));
             Assert.Equal("false", Options.GetStringValue("Autosave"));
             Assert.Equal(30f, Options.GetFloatValue("VRSnapTurnAngle"));
-            PLUIMainMenu.Instance.ClickOptions();
+            ClickMainMenu("Options");
             Assert.Equal(95f, PLUIVideoSettingsMenu.Instance.FOVSlider.value);
         }
 
@@ -127,36 +125,27 @@ namespace Tests
         {
             var data = BootReturning();
             InputState.AddDevice(new Keyboard());
-            PLUIMainMenu.Instance.ClickOptions();
-            PLUISettingsTopBar.Instance.ClickNav(3);
+            ClickMainMenu("Options");
+            Click(PLUISettingsTopBar.Instance.ControlsSettings);
             Assert.IsType<PLControlsMenu>(Top);
             var controls = PLUIControlsMenu.Instance;
-            Frames(2);
-            Press(controls.DisplayedControllerElements.First(e => e.Controller.m_Name == "Keyboard + Mouse").Button);
-            Press(controls.DisplayedActionUIElements.First(e => e.Action.ID == "flashlight").Buttons[0].Button);
-            Assert.Equal("flashlight", controls.ActionToEdit.ID);
-            Press(controls.DisplayedEditActionUIElementButtons_Keys[0].Button);
-            InputState.Press(KeyCode.J);
-            Frames(1);
-            InputState.Release(KeyCode.J);
-            Assert.Equal("j", controls.ActionToEdit.Keys[0].ID);
-            controls.ClearEditAction();
+            RebindFlashlight(KeyCode.J);
             Assert.Contains("id=\"j\"", File.ReadAllText(Path.Combine(data, "default.bindings")));
             InputState.Press(KeyCode.J);
             Assert.True(PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.flashlight));
             Frames(1);
             InputState.Release(KeyCode.J);
 
-            controls.ClickSaveProfile();
+            Click(controls.Visuals, "Save Profile");
             Assert.IsType<PLSaveInputBindingsMenu>(Top);
             Type("mine");
             Click("SAVE");
             Assert.IsType<PLControlsMenu>(Top);
             Assert.Equal("mine.bindings", Options.GetStringValue("InputBindingsFilename"));
 
-            controls.ClickResetBindings();
+            Click(controls.Visuals, "Reset Bindings");
             Assert.Equal("f", PLInput.Instance.FindActionsByID("flashlight")[0].Keys[0].ID);
-            controls.ClickLoadProfile();
+            Click(controls.Visuals, "Load Profile");
             Assert.IsType<PLInputSelectBindingsFileMenu>(Top);
             Click("mine");
             Assert.Equal("mine", Field().text);
@@ -170,9 +159,9 @@ namespace Tests
         public void ABindingsFileThatDoesNotParseIsNotLoadedAndAnOldOneOffersTheDefaults()
         {
             var data = BootReturning(d => File.WriteAllText(Path.Combine(d, "broken.bindings"), "<bindings version=\"27\"><controller"));
-            PLUIMainMenu.Instance.ClickOptions();
-            PLUISettingsTopBar.Instance.ClickNav(3);
-            PLUIControlsMenu.Instance.ClickLoadProfile();
+            ClickMainMenu("Options");
+            Click(PLUISettingsTopBar.Instance.ControlsSettings);
+            Click(PLUIControlsMenu.Instance.Visuals, "Load Profile");
             Type("broken");
             Click("LOAD");
             Assert.Equal("f", PLInput.Instance.FindActionsByID("flashlight")[0].Keys[0].ID);
@@ -197,22 +186,17 @@ namespace Tests
         public void TheBuiltInOrALocalLanguageIsChosenAndKeptWithoutWorkshopLanguages()
         {
             var data = BootReturning(d => Directory.CreateDirectory(Path.Combine(d, "translations", "Klingon")));
-            PLUIMainMenu.Instance.ClickOptions();
-            PLUISettingsTopBar.Instance.ClickNav(2);
-            PLUIGameSettingsMenu.Instance.ChangeLang();
-            Assert.IsType<PLLanguageSelectMenu>(Top);
-            Until(() => Labels().Contains("Cancel"));
-            Assert.Equal(new[] { "English", "Klingon", "Cancel" }, Labels());
+            OpenLanguages();
+            Assert.Equal(new[] { "English", "Klingon", "Edit", "Cancel", "Create New Translation" }, Labels());
             Click("Klingon");
-            Assert.Equal("0", PLLocalize.Instance.CurrentLanguage.ID);
+            var klingon = PLLocalize.Instance.CurrentLanguage.ID;
+            Assert.NotEqual("en", klingon);
             Assert.IsType<PLGameSettingsMenu>(Top);
-            Until(() => Saved(data, "Language") == "0");
+            Until(() => Saved(data, "Language") == klingon);
 
             BootReturning(d => { Copy(data, d, "settings.xml"); Directory.CreateDirectory(Path.Combine(d, "translations", "Klingon")); });
-            Until(() => PLLocalize.Instance.CurrentLanguage.ID == "0");
-            PLUIMainMenu.Instance.ClickOptions();
-            PLUISettingsTopBar.Instance.ClickNav(2);
-            PLUIGameSettingsMenu.Instance.ChangeLang();
+            Until(() => PLLocalize.Instance.CurrentLanguage.ID == klingon);
+            OpenLanguages();
             Click("English");
             Assert.Equal("en", PLLocalize.Instance.CurrentLanguage.ID);
             Assert.Equal("en", Options.GetStringValue("Language"));
@@ -233,9 +217,8 @@ namespace Tests
 
             BootReturning(d => Copy(data, d, "settings.xml"));
             Assert.True(UnityEngine.Analytics.Analytics.enabled);
-            PLUIMainMenu.Instance.ClickOptions();
-            PLUISettingsTopBar.Instance.ClickNav(2);
-            Frames(2);
+            ClickMainMenu("Options");
+            Click(PLUISettingsTopBar.Instance.GameSettings);
             PLUIGameSettingsMenu.Instance.Analytics.isOn = false;
             Frames(2);
             Assert.False(UnityEngine.Analytics.Analytics.enabled);
@@ -264,10 +247,32 @@ namespace Tests
             Assert.Equal(PLAIIO.CurrentAIFileVersion, BitConverter.ToInt32(File.ReadAllBytes(Path.Combine(data, "stored.aidata")), 0));
         }
 
-        static void Press(Button button)
+        // Options > Game > Change Language lists the languages.
+        internal static void OpenLanguages()
         {
-            button.OnPointerClick(null);
+            ClickMainMenu("Options");
+            Click(PLUISettingsTopBar.Instance.GameSettings);
+            Click(PLUIGameSettingsMenu.Instance.Visuals, "Change Language");
+            Assert.IsType<PLLanguageSelectMenu>(Top);
+            Until(() => Labels().Contains("Cancel"), "the list of languages");
+        }
+
+        // In the controls screen the player rebinds the flashlight's first key on the keyboard to key: the keyboard's
+        // bindings, the flashlight's key, the key pressed; Done ends the edit and writes the bindings file.
+        internal static void RebindFlashlight(KeyCode key)
+        {
+            var controls = PLUIControlsMenu.Instance;
             Frames(2);
+            Click(controls.DisplayedControllerElements.First(e => e.Controller.m_Name == "Keyboard + Mouse").Button);
+            Click(controls.DisplayedActionUIElements.First(e => e.Action.ID == "flashlight").Buttons[0].Button);
+            Assert.Equal("flashlight", controls.ActionToEdit.ID);
+            Click(controls.DisplayedEditActionUIElementButtons_Keys[0].Button);
+            InputState.Press(key);
+            Frames(1);
+            InputState.Release(key);
+            Assert.Equal(key.ToString().ToLower(), controls.ActionToEdit.Keys[0].ID);
+            Click(controls.ActionVisuals, "Done");
+            Assert.Null(controls.ActionToEdit);
         }
     }
 }

@@ -10,11 +10,12 @@ namespace Tests
 {
     public class TranslationTests
     {
-        // Nothing in the game's code opens the start menu (its button lived in a scene), so the test opens it as that button would.
+        // Options > Game > Change Language > Create New Translation opens the start menu; a title and Submit start one.
         static void StartNewTranslation(string title)
         {
-            Menu.AddActiveMenu(new PLCreateNewLanguageStartMenu());
-            Frames(3);
+            SettingsTests.OpenLanguages();
+            Click("Create New Translation");
+            Assert.IsType<PLCreateNewLanguageStartMenu>(Top);
             Type(title);
             Click("Submit");
             Frames(3);
@@ -36,38 +37,58 @@ namespace Tests
             Assert.Equal("Pirate_Speak", editor.Title.text);
             Assert.Equal("Local language", editor.ContentInfo.text.Trim());
             Assert.False(editor.UpgradeLanguageFilesBtn.activeSelf);
-            editor.SubmitChanges();
-            Frames(3);
-            Assert.Equal(0, Menu.GetActiveMenuCount());
+            Click(editor.Visuals, "Submit");
+            Assert.IsType<PLGameSettingsMenu>(Top);
 
-            BootReturning(d => CopyFolder(folder, Path.Combine(d, "translations", "Pirate_Speak")));
-            var loaded = PLLocalize.Instance.AllInstalledWorkshopItemCache.Values.Single();
-            Assert.Equal("Pirate_Speak", loaded.m_rgchTitle);
+            // Chosen, it is the language of the next boot, another translation's folder added meanwhile.
+            Click(PLUIGameSettingsMenu.Instance.Visuals, "Change Language");
+            Until(() => Labels().Contains("Pirate_Speak"), "the new translation in the list");
+            Click("Pirate_Speak");
+            var chosen = PLLocalize.Instance.CurrentLanguage.ID;
+            Assert.NotEqual("en", chosen);
+            Until(() => Saved(data, "Language") == chosen, "the chosen language saved");
+            BootReturning(d =>
+            {
+                Copy(data, d, "settings.xml");
+                CopyFolder(folder, Path.Combine(d, "translations", "Pirate_Speak"));
+                Directory.CreateDirectory(Path.Combine(d, "translations", "Aardvark"));
+            });
+            Until(() => PLLocalize.Instance.CurrentLanguage.ID == chosen, "the chosen translation");
+            var loaded = PLLocalize.Instance.AllInstalledWorkshopItemCache.Values.Single(l => l.m_rgchTitle == "Pirate_Speak");
             Assert.True(loaded.Local);
-            Assert.True(PLLocalize.Instance.IsLanguageLoaded(loaded.m_nPublishedFileId.m_PublishedFileId.ToString()));
+            Assert.Equal(chosen, loaded.m_nPublishedFileId.m_PublishedFileId.ToString());
         }
 
+        // A translation of the player's own is reopened in its editor from the list of languages (Edit).
         [Fact]
-        public void DeletingATranslationAsksFirstAndRemovesItsFolder()
+        public void DeletingALocalTranslationReopenedInItsEditorAsksFirstAndRemovesItsFolder()
         {
-            var data = BootReturning();
-            StartNewTranslation("Doomed");
+            // Its folder holds what a new translation copies from the built-in language (src/StreamingAssets/LanguageDataFiles).
+            var data = BootReturning(d =>
+            {
+                Directory.CreateDirectory(Path.Combine(d, "translations", "Doomed"));
+                File.WriteAllText(Path.Combine(d, "translations", "Doomed", "version.xml"), "<language version=\"0\" ltr=\"True\" />");
+            });
             var folder = Path.Combine(data, "translations", "Doomed");
+            SettingsTests.OpenLanguages();
+            Click("Edit");
+            Assert.IsType<PLCreateOrEditLanguageMenu>(Top);
             var editor = PLUICreateOrEditLanguageMenu.Instance;
+            Frames(1);
+            Assert.Equal("Doomed", editor.Title.text);
+            Assert.Equal("Local language", editor.ContentInfo.text.Trim());
 
-            editor.Delete();
-            Frames(3);
+            Click(editor.Visuals, "Delete");
             Click("Cancel");
             Frames(3);
             Assert.True(Directory.Exists(folder));
             Assert.IsType<PLCreateOrEditLanguageMenu>(Top);
 
-            editor.Delete();
-            Frames(3);
+            Click(editor.Visuals, "Delete");
             Click("Confirm");
             Frames(3);
             Assert.False(Directory.Exists(folder));
-            Assert.Equal(0, Menu.GetActiveMenuCount());
+            Assert.IsType<PLGameSettingsMenu>(Top);
         }
 
         [Fact]
@@ -78,6 +99,7 @@ namespace Tests
             File.WriteAllBytes(Path.Combine(data, "thumb.jpg"), new byte[16]);
             var editor = PLUICreateOrEditLanguageMenu.Instance;
 
+            // Its button shows on Windows only (the stand-in's platform is Linux): the handler is called as the button would.
             InFileDialog(dialog => Button(dialog, "Cancel").PerformClick(), editor.SelectThumbnailFile);
             Assert.Equal("", editor.ThumbnailPath.text);
 
@@ -112,11 +134,11 @@ namespace Tests
         public void CancellingTheStartMenuCreatesNothing()
         {
             var data = BootReturning();
-            Menu.AddActiveMenu(new PLCreateNewLanguageStartMenu());
-            Frames(3);
+            SettingsTests.OpenLanguages();
+            Click("Create New Translation");
             Click("Cancel");
             Frames(3);
-            Assert.Equal(0, Menu.GetActiveMenuCount());
+            Assert.IsType<PLGameSettingsMenu>(Top);
             Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(data, "translations")));
         }
 

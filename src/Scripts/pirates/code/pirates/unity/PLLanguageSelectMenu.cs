@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // Desc: Menu (opened from the game settings) listing the built-in language and the loaded workshop translations;
-// choosing one makes it PLLocalize's current language (which also stores it in the "Language" option).
+// choosing one makes it PLLocalize's current language (which also stores it in the "Language" option). A translation
+// of the player's own (a local one, or one he published) is reopened in its editor, and a new one is started here.
 public class PLLanguageSelectMenu : PLMenu
 {
 	public override void Start(PLMainMenu inMainMenu)
@@ -34,9 +35,29 @@ public class PLLanguageSelectMenu : PLMenu
 			{
 				y -= height;
 				AddLanguageButton(pair.Value.m_rgchTitle, id, y);
+				if (pair.Value.Local || PLLocalize.Instance.AllPublishedWorkshopItemCache.ContainsKey(pair.Key))
+				{
+					AddEditButton(pair.Value, y);
+				}
 			}
 		}
 		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Button(new Rect(0f, y - height * 1.5f, 280f, height), Color.white, PLLocalize.Localize("Cancel", false), new ButtonClick(ClickCancel), PLUIDynamicBasicMenu.Instance.DefaultButtonColorBlock));
+		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Button(new Rect(0f, y - height * 2.5f, 450f, height), Color.white, PLLocalize.Localize("Create New Translation", false), new ButtonClick(ClickCreateNew), PLUIDynamicBasicMenu.Instance.DefaultButtonColorBlock));
+	}
+
+	private void AddEditButton(UGCLanguage inLang, float inY)
+	{
+		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Button(new Rect(300f, inY, 120f, 70f), Color.white, PLLocalize.Localize("Edit", false), new ButtonClick(delegate
+		{
+			MainMenu.CloseActiveMenu();
+			MainMenu.AddActiveMenu(new PLCreateOrEditLanguageMenu(inLang));
+		}), PLUIDynamicBasicMenu.Instance.DefaultButtonColorBlock));
+	}
+
+	private void ClickCreateNew()
+	{
+		MainMenu.CloseActiveMenu();
+		MainMenu.AddActiveMenu(new PLCreateNewLanguageStartMenu());
 	}
 
 	private void AddLanguageButton(string inTitle, string inID, float inY)
