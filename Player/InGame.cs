@@ -66,6 +66,7 @@ namespace Player
             // The crew's pawns by race (PLPlayer.GetPawnPrefabName), which the appearance menu previews too.
             foreach (var race in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" })
                 Customizable(Pawn(NetworkPrefab("NetworkPrefabs/" + race)));
+            RegisterShips();
         }
 
         // Scene 0's managers and UI parts that only a running game uses.
@@ -75,6 +76,7 @@ namespace Player
             var tab = Built<PLTabMenu>();
             var classMenu = Built<PLUIClassSelectionMenu>();
             BuildCombat(global);
+            BuildShips(global);
             // The classes' names (as the game names them) and descriptions, and the class menu's player name labels.
             global.ClassNames = Enumerable.Range(0, Classes).Select(PLPlayer.GetClassNameFromID).ToArray();
             global.ClassDesc = Placeholders.Many<string>(Classes, "ClassDesc");
