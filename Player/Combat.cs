@@ -66,11 +66,12 @@ namespace Player
             ((PLUIScreen)Drawn(Child(ship.gameObject, "PLStartupScreen", typeof(PLStartupScreen))).GetComponent<PLStartupScreen>()).MyScreenHubBase = ship.MyScreenBase;
         }
 
-        // A drone: a ship without crew or interior, a flying body of its own.
+        // A drone: a ship without crew or interior, a flying body of its own that flies itself.
         static PLShipInfoBase Drone(GameObject go)
         {
             var ship = go.GetComponent<PLShipInfoBase>();
             ship.ShipRoot = go;
+            ship.AIControlled = true;   // nobody aboard: its flight AI flies it
             return Flying(ship);
         }
 
