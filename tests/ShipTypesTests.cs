@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Threading;
 using Xunit;
 using static Tests.Game;
 using static Tests.MainMenuUser;
@@ -18,6 +20,54 @@ namespace Tests
             ChooseClass(0);
             CaptainReady();
             return (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+        }
+
+        static PLShipInfo Ship => (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+
+        // The ship types the sector's ships are of (as the galaxy's generation put them there).
+        static EShipType[] ShipTypesIn(PLSectorInfo sector) => PLServer.Instance.AllPSIs.Where(p => p.MyCurrentSector == sector).Select(p => p.Type).ToArray();
+
+        // The crew warps to a sector in range: the pilot points the ship at it, the charged drive is engaged with the jump
+        // button, after eight seconds of the server's clock the jump button ends the warp. Returns the ships met there.
+        static PLShipInfoBase[] WarpTo(PLSectorInfo sector)
+        {
+            TravelTests.PointShipAt(sector);
+            Assert.Equal(sector.ID, Ship.WarpTargetID);
+            Ship.WarpChargeStage = EWarpChargeStage.E_WCS_READY;   // charged as the jump button charges it
+            int jumps = PLNetworkManager.Instance.NumJumps;
+            TravelTests.ClickJump();
+            Until(() => PLNetworkManager.Instance.NumJumps == jumps + 1, "the target sector's level");
+            Thread.Sleep(8100);
+            TravelTests.ClickJump();
+            Until(() => !Ship.InWarp, "the end of the warp");
+            Assert.Same(sector, CurrentSector);
+            var psis = PLServer.Instance.AllPSIs.Where(p => p.MyCurrentSector == sector).ToList();
+            Until(() => psis.All(p => p.ShipInstance != null), "the sector's ships");
+            return psis.Select(p => p.ShipInstance).ToArray();
+        }
+
+        [Fact]
+        public void TheSectorsPatrolsAreMetWithTheirDronesAndShips()
+        {
+            // In the galaxy of seed 3, a neighbour of the colonial hub holds a W.D. patrol with a drone 2, and a sector in
+            // range of it a patrol with a drone 3 and a Fluffy Biscuit ship.
+            BootReturning();
+            UnityEngine.StandIn.Settings.SeedRandom(3);
+            StartNewCrew("Endeavour");
+            Ship.StartupStepIndex = 5;
+            Frames(10);
+            var first = CurrentSector.Neighbors.First(n => n.IsThisSectorWithinPlayerWarpRange() && ShipTypesIn(n).Contains(EShipType.E_WDDRONE2));
+            var met = WarpTo(first);
+            Assert.IsType<PLWDDroneInfo02>(met.Single(s => s.ShipTypeID == EShipType.E_WDDRONE2));
+            var second = PLGlobal.Instance.Galaxy.AllSectorInfos.Values.First(s => s.IsThisSectorWithinPlayerWarpRange() && s != first
+                && ShipTypesIn(s).Contains(EShipType.E_WDDRONE3) && ShipTypesIn(s).Contains(EShipType.E_FLUFFY_RIVAL_GENERIC));
+            met = WarpTo(second);
+            var drone3 = Assert.IsType<PLWDDroneInfo03>(met.Single(s => s.ShipTypeID == EShipType.E_WDDRONE3));
+            var fluffy = Assert.IsType<PLFluffyShipInfo>(met.Single(s => s.ShipTypeID == EShipType.E_FLUFFY_RIVAL_GENERIC));
+            Frames(100);
+            // Nobody aboard, the drones fly themselves (their flight AI has the controls); the Fluffy ship has its crew.
+            Assert.True(drone3.AIControlled && drone3.FlightAIEnabled);
+            Assert.False(fluffy.AIControlled);
         }
 
         [Fact]
