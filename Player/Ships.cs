@@ -1,6 +1,8 @@
-// Ships: the parts of the ships' prefabs that their classes' code reads beyond what every ship has — the barrels and
-// beams of the turrets, the auto-turret points of the hulls that carry auto turrets, the biscuit bomb a Fluffy ship
-// carries, the research materials an Outrider shows and the flood, map and missile bay of the abyss submersible.
+// Ships: every ship type the game spawns besides the starting ships and W.D. drone 1 (PLPersistantEncounterInstance
+// .SpawnEnemyShip instantiates them by their prefab names), and the parts of the ships' prefabs that their classes' code
+// reads beyond what every ship has: the barrels and flames of the turrets, the auto-turret points of the hulls that
+// carry auto turrets, the biscuit bomb a Fluffy ship carries, the research pickups of an Outrider, the flood, map and
+// missile bay of the abyss submersible, the drones' repair lasers, blades and matrix points, the bosses' parts.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +13,7 @@ namespace Player
 {
     public static partial class Scenes
     {
-        // The research materials' kinds (PLOutriderInfo's pickups show one of them), the pickups the Outrider's lab holds.
+        // The research material pickups the Outrider's lab holds (PLOutriderInfo.PickupResearchItems).
         const int ResearchPickups = 3;
         // The auto turrets a hull carries (its E_COMP_AUTO_TURRET slots: the Destroyer's two, the Roland's four).
         static readonly (EShipType type, int points)[] AutoTurretHulls = { (EShipType.E_DESTROYER, 2), (EShipType.E_ROLAND, 4),
@@ -86,8 +88,9 @@ namespace Player
                 depot.RepairLaserPrefab = Prefab("RepairLaserPrefab", typeof(PLRepairLaser));
                 depot.RepairLaserPrefab.GetComponent<PLRepairLaser>().LaserRenderer = Drawn(Child(depot.RepairLaserPrefab, "Laser")).GetComponent<MeshRenderer>();
             }
-            // The ancient sentry (the corrupted drone): its hull drawn (green when it wakes) with its collider, its green lights, the two parts
-            // that can be shot off it (the regenerator and the missile bay) and the missile bay's launchers.
+            // The ancient sentry (the corrupted drone): its hull drawn (green when it wakes) with its collider, its green
+            // lights, the two parts that can be shot off it (the regenerator and the missile bay) and the bay's launchers
+            // with the missiles they fire.
             var corrupted = ShipPrefab(EShipType.E_CORRUPTED_DRONE).GetComponent<PLCorruptedDroneShipInfo>();
             Add(Drawn(corrupted.Exterior), typeof(MeshCollider));
             corrupted.GreenLights = Placeholders.Many<Light>(2, "GreenLight", corrupted);
@@ -129,10 +132,7 @@ namespace Player
         }
 
         // A matrix point: a drawn ball with its collider and rigidbody.
-        static void MatrixPoint(GameObject point)
-        {
-            Add(Drawn(point), typeof(SphereCollider), typeof(Rigidbody), typeof(PLMatrixPoint));
-        }
+        static void MatrixPoint(GameObject point) => Add(Drawn(point), typeof(SphereCollider), typeof(Rigidbody), typeof(PLMatrixPoint));
 
         // A missile a ship launches over the network: a drawn body with its rigidbody and collider.
         static void Missile(string path, Type missile) => Drawn(NetworkPrefab(path, typeof(Rigidbody), typeof(BoxCollider), missile));
@@ -219,6 +219,7 @@ namespace Player
             foreach (var flamelance in new[] { "FlamelanceTurret", "BioHazardTurret" })
                 Optional(flamelance, (t, i) => i < 5 ? Child(t, "Flame" + i, typeof(ParticleSystem)) : i == 5 ? Prefab("Scorch") : Child(t, "FlameLight", typeof(Light)), 7);
         }
+        // The optional parts of a turret's prefab, each made by part from the turret and its index.
         static void Optional(string turret, Func<GameObject, int, GameObject> part, int n)
         {
             var instance = ((GameObject)Resources.Load("NetworkPrefabs/Component_Prefabs/" + turret)).GetComponent<PLTurretInstance>();
@@ -230,10 +231,9 @@ namespace Player
         static void AbyssSubmersible(PLAbyssShipInfo ship)
         {
             Drawn(Child(ship.FloodObject, "FloodPlane"));
-            ship.Map = Child(ship.gameObject, "AbyssMap", typeof(PLAbyssMap)).GetComponent<PLAbyssMap>();
+            Parts(ship, "Map", "MissileRefillModule");
             var mapPoints = ship.Map.MainPS.gameObject.AddComponent<ParticleSystemRenderer>();   // the mapped points, drawn
             mapPoints.sharedMaterial = (Material)Placeholders.Make(typeof(Material), "MapPoints");
-            ship.MissileRefillModule = Child(ship.gameObject, "MissileRefillModule", typeof(PLAbyssMissileRefillModule)).GetComponent<PLAbyssMissileRefillModule>();
             ship.ExteriorMeshRenderer.sharedMaterials = new[] { (Material)Placeholders.Make(typeof(Material), "Hull"), (Material)Placeholders.Make(typeof(Material), "ThrusterGlow") };
         }
     }
