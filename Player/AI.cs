@@ -1,7 +1,6 @@
-// The AI's part of the scenes: the enemy ships fly themselves (their prefabs are AI-controlled, as their scenes set
-// them); a crew's ship's deck, where its crew and bots walk, in its interior: its rooms, and the navigation graph over
-// what stands in them, which the ship loads through its A* connection as it would the graph its editor baked; the fire
-// a damaged system catches.
+// The AI's part of the scenes: a crew's ship's deck, where its crew and bots walk, in its interior: its rooms, and the
+// navigation graph over what stands in them, which the ship loads through its A* connection as it would the graph its
+// editor baked; the fire a damaged system catches.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -24,23 +23,21 @@ namespace Player
 
         static void BuildAI(PLGlobal global)
         {
-            // W.D. drone 1 flies itself (its flight AI steers it).
-            ShipPrefab(EShipType.E_WDDRONE1).GetComponent<PLShipInfoBase>().AIControlled = true;
             // The fire a ship's system catches (PLServer.ClientCreateFireAtSystem and the spreading fires), and the green fire.
             global.FireObject = Prefab("FireObject", typeof(PLFire));
             global.GreenFireObject = Prefab("GreenFireObject", typeof(PLFire));
             global.GreenFireObject.GetComponent<PLFire>().IsGreenFire = true;
-            foreach (var type in StartingShipClasses.Keys) Deck(ShipPrefab(type).GetComponent<PLShipInfo>());
+            // The crews' ships: the starting ships and the ships met in space that have a crew aboard.
+            foreach (var type in StartingShipClasses.Keys.Concat(MetShipClasses.Keys))
+                if (ShipPrefab(type).GetComponent<PLShipInfo>() is PLShipInfo ship) Deck(ship);
         }
-
-        static GameObject ShipPrefab(EShipType type) => (GameObject)Resources.Load("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(type));
 
         // A crew's ship's deck: its interior (which the ship moves to a place of its own, PLShipInfo.SetupInteriorPosition)
         // holds the parts its crew walks among, in rooms in a row from aft to fore: the atrium; the bridge, where the crew
         // comes aboard (the classes' spawn points, the teleporter's target), with the startup switchboard, its levers and
-        // the screens; the systems' terminals; the main turret station. The graph has a node at each part, at each room's
-        // middle and at each doorway between two rooms, each part linked to its room's middle, each room's middle to its
-        // doorways.
+        // the screens; the systems' terminals; the main turret station; and the pilot's seat, in the room it stands in.
+        // The graph has a node at each part, at each room's middle and at each doorway between two rooms, each part
+        // linked to its room's middle, each room's middle to its doorways.
         static void Deck(PLShipInfo ship)
         {
             var interior = ship.InteriorStatic.transform;
@@ -52,10 +49,11 @@ namespace Player
                 ("Systems", ship.RepairableSystemInstances.Select(s => s.transform).ToArray()),
                 ("MainTurretStation", new[] { ship.WeaponsSystem.MainTurretStationTransform }),
             };
-            // The screens and the switchboard's levers stand on the bridge with them.
+            // The pilot's seat stands in whichever room holds it; the screens and the switchboard's levers on the bridge.
+            var seat = ship.PilotingSystem.ActivationPoint;
             var bridge = ship.GetComponentsInChildren<PLUIScreen>(true).Cast<Component>().Concat(ship.GetComponentsInChildren<PLStartupSwitch>(true))
                 .Concat(ship.GetComponentsInChildren<PLReactorSafetyPanel>(true)).Select(c => c.transform).ToArray();
-            foreach (var part in rooms.SelectMany(r => r.Item2).Concat(bridge))
+            foreach (var part in rooms.SelectMany(r => r.Item2).Concat(bridge).Append(seat))
                 part.SetParent(interior, true);
 
             float deck = ((GameObject)ship.Spawners[0]).transform.position.y - StandHeight;
@@ -94,6 +92,10 @@ namespace Player
                 graph.Connect(door, middle);
                 graph.Connect(door, Node(new Vector3((aftMin.x + aftMax.x) / 2f, deck, (aftMin.z + aftMax.z) / 2f)));
             }
+            // The pilot's seat is reached from the middle of the room it stands in (or the nearest room).
+            int seatRoom = Enumerable.Range(0, boxes.Length).OrderBy(i => seat.position.z < boxes[i].min.z ? boxes[i].min.z - seat.position.z
+                : seat.position.z > boxes[i].max.z ? seat.position.z - boxes[i].max.z : 0f).First();
+            graph.Connect(Node(seat.position), Node((boxes[seatRoom].min + boxes[seatRoom].max) / 2f));
             var all = boxes.Aggregate((a, b) => (Vector3.Min(a.min, b.min), Vector3.Max(a.max, b.max)));
             graph.forcedBoundsCenter = (all.min + all.max) / 2f;
             graph.forcedBoundsSize = all.max - all.min;
