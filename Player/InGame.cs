@@ -63,6 +63,7 @@ namespace Player
             // The dice game a crew plays aboard (PLShipInfo.CreateDiceGame).
             var dice = NetworkPrefab("NetworkPrefabs/LiarsDiceGame", typeof(PLLiarsDiceGame)).GetComponent<PLLiarsDiceGame>();
             Add(dice.Canvas.gameObject, typeof(PLGraphicRaycaster));
+            DiceTable(dice);
             // The crew's pawns by race (PLPlayer.GetPawnPrefabName), which the appearance menu previews too.
             foreach (var race in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" })
                 Customizable(Pawn(NetworkPrefab("NetworkPrefabs/" + race)));
@@ -113,6 +114,7 @@ namespace Player
             Child(load.LoadGamePrefab, "DeleteSave", typeof(RectTransform), typeof(Image), typeof(Button));
             tab.ItemShopMenu = Child(tab.gameObject, "ItemShopMenu", typeof(PLItemShopMenu)).GetComponent<PLItemShopMenu>();
             tab.DialogueMenu = Child(tab.gameObject, "DialogueMenu", typeof(PLDialogueMenu)).GetComponent<PLDialogueMenu>();
+            DialogueChoices(tab.DialogueMenu);
             tab.BotInvBtns = Placeholders.Many<Button>(4, "BotInvBtn", tab);
             tab.BotInvLabels = Placeholders.Many<Text>(4, "BotInvLabel", tab);
             BuildShip(tab);
@@ -125,6 +127,7 @@ namespace Player
             Obj("Game", typeof(PLGamePlanet));
             BuildShipHub();
             BuildTradingStation();
+            HubResident();
             ActivateBuilt();
         }
 

@@ -383,6 +383,47 @@ public class PLUIInsideWorldUI : PLUIMenu
 			{
 				this.HandleTargetUIElement(stringValueAsInt, num4, pldialogueActorInstance.transform, null, pldialogueActorInstance.DisplayTextHeight, PLLocalize.Localize(pldialogueActorInstance.DisplayName, false));
 			}
+			if (pldialogueActorInstance != null && num4 < pldialogueActorInstance.MaxRange * pldialogueActorInstance.MaxRange && pldialogueActorInstance.ActorTypeData != null && PLTabMenu.Instance.DialogueMenu.CurrentActorInstance == null)
+			{
+				PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize(pldialogueActorInstance.InteractionText, false) + " <" + PLLocalize.Localize(pldialogueActorInstance.DisplayName, false) + ">", "", "talk_to_npc");
+				if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.talk_to_npc) && !PLNetworkManager.Instance.IsTyping)
+				{
+					PLTabMenu.Instance.DialogueMenu.CurrentActorInstance = pldialogueActorInstance;
+					pldialogueActorInstance.BeginDialogue();
+					PLServer.Instance.photonView.RPC("TalkToNPCOfActorType", PhotonTargets.MasterClient, new object[]
+					{
+						pldialogueActorInstance.ActorName
+					});
+				}
+			}
+			PLLiarsDiceGame plliarsDiceGame = null;
+			float num13 = 13f;
+			foreach (PLLiarsDiceGame plliarsDiceGame2 in PLLiarsDiceGame.AllGames)
+			{
+				if (plliarsDiceGame2 != null && PLNetworkManager.Instance.LocalPlayer.CurrentlyInLiarsDiceGame == null && plliarsDiceGame2.MyTLI == PLNetworkManager.Instance.LocalPlayer.MyCurrentTLI && plliarsDiceGame2.LocalPlayerCanUse && plliarsDiceGame2.LocalPlayerCanJoinRightNow())
+				{
+					Vector3 vector3 = plliarsDiceGame2.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position;
+					vector3.y *= 2f;
+					if (Vector3.SqrMagnitude(vector3) < num13)
+					{
+						num13 = Vector3.SqrMagnitude(vector3);
+						plliarsDiceGame = plliarsDiceGame2;
+					}
+				}
+			}
+			if (plliarsDiceGame != null)
+			{
+				PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize("use <", false) + PLLocalize.Localize("Liar's Dice", false) + ">", "", "activate_station");
+				if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.activate_station) && !PLNetworkManager.Instance.IsTyping)
+				{
+					PLNetworkManager.Instance.LocalPlayer.photonView.RPC("TellServerIAmPlayingLiarsDiceGame", PhotonTargets.MasterClient, new object[]
+					{
+						plliarsDiceGame.photonView.viewID
+					});
+					PLNetworkManager.Instance.LocalPlayer.CurrentlyInLiarsDiceGame = plliarsDiceGame;
+					PLNetworkManager.Instance.LocalPlayer.LocalEditTime_CurrentlyInLiarsDiceGame = Time.time;
+				}
+			}
 		}
 		foreach (PLUIInsideWorldUI.TargetUIElement targetUIElement in this.DisplayedTargetUIElements)
 		{

@@ -11,5 +11,6 @@ public enum AIPriorityType
     E_PROGRAM,
     E_MISSILE,
     E_WEAPON,
-    E_CLASS_AVAILABLE
+    // The main priorities available to a class, as PLBot names PLGlobal's E_MAIN ones (man turret 4, at ease 65).
+    E_CLASS_AVAILABLE = E_MAIN
 }

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine.Events): UnityAction delegates and UnityEvent with runtime listeners.
+// Stand-in for the Unity engine (UnityEngine.Events): UnityAction delegates and UnityEvent with runtime listeners and the
+// persistent calls a scene or prefab wires (serialized with the event, so a copy calls the copy of its target).
 using System;
 using System.Collections.Generic;
 
@@ -12,15 +13,32 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         [NonSerialized] internal readonly List<Delegate> m_Listeners = new List<Delegate>();
+        [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         internal void Add(Delegate d) => m_Listeners.Add(d);
         internal Delegate[] Snapshot() => m_Listeners.ToArray();
+    }
+
+    // A call wired in the editor: a method without arguments on a target object.
+    [Serializable]
+    internal sealed class PersistentCall
+    {
+        public Object target;
+        public string methodName;
+        internal void Invoke()
+        {
+            if (Object.IsAlive(target)) ((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, methodName))();
+        }
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void Invoke() { foreach (UnityAction a in Snapshot()) a(); }
+        public void Invoke()
+        {
+            foreach (var call in m_PersistentCalls.ToArray()) call.Invoke();
+            foreach (UnityAction a in Snapshot()) a();
+        }
     }
 
     [Serializable]

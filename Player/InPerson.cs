@@ -1,0 +1,87 @@
+// In person: the dialogue menu's choices (a button per line the crewman may say, wired to the choice), a resident of the
+// colonial hub's station to talk to (the station is the hub level's teleporter location, which a teleport lands on), and
+// the liar's dice table aboard every crew's ship: the seats around it in the ship's interior, its dice drawn with their two
+// materials (the body and the pips the table tints), its states and score rows, its buttons wired to the table's bidding.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static partial class Scenes
+    {
+        // The dialogue menu's choice prefab: a button captioned with the line (left) and a note (right) that says it.
+        static void DialogueChoices(PLDialogueMenu menu)
+        {
+            var prefab = menu.ChoicePrefabActor;
+            Add(prefab, typeof(RectTransform), typeof(Image), typeof(Button), typeof(PLDialogueChoiceActor));
+            Wiring.AddPersistentListener(prefab.GetComponent<Button>().onClick, prefab.GetComponent<PLDialogueChoiceActor>().OnClick);
+        }
+
+        // The colonial hub's station, the level's teleporter location with its target, and a resident of the hub standing
+        // five paces ahead of the target.
+        static void HubResident()
+        {
+            var game = Built<PLGamePlanet>().gameObject;
+            Add(game, typeof(PLTeleportationLocationInstance));
+            Teleporter(game.GetComponent<PLTeleportationLocationInstance>());
+            var resident = Child(game, "Resident", typeof(PLDialogueActorInstance)).GetComponent<PLDialogueActorInstance>();
+            resident.transform.localPosition = new Vector3(0f, 0f, 5f);
+            resident.ActorName = "ColonialHubResident";
+            resident.DisplayName = "Hub Resident";
+        }
+
+        // The dice table (PLShipInfo.CreateDiceGame puts it at the interior's LiarsDiceRoot, five paces ahead of the crew's
+        // spawn, with a seat per class around it) and its parts: six faces, a player's five dice and where they roll, the
+        // bid die, the four states of a round, a score row per seat, the bid and challenge buttons.
+        static void DiceTable(PLLiarsDiceGame dice)
+        {
+            foreach (var type in StartingShipClasses.Keys)
+            {
+                var ship = ((GameObject)Resources.Load("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(type))).GetComponent<PLShipInfo>();
+                var interior = ship.InteriorStatic;
+                foreach (GameObject spawner in ship.Spawners) spawner.transform.SetParent(interior.transform, false);
+                var root = Child(interior, "LiarsDiceRoot").transform;
+                root.localPosition = new Vector3(0f, 0f, 3f);
+                for (int i = 0; i < Classes; i++)
+                {
+                    var seat = Child(interior, "SitRef " + (i + 1)).transform;
+                    seat.localPosition = root.localPosition + Quaternion.Euler(0f, 72f * i, 0f) * new Vector3(0f, 0f, -1.2f);
+                    seat.localRotation = Quaternion.LookRotation(root.localPosition - seat.localPosition);
+                }
+            }
+            dice.Face_Rotation_EulerAngles = new[] { Vector3.zero, new Vector3(90f, 0f, 0f), new Vector3(0f, 0f, 90f), new Vector3(0f, 0f, -90f), new Vector3(-90f, 0f, 0f), new Vector3(180f, 0f, 0f) };
+            Die(dice.DicePrefab);
+            Die(dice.MyBetDiceTransform.gameObject);
+            dice.MyDiceTransforms = Enumerable.Range(0, 5).Select(i => Die(Child(dice.gameObject, "MyDice" + i)).transform).ToArray();
+            dice.MyDiceRollTransforms = Placeholders.Many<Transform>(5, "MyDiceRoll", dice);
+            dice.States = Placeholders.Many<GameObject>(4, "State", dice);
+            dice.PlayerNames = Placeholders.Many<Text>(Classes, "PlayerName", dice);
+            dice.PlayerWins = Placeholders.Many<Text>(Classes, "PlayerWins", dice);
+            dice.PlayerWins_PS = Placeholders.Many<ParticleSystem>(Classes, "PlayerWinsPS", dice);
+            Wire(dice.PreviewCountButtonImage_Up, dice.RaiseDieCount_Up);
+            Wire(dice.PreviewCountButtonImage_Down, dice.RaiseDieCount_Down);
+            Wire(dice.PreviewFaceButtonImage_Up, dice.RaiseDieFace_Up);
+            Wire(dice.PreviewFaceButtonImage_Down, dice.RaiseDieFace_Down);
+            Wire(dice.RaiseButtonImage, dice.SendRaiseMessage);
+            Wire(dice.CallBluffButtonImage, dice.SendCallBluffMessage);
+        }
+
+        // A die, drawn with its body and its pips.
+        static GameObject Die(GameObject go)
+        {
+            var renderer = Drawn(go).GetComponent<MeshRenderer>();
+            renderer.sharedMaterials = new[] { renderer.sharedMaterial, (Material)Placeholders.Make(typeof(Material), go.name + "Pips") };
+            return go;
+        }
+
+        // A button on the image, wired to the handler.
+        static void Wire(Image image, UnityAction handler)
+        {
+            Add(image.gameObject, typeof(Button));
+            Wiring.AddPersistentListener(image.GetComponent<Button>().onClick, handler);
+        }
+    }
+}

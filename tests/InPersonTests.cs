@@ -1,0 +1,205 @@
+// In person, in a new crew's game: talking to a resident of the colonial hub's station (the talk key beside him, his
+// lines and the crewman's choices in the dialogue menu), and liar's dice at the ship's table with a bot (sitting down by
+// the use key, a round dealt, a raise by the table's buttons, the bot's answer, leaving by the key); each key pressed
+// out of reach does nothing.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.Game;
+using static Tests.MainMenuUser;
+
+namespace Tests
+{
+    public class InPersonTests
+    {
+        static PLPlayer Me => PLNetworkManager.Instance.LocalPlayer;
+        static PLPawn MyPawn => PLNetworkManager.Instance.MyLocalPawn;
+        static PLDialogueMenu DialogueMenu => PLTabMenu.Instance.DialogueMenu;
+        // The prompt at the bottom of the screen, with the action whose key it names (a prompt set each frame shows within
+        // three: PLGlobal.SetBottomInfo takes a new one every other frame).
+        static string Prompt => PLGlobal.Instance.BottomInfoLabelStringTop;
+        static string PromptAction => PLGlobal.Instance.BottomInfoLabelStringTop_InputAction;
+
+        // A campaign as the game reads it from its working folder: what the hub's resident says, and what the crewman may
+        // answer (a question he asks aloud, which the resident answers, or goodbye).
+        const string Campaign = @"<campaign>
+<actorType name=""TheTransmission"" />
+<actorType name=""ColonialHubResident"">
+ <line><option>Welcome to the hub, spacer.</option>
+  <line><option>What is there to see?</option><action type=""1""/><action type=""0""/>
+   <line><option>The trading station, mostly.</option></line>
+  </line>
+  <line><option>Goodbye.</option><action type=""10""/></line>
+ </line>
+</actorType>
+</campaign>";
+
+        // A new crew with that campaign, at the colonial hub, with a keyboard to play with.
+        static Keyboard StartCrew()
+        {
+            BootReturning(data => File.WriteAllText(Path.Combine(data, "default_campaign.xml"), Campaign));
+            var keyboard = new Keyboard();
+            InputState.AddDevice(keyboard);
+            OfflineGameTests.StartNewCrew("Endeavour");
+            return keyboard;
+        }
+
+        // The crewman teleports from his ship to the hub's station as the ship's teleporter screen sends him (its
+        // LoadingScreenExecute: the sub-hub, then the pawn onto the target); the screen itself isn't aboard the Player's
+        // ships yet, so its click is not made here.
+        static PLDialogueActorInstance TeleportToTheHubStation()
+        {
+            var station = PLTeleportationLocationInstance.GetTLIWIthSubHubID(9001);
+            Me.photonView.RPC("NetworkTeleportToSubHub", PhotonTargets.All, station.SubHubID, 0);
+            MyPawn.transform.position = station.AllTTIs[0].transform.position + Vector3.up * 0.2f;
+            Frames(5);
+            Assert.Same(station, Me.MyCurrentTLI);
+            var resident = UnityEngine.Object.FindObjectOfType<PLDialogueActorInstance>();
+            Until(() => resident.ActorTypeData != null, "the resident's lines");
+            return resident;
+        }
+
+        [Fact]
+        public void TheCrewmanTalksToAResidentOfTheHubAndTheConversationGoesOnByHisChoice()
+        {
+            var keyboard = StartCrew();
+            var resident = TeleportToTheHubStation();
+            // He walks up to the resident (no floor is under the stand-in's pawns, so his steps are set as the other tests
+            // set them): within reach, the prompt names the talk key.
+            MyPawn.transform.position = resident.transform.position - new Vector3(0f, 0f, 1.5f);
+            Frames(3);
+            Assert.Equal("Talk to <Hub Resident>", Prompt);
+            Assert.Equal("talk_to_npc", PromptAction);
+
+            Press(keyboard[Key.E]);
+            Assert.Same(resident, DialogueMenu.CurrentActorInstance);
+            Frames(5);
+            Assert.True(DialogueMenu.RootWidget.gameObject.activeSelf);
+            Assert.Equal("Hub Resident", DialogueMenu.ActorNameLabel.text);
+            Assert.Equal("Welcome to the hub, spacer.", DialogueMenu.DialogueTextLabel.text.Trim());
+            var choices = DialogueMenu.AllDisplayedDialogueChoiceActors;
+            Assert.Equal(new[] { "What is there to see?", "Goodbye.", "[End Conversation]" }, choices.Select(c => c.ChoiceLeft.text));
+
+            // He picks his question: he asks it, the resident answers, and the menu offers what follows.
+            choices.First(c => c.ChoiceLeft.text == "What is there to see?").GetComponent<Button>().OnPointerClick(null);
+            Frames(60);
+            Assert.Contains("What is there to see?", DialogueMenu.DialogueTextRightLabel.text);
+            Assert.Equal(new[] { "Welcome to the hub, spacer.", "The trading station, mostly." },
+                DialogueMenu.DialogueTextLabel.text.Split('\n').Select(l => l.Trim()).Where(l => l != ""));
+            Assert.Equal(new[] { "[End Conversation]" }, DialogueMenu.AllDisplayedDialogueChoiceActors.Select(c => c.ChoiceLeft.text));
+            Assert.Same(resident, DialogueMenu.CurrentActorInstance);
+        }
+
+        [Fact]
+        public void TheTalkKeyWithNobodyWithinReachStartsNoConversation()
+        {
+            var keyboard = StartCrew();
+            var resident = TeleportToTheHubStation();
+            // The resident stands five paces from where the teleport lands, farther than he hears.
+            Assert.True(Vector3.Distance(resident.transform.position, MyPawn.transform.position) > resident.MaxRange);
+            Assert.Equal("", Prompt);
+
+            Press(keyboard[Key.E]);
+            Frames(5);
+            Assert.Null(DialogueMenu.CurrentActorInstance);
+            Assert.False(DialogueMenu.RootWidget.gameObject.activeSelf);
+        }
+
+        // Runs frames until done holds, for at most 20 s of real time: the table's turns run on the server clock, which an
+        // offline game takes from the machine (PLServer.GetEstimatedServerMs).
+        static void UntilRealTime(Func<bool> done, string what)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && watch.Elapsed.TotalSeconds < 20)
+            {
+                Frames(1);
+                System.Threading.Thread.Sleep(5);
+            }
+            Assert.True(done(), "waited in vain for " + what);
+        }
+
+        // The captain adds a pilot bot from the crew list; at ease (the new crew's standing order), the bot sits down at
+        // the ship's dice table once a game is on.
+        static PLPlayer AddBot(Keyboard keyboard)
+        {
+            Press(keyboard[Key.Tab]);
+            PLTabMenu.Instance.PlayerInfoDisplays.SelectMany(r => r.Buttons).First(b => b.m_Label.gameObject.activeSelf && b.m_Label.text == "Add PiBot")
+                .GetComponent<PLUnityUIHoverButton>().OnPointerClick(null);
+            Frames(5);
+            Press(keyboard[Key.Tab]);
+            var bot = Assert.Single(PLServer.Instance.AllPlayers, p => p != null && p.IsBot);
+            Until(() => bot.GetPawn() != null, "the bot's pawn");
+            return bot;
+        }
+
+        // A table's button, clicked.
+        static void ClickOn(Image button)
+        {
+            button.GetComponent<Button>().OnPointerClick(null);
+            Frames(2);
+        }
+
+        [Fact]
+        public void ACrewmanPlaysARoundOfLiarsDiceWithABotAndLeavesTheTableByTheKey()
+        {
+            var keyboard = StartCrew();
+            var bot = AddBot(keyboard);
+            var ship = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+            Until(() => ship.GetLiarsDice() != null, "the ship's dice table");
+            var dice = ship.GetLiarsDice();
+            // The crew's spawn is within reach of the table: the prompt names the use key.
+            Frames(3);
+            Assert.Equal("use <Liar's Dice>", Prompt);
+            Assert.Equal("activate_station", PromptAction);
+
+            Press(keyboard[Key.E]);
+            Assert.Same(dice, Me.CurrentlyInLiarsDiceGame);
+            Assert.Equal(ship.GetSitRefForPlayer(Me, dice).position + Vector3.up, MyPawn.transform.position);
+            // A first game shows its rules; he confirms them. The bot joins him and a round is dealt: five dice each.
+            Assert.IsType<PLLiarsDiceRulesMenu>(Top);
+            Click("Confirm");
+            Until(() => bot.CurrentlyInLiarsDiceGame == dice, "the bot at the table");
+            Until(() => Me.DiceGame_DealtIn && bot.DiceGame_DealtIn, "the round dealt");
+            Assert.Equal(5, Me.LocalGame_MyDice.Count);
+            Assert.Equal(5, bot.LocalGame_MyDice.Count);
+
+            // On his turn (the bot may bid first) he raises the count of the bid by one and bids it.
+            UntilRealTime(() => dice.GetCurrentTurn_PlayerID() == Me.GetPlayerID() && dice.States[1].activeSelf, "his turn");
+            int count = int.Parse(dice.CurrentBetCount.text);
+            ClickOn(dice.PreviewCountButtonImage_Up);
+            Assert.Equal((count + 1).ToString(), dice.CurrentBetCount.text);
+            ClickOn(dice.RaiseButtonImage);
+            Assert.Contains("Tester </color> has raised the bid to " + (count + 1) + " x ", dice.TitleText.text);
+            Assert.Equal(bot.GetPlayerID(), dice.GetCurrentTurn_PlayerID());
+            // The bot answers: it raises on or challenges his bid.
+            UntilRealTime(() => dice.TitleText.text.Contains("PiBot </color> has"), "the bot's answer");
+
+            // The cancel key takes him from the table back to where he stood.
+            Press(keyboard[Key.Escape]);
+            Assert.Null(Me.CurrentlyInLiarsDiceGame);
+            Assert.Equal(MyPawn.LastPositionOutOfLiarsDiceGame, MyPawn.transform.position);
+            Assert.Same(dice, bot.CurrentlyInLiarsDiceGame);
+        }
+
+        [Fact]
+        public void TheUseKeyOutOfReachOfTheDiceTableSeatsNobody()
+        {
+            var keyboard = StartCrew();
+            var ship = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+            Until(() => ship.GetLiarsDice() != null, "the ship's dice table");
+            // He steps back from the table, out of its reach.
+            MyPawn.transform.position -= new Vector3(0f, 0f, 3f);
+            Frames(3);
+            Assert.Equal("", Prompt);
+
+            Press(keyboard[Key.E]);
+            Assert.Null(Me.CurrentlyInLiarsDiceGame);
+            Assert.Empty(PLNetworkManager.Instance.MainMenu.ActiveMenus);
+        }
+    }
+}
