@@ -1,5 +1,6 @@
 // In person: the dialogue menu's choices (a button per line the crewman may say, wired to the choice), a resident of the
-// colonial hub's station to talk to (the station is the hub level's teleporter location, which a teleport lands on), and
+// colonial hub's station to talk to and a shield generator left lying there (the station is the hub level's teleporter
+// location, which a teleport lands on, and its planet root, whose pickups the level's encounter lists), and
 // the liar's dice table aboard every crew's ship: the seats around it in the ship's interior, its dice drawn with their two
 // materials (the body and the pips the table tints), its states and score rows, its buttons wired to the table's bidding.
 using System.Linq;
@@ -20,8 +21,8 @@ namespace Player
             Wiring.AddPersistentListener(prefab.GetComponent<Button>().onClick, prefab.GetComponent<PLDialogueChoiceActor>().OnClick);
         }
 
-        // The colonial hub's station, the level's teleporter location with its target, and a resident of the hub standing
-        // five paces ahead of the target.
+        // The colonial hub's station, the level's teleporter location with its target, a resident of the hub standing five
+        // paces ahead of the target and a shield generator to pick up five paces to its right.
         static void HubResident()
         {
             var game = Built<PLGamePlanet>().gameObject;
@@ -31,6 +32,9 @@ namespace Player
             resident.transform.localPosition = new Vector3(0f, 0f, 5f);
             resident.ActorName = "ColonialHubResident";
             resident.DisplayName = "Hub Resident";
+            var pickup = Child(game.GetComponent<PLGamePlanet>().PlanetRoot, "ShieldGenerator", typeof(PLPickupComponent)).GetComponent<PLPickupComponent>();
+            pickup.transform.localPosition = new Vector3(5f, 0f, 0f);
+            pickup.ItemType = ESlotType.E_COMP_SHLD;
         }
 
         // The dice table (PLShipInfo.CreateDiceGame puts it at the interior's LiarsDiceRoot, five paces ahead of the crew's

@@ -1,5 +1,5 @@
 // In person, in a new crew's game: talking to a resident of the colonial hub's station (the talk key beside him, his
-// lines and the crewman's choices in the dialogue menu), and liar's dice at the ship's table with a bot (sitting down by
+// lines and the crewman's choices in the dialogue menu), picking up a component lying there, and liar's dice at the ship's table with a bot (sitting down by
 // the use key, a round dealt, a raise by the table's buttons, the bot's answer, leaving by the key); each key pressed
 // out of reach does nothing.
 using System;
@@ -108,6 +108,28 @@ namespace Tests
             Frames(5);
             Assert.Null(DialogueMenu.CurrentActorInstance);
             Assert.False(DialogueMenu.RootWidget.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TheCrewmanPicksUpAComponentLyingOnTheStationIntoHisShipsCargo()
+        {
+            var keyboard = StartCrew();
+            TeleportToTheHubStation();
+            var pickup = UnityEngine.Object.FindObjectOfType<PLPickupComponent>();
+            var cargo = PLEncounterManager.Instance.PlayerShip.MyStats.GetSlot(ESlotType.E_COMP_CARGO);
+            Assert.Empty(cargo);
+            MyPawn.transform.position = pickup.transform.position - new Vector3(1f, 0f, 0f);
+            Frames(3);
+            Assert.Equal("pick up <" + pickup.GetCompName() + ">", Prompt);
+            Assert.Equal("pickup_item", PromptAction);
+
+            Press(keyboard[Key.E]);
+            Assert.True(pickup.PickedUp);
+            Assert.False(pickup.VisibleObject.activeSelf);
+            Assert.Equal(pickup.GetCompName(), Assert.Single(cargo).GetItemName(false));
+            // Nothing is left to pick up: the prompt goes (PLGlobal clears one not set for ten frames).
+            Frames(12);
+            Assert.Equal("", Prompt);
         }
 
         // Runs frames until done holds, for at most 20 s of real time: the table's turns run on the server clock, which an

@@ -382,18 +382,18 @@ public class PLUIInsideWorldUI : PLUIMenu
 			if (pldialogueActorInstance != null)
 			{
 				this.HandleTargetUIElement(stringValueAsInt, num4, pldialogueActorInstance.transform, null, pldialogueActorInstance.DisplayTextHeight, PLLocalize.Localize(pldialogueActorInstance.DisplayName, false));
-			}
-			if (pldialogueActorInstance != null && num4 < pldialogueActorInstance.MaxRange * pldialogueActorInstance.MaxRange && pldialogueActorInstance.ActorTypeData != null && PLTabMenu.Instance.DialogueMenu.CurrentActorInstance == null)
-			{
-				PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize(pldialogueActorInstance.InteractionText, false) + " <" + PLLocalize.Localize(pldialogueActorInstance.DisplayName, false) + ">", "", "talk_to_npc");
-				if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.talk_to_npc) && !PLNetworkManager.Instance.IsTyping)
+				if (num4 < pldialogueActorInstance.MaxRange * pldialogueActorInstance.MaxRange && pldialogueActorInstance.ActorTypeData != null && PLTabMenu.Instance.DialogueMenu.CurrentActorInstance == null)
 				{
-					PLTabMenu.Instance.DialogueMenu.CurrentActorInstance = pldialogueActorInstance;
-					pldialogueActorInstance.BeginDialogue();
-					PLServer.Instance.photonView.RPC("TalkToNPCOfActorType", PhotonTargets.MasterClient, new object[]
+					PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize(pldialogueActorInstance.InteractionText, false) + " <" + PLLocalize.Localize(pldialogueActorInstance.DisplayName, false) + ">", "", "talk_to_npc");
+					if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.talk_to_npc) && !PLNetworkManager.Instance.IsTyping)
 					{
-						pldialogueActorInstance.ActorName
-					});
+						PLTabMenu.Instance.DialogueMenu.CurrentActorInstance = pldialogueActorInstance;
+						pldialogueActorInstance.BeginDialogue();
+						PLServer.Instance.photonView.RPC("TalkToNPCOfActorType", PhotonTargets.MasterClient, new object[]
+						{
+							pldialogueActorInstance.ActorName
+						});
+					}
 				}
 			}
 			PLLiarsDiceGame plliarsDiceGame = null;
@@ -422,6 +422,51 @@ public class PLUIInsideWorldUI : PLUIMenu
 					});
 					PLNetworkManager.Instance.LocalPlayer.CurrentlyInLiarsDiceGame = plliarsDiceGame;
 					PLNetworkManager.Instance.LocalPlayer.LocalEditTime_CurrentlyInLiarsDiceGame = Time.time;
+				}
+			}
+			string text = "";
+			string text2 = "";
+			int num14 = -1;
+			float num15 = 4f;
+			foreach (PLPickupComponent plpickupComponent in PLGameStatic.Instance.m_AllPickupComponents)
+			{
+				if (plpickupComponent != null && !plpickupComponent.PickedUp && plpickupComponent.MyInterior == PLNetworkManager.Instance.LocalPlayer.CurrentInterior && Vector3.SqrMagnitude(plpickupComponent.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < num15 * plpickupComponent.PickupRangeModifier * plpickupComponent.PickupRangeModifier)
+				{
+					num15 = Vector3.SqrMagnitude(plpickupComponent.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position);
+					text = plpickupComponent.GetCompName();
+					text2 = "AttemptToPickupComponentAtID";
+					num14 = plpickupComponent.PickupID;
+				}
+			}
+			foreach (PLPickupRandomComponent plpickupRandomComponent in PLGameStatic.Instance.m_AllPickupRandomComponents)
+			{
+				if (plpickupRandomComponent != null && !plpickupRandomComponent.PickedUp && plpickupRandomComponent.RandCompSetup && plpickupRandomComponent.MyInterior == PLNetworkManager.Instance.LocalPlayer.CurrentInterior && Vector3.SqrMagnitude(plpickupRandomComponent.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < num15)
+				{
+					num15 = Vector3.SqrMagnitude(plpickupRandomComponent.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position);
+					text = plpickupRandomComponent.GetCompName();
+					text2 = "AttemptToPickupRandomComponentAtID";
+					num14 = plpickupRandomComponent.PickupID;
+				}
+			}
+			foreach (PLPickupObject plpickupObject in PLGameStatic.Instance.m_AllPickupObjects)
+			{
+				if (plpickupObject != null && !plpickupObject.PickedUp && plpickupObject.MyInterior == PLNetworkManager.Instance.LocalPlayer.CurrentInterior && Vector3.SqrMagnitude(plpickupObject.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < num15)
+				{
+					num15 = Vector3.SqrMagnitude(plpickupObject.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position);
+					text = plpickupObject.GetItemName(false);
+					text2 = "AttemptToPickupObjectAtID";
+					num14 = plpickupObject.PickupID;
+				}
+			}
+			if (text2 != "")
+			{
+				PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize("pick up <", false) + text + ">", "", "pickup_item");
+				if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.pickup_item) && !PLNetworkManager.Instance.IsTyping)
+				{
+					PLNetworkManager.Instance.LocalPlayer.photonView.RPC(text2, PhotonTargets.MasterClient, new object[]
+					{
+						num14
+					});
 				}
 			}
 		}
