@@ -63,7 +63,7 @@ namespace Player
             // The dice game a crew plays aboard (PLShipInfo.CreateDiceGame).
             var dice = NetworkPrefab("NetworkPrefabs/LiarsDiceGame", typeof(PLLiarsDiceGame)).GetComponent<PLLiarsDiceGame>();
             Add(dice.Canvas.gameObject, typeof(PLGraphicRaycaster));
-            DiceTable(dice);
+            InPersonAboard(dice);
             // The crew's pawns by race (PLPlayer.GetPawnPrefabName), which the appearance menu previews too.
             foreach (var race in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" })
                 Customizable(Pawn(NetworkPrefab("NetworkPrefabs/" + race)));

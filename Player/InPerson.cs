@@ -1,8 +1,9 @@
 // In person: the dialogue menu's choices (a button per line the crewman may say, wired to the choice), a resident of the
 // colonial hub's station to talk to and a shield generator left lying there (the station is the hub level's teleporter
 // location, which a teleport lands on, and its planet root, whose pickups the level's encounter lists), and
-// the liar's dice table aboard every crew's ship: the seats around it in the ship's interior, its dice drawn with their two
-// materials (the body and the pips the table tints), its states and score rows, its buttons wired to the table's bidding.
+// aboard every crew's ship the captain's chair and the liar's dice table: the seats around it in the ship's interior, its
+// dice drawn with their two materials (the body and the pips the table tints), its states and score rows, its buttons
+// wired to the table's bidding.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
@@ -37,16 +38,21 @@ namespace Player
             pickup.ItemType = ESlotType.E_COMP_SHLD;
         }
 
-        // The dice table (PLShipInfo.CreateDiceGame puts it at the interior's LiarsDiceRoot, five paces ahead of the crew's
-        // spawn, with a seat per class around it) and its parts: six faces, a player's five dice and where they roll, the
-        // bid die, the four states of a round, a score row per seat, the bid and challenge buttons.
-        static void DiceTable(PLLiarsDiceGame dice)
+        // The crew spawns in its ship's interior (which the ship moves away from its exterior, PLShipInfo.SetupInteriorPosition),
+        // within reach of the dice table (PLShipInfo.CreateDiceGame puts it at the interior's LiarsDiceRoot, three paces ahead,
+        // with a seat per class around it); the captain's chair stands four paces behind the pilot's seat, and the
+        // piloting HUD shows to the captain seated in it. The table's parts:
+        // six faces, a player's five dice and where they roll, the bid die, the four states of a round, a score row per seat,
+        // the bid and challenge buttons.
+        static void InPersonAboard(PLLiarsDiceGame dice)
         {
             foreach (var type in StartingShipClasses.Keys)
             {
                 var ship = ((GameObject)Resources.Load("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(type))).GetComponent<PLShipInfo>();
                 var interior = ship.InteriorStatic;
                 foreach (GameObject spawner in ship.Spawners) spawner.transform.SetParent(interior.transform, false);
+                ship.CaptainsChairPivot.localPosition = new Vector3(0f, 0f, -4f);
+                ship.PilotingHUD = Child(ship.gameObject, "PilotingHUD", typeof(PLPilotingHUD)).GetComponent<PLPilotingHUD>();
                 var root = Child(interior, "LiarsDiceRoot").transform;
                 root.localPosition = new Vector3(0f, 0f, 3f);
                 for (int i = 0; i < Classes; i++)

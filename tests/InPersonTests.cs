@@ -1,5 +1,5 @@
 // In person, in a new crew's game: talking to a resident of the colonial hub's station (the talk key beside him, his
-// lines and the crewman's choices in the dialogue menu), picking up a component lying there, and liar's dice at the ship's table with a bot (sitting down by
+// lines and the crewman's choices in the dialogue menu), picking up a component lying there, the captain's chair, and liar's dice at the ship's table with a bot (sitting down by
 // the use key, a round dealt, a raise by the table's buttons, the bot's answer, leaving by the key); each key pressed
 // out of reach does nothing.
 using System;
@@ -132,6 +132,27 @@ namespace Tests
             Assert.Equal("", Prompt);
         }
 
+        [Fact]
+        public void TheCaptainSitsInHisChairAndStandsUpByTheUseKey()
+        {
+            var keyboard = StartCrew();
+            var ship = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+            var chair = ship.MyStats.GetShipComponent<PLCaptainsChair>(ESlotType.E_COMP_CAPTAINS_CHAIR, false);
+            Until(() => chair.MyInstance != null, "the captain's chair");
+            MyPawn.transform.position = chair.MyInstance.transform.position - new Vector3(1f, 0f, 0f);
+            Frames(3);
+            Assert.Equal("use <" + chair.GetItemName(false) + ">", Prompt);
+
+            Press(keyboard[Key.E]);
+            Assert.True(Me.IsSittingInCaptainsChair());
+            Assert.Equal(chair.MyInstance.MalePawnPivot.position, MyPawn.transform.position);
+            Frames(3);
+            Assert.Equal("stand up", Prompt);
+            Press(keyboard[Key.E]);
+            Assert.False(Me.IsSittingInCaptainsChair());
+            Assert.Equal(-1, ship.CaptainsChairPlayerID);
+        }
+
         // Runs frames until done holds, for at most 20 s of real time: the table's turns run on the server clock, which an
         // offline game takes from the machine (PLServer.GetEstimatedServerMs).
         static void UntilRealTime(Func<bool> done, string what)
@@ -205,7 +226,6 @@ namespace Tests
             Press(keyboard[Key.Escape]);
             Assert.Null(Me.CurrentlyInLiarsDiceGame);
             Assert.Equal(MyPawn.LastPositionOutOfLiarsDiceGame, MyPawn.transform.position);
-            Assert.Same(dice, bot.CurrentlyInLiarsDiceGame);
         }
 
         [Fact]

@@ -458,6 +458,19 @@ public class PLUIInsideWorldUI : PLUIMenu
 					num14 = plpickupObject.PickupID;
 				}
 			}
+			PLShipInfo currentShip = PLNetworkManager.Instance.MyLocalPawn.CurrentShip;
+			PLCaptainsChair plcaptainsChair = (currentShip != null) ? currentShip.MyStats.GetShipComponent<PLCaptainsChair>(ESlotType.E_COMP_CAPTAINS_CHAIR, false) : null;
+			if (plcaptainsChair != null && plcaptainsChair.MyInstance != null && (currentShip.CaptainsChairPlayerID == -1 || PLNetworkManager.Instance.LocalPlayer.IsSittingInCaptainsChair()) && Vector3.SqrMagnitude(plcaptainsChair.MyInstance.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < 4f)
+			{
+				PLGlobal.Instance.SetBottomInfo("", PLNetworkManager.Instance.LocalPlayer.IsSittingInCaptainsChair() ? PLLocalize.Localize("stand up", false) : (PLLocalize.Localize("use <", false) + plcaptainsChair.GetItemName(false) + ">"), "", "activate_station");
+				if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.activate_station) && !PLNetworkManager.Instance.IsTyping)
+				{
+					currentShip.photonView.RPC("AttemptToSitInCaptainsChair", PhotonTargets.MasterClient, new object[]
+					{
+						PLNetworkManager.Instance.LocalPlayer.IsSittingInCaptainsChair() ? -1 : PLNetworkManager.Instance.LocalPlayer.GetPlayerID()
+					});
+				}
+			}
 			if (text2 != "")
 			{
 				PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize("pick up <", false) + text + ">", "", "pickup_item");
