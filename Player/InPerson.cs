@@ -71,12 +71,12 @@ namespace Player
             dice.PlayerNames = Placeholders.Many<Text>(Classes, "PlayerName", dice);
             dice.PlayerWins = Placeholders.Many<Text>(Classes, "PlayerWins", dice);
             dice.PlayerWins_PS = Placeholders.Many<ParticleSystem>(Classes, "PlayerWinsPS", dice);
-            Wire(dice.PreviewCountButtonImage_Up, dice.RaiseDieCount_Up);
-            Wire(dice.PreviewCountButtonImage_Down, dice.RaiseDieCount_Down);
-            Wire(dice.PreviewFaceButtonImage_Up, dice.RaiseDieFace_Up);
-            Wire(dice.PreviewFaceButtonImage_Down, dice.RaiseDieFace_Down);
-            Wire(dice.RaiseButtonImage, dice.SendRaiseMessage);
-            Wire(dice.CallBluffButtonImage, dice.SendCallBluffMessage);
+            WirePrefab(dice.PreviewCountButtonImage_Up, dice.RaiseDieCount_Up);
+            WirePrefab(dice.PreviewCountButtonImage_Down, dice.RaiseDieCount_Down);
+            WirePrefab(dice.PreviewFaceButtonImage_Up, dice.RaiseDieFace_Up);
+            WirePrefab(dice.PreviewFaceButtonImage_Down, dice.RaiseDieFace_Down);
+            WirePrefab(dice.RaiseButtonImage, dice.SendRaiseMessage);
+            WirePrefab(dice.CallBluffButtonImage, dice.SendCallBluffMessage);
         }
 
         // A die, drawn with its body and its pips.
@@ -87,8 +87,9 @@ namespace Player
             return go;
         }
 
-        // A button on the image, wired to the handler.
-        static void Wire(Image image, UnityAction handler)
+        // A button of a prefab on the image, wired to the handler (a persistent call, which each copy of the prefab makes on
+        // its own copy of the handler's object).
+        static void WirePrefab(Image image, UnityAction handler)
         {
             Add(image.gameObject, typeof(Button));
             Wiring.AddPersistentListener(image.GetComponent<Button>().onClick, handler);
