@@ -12,8 +12,8 @@ namespace Player
 {
     public static partial class Scenes
     {
-        // A crewman stands (his pawn's origin) this high over the deck: PLBotController walks a path with its pawn 0.9 m
-        // over it, PLCombatTarget looks for a pawn's graph area 0.9 m below it.
+        // A crewman stands (his pawn's origin) this high over the deck, half his controller's height: PLBotController walks
+        // a path with its pawn 0.9 m over it, PLCombatTarget looks for a pawn's graph area 0.9 m below it.
         const float StandHeight = 1f;
         // A room reaches this far beside and beyond the parts in it, and this high over the deck; the walkable ground
         // reaches this far around the graph's nodes and links.
@@ -35,25 +35,24 @@ namespace Player
         // A crew's ship's deck: its interior (which the ship moves to a place of its own, PLShipInfo.SetupInteriorPosition)
         // holds the parts its crew walks among, in rooms in a row from aft to fore: the atrium; the bridge, where the crew
         // comes aboard (the classes' spawn points, the teleporter's target), with the startup switchboard, its levers and
-        // the screens; the systems' terminals; the main turret station; and the pilot's seat, in the room it stands in.
-        // The graph has a node at each part, at each room's middle and at each doorway between two rooms, each part
-        // linked to its room's middle, each room's middle to its doorways.
+        // the screens; the systems' terminals; the main turret station. The graph has a node at each part, at each room's
+        // middle and at each doorway between two rooms, each part linked to its room's middle, each room's middle to its
+        // doorways.
         static void Deck(PLShipInfo ship)
         {
             var interior = ship.InteriorStatic.transform;
             var rooms = new[]
             {
-                ("Atrium", new[] { ship.GetComponentInChildren<PLAtrium>(true).transform }),
+                ("Atrium", ship.GetComponentsInChildren<PLAtrium>(true).Select(a => a.transform).ToArray()),
                 ("Bridge", ship.Spawners.Cast<GameObject>().Select(s => s.transform).Concat(ship.MyTLI.AllTTIs.Select(t => t.transform))
                     .Append(ship.StartupSwitchBoard.transform).ToArray()),
                 ("Systems", ship.RepairableSystemInstances.Select(s => s.transform).ToArray()),
                 ("MainTurretStation", new[] { ship.WeaponsSystem.MainTurretStationTransform }),
-            };
-            // The pilot's seat stands in whichever room holds it; the screens and the switchboard's levers on the bridge.
-            var seat = ship.PilotingSystem.ActivationPoint;
+            }.Where(r => r.Item2.Length > 0).ToArray();
+            // The screens and the switchboard's levers stand on the bridge.
             var bridge = ship.GetComponentsInChildren<PLUIScreen>(true).Cast<Component>().Concat(ship.GetComponentsInChildren<PLStartupSwitch>(true))
                 .Concat(ship.GetComponentsInChildren<PLReactorSafetyPanel>(true)).Select(c => c.transform).ToArray();
-            foreach (var part in rooms.SelectMany(r => r.Item2).Concat(bridge).Append(seat))
+            foreach (var part in rooms.SelectMany(r => r.Item2).Concat(bridge))
                 part.SetParent(interior, true);
 
             float deck = ((GameObject)ship.Spawners[0]).transform.position.y - StandHeight;
@@ -92,15 +91,12 @@ namespace Player
                 graph.Connect(door, middle);
                 graph.Connect(door, Node(new Vector3((aftMin.x + aftMax.x) / 2f, deck, (aftMin.z + aftMax.z) / 2f)));
             }
-            // The pilot's seat is reached from the middle of the room it stands in (or the nearest room).
-            int seatRoom = Enumerable.Range(0, boxes.Length).OrderBy(i => seat.position.z < boxes[i].min.z ? boxes[i].min.z - seat.position.z
-                : seat.position.z > boxes[i].max.z ? seat.position.z - boxes[i].max.z : 0f).First();
-            graph.Connect(Node(seat.position), Node((boxes[seatRoom].min + boxes[seatRoom].max) / 2f));
             var all = boxes.Aggregate((a, b) => (Vector3.Min(a.min, b.min), Vector3.Max(a.max, b.max)));
             graph.forcedBoundsCenter = (all.min + all.max) / 2f;
             graph.forcedBoundsSize = all.max - all.min;
 
-            // The graph data, as the editor saves it among the ship's assets, and the connection that loads it for the ship.
+            // The graph data, as the editor saves it among the ship's assets (one per ship), and the connection that loads
+            // it for the ship.
             var data = new AstarData();
             data.AddGraph(graph);
             var path = NavMeshes + ship.gameObject.name;
