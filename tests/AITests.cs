@@ -20,6 +20,40 @@ namespace Tests
         }
 
         [Fact]
+        public void ABotOrderedToAttentionPlansItsWayOverTheDeckToItsTurretStation()
+        {
+            StartAsCaptain();
+            // The captain adds a weapons bot from the crew list and, holding the order key, gives the order "At Attention".
+            Press(KeyCode.Tab);
+            PLTabMenu.Instance.PlayerInfoDisplays.SelectMany(r => r.Buttons).First(b => b.m_Label.gameObject.activeSelf && b.m_Label.text == "Add WeapBot")
+                .GetComponent<PLUnityUIHoverButton>().OnPointerClick(null);
+            Press(KeyCode.Escape);
+            var bot = Assert.Single(PLServer.Instance.AllPlayers, p => p != null && p.IsBot);
+            // At ease (the crew's first order) it stays by the spawn.
+            Until(() => bot.ActiveMainPriority?.TypeData == (int)EAIPriorityListDisplayed.AT_EASE, "the bot at ease");
+            InputState.Press(KeyCode.O);
+            Frames(2);
+            Assert.Equal("At Attention", PLTabMenu.Instance.CaptainOrderGridLabels[1].text);
+            PLTabMenu.Instance.CaptainOrderGridButtons[1].OnPointerClick(null);
+            InputState.Release(KeyCode.O);
+
+            // The bot makes for the main turret station: its way runs over the deck from where it stands to the station.
+            // (It stays where it stands: PLController moves a pawn by its character controller, which the pawn prefab
+            // doesn't link to the pawn's own, and a pawn on its feet walks by its animation's root motion, which the
+            // stand-ins don't have.)
+            var pawn = bot.GetPawn();
+            var controller = (PLBotController)pawn.MyController;
+            var station = Ship.WeaponsSystem.MainTurretStationTransform.position;
+            Until(() => bot.ActiveMainPriority.TypeData == (int)EAIPriorityListDisplayed.MAN_TURRET && controller.Path != null
+                && Vector3.Distance(controller.Path.vectorPath.Last(), station - Vector3.up) < 0.1f, "the bot's way to the station");
+            var way = controller.Path.vectorPath;
+            Assert.InRange(Vector3.Distance(way[0], pawn.transform.position - Vector3.up), 0f, 0.1f);
+            // Each leg of it runs over the deck's walkable ground, through the doorways of the rooms between.
+            var deck = PLPathfinder.GetInstance().GetPGEforShip(Ship).Graph;
+            Assert.All(way.Zip(way.Skip(1), (a, b) => (a, b)), leg => Assert.False(deck.Linecast(leg.a, leg.b), "a leg off the deck: " + leg));
+        }
+
+        [Fact]
         public void ADamagedSystemCatchesFireTheFireSpreadsAndTheCrewmansExtinguisherPutsItOut()
         {
             StartAsCaptain();
