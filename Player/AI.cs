@@ -96,7 +96,7 @@ namespace Player
             graph.forcedBoundsSize = all.max - all.min;
 
             // The graph data, as the editor saves it among the ship's assets (one per ship), and the connection that loads
-            // it for the ship.
+            // it for the ship (its Pathfinder field, the scene's A* object, nothing reads: a placeholder would be a second one).
             var data = new AstarData();
             data.AddGraph(graph);
             var path = NavMeshes + ship.gameObject.name;
