@@ -166,6 +166,7 @@ namespace Player
         static PLPawn Pawn(GameObject go, int sceneViewID = 0)
         {
             Add(go, typeof(PhotonView), typeof(CharacterController), typeof(PLPawn), typeof(PLMouseLook));
+            go.layer = InteriorLayer;
             var pawn = go.GetComponent<PLPawn>();
             pawn.HorizontalMouseLook = go.GetComponent<PLMouseLook>();
             pawn.VerticalMouseLook = Child(pawn.CameraRotationPoint.gameObject, "VerticalMouseLook", typeof(PLMouseLook)).GetComponent<PLMouseLook>();
@@ -190,6 +191,7 @@ namespace Player
             // Where each class's pawn starts aboard.
             ship.Spawners = Placeholders.Many<GameObject>(Classes, "Spawner", ship);
             ShipScreens(ship);
+            PilotSeat(ship);
             if (sceneViewID != 0) go.GetComponent<PhotonView>().viewID = sceneViewID;
             return ship;
         }

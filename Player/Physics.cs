@@ -7,8 +7,9 @@ namespace Player
 {
     public static partial class Scenes
     {
-        // The layer of the ships' shield bubbles.
-        const int ShieldLayer = 19;
+        // The layer of the ships' shield bubbles; the layer of the ships' interiors (PLShipInfo.SetupInteriorPosition puts
+        // them on it), where the crew's pawns walk and the pawns' weapons aim (PLPawn.GetCurrentRaycastCollisionMask, 2050).
+        const int ShieldLayer = 19, InteriorLayer = 11;
 
         // The exterior's hull (a mesh collider, taken by its mesh's bounds) and the shield bubble around it, moving with it:
         // a crew's ship is some 80 m long, a drone a tenth of that.
@@ -24,6 +25,16 @@ namespace Player
             ship.Shield.layer = ShieldLayer;
             Add(ship.Shield, typeof(SphereCollider));
             ship.Shield.GetComponent<SphereCollider>().radius = size.magnitude * 0.5f + 2f;
+        }
+
+        // A crew's ship's pilot's seat, on the bridge ahead of the crew's spawn, and the piloting HUD the pilot sees (off
+        // until someone flies).
+        static void PilotSeat(PLShipInfo ship)
+        {
+            ship.PilotingSystem.ActivationPoint.localPosition = new Vector3(0f, 0f, 14f);
+            ship.PilotingHUD = Child(ship.gameObject, "PilotingHUD", typeof(PLPilotingHUD)).GetComponent<PLPilotingHUD>();
+            ship.PilotingHUD.MyShipInfo = ship;
+            ship.PilotingHUD.enabled = false;
         }
 
         // Where a shot strikes: a main turret's blast, by the turret's kind (PLMegaTurret 0, the Colonial Union's 1), and the

@@ -36,7 +36,7 @@ namespace Player
         }
 
         // Points the game at its files — Application.dataPath is src/ (StreamingAssets, Resources), the options file
-        // and saves go to the working folder, data — connects the machine's mouse, loads the first scene and runs frames
+        // and saves go to the working folder, data — connects the machine's mouse and keyboard, loads the first scene and runs frames
         // until the main menu is open; false if it isn't within the limit.
         public static bool Boot(string data)
         {
@@ -44,6 +44,7 @@ namespace Player
             Directory.SetCurrentDirectory(data);
             Settings.DataPath = SourceFolder();
             InputState.AddDevice(new UnityEngine.InputSystem.Mouse());
+            InputState.AddDevice(new UnityEngine.InputSystem.Keyboard());
             foreach (var file in Directory.GetFiles(Path.Combine(Settings.DataPath, "Resources")))
                 ResourceRegistry.Register(Path.GetFileNameWithoutExtension(file), new TextAsset(File.ReadAllText(file)));
             Scenes.Register();

@@ -11,19 +11,11 @@ namespace Tests
 {
     public class CombatTests
     {
-        // A keyboard to play with.
-        static Keyboard Keyboard()
-        {
-            var keyboard = new Keyboard();
-            InputState.AddDevice(keyboard);
-            return keyboard;
-        }
-
-        // Combat training started from the main menu.
-        static Keyboard StartCombatTraining()
+        // Combat training started from the main menu; the machine's keyboard.
+        internal static Keyboard StartCombatTraining()
         {
             BootReturning();
-            var keyboard = Keyboard();
+            var keyboard = Keyboard.current;
             PLUIMainMenu.Instance.ClickCombatTraining();
             Until(() => PLNetworkManager.Instance.MyLocalPawn != null && !PLLoader.Instance.IsWaitingOnNetwork, "combat training's start");
             return keyboard;
@@ -50,8 +42,42 @@ namespace Tests
             return PLAcademy.Instance.WeapTestDroneSpawn;
         }
 
-        // A hit as a turret reports it to everyone (PLTurret's ClientShipTakeDamage RPC): energy damage from the attacker's turret.
-        static void Hit(PLShipInfoBase target, float damage, PLShipInfoBase attacker, int turretID = 0) =>
+        // The gunner turns the turret with the mouse (the turret camera turns with it) until it holds on the target ship.
+        static void AimAt(PLTurret turret, PLShipInfoBase target)
+        {
+            var barrel = turret.TurretInstance.FiringLoc;
+            Vector3 To() => barrel.InverseTransformDirection((target.Exterior.transform.position - barrel.position).normalized);
+            for (int i = 0, steady = 0; i < 900 && steady < 10; i++)
+            {
+                steady = To().z > 0.9999f ? steady + 1 : 0;
+                InputState.SetValue(Mouse.current.delta.x, Mathf.Clamp(To().x * 10f, -5f, 5f));
+                InputState.SetValue(Mouse.current.delta.y, Mathf.Clamp(To().y * 10f, -5f, 5f));
+                Frames(1);
+            }
+            InputState.SetValue(Mouse.current.delta.x, 0f);
+            InputState.SetValue(Mouse.current.delta.y, 0f);
+            Frames(1);
+            Assert.True(To().z > 0.999f, "the turret aimed at " + target.name);
+        }
+
+        // A shot of the main turret: once it has charged, the gunner holds the fire button while the shot's charge bar
+        // fills and lets go at its mark (the best-timed shot does the most damage); the beam fires when the shot has charged
+        // (on the server clock).
+        static void FireMainTurret(PLMegaTurret turret)
+        {
+            Until(() => turret.ChargeAmount >= 1f, "the main turret charged");
+            InputState.PressMouse(0);
+            Until(() => turret.IsCharging, "the main turret's shot charging");
+            Until(() => turret.VisibleChargeLevel >= 0.96f || !turret.IsCharging, "the shot's charge bar at its mark");
+            InputState.ReleaseMouse(0);
+            UntilRealTime(() => !turret.IsCharging, "the shot");
+            Frames(2);
+        }
+
+        // An enemy's hit on the crew's ship. The enemies' turrets fire at a target their ship's AI chooses
+        // (PLShipInfoBase.TargetShip), and no AI runs on the stand-ins yet, so no user action leads an enemy to fire: the
+        // hit arrives as an enemy turret reports it to everyone (PLTurret's ClientShipTakeDamage RPC).
+        static void EnemyHit(PLShipInfoBase target, float damage, PLShipInfoBase attacker, int turretID = 0) =>
             PLServer.Instance.photonView.RPC("ClientShipTakeDamage", PhotonTargets.All, target.ShipID, damage, false, (int)EDamageType.E_BEAM, 0.5f, -1, attacker.ShipID, turretID);
 
         // Runs frames until done holds, for at most 20 s of real time: the server clock of an offline game is the
@@ -96,20 +122,21 @@ namespace Tests
         {
             var drone = TrainingDrone();
             var ship = PLAcademy.Instance.Ship;
+            var turret = (PLMegaTurret)ship.MyStats.GetMainTurret();
             float hull = drone.MyStats.HullMax, shields = drone.MyStats.ShieldsCurrent;
 
-            // The shields take a light hit whole; the drone now counts the training ship as hostile.
-            Hit(drone, 50, ship);
+            // The gunner aims at the drone and fires: the beam strikes its shield bubble, the shields take the shot whole,
+            // and the drone now counts the training ship as hostile.
+            AimAt(turret, drone);
+            FireMainTurret(turret);
             Assert.True(drone.MyStats.ShieldsCurrent < shields);
             Assert.Equal(hull, drone.MyStats.HullCurrent);
             Assert.Contains(ship.ShipID, drone.HostileShips);
-            // A heavy one breaks through them into the hull; with the shields down the next hits the hull alone.
-            Hit(drone, 400, ship);
-            Assert.Equal(0, drone.MyStats.ShieldsCurrent);
-            var damaged = drone.MyStats.HullCurrent;
-            Assert.True(damaged < hull);
-            Hit(drone, 50, ship);
-            Assert.True(drone.MyStats.HullCurrent < damaged);
+            // The next shot breaks through the rest of the shields into the hull.
+            AimAt(turret, drone);
+            FireMainTurret(turret);
+            Assert.True(drone.MyStats.ShieldsCurrent <= 0f);
+            Assert.True(drone.MyStats.HullCurrent < hull);
             Frames(5);
             Assert.True(drone != null);   // damaged, it flies on
         }
@@ -118,8 +145,12 @@ namespace Tests
         public void ADestroyedDroneCountsForTheWeaponsTestAndTheNextOneComesOut()
         {
             var drone = TrainingDrone();
-            Hit(drone, 5000, PLAcademy.Instance.Ship);
-            Frames(2);
+            var turret = (PLMegaTurret)PLAcademy.Instance.Ship.MyStats.GetMainTurret();
+            for (int shot = 0; shot < 5 && drone != null; shot++)
+            {
+                AimAt(turret, drone);
+                FireMainTurret(turret);
+            }
             Assert.True(drone == null);
             Assert.Equal(1, PLAcademy.Instance.DronesKilledCount);
             Assert.Equal(1, (int)PLNetworkManager.Instance.NumEnemiesDestroyed);
@@ -135,7 +166,7 @@ namespace Tests
             var ship = PLEncounterManager.Instance.PlayerShip;
             Frames(500);   // the crew has been playing for a while
 
-            Hit(ship, 100000, ship, -1);
+            EnemyHit(ship, 100000, ship, -1);
             Frames(2);
             Assert.True(ship == null);
             Assert.True(PLEncounterManager.Instance.PlayerShip == null);
@@ -201,25 +232,39 @@ namespace Tests
             Assert.True(turret.Heat > 0);
         }
 
+        // A crew aboard its running ship (TravelTests.StartCrewAboardARunningShip) with a drone in the sector, as an
+        // encounter spawns one, ahead of the crew's ship (where its main turret reaches), and the crewman manning the turret.
+        static (PLShipInfoBase ship, PLShipInfoBase drone, PLMegaTurret turret) GunnerFacingADrone()
+        {
+            TravelTests.StartCrewAboardARunningShip();
+            var ship = PLEncounterManager.Instance.PlayerShip;
+            var ahead = ship.Exterior.transform.TransformPoint(new Vector3(-60f, 40f, 400f));
+            var drone = PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE1, null, ahead);
+            WalkToMainTurret((PLShipInfo)ship);
+            PressActivate(Keyboard.current);
+            var turret = (PLMegaTurret)ship.MyStats.GetMainTurret();
+            Assert.True(turret.IsCurrentlyControlledByHuman());
+            return (ship, drone, turret);
+        }
+
         [Fact]
         public void ADestroyedEnemyLeavesScrapThatTheShipCollectsIntoItsCargo()
         {
-            BootReturning();
-            OfflineGameTests.StartNewCrew("Endeavour");
-            var ship = PLEncounterManager.Instance.PlayerShip;
-            // A drone in the sector, as an encounter spawns one (away from the crew's ship).
-            var drone = PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE1, null);
-            Frames(10);
+            var (ship, drone, turret) = GunnerFacingADrone();
             Assert.Empty(ship.MyStats.GetCargo());
 
-            Hit(drone, 5000, ship);
-            Frames(2);
+            for (int shot = 0; shot < 5 && drone != null; shot++)
+            {
+                AimAt(turret, drone);
+                FireMainTurret(turret);
+            }
             Assert.True(drone == null);
             var scrap = UnityEngine.Object.FindObjectsOfType<PLSpaceScrap>();
             Assert.InRange(scrap.Length, 2, 5);
             Assert.DoesNotContain(scrap, s => s.Collected);
 
-            // The pilot flies to it: the scrap is collected into the cargo hold.
+            // The pilot flies to it (the flight tests fly the ship; steering it there is left out): the scrap is
+            // collected into the cargo hold.
             ship.Exterior.transform.position = scrap[0].transform.position;
             Frames(5);
             Assert.All(scrap, s => Assert.True(s.Collected));
@@ -229,23 +274,18 @@ namespace Tests
         [Fact]
         public void ShootingAShipOfAFactionCostsTheCrewReputationWithItOnce()
         {
-            BootReturning();
-            OfflineGameTests.StartNewCrew("Endeavour");
-            var keyboard = Keyboard();
-            var ship = PLEncounterManager.Instance.PlayerShip;
-            var drone = PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE1, null);
-            WalkToMainTurret(ship);
-            PressActivate(keyboard);
-            var turret = ship.MyStats.GetMainTurret();
-            Assert.True(turret.IsCurrentlyControlledByHuman());
+            var (ship, drone, turret) = GunnerFacingADrone();
             int rep = PLServer.Instance.RepLevels[drone.FactionID];
 
             // The gunner's hit costs a point of reputation with the drone's faction and makes the drone hostile.
-            Hit(drone, 10, ship, turret.TurretID);
+            AimAt(turret, drone);
+            FireMainTurret(turret);
+            Assert.True(drone.MyStats.ShieldsCurrent < drone.MyStats.ShieldsMax);
             Assert.Equal(rep - 1, (int)PLServer.Instance.RepLevels[drone.FactionID]);
             Assert.Contains(ship.ShipID, drone.HostileShips);
             // Hitting it again costs nothing more.
-            Hit(drone, 10, ship, turret.TurretID);
+            AimAt(turret, drone);
+            FireMainTurret(turret);
             Assert.Equal(rep - 1, (int)PLServer.Instance.RepLevels[drone.FactionID]);
         }
 
@@ -254,7 +294,7 @@ namespace Tests
         {
             var drone = TrainingDrone();
             var ship = PLAcademy.Instance.Ship;
-            Hit(ship, 100000, drone);
+            EnemyHit(ship, 100000, drone);
             Frames(2);
             Assert.True(ship != null);
             Assert.False(ship.HasBeenDestroyed);

@@ -126,7 +126,6 @@ namespace Tests
         public void ARebindingIsUsedSavedAsAProfileAndLoadedBack()
         {
             var data = BootReturning();
-            InputState.AddDevice(new Keyboard());
             PLUIMainMenu.Instance.ClickOptions();
             PLUISettingsTopBar.Instance.ClickNav(3);
             Assert.IsType<PLControlsMenu>(Top);

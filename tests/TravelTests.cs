@@ -60,7 +60,6 @@ namespace Tests
         public void TheStarmapKeyOpensTheStarmapWhereTheCaptainsRightClickPlotsACourse()
         {
             StartCrewAboardARunningShip();
-            InputState.AddDevice(new Keyboard());
             var goal = QuietNeighbourInRange();
 
             Press(Keyboard.current[Key.M]);   // View Starmap

@@ -32,7 +32,8 @@ namespace UnityEngine
         }
 
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
-        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
+        // Rotations are kept normalized, as Unity keeps them (a zero quaternion becomes the identity).
+        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = Quaternion.Normalize(value); }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
         public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
 
@@ -44,7 +45,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get => m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation;
-            set => m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
+            set => m_LocalRotation = Quaternion.Normalize(m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value);
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
