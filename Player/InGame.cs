@@ -66,6 +66,7 @@ namespace Player
             // The crew's pawns by race (PLPlayer.GetPawnPrefabName), which the appearance menu previews too.
             foreach (var race in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" })
                 Customizable(Pawn(NetworkPrefab("NetworkPrefabs/" + race)));
+            RegisterShips();
         }
 
         // Scene 0's managers and UI parts that only a running game uses.
@@ -75,6 +76,7 @@ namespace Player
             var tab = Built<PLTabMenu>();
             var classMenu = Built<PLUIClassSelectionMenu>();
             BuildCombat(global);
+            BuildShips(global);
             // The classes' names (as the game names them) and descriptions, and the class menu's player name labels.
             global.ClassNames = Enumerable.Range(0, Classes).Select(PLPlayer.GetClassNameFromID).ToArray();
             global.ClassDesc = Placeholders.Many<string>(Classes, "ClassDesc");
@@ -197,13 +199,17 @@ namespace Player
         }
 
         // A ship (a crew's or a drone) as a flying body: the exterior (rigidbody and controls) with the shield bubble drawn
-        // around it, its flight AI that flies it when nobody pilots it, and its five systems (engineering, weapons,
+        // around it, its sensor object, its flight AI that flies it when nobody pilots it, and its five systems (engineering, weapons,
         // computer, life support, piloting) as parts of it.
         static PLShipInfoBase Flying(PLShipInfoBase ship)
         {
             Add(ship.Exterior, typeof(Rigidbody), typeof(PLShipControl));
             ship.MyShipControl = ship.Exterior.GetComponent<PLShipControl>();
             ship.MyShipControl.ShipInfo = ship;
+            // What other ships' sensors detect, scan and target of it.
+            Add(ship.gameObject, typeof(PLSensorObjectShip));
+            ship.MySensorObjectShip = ship.GetComponent<PLSensorObjectShip>();
+            ship.MySensorObjectShip.MyShipInfo = ship;
             Drawn(ship.Shield);
             Body(ship);
             Add(ship.gameObject, typeof(PLFlightAI));
