@@ -1,4 +1,6 @@
 // Stand-in control surface (not Unity API): input a caller feeds to Input and UnityEngine.InputSystem (held until released).
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.Controls;
@@ -7,10 +9,10 @@ namespace UnityEngine.StandIn
 {
     public static class InputState
     {
-        // Holds key (GetKey true; GetKeyDown true during the next frame).
-        public static void Press(KeyCode key) { if (Input.s_Held.Add(key)) Input.s_Down.Add(key); }
+        // Holds key (GetKey true; GetKeyDown true during the next frame). A key of the connected keyboard is pressed on it too.
+        public static void Press(KeyCode key) => SetKey(key, true);
         // Releases key (GetKeyUp true during the next frame).
-        public static void Release(KeyCode key) { if (Input.s_Held.Remove(key)) Input.s_Up.Add(key); }
+        public static void Release(KeyCode key) => SetKey(key, false);
         // Holds mouse button n (KeyCode.Mouse0 + n).
         public static void PressMouse(int button) => Press(KeyCode.Mouse0 + button);
         // Releases mouse button n.
@@ -43,20 +45,57 @@ namespace UnityEngine.StandIn
             }
             InputSystem.InputSystem.Changed(device, InputDeviceChange.Added);
         }
-        // Holds a button/key control (wasPressedThisFrame during the next frame; a keyboard's anyKey follows).
+        // Holds a button/key control (wasPressedThisFrame during the next frame; a keyboard's anyKey follows; a key of the
+        // current keyboard is held for the legacy Input too).
         public static void Press(ButtonControl control) => SetButton(control, true);
         // Releases it (wasReleasedThisFrame during the next frame).
         public static void Release(ButtonControl control) => SetButton(control, false);
         // Sets an axis control's value (stick, dpad, mouse delta/scroll ...).
         public static void SetValue(AxisControl control, float value) => control.m_Value = value;
 
+        // A key of the machine's keyboard is one key to both input APIs: the legacy Input sees it by its key code, the
+        // connected keyboard device by its key control.
+        static void SetKey(KeyCode key, bool down)
+        {
+            SetLegacy(key, down);
+            if (Keyboard.current != null && s_KeyOfCode.TryGetValue(key, out var k)) SetControl(Keyboard.current[k], down);
+        }
         static void SetButton(ButtonControl control, bool down)
+        {
+            SetControl(control, down);
+            if (control is KeyControl key && control.device == Keyboard.current && s_CodeOfKey.TryGetValue(key.keyCode, out var code)) SetLegacy(code, down);
+        }
+        static void SetLegacy(KeyCode key, bool down)
+        {
+            if (down) { if (Input.s_Held.Add(key)) Input.s_Down.Add(key); }
+            else if (Input.s_Held.Remove(key)) Input.s_Up.Add(key);
+        }
+        static void SetControl(ButtonControl control, bool down)
         {
             if (control.isPressed == down) return;
             control.m_Value = down ? 1f : 0f;
             (down ? ButtonControl.s_Down : ButtonControl.s_Up).Add(control);
             if (control is KeyControl && control.device is Keyboard k && (down || !k.m_Controls.Any(c => c is KeyControl key && key.isPressed)))
-                SetButton(k.anyKey, down);
+                SetControl(k.anyKey, down);
+        }
+
+        // Key codes and keyboard keys by their names (the few that are named apart matched by hand).
+        static readonly Dictionary<KeyCode, Key> s_KeyOfCode = KeysOfCodes();
+        static readonly Dictionary<Key, KeyCode> s_CodeOfKey = s_KeyOfCode.GroupBy(p => p.Value).ToDictionary(g => g.Key, g => g.First().Key);
+        static Dictionary<KeyCode, Key> KeysOfCodes()
+        {
+            var renamed = new Dictionary<string, string> { ["Return"] = "Enter", ["BackQuote"] = "Backquote", ["LeftControl"] = "LeftCtrl", ["RightControl"] = "RightCtrl",
+                ["LeftWindows"] = "LeftMeta", ["RightWindows"] = "RightMeta", ["Menu"] = "ContextMenu", ["Numlock"] = "NumLock", ["Print"] = "PrintScreen" };
+            var map = new Dictionary<KeyCode, Key>();
+            foreach (KeyCode code in Enum.GetValues(typeof(KeyCode)))
+            {
+                string n = code.ToString();
+                if (renamed.TryGetValue(n, out var r)) n = r;
+                else if (n.StartsWith("Alpha")) n = "Digit" + n.Substring(5);
+                else if (n.StartsWith("Keypad")) n = "Numpad" + n.Substring(6);
+                if (!char.IsDigit(n[0]) && Enum.TryParse(n, out Key k) && k != Key.None) map[code] = k;
+            }
+            return map;
         }
         internal static void EndFrame() { ButtonControl.s_Down.Clear(); ButtonControl.s_Up.Clear(); }
         internal static void Reset()
