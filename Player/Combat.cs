@@ -63,7 +63,7 @@ namespace Player
         {
             academy.DroneSpawnTransforms = Placeholders.Many<Transform>(3, "DroneSpawn", academy);
             academy.ScienceDroneSpawnTransforms = Placeholders.Many<Transform>(3, "ScienceDroneSpawn", academy);
-            DroneSpawnsAhead(academy);
+            TrainingShipInFlight(academy);
             var ship = academy.Ship;
             Switchboard(ship.gameObject);
             MainTurretStation(ship);

@@ -196,7 +196,6 @@ namespace Player
             // Where each class's pawn starts aboard.
             ship.Spawners = Placeholders.Many<GameObject>(Classes, "Spawner", ship);
             ShipScreens(ship);
-            PilotSeat(ship);
             if (sceneViewID != 0) go.GetComponent<PhotonView>().viewID = sceneViewID;
             return ship;
         }

@@ -1,6 +1,7 @@
-// Ships as bodies in space and what their turrets shoot at: a ship's exterior is a rigidbody that gravity doesn't pull (space has none to fall by), with
-// its hull's collider, and the shield bubble around it is a collider of its own on the shield layer, which the turrets'
-// shots test besides the default layer (PLMegaTurret and PLTurret cast on 524289: layers 0 and 19).
+// Ships as bodies in space and what their turrets shoot at: a ship's exterior is a rigidbody that gravity doesn't pull
+// (space has none to fall by), with its hull's collider, and the shield bubble around it is a collider of its own on the
+// shield layer, which the turrets' shots test besides the default layer (PLMegaTurret and PLTurret cast on 524289:
+// layers 0 and 19); a turret fires from its barrel; the training ship's drones come out ahead of it.
 using UnityEngine;
 
 namespace Player
@@ -27,16 +28,6 @@ namespace Player
             ship.Shield.GetComponent<SphereCollider>().radius = size.magnitude * 0.5f + 2f;
         }
 
-        // A crew's ship's pilot's seat, on the bridge ahead of the crew's spawn, and the piloting HUD the pilot sees (off
-        // until someone flies).
-        static void PilotSeat(PLShipInfo ship)
-        {
-            ship.PilotingSystem.ActivationPoint.localPosition = new Vector3(0f, 0f, 14f);
-            ship.PilotingHUD = Child(ship.gameObject, "PilotingHUD", typeof(PLPilotingHUD)).GetComponent<PLPilotingHUD>();
-            ship.PilotingHUD.MyShipInfo = ship;
-            ship.PilotingHUD.enabled = false;
-        }
-
         // Where a shot strikes: a main turret's blast, by the turret's kind (PLMegaTurret 0, the Colonial Union's 1), and the
         // light a hit flashes on a ship's shield.
         static void ShotEffects(PLGlobal global)
@@ -48,11 +39,16 @@ namespace Player
         // A turret's barrel: its firing point sits on the joint the gunner turns, so a shot leaves where the turret points.
         static void Barrel(PLTurretInstance turret) => turret.FiringLoc.SetParent(turret.RefJoint, false);
 
-        // The academy's drones come out ahead of the training ship, a few hundred metres off, within its main turret's reach.
-        static void DroneSpawnsAhead(PLAcademy academy)
+        // The training ship in flight: the academy's drones come out ahead of it, a few hundred metres off, within its main
+        // turret's reach; its pilot sees the piloting HUD (off until someone flies).
+        static void TrainingShipInFlight(PLAcademy academy)
         {
             for (int i = 0; i < academy.DroneSpawnTransforms.Length; i++)
                 academy.DroneSpawnTransforms[i].position = academy.Ship.transform.position + new Vector3(80f * (i - 1), 20f * (1 - i), 300f + 40f * i);
+            var ship = academy.Ship;
+            ship.PilotingHUD = Child(ship.gameObject, "PilotingHUD", typeof(PLPilotingHUD)).GetComponent<PLPilotingHUD>();
+            ship.PilotingHUD.MyShipInfo = ship;
+            ship.PilotingHUD.enabled = false;
         }
     }
 }

@@ -42,35 +42,48 @@ namespace Tests
             return PLAcademy.Instance.WeapTestDroneSpawn;
         }
 
-        // The gunner turns the turret with the mouse (the turret camera turns with it) until it holds on the target ship.
-        static void AimAt(PLTurret turret, PLShipInfoBase target)
+        // A frame of the gunner's aim: he moves the mouse to turn the turret (the turret camera turns with it) toward the
+        // target ship; true if the turret pointed at it.
+        static bool AimStep(PLTurret turret, PLShipInfoBase target)
         {
             var barrel = turret.TurretInstance.FiringLoc;
-            Vector3 To() => barrel.InverseTransformDirection((target.Exterior.transform.position - barrel.position).normalized);
-            for (int i = 0, steady = 0; i < 900 && steady < 10; i++)
-            {
-                steady = To().z > 0.9999f ? steady + 1 : 0;
-                InputState.SetValue(Mouse.current.delta.x, Mathf.Clamp(To().x * 10f, -5f, 5f));
-                InputState.SetValue(Mouse.current.delta.y, Mathf.Clamp(To().y * 10f, -5f, 5f));
-                Frames(1);
-            }
-            InputState.SetValue(Mouse.current.delta.x, 0f);
-            InputState.SetValue(Mouse.current.delta.y, 0f);
+            var to = barrel.InverseTransformDirection((target.Exterior.transform.position - barrel.position).normalized);
+            InputState.SetValue(Mouse.current.delta.x, Mathf.Clamp(to.x * 10f, -5f, 5f));
+            InputState.SetValue(Mouse.current.delta.y, Mathf.Clamp(to.y * 10f, -5f, 5f));
             Frames(1);
-            Assert.True(To().z > 0.999f, "the turret aimed at " + target.name);
+            return to.z > 0.9999f;
         }
 
-        // A shot of the main turret: once it has charged, the gunner holds the fire button while the shot's charge bar
-        // fills and lets go at its mark (the best-timed shot does the most damage); the beam fires when the shot has charged
-        // (on the server clock).
-        static void FireMainTurret(PLMegaTurret turret)
+        // The gunner aims at the target ship until the turret holds on it.
+        static void AimAt(PLTurret turret, PLShipInfoBase target)
         {
-            Until(() => turret.ChargeAmount >= 1f, "the main turret charged");
+            for (int i = 0, steady = 0; i < 900 && steady < 10; i++) steady = AimStep(turret, target) ? steady + 1 : 0;
+            Assert.True(AimStep(turret, target), "the turret aimed at " + target.name);
+        }
+
+        // A shot of the main turret at the target ship, the gunner keeping his aim on it: once the turret has charged (and
+        // cooled down from the last shot), he holds the fire button while the shot's charge bar fills and lets go at its mark
+        // (the best-timed shot does the most damage); the beam fires when the shot has charged (on the server clock, which
+        // is the machine's: real time).
+        static void FireMainTurret(PLMegaTurret turret, PLShipInfoBase target)
+        {
+            AimAt(turret, target);
+            for (int i = 0; i < 3000 && (turret.ChargeAmount < 1f || turret.IsOverheated); i++) AimStep(turret, target);
+            Assert.True(turret.ChargeAmount >= 1f && !turret.IsOverheated, "the main turret charged and cooled down");
             InputState.PressMouse(0);
-            Until(() => turret.IsCharging, "the main turret's shot charging");
-            Until(() => turret.VisibleChargeLevel >= 0.96f || !turret.IsCharging, "the shot's charge bar at its mark");
+            for (int i = 0; i < 100 && !turret.IsCharging; i++) AimStep(turret, target);
+            Assert.True(turret.IsCharging, "the main turret's shot charging");
+            while (turret.IsCharging && turret.VisibleChargeLevel < 0.96f) AimStep(turret, target);
             InputState.ReleaseMouse(0);
-            UntilRealTime(() => !turret.IsCharging, "the shot");
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (turret.IsCharging && watch.Elapsed.TotalSeconds < 20)
+            {
+                AimStep(turret, target);
+                System.Threading.Thread.Sleep(5);
+            }
+            Assert.False(turret.IsCharging, "the shot fired");
+            InputState.SetValue(Mouse.current.delta.x, 0f);
+            InputState.SetValue(Mouse.current.delta.y, 0f);
             Frames(2);
         }
 
@@ -127,14 +140,12 @@ namespace Tests
 
             // The gunner aims at the drone and fires: the beam strikes its shield bubble, the shields take the shot whole,
             // and the drone now counts the training ship as hostile.
-            AimAt(turret, drone);
-            FireMainTurret(turret);
+            FireMainTurret(turret, drone);
             Assert.True(drone.MyStats.ShieldsCurrent < shields);
             Assert.Equal(hull, drone.MyStats.HullCurrent);
             Assert.Contains(ship.ShipID, drone.HostileShips);
             // The next shot breaks through the rest of the shields into the hull.
-            AimAt(turret, drone);
-            FireMainTurret(turret);
+            FireMainTurret(turret, drone);
             Assert.True(drone.MyStats.ShieldsCurrent <= 0f);
             Assert.True(drone.MyStats.HullCurrent < hull);
             Frames(5);
@@ -148,8 +159,7 @@ namespace Tests
             var turret = (PLMegaTurret)PLAcademy.Instance.Ship.MyStats.GetMainTurret();
             for (int shot = 0; shot < 5 && drone != null; shot++)
             {
-                AimAt(turret, drone);
-                FireMainTurret(turret);
+                FireMainTurret(turret, drone);
             }
             Assert.True(drone == null);
             Assert.Equal(1, PLAcademy.Instance.DronesKilledCount);
@@ -255,8 +265,7 @@ namespace Tests
 
             for (int shot = 0; shot < 5 && drone != null; shot++)
             {
-                AimAt(turret, drone);
-                FireMainTurret(turret);
+                FireMainTurret(turret, drone);
             }
             Assert.True(drone == null);
             var scrap = UnityEngine.Object.FindObjectsOfType<PLSpaceScrap>();
@@ -278,14 +287,12 @@ namespace Tests
             int rep = PLServer.Instance.RepLevels[drone.FactionID];
 
             // The gunner's hit costs a point of reputation with the drone's faction and makes the drone hostile.
-            AimAt(turret, drone);
-            FireMainTurret(turret);
+            FireMainTurret(turret, drone);
             Assert.True(drone.MyStats.ShieldsCurrent < drone.MyStats.ShieldsMax);
             Assert.Equal(rep - 1, (int)PLServer.Instance.RepLevels[drone.FactionID]);
             Assert.Contains(ship.ShipID, drone.HostileShips);
             // Hitting it again costs nothing more.
-            AimAt(turret, drone);
-            FireMainTurret(turret);
+            FireMainTurret(turret, drone);
             Assert.Equal(rep - 1, (int)PLServer.Instance.RepLevels[drone.FactionID]);
         }
 
