@@ -87,9 +87,10 @@ namespace Tests
             Frames(2);
         }
 
-        // An enemy's hit on the crew's ship. The enemies' turrets fire at a target their ship's AI chooses
-        // (PLShipInfoBase.TargetShip), and no AI runs on the stand-ins yet, so no user action leads an enemy to fire: the
-        // hit arrives as an enemy turret reports it to everyone (PLTurret's ClientShipTakeDamage RPC).
+        // An enemy's hit on the crew's ship. A hostile drone's AI targets the crew's ship and flies it, but its turrets'
+        // fire does not yet reach the ship on the stand-ins (a drone targeting it for 2000 frames left hull and shields
+        // whole), so no user action brings an enemy's hit: it arrives as an enemy turret reports it to everyone (PLTurret's
+        // ClientShipTakeDamage RPC).
         static void EnemyHit(PLShipInfoBase target, float damage, PLShipInfoBase attacker, int turretID = 0) =>
             PLServer.Instance.photonView.RPC("ClientShipTakeDamage", PhotonTargets.All, target.ShipID, damage, false, (int)EDamageType.E_BEAM, 0.5f, -1, attacker.ShipID, turretID);
 
