@@ -172,6 +172,7 @@ namespace Player
         static PLPawn Pawn(GameObject go, int sceneViewID = 0)
         {
             Add(go, typeof(PhotonView), typeof(CharacterController), typeof(PLPawn), typeof(PLMouseLook));
+            go.layer = InteriorLayer;
             var pawn = go.GetComponent<PLPawn>();
             pawn.HorizontalMouseLook = go.GetComponent<PLMouseLook>();
             pawn.VerticalMouseLook = Child(pawn.CameraRotationPoint.gameObject, "VerticalMouseLook", typeof(PLMouseLook)).GetComponent<PLMouseLook>();

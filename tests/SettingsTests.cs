@@ -124,7 +124,6 @@ namespace Tests
         public void ARebindingIsUsedSavedAsAProfileAndLoadedBack()
         {
             var data = BootReturning();
-            InputState.AddDevice(new Keyboard());
             ClickMainMenu("Options");
             Click(PLUISettingsTopBar.Instance.ControlsSettings);
             Assert.IsType<PLControlsMenu>(Top);
