@@ -218,6 +218,7 @@ namespace Player
             Add(ship.gameObject, typeof(PLFlightAI));
             ship.MyFlightAI = ship.GetComponent<PLFlightAI>();
             ship.MyFlightAI.MyShipInfo = ship;
+            ship.MyFlightAI.TargetObjectToFlyTo = null;   // an object to fly to is the game's to give (none in the scene)
             ship.EngineeringSystem = System<PLEngineeringSystem>(ship);
             ship.WeaponsSystem = System<PLWeaponsSystem>(ship);
             ship.ComputerSystem = System<PLComputerSystem>(ship);

@@ -20,6 +20,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ADroneTheGunnerHitsTurnsOnTheCrewsShipAndClosesIn()
+        {
+            // The crew's gunner, at the main turret of the running ship, hits a drone some 400 m ahead: it turns hostile.
+            var (ship, drone, turret) = CombatTests.GunnerFacingADrone();
+            CombatTests.FireMainTurret(turret, drone);
+            Assert.Contains(ship.ShipID, drone.HostileShips);
+            float far = Vector3.Distance(drone.Exterior.transform.position, ship.Exterior.transform.position);
+
+            // Its flight AI's tree picks the attack on the ship it now targets, and flies it in towards the ship. (Its
+            // turrets' fire does not yet reach the ship on the stand-ins, CombatTests.EnemyHit: the ship takes no damage.)
+            Until(() => drone.TargetShip_ForAI == ship && drone.MyFlightAI.CurrentPriorityType == BLPilotAI.PriorityType.PT_SHOULD_ATTACK, "the drone's attack");
+            Until(() => Vector3.Distance(drone.Exterior.transform.position, ship.Exterior.transform.position) < far - 30f, "the drone closing in");
+        }
+
+        [Fact]
         public void ABotOrderedToAttentionPlansItsWayOverTheDeckToItsTurretStation()
         {
             StartAsCaptain();

@@ -65,7 +65,7 @@ namespace Tests
         // cooled down from the last shot), he holds the fire button while the shot's charge bar fills and lets go at its mark
         // (the best-timed shot does the most damage); the beam fires when the shot has charged (on the server clock, which
         // is the machine's: real time).
-        static void FireMainTurret(PLMegaTurret turret, PLShipInfoBase target)
+        internal static void FireMainTurret(PLMegaTurret turret, PLShipInfoBase target)
         {
             AimAt(turret, target);
             for (int i = 0; i < 3000 && (turret.ChargeAmount < 1f || turret.IsOverheated); i++) AimStep(turret, target);
@@ -245,7 +245,7 @@ namespace Tests
 
         // A crew aboard its running ship (TravelTests.StartCrewAboardARunningShip) with a drone in the sector, as an
         // encounter spawns one, ahead of the crew's ship (where its main turret reaches), and the crewman manning the turret.
-        static (PLShipInfoBase ship, PLShipInfoBase drone, PLMegaTurret turret) GunnerFacingADrone()
+        internal static (PLShipInfoBase ship, PLShipInfoBase drone, PLMegaTurret turret) GunnerFacingADrone()
         {
             TravelTests.StartCrewAboardARunningShip();
             var ship = PLEncounterManager.Instance.PlayerShip;
