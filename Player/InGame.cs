@@ -39,6 +39,7 @@ namespace Player
             SceneRegistry.Register(CombatTrainingLevelID, "CombatTraining", BuildAcademy);
             RegisterEconomy();
             RegisterTravel();
+            RegisterSpecial();
 
             // The moons a planet level adds around its planet, drawn.
             foreach (var moon in new[] { "Prefabs/Moon", "Prefabs/Moon2", "Prefabs/Moon3" })
@@ -75,6 +76,7 @@ namespace Player
             var tab = Built<PLTabMenu>();
             var classMenu = Built<PLUIClassSelectionMenu>();
             BuildCombat(global);
+            BuildSpecial();
             // The classes' names (as the game names them) and descriptions, and the class menu's player name labels.
             global.ClassNames = Enumerable.Range(0, Classes).Select(PLPlayer.GetClassNameFromID).ToArray();
             global.ClassDesc = Placeholders.Many<string>(Classes, "ClassDesc");

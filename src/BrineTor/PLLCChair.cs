@@ -1188,6 +1188,16 @@ public class PLLCChair : PLMonoBehaviour, IPlanetFireManager
                 photonView.RPC("Trigger", PhotonTargets.All);
             }
 
+            if (m_Triggered == true && PlayerIDInChair == -1 && PLNetworkManager.Instance.LocalPlayer.GetClassID() == 0 &&
+                Vector3.SqrMagnitude(PLNetworkManager.Instance.MyLocalPawn.transform.position - transform.position) < 4f &&
+                PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.activate))
+            {
+                PlayerIDInChair = PLNetworkManager.Instance.LocalPlayerID;
+                LocallyChangedTime_PlayerIDInChair = Time.time;
+                photonView.RPC("SetPlayerIDInChair", PhotonTargets.Others, PlayerIDInChair);
+                PLLCChairUI.Instance.OnLocalPlayerEntered();
+            }
+
             if (m_Triggered == true && m_AnimPlayed == false)
             {
                 m_AnimPlayed = true;

@@ -46,6 +46,10 @@ public class PLLCWorkstation : PLDamageablePlanetObject
 		base.Start();
 		Repairable = true;
 		Damageable = false;
+		if (MyCurrentTLI == null && PLNetworkManager.Instance.CurrentGame != null)
+		{
+			MyCurrentTLI = PLNetworkManager.Instance.CurrentGame.GetComponent<PLTeleportationLocationInstance>();
+		}
 	}
 
 	public void ProgressNow(int inClassID)

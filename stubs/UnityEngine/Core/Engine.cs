@@ -172,6 +172,15 @@ namespace UnityEngine
                 if (mb.m_Started && !mb.m_Destroyed && mb.m_Enabled && mb.gameObject.activeInHierarchy) Call(mb, message);
         }
 
+        // A camera's rendering callbacks (OnPreCull): each enabled camera calls them on the behaviours beside it before it
+        // culls; nothing is drawn after them.
+        internal static void RunCameraUpdates(string message)
+        {
+            foreach (var mb in Behaviours.ToArray())
+                if (mb.m_Started && !mb.m_Destroyed && mb.m_Enabled && FindMethod(mb.GetType(), message, 0) != null && mb.gameObject.activeInHierarchy
+                    && mb.GetComponent<Camera>() is Camera c && c.enabled) Call(mb, message);
+        }
+
         // Coroutines: run at once up to the first yield, then resumed by the player loop.
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {

@@ -14,7 +14,7 @@ namespace UnityEngine.StandIn
         // Set by Application.Quit; the Player stops running frames when it sees it.
         public static bool QuitRequested { get; set; }
 
-        // One frame: time, scene loads, Start, FixedUpdate, Update, coroutines, LateUpdate, OnGUI (one Repaint event),
+        // One frame: time, scene loads, Start, FixedUpdate, Update, coroutines, LateUpdate, the cameras' OnPreCull, OnGUI (one Repaint event),
         // end-of-frame coroutines, destroys.
         public static void RunFrame()
         {
@@ -31,6 +31,7 @@ namespace UnityEngine.StandIn
             Engine.RunUpdates("Update");
             Engine.ResumeCoroutines(false);
             Engine.RunUpdates("LateUpdate");
+            Engine.RunCameraUpdates("OnPreCull");
             Event.current = new Event { type = EventType.Repaint };
             try { Engine.RunUpdates("OnGUI"); } finally { Event.current = null; }
             Engine.ResumeCoroutines(true);

@@ -1,0 +1,143 @@
+// The special levels: the abyss, where an abyss crew starts (its level manager, the three bosses' locks on the main door
+// and the spawners of the bosses it fights); the Lost Colony, where the captain's chair ends the game (its workstations,
+// the door they lock, the chair's puzzle screen and the ending videos); the level an ending leaves the crew in.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using UnityEngine.Video;
+
+namespace Player
+{
+    public static partial class Scenes
+    {
+        // The level ids the special encounters load (PLAbyssEncounter).
+        // (PLAbyssEncounter, PLLCEncounter).
+        const int AbyssLevelID = 136, LostColonyLevelID = 121;
+        // The Lost Colony's scene views: the chair, the door to it.
+        const int ChairViewID = 1, ChairDoorViewID = 2;
+        // The chair's workstations (a quarter of them count down), the ones locking its door, the chair screen's puzzle
+        // nodes per layer (friendly and enemy by turns) and its error clearing marks (one per crewman, up to five).
+        const int ChairWorkstations = 8, DoorWorkstations = 3, ChairNodes = 10, ChairErrorMarks = 5;
+
+        static void RegisterSpecial()
+        {
+            SceneRegistry.Register(AbyssLevelID, "Abyss", BuildAbyss);
+            SceneRegistry.Register(LostColonyLevelID, "LostColony", BuildLostColony);
+            SceneRegistry.Register(PLGlobal.PostGameLevelID, "PostGame", ActivateBuilt);
+        }
+
+        // Scene 0's part of the endings: the camera system's main camera orients the chair's puzzle screen as it renders
+        // (PLVRPositionOverride.OnPreCull).
+        static void BuildSpecial()
+        {
+            var cameras = Built<PLCameraSystem>();
+            var main = cameras.DefaultSubSystem.MainCameras[0].gameObject;
+            Add(main, typeof(PLVRPositionOverride));
+            main.GetComponent<PLVRPositionOverride>().MyCameraSystem = cameras;
+        }
+
+        // The abyss: a space level; the volume over its surface (found by name), its level manager with the main door, the
+        // door (its body shuts the way while it is closed) with its three locks (drawn), the bosses' spawners with their activator volumes and the objectives of killing them.
+        static void BuildAbyss()
+        {
+            Obj("Game", typeof(PLGameShip));
+            Obj("AboveGroundVolume", typeof(PLAABB));
+            var manager = Obj("AbyssLevelManager", typeof(PLAbyssLevelManager)).GetComponent<PLAbyssLevelManager>();
+            var level = manager.gameObject;
+            manager.MainDoor = Child(level, "MainDoor", typeof(Animator), typeof(PLSpaceShipDoor)).GetComponent<PLSpaceShipDoor>();
+            Child(manager.MainDoor.gameObject, "DoorBody", typeof(BoxCollider));
+            manager.MainDoorLocks = new Transform[3];
+            for (int i = 0; i < 3; i++) manager.MainDoorLocks[i] = Drawn(Child(manager.MainDoor.gameObject, "MainDoorLock" + i)).transform;
+            manager.LavaBossSpawner = Spawner(level, "LavaBossSpawner", EShipType.E_ABYSS_LAVA_BOSS);
+            manager.WardenBossSpawner = Spawner(level, "WardenBossSpawner", EShipType.E_ABYSS_WARDEN_BOSS);
+            manager.MatrixBossSpawner = Spawner(level, "MatrixBossSpawner", EShipType.E_ABYSS_SPHERE_BOSS);
+            manager.BossSpawner = Spawner(level, "BossSpawner", EShipType.E_ABYSS_BOSS);
+            manager.LavaActivatorVolume = Child(level, "LavaActivatorVolume", typeof(PLGameObjectActivatorVolume)).GetComponent<PLGameObjectActivatorVolume>();
+            manager.WardenActivatorVolume = Child(level, "WardenActivatorVolume", typeof(PLGameObjectActivatorVolume)).GetComponent<PLGameObjectActivatorVolume>();
+            manager.MatrixActivatorVolume = Child(level, "MatrixActivatorVolume", typeof(PLGameObjectActivatorVolume)).GetComponent<PLGameObjectActivatorVolume>();
+            manager.BossActivatorVolume = Child(level, "BossActivatorVolume", typeof(PLGameObjectActivatorVolume)).GetComponent<PLGameObjectActivatorVolume>();
+            manager.BossFogVolume = Child(level, "BossFogVolume", typeof(PLAbyssFogVolume)).GetComponent<PLAbyssFogVolume>();
+            manager.KillLavaBoss = Objective(level, "KillLavaBoss", manager.LavaBossSpawner);
+            manager.KillWardenBoss = Objective(level, "KillWardenBoss", manager.WardenBossSpawner);
+            manager.KillMatrixBoss = Objective(level, "KillMatrixBoss", manager.MatrixBossSpawner);
+            manager.KillAllThreeBosses = Objective(level, "KillAllThreeBosses", manager.BossSpawner);
+            ActivateBuilt();
+        }
+
+        // The Lost Colony: a planet level (its surface a teleporter location) with the captain's chair in its lab. The chair's
+        // workstations ring it; behind the door the three outer ones lock, the chair stands on its own (the crewman who comes
+        // within reach of it triggers it). The chair shows its captain the puzzle screen.
+        static void BuildLostColony()
+        {
+            var game = Obj("Game", typeof(PLGamePlanet), typeof(PLTeleportationLocationInstance));
+            Teleporter(game.GetComponent<PLTeleportationLocationInstance>());
+            var chair = Obj("LCChair", typeof(PhotonView), typeof(Animator), typeof(PLLCChair)).GetComponent<PLLCChair>();
+            chair.photonView.viewID = ChairViewID;
+            chair.transform.position = new Vector3(0f, 0f, 10f);
+            var lab = chair.gameObject;
+            chair.HeadConnectorAnims = Child(lab, "HeadConnector", typeof(Animator)).GetComponent<Animator>();
+            chair.NonCaptainUICanvas = Child(lab, "NonCaptainUI", typeof(Canvas)).GetComponent<Canvas>();
+            chair.NonCaptainInstructionsText = Child(chair.NonCaptainUICanvas.gameObject, "Instructions", typeof(Text)).GetComponent<Text>();
+            chair.NonCaptainErrorCountText = Child(chair.NonCaptainUICanvas.gameObject, "ErrorCount", typeof(Text)).GetComponent<Text>();
+            chair.AllEndWSRenderers = Enumerable.Range(0, ChairWorkstations).Select(i => Workstation(lab, "Workstation" + i,
+                chair.transform.position + Quaternion.Euler(0f, 360f * i / ChairWorkstations, 0f) * Vector3.forward * 6f)).ToArray();
+            chair.AllEndWSRenderers_PrePhase = Enumerable.Range(0, DoorWorkstations).Select(i => Workstation(lab, "DoorWorkstation" + i,
+                new Vector3(4f * i - 4f, 0f, -4f))).ToArray();
+            var door = Child(lab, "AccessDoor", typeof(PhotonView), typeof(BoxCollider), typeof(Animation), typeof(PLLockedSeamlessDoor));
+            door.GetComponent<PhotonView>().viewID = ChairDoorViewID;
+            door.GetComponent<Animation>().AddClip(new AnimationClip { name = "Open" }, "Open");
+            chair.AccessDoor = door.GetComponent<PLLockedSeamlessDoor>();
+            chair.AccessDoor.transform.position = new Vector3(0f, 0f, 1f);
+            chair.FactionEndings = Placeholders.Many<VideoClip>(4, "FactionEnding");
+            chair.FactionEndings_VP8 = Placeholders.Many<VideoClip>(4, "FactionEnding_VP8");
+            BuildChairScreen();
+            ActivateBuilt();
+        }
+
+        // A workstation of the chair, drawn, standing at pos.
+        static MeshRenderer Workstation(GameObject lab, string name, Vector3 pos)
+        {
+            var ws = Drawn(Child(lab, name));
+            ws.transform.position = pos;
+            return ws.GetComponent<MeshRenderer>();
+        }
+
+        // The chair's puzzle screen: its puzzle nodes (buttons with their address labels) over the layers' grids, the progress
+        // bar and countdown, and in its last phase the ending buttons, each choosing its ending when clicked.
+        static void BuildChairScreen()
+        {
+            var ui = Obj("LCChairUI", typeof(Canvas), typeof(CanvasScaler), typeof(PLGraphicRaycaster), typeof(PLLCChairUI)).GetComponent<PLLCChairUI>();
+            ui.MyCanvas = ui.GetComponent<Canvas>();
+            ui.MainButtons = Enumerable.Range(0, ChairNodes).Select(i =>
+            {
+                var node = Child(ui.gameObject, "Node" + i, typeof(Image), typeof(Button));
+                Child(node, "Label", typeof(Text));
+                return node.GetComponent<Button>();
+            }).ToArray();
+            ui.ErrorClearProgress = Placeholders.Many<Image>(ChairErrorMarks, "ErrorClearProgress", ui);
+            ui.ErrorClearProgressBG = Placeholders.Many<Image>(ChairErrorMarks, "ErrorClearProgressBG", ui);
+            ui.FactionEndingButton.onClick.AddListener(ui.OnClick_FactionEnding);
+            ui.KeepItEndingButton.onClick.AddListener(ui.OnClick_KeepItEnding);
+            ui.SpecialCase_HealOrDestroy_EndingButton.onClick.AddListener(ui.OnClick_SpecialCaseEnding);
+            foreach (var button in new[] { ui.FactionEndingButton, ui.KeepItEndingButton, ui.SpecialCase_HealOrDestroy_EndingButton })
+                button.transform.SetParent(ui.PhaseThreeRoot.transform, false);
+        }
+
+        // A spawner of a ship of the type in a level.
+        static PLShipSpawner Spawner(GameObject level, string name, EShipType type)
+        {
+            var spawner = Child(level, name, typeof(PLShipSpawner)).GetComponent<PLShipSpawner>();
+            spawner.ShipType = type;
+            return spawner;
+        }
+
+        // A space level's objective: killing what the spawners spawn.
+        static PLSpaceLevelObjective Objective(GameObject level, string name, params PLShipSpawner[] spawners)
+        {
+            var objective = Child(level, name, typeof(PLSpaceLevelObjective)).GetComponent<PLSpaceLevelObjective>();
+            objective.MySpawnersToKill = spawners;
+            return objective;
+        }
+    }
+}

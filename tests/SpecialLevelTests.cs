@@ -1,0 +1,163 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.Game;
+using static Tests.MainMenuUser;
+using static Tests.OfflineGameTests;
+
+namespace Tests
+{
+    public class SpecialLevelTests
+    {
+        static Keyboard Keyboard()
+        {
+            var keyboard = new Keyboard();
+            InputState.AddDevice(keyboard);
+            return keyboard;
+        }
+
+        // Runs frames until done holds as a long wait does, the game running at two frames a second (at most ten minutes of
+        // game time); fails naming what it waited for.
+        static void Slowly(Func<bool> done, string what, Action eachFrame = null)
+        {
+            PlayerLoop.FrameStep = 0.5f;
+            try
+            {
+                for (int i = 0; i < 1200 && !done(); i++)
+                {
+                    Frames(1);
+                    eachFrame?.Invoke();
+                }
+            }
+            finally { PlayerLoop.FrameStep = 0.02f; }
+            Assert.True(done(), "waited in vain for " + what);
+        }
+
+        // The crewman walks up to the thing and faces it from a pace or two away.
+        static void WalkUpTo(Transform thing, float paces = 2f)
+        {
+            var pawn = PLNetworkManager.Instance.MyLocalPawn;
+            pawn.transform.position = thing.position - pawn.HorizontalMouseLook.transform.forward * paces;
+            Frames(5);
+        }
+
+        // A new crew comes to the Lost Colony and its captain goes down to its surface. The way there is a campaign of its
+        // own (four fragments, the Grand Warp Gate, the warp guardian), not played here: once the galaxy has the Lost
+        // Colony's sector, the crew is sent on the warp the guardian's defeat begins (PLWarpGuardian.AboutToBeDestroyed) and
+        // the warp is skipped (PLShipInfo.SkipWarp); the teleporter screen aboard isn't built, so the captain is sent down by
+        // its teleport (NetworkTeleportToSubHub to the planet's sub-hub).
+        static void ComeToTheLostColony()
+        {
+            BootReturning();
+            StartNewCrew("Endeavour");
+            var galaxy = PLGlobal.Instance.Galaxy;
+            Until(() => galaxy.GetSectorOfVisualIndication(ESectorVisualIndication.TOPSEC) != null, "the Lost Colony's sector");
+            var ship = PLEncounterManager.Instance.PlayerShip;
+            PLServer.Instance.photonView.RPC("NetworkBeginWarp", PhotonTargets.All, ship.ShipID, galaxy.GetSectorOfVisualIndication(ESectorVisualIndication.TOPSEC).ID,
+                PLServer.Instance.GetEstimatedServerMs(), PLNetworkManager.Instance.LocalPlayer.GetPlayerID());
+            Until(() => SceneManager.GetActiveScene().buildIndex == 121 && PLLCChair.Instance != null, "the Lost Colony's level");
+            ship.photonView.RPC("SkipWarp", PhotonTargets.All);
+            Until(() => !ship.InWarp, "the end of the warp");
+            PLNetworkManager.Instance.LocalPlayer.photonView.RPC("NetworkTeleportToSubHub", PhotonTargets.All, 9001, 0);
+            Until(() => PLNetworkManager.Instance.LocalPlayer.OnPlanet, "the captain on the planet");
+        }
+
+        // A node of the chair's puzzle screen the captain can click whose address shows twice (the match of the layer).
+        static Button MatchingNode() => PLLCChairUI.Instance.MyCanvas.GetComponentsInChildren<Button>()
+            .Select(b => (button: b, label: b.GetComponentInChildren<Text>()))
+            .Where(n => n.button.enabled && n.label != null && n.label.enabled && n.label.text.Length == 4)
+            .GroupBy(n => n.label.text).Where(g => g.Count() == 2).Select(g => g.First().button).FirstOrDefault();
+
+        [Fact]
+        public void AnEndingChosenInTheLostColonysChairShowsTheVictoryScreenThenTheCreditsAndLeaveReturnsToTheMainMenu()
+        {
+            ComeToTheLostColony();
+            var keyboard = Keyboard();
+            var chair = PLLCChair.Instance;
+            var me = PLNetworkManager.Instance.LocalPlayer;
+            var gun = me.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_REPAIRGUN);
+            Press(KeyCode.Alpha1 + gun.EquipID);
+
+            // The door to the chair stays shut while its workstations show errors; one of them is broken. The captain repairs
+            // it with the repair gun (holding fire at it), then holds the activate key at each until its error clears.
+            var door = chair.GetAllWorkstations().Where(ws => ws.PrePhase).ToArray();
+            Until(() => door.Any(ws => ws.HasError), "the errors on the door's workstations");
+            Assert.Contains(door, ws => (float)ws.Health < (float)ws.MaxHealth);
+            Assert.False(chair.AccessDoor.IsOpen());
+            foreach (var ws in door.Where(ws => ws.HasError))
+            {
+                WalkUpTo(ws.transform);
+                InputState.Press(KeyCode.Mouse0);
+                Slowly(() => (float)ws.Health >= (float)ws.MaxHealth, "the workstation repaired");
+                InputState.Release(KeyCode.Mouse0);
+                InputState.Press(keyboard[Key.E]);
+                Until(() => !ws.HasError, "the workstation's error cleared");
+                InputState.Release(keyboard[Key.E]);
+                Frames(2);
+            }
+            Until(() => chair.AccessDoor.IsOpen(), "the open door");
+
+            // Beside the chair, the activate key seats the captain: its puzzle screen shows and the colony's last phase begins.
+            WalkUpTo(chair.transform, 1f);
+            Assert.True(chair.Triggered);
+            Press(keyboard[Key.E]);
+            Assert.Equal(me.GetPlayerID(), chair.PlayerIDInChair);
+            Assert.True(chair.Triggered_LevelTwo);
+            Assert.True(PLLCChairUI.Instance.MyCanvas.enabled);
+
+            // Layer by layer the captain clicks the address showing twice (looking a moment at what it did before the next),
+            // while the colony's progress fills; at the top of it the endings are offered. He keeps the Infected for himself.
+            float lastClick = 0f;
+            Slowly(() => chair.Triggered_LevelThree, "the chair's last phase", () =>
+            {
+                var node = MatchingNode();
+                if (node != null && PLLCChairUI.Instance.CurrentLayer < 8 && Time.time - lastClick > 2f)
+                {
+                    node.OnPointerClick(null);
+                    lastClick = Time.time;
+                }
+            });
+            Assert.Equal(8, PLLCChairUI.Instance.CurrentLayer);
+            Frames(2);
+            Assert.True(PLLCChairUI.Instance.KeepItEndingButton.IsActive());
+            PLLCChairUI.Instance.KeepItEndingButton.OnPointerClick(null);
+
+            // The ending plays (its video: the placeholder clip is over at once), the victory screen shows with the credits
+            // over it, and the crew is left in the level after the game. Back on the credits shows the victory screen; its Leave returns to the main menu.
+            Until(() => Top is PLCreditsMenu, "the credits");
+            Until(() => SceneManager.GetActiveScene().buildIndex == PLGlobal.PostGameLevelID, "the level after the game");
+            Assert.Equal(new[] { typeof(PLCreditsMenu), typeof(PLGameVictoryScreen) }, Menu.ActiveMenus.Select(m => m.GetType()));
+            Assert.True(PLGameProgressManager.Instance.AnyEndingCompleted);
+            Click("Back");
+            Assert.IsType<PLGameVictoryScreen>(Top);
+            Assert.Contains("Victory!", Texts());
+            Click("Leave");
+            Until(Player.Program.MainMenuOpen, "the main menu");
+            Assert.Null(PhotonNetwork.room);
+        }
+
+        [Fact]
+        public void AnAbyssCrewStartsInTheAbyss()
+        {
+            BootReturning();
+            var menu = OpenNewCrewMenu();
+            menu.ChooseShip(14);   // the abyss submersible: the abyss campaign
+            menu.ShipNameField.text = "Deep";
+            menu.ClickEngage();
+            ChooseClass(0);
+            CaptainReady();
+
+            Assert.Equal(136, SceneManager.GetActiveScene().buildIndex);
+            Assert.Equal(ESectorVisualIndication.ABYSS, CurrentSector.VisualIndication);
+            Assert.IsType<PLAbyssEncounter>(PLEncounterManager.Instance.GetCPEI());
+            Assert.NotNull(PLAbyssLevelManager.Instance);
+            var ship = Assert.IsType<PLAbyssShipInfo>(PLEncounterManager.Instance.PlayerShip);
+            Assert.Same(ship, PLNetworkManager.Instance.MyLocalPawn.CurrentShip);
+        }
+    }
+}
