@@ -1,6 +1,8 @@
 // The special levels: the abyss, where an abyss crew starts (its level manager, the three bosses' locks on the main door
 // and the spawners of the bosses it fights); the Lost Colony, where the captain's chair ends the game (its workstations,
 // the door they lock, the chair's puzzle screen and the ending videos); the level an ending leaves the crew in.
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -13,9 +15,15 @@ namespace Player
     {
         // The level ids the special encounters load (PLAbyssEncounter).
         // (PLAbyssEncounter, PLLCEncounter).
-        const int AbyssLevelID = 136, LostColonyLevelID = 121;
+        const int AbyssLevelID = 136, LostColonyLevelID = 121, DesertHubLevelID = 95;
         // The Lost Colony's scene views: the chair, the door to it.
         const int ChairViewID = 1, ChairDoorViewID = 2;
+        // The burrow arena's scene view (the desert hub's level); its spawn points around the ring, its ten waves ("defeat
+        // 10 cycles") of bandits (human pawns), more each wave, and the ring's obstacle layouts, one rising per wave.
+        const int ArenaViewID = 1, ArenaSpawnPoints = 4, ArenaWaves = 10, ArenaObstacleLayouts = 3;
+        const string ArenaBandit = "PLPawnHuman";
+        // The desert hub's walkable ground (its graph file, PLPlanetAStarConnection.DataPath).
+        const string DesertHubGraph = "NavGraphs/DesertHub";
         // The chair's workstations (a quarter of them count down), the ones locking its door, the chair screen's puzzle
         // nodes per layer (friendly and enemy by turns) and its error clearing marks (one per crewman, up to five).
         const int ChairWorkstations = 8, DoorWorkstations = 3, ChairNodes = 10, ChairErrorMarks = 5;
@@ -25,16 +33,24 @@ namespace Player
             SceneRegistry.Register(AbyssLevelID, "Abyss", BuildAbyss);
             SceneRegistry.Register(LostColonyLevelID, "LostColony", BuildLostColony);
             SceneRegistry.Register(PLGlobal.PostGameLevelID, "PostGame", ActivateBuilt);
+            SceneRegistry.Register(DesertHubLevelID, "DesertHub", BuildDesertHub);
         }
 
-        // Scene 0's part of the endings: the camera system's main camera orients the chair's puzzle screen as it renders
-        // (PLVRPositionOverride.OnPreCull).
+        // Scene 0's part of the special levels: the camera system's main camera orients the chair's puzzle screen as it
+        // renders (PLVRPositionOverride.OnPreCull).
         static void BuildSpecial()
         {
             var cameras = Built<PLCameraSystem>();
             var main = cameras.DefaultSubSystem.MainCameras[0].gameObject;
             Add(main, typeof(PLVRPositionOverride));
             main.GetComponent<PLVRPositionOverride>().MyCameraSystem = cameras;
+            // The bolts the pawns' guns fire (the arena's bandits shoot as soon as they are out), and the decals of their hits.
+            cameras.BulletDecals = Child(cameras.gameObject, "BulletDecals", typeof(PLBulletDecals)).GetComponent<PLBulletDecals>();
+            cameras.SkinnedBulletDecals = Child(cameras.gameObject, "SkinnedBulletDecals", typeof(PLSkinnedBulletDecals)).GetComponent<PLSkinnedBulletDecals>();
+            var global = Built<PLGlobal>();
+            foreach (var bolt in new[] { global.LaserPistolBoltPrefab, global.PiercingLaserPistolBoltPrefab, global.HeavyBeamPistolBoltPrefab,
+                global.HeavyPistolBoltPrefab, global.ShotgunPistolBoltPrefab, global.WDHeavyBoltPrefab })
+                Add(bolt, typeof(PLBolt));
         }
 
         // The abyss: a space level; the volume over its surface (found by name), its level manager with the main door, the
@@ -93,6 +109,62 @@ namespace Player
             chair.FactionEndings_VP8 = Placeholders.Many<VideoClip>(4, "FactionEnding_VP8");
             BuildChairScreen();
             ActivateBuilt();
+        }
+
+        // The desert hub (the Burrow): a planet level whose surface holds the burrow arena, a ring with its spawn points, the
+        // platform the contestants start on, their exit, and the arena's screens on a screen hub beside it (the signup screen
+        // where the captain pays to enter, the players', score, stats and status screens).
+        static void BuildDesertHub()
+        {
+            var game = Obj("Game", typeof(PLGamePlanet), typeof(PLTeleportationLocationInstance));
+            var tli = game.GetComponent<PLTeleportationLocationInstance>();
+            Teleporter(tli);
+            var surface = game.GetComponent<PLGamePlanet>().PlanetRoot;
+            var arena = Child(surface, "BurrowArena", typeof(PhotonView), typeof(PLBurrowArena)).GetComponent<PLBurrowArena>();
+            arena.GetComponent<PhotonView>().viewID = ArenaViewID;
+            arena.transform.position = new Vector3(0f, 0f, 40f);
+            arena.SpawnLocs = Enumerable.Range(0, ArenaSpawnPoints).Select(i => Spot(arena.gameObject, "SpawnLoc" + i,
+                arena.transform.position + Quaternion.Euler(0f, 360f * i / ArenaSpawnPoints, 0f) * Vector3.forward * 15f)).ToArray();
+            arena.PlayerSpawnLoc = Spot(arena.gameObject, "PlayerSpawnLoc", arena.transform.position);
+            arena.PlayerExitLoc = Spot(surface, "PlayerExitLoc", new Vector3(0f, 0f, 20f));
+            arena.PlayerStartPlatform = Drawn(Child(arena.gameObject, "PlayerStartPlatform")).GetComponent<MeshRenderer>();
+            arena.ObstacleLayouts = Enumerable.Range(0, ArenaObstacleLayouts).Select(i => new PLBurrowArena.ObstacleLayout
+                { Root = Child(arena.gameObject, "ObstacleLayout" + i, typeof(BoxCollider)).transform }).ToList();
+            var waves = Enumerable.Range(0, ArenaWaves).Select(i => new PLBurrowArena.Wave
+            {
+                ObstacleLayoutID = i % ArenaObstacleLayouts,
+                Spawns = new List<PLBurrowArena.Spawn> { new PLBurrowArena.Spawn { Behavior = PLBurrowArena.BehaviorType.E_BANDIT, PrefabName = ArenaBandit,
+                    VisibleName = "Arena Bandit", SpawnLoc = i % ArenaSpawnPoints, SpawnCount = 1 + i / 2 } },
+            });
+            arena.Arenas = new List<PLBurrowArena.Arena> { new PLBurrowArena.Arena { Waves = waves.ToList() } };
+            // Where one walks on the surface (the town's ground, spots every two paces around the arena's ring and the way to
+            // it): the level's graph, which its A* connection loads.
+            var astar = Child(surface, "AStarConnection", typeof(PLPlanetAStarConnection)).GetComponent<PLPlanetAStarConnection>();
+            astar.TLI = tli;
+            astar.DataPath = "Assets/Resources/" + DesertHubGraph + ".bytes";
+            ResourceRegistry.Register(DesertHubGraph, new TextAsset(string.Concat(
+                from x in Enumerable.Range(-12, 25) from z in Enumerable.Range(-2, 34)
+                select FormattableString.Invariant($"{2f * x} 0 {2f * z}\n"))));
+            // The arena's screens.
+            var hub = Child(surface, "ArenaScreenHub", typeof(PLScreenHubBase)).GetComponent<PLScreenHubBase>();
+            hub.transform.position = new Vector3(0f, 0f, 5f);
+            hub.OptionalTLI = tli;
+            foreach (var type in new[] { typeof(PLBurrowArenaSignupScreen), typeof(PLBurrowArenaPlayersScreen), typeof(PLBurrowArenaScoreScreen),
+                typeof(PLBurrowArenaStatsScreen), typeof(PLBurrowArenaStatusScreen) })
+            {
+                var screen = (PLUIScreen)Drawn(Child(hub.gameObject, type.Name, type)).GetComponent(type);
+                screen.MyScreenHubBase = hub;
+                type.GetField("MyArena").SetValue(screen, arena);
+            }
+            ActivateBuilt();
+        }
+
+        // A spot in a level (a spawn point, an exit) at pos.
+        static Transform Spot(GameObject parent, string name, Vector3 pos)
+        {
+            var spot = Child(parent, name).transform;
+            spot.position = pos;
+            return spot;
         }
 
         // A workstation of the chair, drawn, standing at pos.

@@ -46,25 +46,45 @@ namespace Tests
             Frames(5);
         }
 
-        // A new crew comes to the Lost Colony and its captain goes down to its surface. The way there is a campaign of its
-        // own (four fragments, the Grand Warp Gate, the warp guardian), not played here: once the galaxy has the Lost
-        // Colony's sector, the crew is sent on the warp the guardian's defeat begins (PLWarpGuardian.AboutToBeDestroyed) and
-        // the warp is skipped (PLShipInfo.SkipWarp); the teleporter screen aboard isn't built, so the captain is sent down by
-        // its teleport (NetworkTeleportToSubHub to the planet's sub-hub).
-        static void ComeToTheLostColony()
+        // A new crew comes to the sector of a special level and its captain goes down to the planet's surface. The way there
+        // is jumps across the galaxy (for the Lost Colony, a campaign of its own: four fragments, the Grand Warp Gate, the warp
+        // guardian), not played here: once the galaxy has the sector, the crew is sent on the warp the game begins for a jump
+        // (NetworkBeginWarp, as the warp guardian's defeat sends it to the Lost Colony) and the warp is skipped
+        // (PLShipInfo.SkipWarp); the teleporter screen aboard isn't built, so the captain is sent down by its teleport
+        // (NetworkTeleportToSubHub to the planet's sub-hub).
+        static void ComeToThePlanetOf(ESectorVisualIndication kind, int levelID)
         {
             BootReturning();
             StartNewCrew("Endeavour");
             var galaxy = PLGlobal.Instance.Galaxy;
-            Until(() => galaxy.GetSectorOfVisualIndication(ESectorVisualIndication.TOPSEC) != null, "the Lost Colony's sector");
+            Until(() => galaxy.GetSectorOfVisualIndication(kind) != null, "the sector " + kind);
             var ship = PLEncounterManager.Instance.PlayerShip;
-            PLServer.Instance.photonView.RPC("NetworkBeginWarp", PhotonTargets.All, ship.ShipID, galaxy.GetSectorOfVisualIndication(ESectorVisualIndication.TOPSEC).ID,
+            PLServer.Instance.photonView.RPC("NetworkBeginWarp", PhotonTargets.All, ship.ShipID, galaxy.GetSectorOfVisualIndication(kind).ID,
                 PLServer.Instance.GetEstimatedServerMs(), PLNetworkManager.Instance.LocalPlayer.GetPlayerID());
-            Until(() => SceneManager.GetActiveScene().buildIndex == 121 && PLLCChair.Instance != null, "the Lost Colony's level");
+            Until(() => SceneManager.GetActiveScene().buildIndex == levelID, "the level " + levelID);
+            Frames(30);
             ship.photonView.RPC("SkipWarp", PhotonTargets.All);
             Until(() => !ship.InWarp, "the end of the warp");
             PLNetworkManager.Instance.LocalPlayer.photonView.RPC("NetworkTeleportToSubHub", PhotonTargets.All, 9001, 0);
             Until(() => PLNetworkManager.Instance.LocalPlayer.OnPlanet, "the captain on the planet");
+        }
+
+        // The captain clicks a button of an in-world screen: he walks up to the screen, points at the button and clicks.
+        // Pointing the pawn at a screen (its look onto the screen's collider giving the screen its mouse location) isn't in
+        // the stand-ins yet: the screen takes the mouse location that pointing at the button gives (the button's centre on
+        // the 512-pixel screen) as the mouse button comes up (PLUIScreen.DoInput).
+        static void ClickOnScreen(PLUIScreen screen, string button)
+        {
+            WalkUpTo(screen.transform, 1.5f);
+            var widget = screen.MyRootPanel.GetComponentsInChildren<UIWidget>(true).Single(w => w.name == button);
+            var rect = screen.GetUIRectOfWidget(widget);
+            var root = screen.MyRootPanel.cachedTransform.localPosition;
+            var pixel = new Vector2(rect.center.x + 256f - root.x, 256f - (rect.y - rect.height * 0.5f - root.y));
+            InputState.PressMouse(0);
+            Frames(1);
+            InputState.ReleaseMouse(0);
+            screen.DoInput(pixel / 512f, true, screen);
+            Frames(2);
         }
 
         // A node of the chair's puzzle screen the captain can click whose address shows twice (the match of the layer).
@@ -76,7 +96,7 @@ namespace Tests
         [Fact]
         public void AnEndingChosenInTheLostColonysChairShowsTheVictoryScreenThenTheCreditsAndLeaveReturnsToTheMainMenu()
         {
-            ComeToTheLostColony();
+            ComeToThePlanetOf(ESectorVisualIndication.TOPSEC, 121);
             var keyboard = Keyboard();
             var chair = PLLCChair.Instance;
             var me = PLNetworkManager.Instance.LocalPlayer;
@@ -139,6 +159,39 @@ namespace Tests
             Click("Leave");
             Until(Player.Program.MainMenuOpen, "the main menu");
             Assert.Null(PhotonNetwork.room);
+        }
+
+        [Fact]
+        public void TheCaptainSignsUpForTheBurrowArenaAndTheFirstWaveComes()
+        {
+            ComeToThePlanetOf(ESectorVisualIndication.DESERT_HUB, 95);
+            var arena = UnityEngine.Object.FindObjectOfType<PLBurrowArena>();
+            var signup = UnityEngine.Object.FindObjectOfType<PLBurrowArenaSignupScreen>();
+            var pawn = PLNetworkManager.Instance.MyLocalPawn;
+            int credits = PLServer.Instance.CurrentCrewCredits;
+            // The captain takes a few seconds to come over to the arena (its ground's graph is loaded by then).
+            Frames(200);
+            Assert.True(signup.UIIsSetup());
+
+            // Enter Tournament asks to confirm the payment; CONFIRM pays 100 credits and the arena takes the crew in: the
+            // captain stands at its start, held still for the first seconds.
+            ClickOnScreen(signup, "Enter_Tournament");
+            Assert.Equal(1, signup.StepID);
+            Assert.False(arena.ArenaIsActive);
+            ClickOnScreen(signup, "Enter_Tournament_Actual");
+            Assert.True(arena.ArenaIsActive);
+            Assert.Equal(credits - 100, (int)PLServer.Instance.CurrentCrewCredits);
+            Assert.True(pawn.SpawnedInArena);
+            Until(() => Vector3.Distance(pawn.transform.position, arena.PlayerSpawnLoc.position) < 5f, "the captain at the arena's start");
+            Assert.Contains(PLNetworkManager.Instance.LocalPlayer, arena.ParticipantsSortedByScore);
+
+            // The first wave: out of a spawn point come the arena's bandits, crewmen of the other team with their pawns.
+            Slowly(() => arena.WaveID == 0 && arena.SpawnedPawns.Count > 0, "the first wave");
+            var bandit = Assert.Single(arena.SpawnedPlayers);
+            Assert.Equal("Arena Bandit", bandit.GetPlayerName(false));
+            Assert.Equal(1, (int)bandit.TeamID);
+            Assert.Same(bandit.GetPawn(), Assert.Single(arena.SpawnedPawns));
+            Assert.Contains(arena.SpawnLocs, spawn => Vector3.Distance(spawn.position, bandit.GetPawn().transform.position) < 5f);
         }
 
         [Fact]
