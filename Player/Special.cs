@@ -1,6 +1,7 @@
 // The special levels: the abyss, where an abyss crew starts (its level manager, the three bosses' locks on the main door
 // and the spawners of the bosses it fights); the Lost Colony, where the captain's chair ends the game (its workstations,
-// the door they lock, the chair's puzzle screen and the ending videos); the level an ending leaves the crew in.
+// the door they lock, the chair's puzzle screen and the ending videos); the level an ending leaves the crew in; the
+// desert hub's burrow arena; the racing sectors' races with their start screen and racers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +17,14 @@ namespace Player
         // The level ids the special encounters load (PLAbyssEncounter).
         // (PLAbyssEncounter, PLLCEncounter).
         const int AbyssLevelID = 136, LostColonyLevelID = 121, DesertHubLevelID = 95;
+        // The racing sectors' levels by race (PLRacingTestEncounter, PLRace2Encounter, PLRace3Encounter): Dutain's Garage,
+        // W.D. Mining Station 41X, the Ion Port.
+        static readonly int[] RaceLevelIDs = { 104, 106, 107 };
+        // A race's scene view; its checkpoints round its loop, the loop's radius; the racers' prefabs by type; the race's
+        // station (its garage), whose sub-hub the crew teleports to.
+        const int RaceViewID = 1, RaceCheckpoints = 6, RaceGarageSubHubID = 9100;
+        const float RaceLoopRadius = 1200f;
+        static readonly EShipType[] Racers = { EShipType.E_RACER_01, EShipType.E_RACER_02, EShipType.E_RACER_03, EShipType.E_RACER_04, EShipType.E_RACER_05, EShipType.E_RACER_06 };
         // The Lost Colony's scene views: the chair, the door to it.
         const int ChairViewID = 1, ChairDoorViewID = 2;
         // The burrow arena's scene view (the desert hub's level); its spawn points around the ring, its ten waves ("defeat
@@ -34,6 +43,14 @@ namespace Player
             SceneRegistry.Register(LostColonyLevelID, "LostColony", BuildLostColony);
             SceneRegistry.Register(PLGlobal.PostGameLevelID, "PostGame", ActivateBuilt);
             SceneRegistry.Register(DesertHubLevelID, "DesertHub", BuildDesertHub);
+            for (int race = 0; race < RaceLevelIDs.Length; race++)
+            {
+                int raceID = race;
+                SceneRegistry.Register(RaceLevelIDs[race], "Race" + (race + 1), () => BuildRace(raceID));
+            }
+            // The racers, crewed ships the race spawns (PLRaceEncounterBase.SpawnOpponents), each of its racing type.
+            foreach (var type in Racers)
+                Ship(NetworkPrefab("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(type), typeof(PLShipInfo))).ShipTypeID = type;
         }
 
         // Scene 0's part of the special levels: the camera system's main camera orients the chair's puzzle screen as it
@@ -156,6 +173,50 @@ namespace Player
                 screen.MyScreenHubBase = hub;
                 type.GetField("MyArena").SetValue(screen, arena);
             }
+            ActivateBuilt();
+        }
+
+        // A race's level: a space level with the race (its checkpoints round a loop, three laps, the ring that marks a
+        // checkpoint and the race's display of the racers' ranks and lap times) and the garage station beside the start,
+        // a boardable station whose screen hub holds the race's start screen.
+        static void BuildRace(int raceID)
+        {
+            Obj("Game", typeof(PLGameShip));
+            var race = Obj("Race", typeof(PhotonView), typeof(PLRace)).GetComponent<PLRace>();
+            race.GetComponent<PhotonView>().viewID = RaceViewID;
+            race.RaceID = raceID;
+            race.Loop = true;
+            race.Locations = Enumerable.Range(0, RaceCheckpoints).Select(i => Spot(race.gameObject, "RacePosition" + i,
+                Quaternion.Euler(0f, 360f * i / RaceCheckpoints, 0f) * Vector3.forward * RaceLoopRadius).gameObject).ToList();
+            race.RingVisualObject = Drawn(Child(race.gameObject, "Ring"));
+            race.RingVisualObject.SetActive(false);
+            var display = Child(race.gameObject, "RaceDisplay", typeof(PLRaceDisplay)).GetComponent<PLRaceDisplay>();
+            display.Race = race;
+            var canvas = Child(display.gameObject, "Canvas", typeof(Canvas));
+            display.LapTime = Child(canvas, "LapTime", typeof(Text)).GetComponent<Text>();
+            display.LapCount = Child(canvas, "LapCount", typeof(Text)).GetComponent<Text>();
+            display.RankPrefab = Child(canvas, "Rank", typeof(Image), typeof(Button));
+            Child(display.RankPrefab, "Name", typeof(Text));
+            Child(display.RankPrefab, "Image", typeof(Image));
+            Child(display.RankPrefab, "Rank", typeof(Text));
+            Child(display.RankPrefab, "Line", typeof(Image));
+            display.PositionPrefab = Child(canvas, "Position", typeof(Image));
+            Child(display.PositionPrefab, "LineEnd", typeof(Image));
+            // The garage: a station beside the start line, its interior a teleporter location of its own.
+            var garage = Obj("Garage", typeof(PLBoardableSpaceObject), typeof(PLTeleportationLocationInstance)).GetComponent<PLBoardableSpaceObject>();
+            garage.transform.position = race.Locations[0].transform.position + new Vector3(300f, 0f, 0f);
+            garage.MyTLI = garage.GetComponent<PLTeleportationLocationInstance>();
+            garage.MyTLI.SubHubID = RaceGarageSubHubID;
+            garage.MyTLI.MyBSO = garage;
+            Teleporter(garage.MyTLI);
+            garage.MyTTI = garage.MyTLI.AllTTIs[0];
+            var hub = Child(garage.InteriorParent, "ScreenHub", typeof(PLScreenHubBase)).GetComponent<PLScreenHubBase>();
+            hub.OptionalBSO = garage;
+            hub.OptionalTLI = garage.MyTLI;
+            var screen = Drawn(Child(hub.gameObject, "PLRaceStartScreen", typeof(PLRaceStartScreen))).GetComponent<PLRaceStartScreen>();
+            ((PLUIScreen)screen).MyScreenHubBase = hub;
+            screen.MyRace = race;
+            screen.transform.position = garage.MyTTI.transform.position + new Vector3(0f, 0f, 3f);
             ActivateBuilt();
         }
 

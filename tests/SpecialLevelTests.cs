@@ -46,13 +46,13 @@ namespace Tests
             Frames(5);
         }
 
-        // A new crew comes to the sector of a special level and its captain goes down to the planet's surface. The way there
+        // A new crew comes to the sector of a special level (and its captain goes down to the planet's surface). The way there
         // is jumps across the galaxy (for the Lost Colony, a campaign of its own: four fragments, the Grand Warp Gate, the warp
         // guardian), not played here: once the galaxy has the sector, the crew is sent on the warp the game begins for a jump
         // (NetworkBeginWarp, as the warp guardian's defeat sends it to the Lost Colony) and the warp is skipped
         // (PLShipInfo.SkipWarp); the teleporter screen aboard isn't built, so the captain is sent down by its teleport
         // (NetworkTeleportToSubHub to the planet's sub-hub).
-        static void ComeToThePlanetOf(ESectorVisualIndication kind, int levelID)
+        static void ComeToTheSectorOf(ESectorVisualIndication kind, int levelID)
         {
             BootReturning();
             StartNewCrew("Endeavour");
@@ -65,6 +65,11 @@ namespace Tests
             Frames(30);
             ship.photonView.RPC("SkipWarp", PhotonTargets.All);
             Until(() => !ship.InWarp, "the end of the warp");
+        }
+
+        static void ComeToThePlanetOf(ESectorVisualIndication kind, int levelID)
+        {
+            ComeToTheSectorOf(kind, levelID);
             PLNetworkManager.Instance.LocalPlayer.photonView.RPC("NetworkTeleportToSubHub", PhotonTargets.All, 9001, 0);
             Until(() => PLNetworkManager.Instance.LocalPlayer.OnPlanet, "the captain on the planet");
         }
@@ -192,6 +197,35 @@ namespace Tests
             Assert.Equal(1, (int)bandit.TeamID);
             Assert.Same(bandit.GetPawn(), Assert.Single(arena.SpawnedPawns));
             Assert.Contains(arena.SpawnLocs, spawn => Vector3.Distance(spawn.position, bandit.GetPawn().transform.position) < 5f);
+        }
+
+        [Fact]
+        public void TheCaptainEntersARaceOnTheGaragesStartScreenAndTheRacersLineUpAndStart()
+        {
+            ComeToTheSectorOf(ESectorVisualIndication.RACING_SECTOR, 104);
+            var race = UnityEngine.Object.FindObjectOfType<PLRace>();
+            var ship = PLEncounterManager.Instance.PlayerShip;
+            Assert.Same(race, ship.CurrentRace);
+            Assert.False(race.ReadyToStart);
+            // The captain goes over to the garage (teleported to its sub-hub, as the ship's teleporter sends him; the
+            // teleporter screen aboard isn't built) and clicks Enter Race on its start screen.
+            PLNetworkManager.Instance.LocalPlayer.photonView.RPC("NetworkTeleportToSubHub", PhotonTargets.All, 9100, 0);
+            var screen = UnityEngine.Object.FindObjectOfType<PLRaceStartScreen>();
+            Until(() => screen.UIIsSetup(), "the start screen");
+            ClickOnScreen(screen, "Enter_Race");
+            Assert.True(race.ReadyToStart);
+            Assert.Equal(1, PLServer.Instance.RacesStartedBitfield);
+
+            // Six racers line up behind the start, the crew's ship last; after thirty seconds the race is on.
+            Frames(10);
+            var racers = PLEncounterManager.Instance.AllShips.Values.Where(s => s != ship).ToArray();
+            Assert.Equal(new[] { "Yellow Bolt", "Upshot", "Clean Getaway", "Misdirection", "Driftmaster", "Slipstream" }, racers.Select(r => r.ShipNameValue));
+            Assert.All(racers, r => Assert.Same(race, r.CurrentRace));
+            Assert.All(racers, r => Assert.True(Vector3.Distance(r.Exterior.transform.position, race.GetLocation(0)) < Vector3.Distance(ship.Exterior.transform.position, race.GetLocation(0))));
+            Assert.False(race.InProgress);
+            Slowly(() => race.InProgress, "the start of the race");
+            Assert.Equal(0, ship.CompletedLaps);
+            Assert.False(race.RaceEnded);
         }
 
         [Fact]
