@@ -48,7 +48,10 @@ namespace Player
                 int raceID = race;
                 SceneRegistry.Register(RaceLevelIDs[race], "Race" + (race + 1), () => BuildRace(raceID));
             }
-            // The racers, crewed ships the race spawns (PLRaceEncounterBase.SpawnOpponents), each of its racing type.
+            // What a race spawns (PLRaceEncounterBase): the program recharges along its loop, drawn; the boarding bots the Ion
+            // Port's race sends aboard the racers; the racers, crewed ships each of its racing type.
+            Drawn(NetworkPrefab("NetworkPrefabs/ProgramRecharge", typeof(PLProgramRechargePickup)));
+            NetworkPrefab("NetworkPrefabs/BoardingBot", typeof(Pathfinding.Seeker), typeof(PLBoardingBot));
             foreach (var type in Racers)
                 Ship(NetworkPrefab("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(type), typeof(PLShipInfo))).ShipTypeID = type;
         }
@@ -154,14 +157,12 @@ namespace Player
                     VisibleName = "Arena Bandit", SpawnLoc = i % ArenaSpawnPoints, SpawnCount = 1 + i / 2 } },
             });
             arena.Arenas = new List<PLBurrowArena.Arena> { new PLBurrowArena.Arena { Waves = waves.ToList() } };
-            // Where one walks on the surface (the town's ground, spots every two paces around the arena's ring and the way to
-            // it): the level's graph, which its A* connection loads.
+            // Where one walks on the surface (the town's ground: spots every two paces around the arena's ring and the way to
+            // it, each joined to the next): the level's graph, which its A* connection loads, as the editor saves graph data.
             var astar = Child(surface, "AStarConnection", typeof(PLPlanetAStarConnection)).GetComponent<PLPlanetAStarConnection>();
             astar.TLI = tli;
             astar.DataPath = "Assets/Resources/" + DesertHubGraph + ".bytes";
-            ResourceRegistry.Register(DesertHubGraph, new TextAsset(string.Concat(
-                from x in Enumerable.Range(-12, 25) from z in Enumerable.Range(-2, 34)
-                select FormattableString.Invariant($"{2f * x} 0 {2f * z}\n"))));
+            ResourceRegistry.Register(DesertHubGraph, new TextAsset(GroundGraph(-24, 24, -4, 64, 2)));
             // The arena's screens.
             var hub = Child(surface, "ArenaScreenHub", typeof(PLScreenHubBase)).GetComponent<PLScreenHubBase>();
             hub.transform.position = new Vector3(0f, 0f, 5f);
@@ -218,6 +219,24 @@ namespace Player
             screen.MyRace = race;
             screen.transform.position = garage.MyTTI.transform.position + new Vector3(0f, 0f, 3f);
             ActivateBuilt();
+        }
+
+        // A level's flat ground from x0..x1, z0..z1 as graph data (the A* stand-in's text): a node every step, each linked to
+        // its neighbours across and along.
+        static string GroundGraph(int x0, int x1, int z0, int z1, int step)
+        {
+            int nx = (x1 - x0) / step + 1, nz = (z1 - z0) / step + 1;
+            var data = new System.Text.StringBuilder(FormattableString.Invariant(
+                $"RecastGraph {(x0 + x1) / 2f} 0 {(z0 + z1) / 2f} {x1 - x0 + 2f * step} 4 {z1 - z0 + 2f * step} 0.5 2\n"));
+            for (int i = 0; i < nx; i++)
+                for (int j = 0; j < nz; j++) data.Append(FormattableString.Invariant($"node {x0 + i * step} 0 {z0 + j * step}\n"));
+            for (int i = 0; i < nx; i++)
+                for (int j = 0; j < nz; j++)
+                {
+                    if (i + 1 < nx) data.Append($"link {i * nz + j} {(i + 1) * nz + j}\n");
+                    if (j + 1 < nz) data.Append($"link {i * nz + j} {i * nz + j + 1}\n");
+                }
+            return data.ToString();
         }
 
         // A spot in a level (a spawn point, an exit) at pos.

@@ -72,18 +72,8 @@ namespace Pathfinding
     {
         public NavGraph[] graphs = new NavGraph[0];
 
-        // A graph file holds, in the stand-in, the walkable spots of a level as the Player places them (a line "x y z" each):
-        // it adds one graph of those spots, each a node linked to the others within reach. A* Pathfinding's own serialized
-        // graphs are not here.
-        public void DeserializeGraphsAdditive(byte[] bytes)
-        {
-            var graph = RecastGraph.FromSpots(System.Text.Encoding.UTF8.GetString(bytes));
-            graph.graphIndex = (uint)graphs.Length;
-            var all = new NavGraph[graphs.Length + 1];
-            graphs.CopyTo(all, 0);
-            all[graphs.Length] = graph;
-            graphs = all;
-        }
+        // Serialized graph files are not read: no graph is added.
+        public void DeserializeGraphsAdditive(byte[] bytes) { }
 
         public bool RemoveGraph(NavGraph graph)
         {

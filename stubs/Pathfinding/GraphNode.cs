@@ -1,4 +1,4 @@
-// Stand-in for the A* Pathfinding Project (Pathfinding): graph nodes (GraphNode, PointNode, TriangleMeshNode).
+// Stand-in for the A* Pathfinding Project (Pathfinding): graph nodes (GraphNode, TriangleMeshNode).
 using System;
 using UnityEngine;
 
@@ -16,14 +16,6 @@ namespace Pathfinding
 
         public abstract void GetConnections(Action<GraphNode> action);
         public virtual Vector3 RandomPointOnSurface() => (Vector3)position;
-    }
-
-    // A node at a point, linked to its neighbours.
-    public class PointNode : GraphNode
-    {
-        public GraphNode[] connections = new GraphNode[0];
-
-        public override void GetConnections(Action<GraphNode> action) { foreach (var n in connections) action(n); }
     }
 
     public class TriangleMeshNode : GraphNode

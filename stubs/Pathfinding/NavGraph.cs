@@ -1,10 +1,5 @@
-// Stand-in for the A* Pathfinding Project (Pathfinding): graphs (NavGraph, RecastGraph). No navmesh data is ever
-// loaded, so a RecastGraph has no tiles; a level's graph file gives it the level's walkable spots as nodes (see
-// AstarData.DeserializeGraphsAdditive); the queries run over what the graph holds.
-using System;
-using System.Collections.Generic;
-using System.Globalization;
-using System.Linq;
+// Stand-in for the A* Pathfinding Project (Pathfinding): graphs (NavGraph, RecastGraph). No graph data is ever
+// loaded, so a RecastGraph has no tiles and no nodes; the queries run over what the graph holds.
 using UnityEngine;
 
 namespace Pathfinding
@@ -51,38 +46,7 @@ namespace Pathfinding
 
         public Bounds forcedBounds => new Bounds(forcedBoundsCenter, forcedBoundsSize);
 
-        // The walkable spots of a level (no tiles): nodes, one area, each linked to the spots within reach.
-        const float Reach = 20f;
-        readonly List<GraphNode> m_Spots = new List<GraphNode>();
-
-        internal static RecastGraph FromSpots(string spots)
-        {
-            var graph = new RecastGraph();
-            foreach (var line in spots.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
-            {
-                var xyz = line.Split(' ').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
-                graph.m_Spots.Add(new PointNode { position = (Int3)new Vector3(xyz[0], xyz[1], xyz[2]), Area = 1 });
-            }
-            foreach (PointNode a in graph.m_Spots)
-                a.connections = graph.m_Spots.Where(b => b != a && ((Vector3)b.position - (Vector3)a.position).sqrMagnitude < Reach * Reach).ToArray();
-            if (graph.m_Spots.Count > 0)
-            {
-                var bounds = new Bounds((Vector3)graph.m_Spots[0].position, Vector3.zero);
-                foreach (var node in graph.m_Spots) bounds.Encapsulate((Vector3)node.position);
-                graph.forcedBoundsCenter = bounds.center;
-                graph.forcedBoundsSize = bounds.size + new Vector3(Reach, Reach, Reach);
-            }
-            return graph;
-        }
-
-        public override void GetNodes(GraphNodeDelegateCancelable del)
-        {
-            foreach (var node in m_Spots.ToArray())
-            {
-                node.GraphIndex = graphIndex;
-                if (!del(node)) return;
-            }
-        }
+        public override void GetNodes(GraphNodeDelegateCancelable del) { } // no tiles loaded
 
         // With no tiles there is no start node: A* then reports the line as obstructed.
         public bool Linecast(Vector3 origin, Vector3 end) => true;
