@@ -382,6 +382,105 @@ public class PLUIInsideWorldUI : PLUIMenu
 			if (pldialogueActorInstance != null)
 			{
 				this.HandleTargetUIElement(stringValueAsInt, num4, pldialogueActorInstance.transform, null, pldialogueActorInstance.DisplayTextHeight, PLLocalize.Localize(pldialogueActorInstance.DisplayName, false));
+				if (num4 < pldialogueActorInstance.MaxRange * pldialogueActorInstance.MaxRange && pldialogueActorInstance.ActorTypeData != null && PLTabMenu.Instance.DialogueMenu.CurrentActorInstance == null)
+				{
+					PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize(pldialogueActorInstance.InteractionText, false) + " <" + PLLocalize.Localize(pldialogueActorInstance.DisplayName, false) + ">", "", "talk_to_npc");
+					if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.talk_to_npc) && !PLNetworkManager.Instance.IsTyping)
+					{
+						PLTabMenu.Instance.DialogueMenu.CurrentActorInstance = pldialogueActorInstance;
+						pldialogueActorInstance.BeginDialogue();
+						PLServer.Instance.photonView.RPC("TalkToNPCOfActorType", PhotonTargets.MasterClient, new object[]
+						{
+							pldialogueActorInstance.ActorName
+						});
+					}
+				}
+			}
+			PLLiarsDiceGame plliarsDiceGame = null;
+			float num13 = 13f;
+			foreach (PLLiarsDiceGame plliarsDiceGame2 in PLLiarsDiceGame.AllGames)
+			{
+				if (plliarsDiceGame2 != null && PLNetworkManager.Instance.LocalPlayer.CurrentlyInLiarsDiceGame == null && plliarsDiceGame2.MyTLI == PLNetworkManager.Instance.LocalPlayer.MyCurrentTLI && plliarsDiceGame2.LocalPlayerCanUse && plliarsDiceGame2.LocalPlayerCanJoinRightNow())
+				{
+					Vector3 vector3 = plliarsDiceGame2.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position;
+					vector3.y *= 2f;
+					if (Vector3.SqrMagnitude(vector3) < num13)
+					{
+						num13 = Vector3.SqrMagnitude(vector3);
+						plliarsDiceGame = plliarsDiceGame2;
+					}
+				}
+			}
+			if (plliarsDiceGame != null)
+			{
+				PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize("use <", false) + PLLocalize.Localize("Liar's Dice", false) + ">", "", "activate_station");
+				if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.activate_station) && !PLNetworkManager.Instance.IsTyping)
+				{
+					PLNetworkManager.Instance.LocalPlayer.photonView.RPC("TellServerIAmPlayingLiarsDiceGame", PhotonTargets.MasterClient, new object[]
+					{
+						plliarsDiceGame.photonView.viewID
+					});
+					PLNetworkManager.Instance.LocalPlayer.CurrentlyInLiarsDiceGame = plliarsDiceGame;
+					PLNetworkManager.Instance.LocalPlayer.LocalEditTime_CurrentlyInLiarsDiceGame = Time.time;
+				}
+			}
+			string text = "";
+			string text2 = "";
+			int num14 = -1;
+			float num15 = 4f;
+			foreach (PLPickupComponent plpickupComponent in PLGameStatic.Instance.m_AllPickupComponents)
+			{
+				if (plpickupComponent != null && !plpickupComponent.PickedUp && plpickupComponent.MyInterior == PLNetworkManager.Instance.LocalPlayer.CurrentInterior && Vector3.SqrMagnitude(plpickupComponent.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < num15 * plpickupComponent.PickupRangeModifier * plpickupComponent.PickupRangeModifier)
+				{
+					num15 = Vector3.SqrMagnitude(plpickupComponent.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position);
+					text = plpickupComponent.GetCompName();
+					text2 = "AttemptToPickupComponentAtID";
+					num14 = plpickupComponent.PickupID;
+				}
+			}
+			foreach (PLPickupRandomComponent plpickupRandomComponent in PLGameStatic.Instance.m_AllPickupRandomComponents)
+			{
+				if (plpickupRandomComponent != null && !plpickupRandomComponent.PickedUp && plpickupRandomComponent.RandCompSetup && plpickupRandomComponent.MyInterior == PLNetworkManager.Instance.LocalPlayer.CurrentInterior && Vector3.SqrMagnitude(plpickupRandomComponent.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < num15)
+				{
+					num15 = Vector3.SqrMagnitude(plpickupRandomComponent.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position);
+					text = plpickupRandomComponent.GetCompName();
+					text2 = "AttemptToPickupRandomComponentAtID";
+					num14 = plpickupRandomComponent.PickupID;
+				}
+			}
+			foreach (PLPickupObject plpickupObject in PLGameStatic.Instance.m_AllPickupObjects)
+			{
+				if (plpickupObject != null && !plpickupObject.PickedUp && plpickupObject.MyInterior == PLNetworkManager.Instance.LocalPlayer.CurrentInterior && Vector3.SqrMagnitude(plpickupObject.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < num15)
+				{
+					num15 = Vector3.SqrMagnitude(plpickupObject.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position);
+					text = plpickupObject.GetItemName(false);
+					text2 = "AttemptToPickupObjectAtID";
+					num14 = plpickupObject.PickupID;
+				}
+			}
+			PLShipInfo currentShip = PLNetworkManager.Instance.MyLocalPawn.CurrentShip;
+			PLCaptainsChair plcaptainsChair = (currentShip != null) ? currentShip.MyStats.GetShipComponent<PLCaptainsChair>(ESlotType.E_COMP_CAPTAINS_CHAIR, false) : null;
+			if (plcaptainsChair != null && plcaptainsChair.MyInstance != null && (currentShip.CaptainsChairPlayerID == -1 || PLNetworkManager.Instance.LocalPlayer.IsSittingInCaptainsChair()) && Vector3.SqrMagnitude(plcaptainsChair.MyInstance.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < 4f)
+			{
+				PLGlobal.Instance.SetBottomInfo("", PLNetworkManager.Instance.LocalPlayer.IsSittingInCaptainsChair() ? PLLocalize.Localize("stand up", false) : (PLLocalize.Localize("use <", false) + plcaptainsChair.GetItemName(false) + ">"), "", "activate_station");
+				if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.activate_station) && !PLNetworkManager.Instance.IsTyping)
+				{
+					currentShip.photonView.RPC("AttemptToSitInCaptainsChair", PhotonTargets.MasterClient, new object[]
+					{
+						PLNetworkManager.Instance.LocalPlayer.IsSittingInCaptainsChair() ? -1 : PLNetworkManager.Instance.LocalPlayer.GetPlayerID()
+					});
+				}
+			}
+			if (text2 != "")
+			{
+				PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize("pick up <", false) + text + ">", "", "pickup_item");
+				if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.pickup_item) && !PLNetworkManager.Instance.IsTyping)
+				{
+					PLNetworkManager.Instance.LocalPlayer.photonView.RPC(text2, PhotonTargets.MasterClient, new object[]
+					{
+						num14
+					});
+				}
 			}
 		}
 		foreach (PLUIInsideWorldUI.TargetUIElement targetUIElement in this.DisplayedTargetUIElements)
