@@ -81,6 +81,7 @@ namespace Tests
         static void ClickOnScreen(PLUIScreen screen, string button)
         {
             WalkUpTo(screen.transform, 1.5f);
+            Until(() => screen.MyRootPanel.gameObject.activeInHierarchy, "the screen lit");
             var widget = screen.MyRootPanel.GetComponentsInChildren<UIWidget>(true).Single(w => w.name == button);
             var rect = screen.GetUIRectOfWidget(widget);
             var root = screen.MyRootPanel.cachedTransform.localPosition;
@@ -218,7 +219,7 @@ namespace Tests
 
             // Six racers line up behind the start, the crew's ship last; after thirty seconds the race is on.
             Frames(10);
-            var racers = PLEncounterManager.Instance.AllShips.Values.Where(s => s != ship).ToArray();
+            var racers = PLEncounterManager.Instance.AllShips.Values.Where(s => s != ship).Distinct().ToArray();
             Assert.Equal(new[] { "Yellow Bolt", "Upshot", "Clean Getaway", "Misdirection", "Driftmaster", "Slipstream" }, racers.Select(r => r.ShipNameValue));
             Assert.All(racers, r => Assert.Same(race, r.CurrentRace));
             Assert.All(racers, r => Assert.True(Vector3.Distance(r.Exterior.transform.position, race.GetLocation(0)) < Vector3.Distance(ship.Exterior.transform.position, race.GetLocation(0))));
