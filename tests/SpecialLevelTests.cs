@@ -246,6 +246,14 @@ namespace Tests
             Assert.NotNull(PLAbyssLevelManager.Instance);
             var ship = Assert.IsType<PLAbyssShipInfo>(PLEncounterManager.Instance.PlayerShip);
             Assert.Same(ship, PLNetworkManager.Instance.MyLocalPawn.CurrentShip);
+            // Some seconds in, the level's spawners bring out its four bosses, waiting to be woken.
+            var manager = PLAbyssLevelManager.Instance;
+            Until(() => manager.BossSpawner.GetMySpawnedShip() != null, "the abyss's bosses");
+            Assert.IsType<PLAbyssLavaBoss>(manager.LavaBossSpawner.GetMySpawnedShip());
+            Assert.IsType<PLAbyssArmoredWarden>(manager.WardenBossSpawner.GetMySpawnedShip());
+            Assert.IsType<PLMatrixDroneCommanderInfo>(manager.MatrixBossSpawner.GetMySpawnedShip());
+            Assert.IsType<PLAbyssBoss>(manager.BossSpawner.GetMySpawnedShip());
+            Assert.False(ship.DefeatedBoss);
         }
     }
 }
