@@ -20,18 +20,25 @@ namespace Tests
         }
 
         [Fact]
-        public void ADroneTheGunnerHitsTurnsOnTheCrewsShipAndClosesIn()
+        public void ADroneTheGunnerHitsTurnsOnTheCrewsShipClosesInAndItsFireWearsDownTheShieldsThenTheHull()
         {
-            // The crew's gunner, at the main turret of the running ship, hits a drone some 400 m ahead: it turns hostile.
-            var (ship, drone, turret) = CombatTests.GunnerFacingADrone();
+            // The crew's gunner, at the main turret of the running ship, hits a drone some 1500 m ahead: it turns hostile.
+            var (ship, drone, turret) = CombatTests.GunnerFacingADrone(1500f);
             CombatTests.FireMainTurret(turret, drone);
             Assert.Contains(ship.ShipID, drone.HostileShips);
             float far = Vector3.Distance(drone.Exterior.transform.position, ship.Exterior.transform.position);
+            float shields = ship.MyStats.ShieldsCurrent, hull = ship.MyStats.HullCurrent;
 
-            // Its flight AI's tree picks the attack on the ship it now targets, and flies it in towards the ship. (Its
-            // turrets' fire does not yet reach the ship on the stand-ins, CombatTests.EnemyHit: the ship takes no damage.)
+            // Its flight AI's tree picks the attack on the ship it now targets, and flies it in towards the ship, to its
+            // turrets' reach.
             Until(() => drone.TargetShip_ForAI == ship && drone.MyFlightAI.CurrentPriorityType == BLPilotAI.PriorityType.PT_SHOULD_ATTACK, "the drone's attack");
-            Until(() => Vector3.Distance(drone.Exterior.transform.position, ship.Exterior.transform.position) < far - 30f, "the drone closing in");
+            Until(() => Vector3.Distance(drone.Exterior.transform.position, ship.Exterior.transform.position) < far - 300f, "the drone closing in");
+            // Its turrets turn on the ship and fire: the beams strike the shield bubble and the shields go down, the hull
+            // whole; then, the shields spent, the beams strike the hull.
+            Until(() => ship.MyStats.ShieldsCurrent < shields, "the drone's fire on the shields");
+            Assert.Equal(hull, ship.MyStats.HullCurrent);
+            Until(() => ship.MyStats.HullCurrent < hull, "the drone's fire on the hull");
+            Assert.True(ship.MyStats.ShieldsCurrent < shields * 0.5f);
         }
 
         [Fact]

@@ -244,12 +244,13 @@ namespace Tests
         }
 
         // A crew aboard its running ship (TravelTests.StartCrewAboardARunningShip) with a drone in the sector, as an
-        // encounter spawns one, ahead of the crew's ship (where its main turret reaches), and the crewman manning the turret.
-        internal static (PLShipInfoBase ship, PLShipInfoBase drone, PLMegaTurret turret) GunnerFacingADrone()
+        // encounter spawns one, ahead of the crew's ship (some way off, where its main turret reaches), and the crewman
+        // manning the turret.
+        internal static (PLShipInfoBase ship, PLShipInfoBase drone, PLMegaTurret turret) GunnerFacingADrone(float away = 400f)
         {
             TravelTests.StartCrewAboardARunningShip();
             var ship = PLEncounterManager.Instance.PlayerShip;
-            var ahead = ship.Exterior.transform.TransformPoint(new Vector3(-60f, 40f, 400f));
+            var ahead = ship.Exterior.transform.TransformPoint(new Vector3(-60f, 40f, away));
             var drone = PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE1, null, ahead);
             WalkToMainTurret((PLShipInfo)ship);
             PressActivate(Keyboard.current);

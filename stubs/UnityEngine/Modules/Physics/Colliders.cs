@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): colliders. Each holds its shape (sphere, capsule, box; a mesh collider is its
 // mesh's bounds) and answers the physics queries on it: a ray or a swept sphere against the shape, and overlap with a sphere.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -9,6 +10,11 @@ namespace UnityEngine
 
     public class Collider : Component
     {
+        // Every collider made since the player loop was last reset (as Unity's physics scene holds them), which the queries
+        // look through; destroyed ones are dropped as the queries come upon them.
+        internal static readonly List<Collider> s_All = new List<Collider>();
+        public Collider() { s_All.Add(this); }
+
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();

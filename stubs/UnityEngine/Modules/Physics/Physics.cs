@@ -31,13 +31,14 @@ namespace UnityEngine
         // The colliders a query on layerMask sees: enabled, on a live active object of a loaded scene, on a layer of the mask.
         internal static IEnumerable<Collider> Colliders(int layerMask)
         {
-            var objects = Engine.Objects;
-            for (int i = 0; i < objects.Count; i++)
+            var all = Collider.s_All;
+            all.RemoveAll(c => c.m_Destroyed);
+            for (int i = 0; i < all.Count; i++)
             {
-                var go = objects[i];
-                if (go.m_Destroyed || (layerMask & (1 << go.layer)) == 0 || !go.activeInHierarchy || !go.InScene) continue;
-                foreach (var c in go.m_Components)
-                    if (c is Collider col && !col.m_Destroyed && col.enabled && (queriesHitTriggers || !col.isTrigger)) yield return col;
+                var col = all[i];
+                var go = col.gameObject;
+                if ((layerMask & (1 << go.layer)) == 0 || !col.enabled || (!queriesHitTriggers && col.isTrigger) || !go.activeInHierarchy || !go.InScene) continue;
+                yield return col;
             }
         }
 
