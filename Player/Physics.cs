@@ -91,12 +91,14 @@ namespace Player
             turret.Proj.GetComponent<Rigidbody>().useGravity = false;
         }
 
-        // The training ship in flight: the academy's drones come out ahead of it, a few hundred metres off, within its main
-        // turret's reach; its pilot sees the piloting HUD (off until someone flies).
+        // The training ship in flight: the academy's drones come out ahead of it and above, a few hundred metres off, within its
+        // main turret's reach and arc (it stands on the hull's back and looks no more than 10 degrees below the hull's plane;
+        // a drone in the academy wanders about where it came out, PLFlightAI_Patrol); its pilot sees the piloting HUD (off
+        // until someone flies).
         static void TrainingShipInFlight(PLAcademy academy)
         {
             for (int i = 0; i < academy.DroneSpawnTransforms.Length; i++)
-                academy.DroneSpawnTransforms[i].position = academy.Ship.transform.position + new Vector3(80f * (i - 1), 20f * (1 - i), 300f + 40f * i);
+                academy.DroneSpawnTransforms[i].position = academy.Ship.transform.position + new Vector3(80f * (i - 1), 120f - 20f * i, 300f + 40f * i);
             var ship = academy.Ship;
             ship.PilotingHUD = Child(ship.gameObject, "PilotingHUD", typeof(PLPilotingHUD)).GetComponent<PLPilotingHUD>();
             ship.PilotingHUD.MyShipInfo = ship;

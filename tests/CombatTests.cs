@@ -32,14 +32,16 @@ namespace Tests
         // He presses the activate key there (PLWeaponsSystem.Update claims the station's turret).
         static void PressActivate(Keyboard keyboard) => Press(keyboard[Key.E]);
 
-        // Combat training's gunner: the crewman has taken the main turret and the training drone is out.
+        // Combat training's gunner: the crewman has taken the main turret and the training drone is out, its shields charged.
         static PLShipInfoBase TrainingDrone()
         {
             var keyboard = StartCombatTraining();
             WalkToMainTurret();
             PressActivate(keyboard);
             Until(() => PLAcademy.Instance.WeapTestDroneSpawn != null && PLAcademy.Instance.WeapTestDroneSpawn.ShieldIsActive, "the training drone, shields up");
-            return PLAcademy.Instance.WeapTestDroneSpawn;
+            var drone = PLAcademy.Instance.WeapTestDroneSpawn;
+            Until(() => drone.MyStats.ShieldsCurrent >= drone.MyStats.ShieldsMax, "the training drone's shields charged");
+            return drone;
         }
 
         // A frame of the gunner's aim: he moves the mouse to turn the turret (the turret camera turns with it) toward the
@@ -87,10 +89,10 @@ namespace Tests
             Frames(2);
         }
 
-        // An enemy's hit on the crew's ship. A hostile drone's AI targets the crew's ship and flies it, but its turrets'
-        // fire does not yet reach the ship on the stand-ins (a drone targeting it for 2000 frames left hull and shields
-        // whole), so no user action brings an enemy's hit: it arrives as an enemy turret reports it to everyone (PLTurret's
-        // ClientShipTakeDamage RPC).
+        // An enemy's hit on the crew's ship, as an enemy turret reports it to everyone (PLTurret's ClientShipTakeDamage RPC),
+        // where no enemy's fire brings it in a test's time: a hostile drone's beams do reach the crew's ship (AITests), but
+        // once its shields are down they take some 30 of its 1760 hull a beam, minutes of play to destroy it; and no drone
+        // ever targets the training ship (PLShipInfoBase's automatic targeting passes over E_ACADEMY).
         static void EnemyHit(PLShipInfoBase target, float damage, PLShipInfoBase attacker, int turretID = 0) =>
             PLServer.Instance.photonView.RPC("ClientShipTakeDamage", PhotonTargets.All, target.ShipID, damage, false, (int)EDamageType.E_BEAM, 0.5f, -1, attacker.ShipID, turretID);
 
@@ -145,9 +147,9 @@ namespace Tests
             Assert.True(drone.MyStats.ShieldsCurrent < shields);
             Assert.Equal(hull, drone.MyStats.HullCurrent);
             Assert.Contains(ship.ShipID, drone.HostileShips);
-            // The next shot breaks through the rest of the shields into the hull.
+            // The next shot breaks through the rest of the shields into the hull (the shields, spent, recharge from nothing at once).
             FireMainTurret(turret, drone);
-            Assert.True(drone.MyStats.ShieldsCurrent <= 0f);
+            Assert.True(drone.MyStats.ShieldsCurrent < 1f);
             Assert.True(drone.MyStats.HullCurrent < hull);
             Frames(5);
             Assert.True(drone != null);   // damaged, it flies on
