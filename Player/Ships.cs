@@ -131,11 +131,16 @@ namespace Player
             warden.WeakPoint.Visuals = new[] { Drawn(Child(warden.WeakPoint.gameObject, "Visual")) };
         }
 
-        // A matrix point: a drawn ball with its collider and rigidbody.
-        static void MatrixPoint(GameObject point) => Add(Drawn(point), typeof(SphereCollider), typeof(Rigidbody), typeof(PLMatrixPoint));
+        // A matrix point: a drawn ball with its collider and rigidbody (in space, without gravity).
+        static void MatrixPoint(GameObject point)
+        {
+            Add(Drawn(point), typeof(SphereCollider), typeof(Rigidbody), typeof(PLMatrixPoint));
+            point.GetComponent<Rigidbody>().useGravity = false;
+        }
 
-        // A missile a ship launches over the network: a drawn body with its rigidbody and collider.
-        static void Missile(string path, Type missile) => Drawn(NetworkPrefab(path, typeof(Rigidbody), typeof(BoxCollider), missile));
+        // A missile a ship launches over the network: a drawn body with its rigidbody (in space, without gravity) and collider.
+        static void Missile(string path, Type missile) =>
+            Drawn(NetworkPrefab(path, typeof(Rigidbody), typeof(BoxCollider), missile)).GetComponent<Rigidbody>().useGravity = false;
 
         // The swarm commander: its two beams (each with its sound and the hit effect at its end), the clouds of its inner
         // and outer swarm (drawn, each a swarm collider) and its prison.
@@ -164,6 +169,7 @@ namespace Player
             boss.EelParts = Enumerable.Range(0, EelParts).Select(i =>
             {
                 var part = Drawn(Child(boss.gameObject, "EelPart" + i, typeof(BoxCollider), typeof(Rigidbody)));
+                part.GetComponent<Rigidbody>().useGravity = false;
                 part.GetComponent<MeshRenderer>().sharedMaterials = Placeholders.Many<Material>(3, "EelPartMaterial");
                 if (i > 0) Add(part, typeof(HingeJoint), typeof(PLAbyssBossPart));
                 return part.transform;
