@@ -246,13 +246,14 @@ namespace Tests
         }
 
         // A crew aboard its running ship (TravelTests.StartCrewAboardARunningShip) with a drone in the sector, as an
-        // encounter spawns one, ahead of the crew's ship (some way off, where its main turret reaches), and the crewman
-        // manning the turret.
+        // encounter spawns one, ahead of the crew's ship and above it (some way off, where its main turret reaches: the
+        // turret stands on the hull's back and looks no more than 10 degrees below the hull's plane, and the drone, once
+        // hostile, flies about the ship on the side it came from), and the crewman manning the turret.
         internal static (PLShipInfoBase ship, PLShipInfoBase drone, PLMegaTurret turret) GunnerFacingADrone(float away = 400f)
         {
             TravelTests.StartCrewAboardARunningShip();
             var ship = PLEncounterManager.Instance.PlayerShip;
-            var ahead = ship.Exterior.transform.TransformPoint(new Vector3(-60f, 40f, away));
+            var ahead = ship.Exterior.transform.TransformPoint(new Vector3(-60f, 150f, away));
             var drone = PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE1, null, ahead);
             WalkToMainTurret((PLShipInfo)ship);
             PressActivate(Keyboard.current);
