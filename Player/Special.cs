@@ -23,7 +23,7 @@ namespace Player
         // A race's scene view; its checkpoints round its loop, the loop's radius; the racers' prefabs by type; the race's
         // station (its garage), whose sub-hub the crew teleports to.
         const int RaceViewID = 1, RaceCheckpoints = 6, RaceGarageSubHubID = 9100;
-        const float RaceLoopRadius = 1200f;
+        const float RaceLoopRadius = 400f;
         static readonly EShipType[] Racers = { EShipType.E_RACER_01, EShipType.E_RACER_02, EShipType.E_RACER_03, EShipType.E_RACER_04, EShipType.E_RACER_05, EShipType.E_RACER_06 };
         // The Lost Colony's scene views: the chair, the door to it.
         const int ChairViewID = 1, ChairDoorViewID = 2;
@@ -71,6 +71,7 @@ namespace Player
             foreach (var bolt in new[] { global.LaserPistolBoltPrefab, global.PiercingLaserPistolBoltPrefab, global.HeavyBeamPistolBoltPrefab,
                 global.HeavyPistolBoltPrefab, global.ShotgunPistolBoltPrefab, global.WDHeavyBoltPrefab })
                 Add(bolt, typeof(PLBolt));
+            BuildGalaxySettings();
         }
 
         // The abyss: a space level; the volume over its surface (found by name), its level manager with the main door, the

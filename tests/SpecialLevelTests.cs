@@ -14,6 +14,11 @@ namespace Tests
 {
     public class SpecialLevelTests
     {
+        // A galaxy (its seed) whose Grand Warp Gate, and beside it the Lost Colony's sector, comes some fifteen seconds after
+        // the crew starts (the galaxy rolls for the gate each frame): a crew in a galaxy of another seed may wait for it long.
+        // Without a seed chosen, a new crew's galaxy seed is a random draw, and which one depends on what the game did before.
+        const int LostColonySeed = 49769879;
+
         static Keyboard Keyboard()
         {
             var keyboard = new Keyboard();
@@ -52,10 +57,25 @@ namespace Tests
         // (NetworkBeginWarp, as the warp guardian's defeat sends it to the Lost Colony) and the warp is skipped
         // (PLShipInfo.SkipWarp); the teleporter screen aboard isn't built, so the captain is sent down by its teleport
         // (NetworkTeleportToSubHub to the planet's sub-hub).
-        static void ComeToTheSectorOf(ESectorVisualIndication kind, int levelID)
+        static void ComeToTheSectorOf(ESectorVisualIndication kind, int levelID, int seed = -1)
         {
             BootReturning();
-            StartNewCrew("Endeavour");
+            var menu = OpenNewCrewMenu();
+            if (seed != -1)
+            {
+                // The crew's galaxy is the one of the seed the captain types in the new-crew menu's custom galaxy settings.
+                Click(menu.CustomGalaxyButton);
+                var settings = PLUIEditGalaxySettingsMenu.Instance;
+                Assert.True(settings.Visuals.activeSelf);
+                settings.CustomGalaxySettings_CustomSeed.text = seed.ToString();
+                Click(settings.Visuals, "Apply");
+                Assert.IsType<PLCreateGameMenu>(Top);
+            }
+            Click(menu.ShipSelectionButtons[0]);
+            menu.ShipNameField.text = "Endeavour";
+            Click(menu.Visuals, "Engage");
+            ChooseClass(0);
+            CaptainReady();
             var galaxy = PLGlobal.Instance.Galaxy;
             Until(() => galaxy.GetSectorOfVisualIndication(kind) != null, "the sector " + kind);
             var ship = PLEncounterManager.Instance.PlayerShip;
@@ -67,9 +87,9 @@ namespace Tests
             Until(() => !ship.InWarp, "the end of the warp");
         }
 
-        static void ComeToThePlanetOf(ESectorVisualIndication kind, int levelID)
+        static void ComeToThePlanetOf(ESectorVisualIndication kind, int levelID, int seed = -1)
         {
-            ComeToTheSectorOf(kind, levelID);
+            ComeToTheSectorOf(kind, levelID, seed);
             PLNetworkManager.Instance.LocalPlayer.photonView.RPC("NetworkTeleportToSubHub", PhotonTargets.All, 9001, 0);
             Until(() => PLNetworkManager.Instance.LocalPlayer.OnPlanet, "the captain on the planet");
         }
@@ -102,7 +122,7 @@ namespace Tests
         [Fact]
         public void AnEndingChosenInTheLostColonysChairShowsTheVictoryScreenThenTheCreditsAndLeaveReturnsToTheMainMenu()
         {
-            ComeToThePlanetOf(ESectorVisualIndication.TOPSEC, 121);
+            ComeToThePlanetOf(ESectorVisualIndication.TOPSEC, 121, LostColonySeed);
             var keyboard = Keyboard();
             var chair = PLLCChair.Instance;
             var me = PLNetworkManager.Instance.LocalPlayer;
@@ -201,7 +221,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheCaptainEntersARaceOnTheGaragesStartScreenAndTheRacersLineUpAndStart()
+        public void TheCaptainEntersARaceOnTheGaragesStartScreenAndTheRacersFlyItToTheirWinOverTheShipLeftAtTheStart()
         {
             ComeToTheSectorOf(ESectorVisualIndication.RACING_SECTOR, 104);
             var race = UnityEngine.Object.FindObjectOfType<PLRace>();
@@ -227,6 +247,17 @@ namespace Tests
             Slowly(() => race.InProgress, "the start of the race");
             Assert.Equal(0, ship.CompletedLaps);
             Assert.False(race.RaceEnded);
+
+            // The captain stays in the garage: the racers fly the loop by their pilots' AI, checkpoint after checkpoint, and
+            // the first to finish its third lap ends the race; the crew's ship, still at the start, has lost it. (The frames
+            // come unevenly, as an engine's do: a ship keeps its laps' times in a two-way map, each lap's first frame
+            // length a key, PLShipInfoBase.UpdateRaceInfo.)
+            Slowly(() => race.RaceEnded, "the end of the race", () => PlayerLoop.FrameStep = 0.45f + 0.0001f * (Time.frameCount % 1000));
+            Assert.False(race.InProgress);
+            Assert.Contains(racers, r => r.CompletedLaps >= race.Laps);
+            Assert.Equal(0, ship.CompletedLaps);
+            Assert.Equal(1, PLServer.Instance.RacesLostBitfield);
+            Assert.Equal(0, PLServer.Instance.RacesWonBitfield);
         }
 
         [Fact]
