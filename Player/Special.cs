@@ -57,7 +57,8 @@ namespace Player
         }
 
         // Scene 0's part of the special levels: the camera system's main camera orients the chair's puzzle screen as it
-        // renders (PLVRPositionOverride.OnPreCull).
+        // renders (PLVRPositionOverride.OnPreCull); the new-crew menu's custom galaxy settings, where a crew chooses its
+        // galaxy (its seed).
         static void BuildSpecial()
         {
             var cameras = Built<PLCameraSystem>();
