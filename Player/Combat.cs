@@ -55,7 +55,7 @@ namespace Player
             var ship = academy.Ship;
             Switchboard(ship.gameObject);
             MainTurretStation(ship);
-            ((PLUIScreen)Drawn(Child(ship.gameObject, "PLStartupScreen", typeof(PLStartupScreen))).GetComponent<PLStartupScreen>()).MyScreenHubBase = ship.MyScreenBase;
+            Screen<PLStartupScreen>(ship);
         }
 
         // A drone: a ship without crew or interior, a flying body of its own.

@@ -170,6 +170,8 @@ namespace Player
             pawn.HorizontalMouseLook = go.GetComponent<PLMouseLook>();
             pawn.VerticalMouseLook = Child(pawn.CameraRotationPoint.gameObject, "VerticalMouseLook", typeof(PLMouseLook)).GetComponent<PLMouseLook>();
             pawn.VerticalMouseLook.IsVerticalMouseLook = true;
+            pawn.MyMouseLooks = new[] { pawn.HorizontalMouseLook, pawn.VerticalMouseLook };
+            pawn.PawnCamera.SetParent(pawn.CameraRotationPoint, false);
             if (sceneViewID != 0) go.GetComponent<PhotonView>().viewID = sceneViewID;
             return pawn;
         }

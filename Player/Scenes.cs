@@ -50,11 +50,12 @@ namespace Player
             Obj("PLEncounterManager", typeof(PLEncounterManager));
             Obj("PLMusic", typeof(PLMusic));
 
-            // The camera system works through its current sub-system's cameras; Start looks up the VR hands' render
+            // The camera system works through its current sub-system's cameras (the local pawn's camera under the offset the
+            // system moves to the viewed pawn's eyes); Start looks up the VR hands' render
             // models under the hand transforms; the video player shows on a renderer.
             var cameras = Obj("PLCameraSystem", typeof(PLCameraSystem)).GetComponent<PLCameraSystem>();
             var sub = Child(cameras.gameObject, "DefaultSubSystem", typeof(PLCameraSubSystem)).GetComponent<PLCameraSubSystem>();
-            sub.LocalPawnCameras = Placeholders.Many<Camera>(1, "LocalPawnCamera", sub);
+            sub.LocalPawnCameras = Placeholders.Many<Camera>(1, "LocalPawnCamera", sub.LocalPawnCameraOffset);
             sub.MainCameras = Placeholders.Many<Camera>(1, "MainCamera", sub);
             cameras.CurrentSubSystem = cameras.DefaultSubSystem = sub;
             Child(cameras.LeftHandBaseTransform.gameObject, "Controller", typeof(SteamVR_RenderModel));

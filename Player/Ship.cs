@@ -30,7 +30,8 @@ namespace Player
         static void EngineerScreens(PLShipInfo ship)
         {
             foreach (var type in new[] { typeof(PLEngineerReactorScreen), typeof(PLEngineerCoolantScreen) })
-                ((PLUIScreen)Drawn(Child(ship.gameObject, type.Name, type)).GetComponent(type)).MyScreenHubBase = ship.MyScreenBase;
+                Screen(ship, type);
+            CrewScreens(ship);
         }
 
         // The colonial hub's repair depot: its sensor object, which the level's encounter lists, allows component editing;

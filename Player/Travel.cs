@@ -40,8 +40,7 @@ namespace Player
             hub.OptionalShipInfo = ship;
             hub.OptionalTLI = ship.MyTLI;
             ship.MyScreenBase = hub;
-            var screen = Drawn(Child(hub.gameObject, "WarpDriveScreen", typeof(MeshRenderer), typeof(MeshFilter), typeof(PLWarpDriveScreen))).GetComponent<PLWarpDriveScreen>();
-            screen.MyScreenHubBase = hub;
+            Screen<PLWarpDriveScreen>(ship);
         }
     }
 }

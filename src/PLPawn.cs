@@ -1540,6 +1540,15 @@ public partial class PLPawn : PLPawnBase
         }
     }
 
+	private void FixedUpdate()
+	{
+		MyActiveScreen = null;
+		if (this == PLNetworkManager.Instance.MyLocalPawn && CurrentShip != null && CurrentShip.MyScreenBase != null)
+		{
+			MyActiveScreen = CurrentShip.MyScreenBase.AllScreens.Find(screen => screen.IsCapturingMouse);
+		}
+	}
+
      protected override void Update()
 	{
         if (PLNetworkManager.Instance == null || PLInput.Instance == null || PLCameraSystem.Instance == null || PLGlobal.Instance == null) { return; } // For when scene is being destroyed

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 public partial class PLUIScreen : PLMonoBehaviour
 {
@@ -1128,6 +1129,16 @@ public partial class PLUIScreen : PLMonoBehaviour
         {
             FirstCapture = false;
             DoInput(MouseLoc, IsCapturingMouse, this);
+        }
+    }
+
+    private void FixedUpdate()
+    {
+        RaycastHit raycastHit;
+        if(PLNetworkManager.Instance.MyLocalPawn != null && GetComponent<Collider>() != null && PLCameraSystem.GetACamera() != null && GetComponent<Collider>().Raycast(PLCameraSystem.GetACamera().ScreenPointToRay(PLStandaloneInputModule.Instance.GetUpdatedMousePosition(true)), out raycastHit, 4f))
+        {
+            LastMouseLockFixedUpdateTime = Time.time;
+            MouseLoc = new Vector2(0.5f, 0.5f) - (Vector2)_transform.InverseTransformPoint(raycastHit.point);
         }
     }
 

@@ -1,0 +1,100 @@
+// The screens of a crew's ship as its bridge holds them: a ring of drawn screens around the crew's spawn, each a square
+// panel facing the spawn that a crewman's look hits (its mesh collider), on the ship's screen hub; under the startup
+// screen the startup switchboard's three levers and the reactor safety lever, each with the box collider a look hits.
+using System;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+namespace Player
+{
+    public static partial class Scenes
+    {
+        // The screens around the spawn, one every ScreenBearing degrees from the bow (the way a crewman faces on his
+        // spawn) to the right, ScreenRange metres away at eye height; each ScreenSize metres square.
+        static readonly Type[] ScreenRing =
+        {
+            typeof(PLStartupScreen), typeof(PLCaptainScreen), typeof(PLCommsScreen), typeof(PLLogScreen), typeof(PLSmallStarMapScreen),
+            typeof(PLUIPilotingScreen), typeof(PLWarpDriveScreen), typeof(PLEngineerReactorScreen), typeof(PLEngineerCoolantScreen),
+            typeof(PLEngineerAuxReactorScreen), typeof(PLScientistComputerScreen), typeof(PLScientistVirusScreen), typeof(PLScientistSensorScreen),
+            typeof(PLMissileLauncherScreen), typeof(PLWeaponsNukeScreen),
+        };
+        const float ScreenBearing = 20f, ScreenRange = 2f, ScreenSize = 0.6f;
+        // The levers stand below the startup screen, LeverDrop metres under eye height, LeverBearing degrees apart.
+        const float LeverDrop = 0.6f, LeverBearing = 6f;
+
+        // A screen's panel: a unit square around its pivot, its front (+z) towards the crew.
+        static Mesh s_ScreenMesh;
+        static Mesh ScreenMesh => s_ScreenMesh ?? (s_ScreenMesh = new Mesh
+        {
+            name = "ScreenMesh",
+            vertices = new[] { new Vector3(-0.5f, -0.5f, 0f), new Vector3(0.5f, -0.5f, 0f), new Vector3(-0.5f, 0.5f, 0f), new Vector3(0.5f, 0.5f, 0f) },
+            uv = new[] { new Vector2(0f, 0f), new Vector2(1f, 0f), new Vector2(0f, 1f), new Vector2(1f, 1f) },
+            triangles = new[] { 0, 1, 3, 0, 3, 2 },
+        });
+
+        // The screen of type on the ship's screen hub, at its place in the ring.
+        static PLUIScreen Screen(PLShipInfo ship, Type type)
+        {
+            var go = Child(ship.gameObject, type.Name, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider), type);
+            go.GetComponent<MeshFilter>().sharedMesh = go.GetComponent<MeshCollider>().sharedMesh = ScreenMesh;
+            Drawn(go);
+            Place(go.transform, Array.IndexOf(ScreenRing, type) * ScreenBearing, 0f);
+            go.transform.localScale = Vector3.one * ScreenSize;
+            var screen = (PLUIScreen)go.GetComponent(type);
+            screen.MyScreenHubBase = ship.MyScreenBase;
+            return screen;
+        }
+        static T Screen<T>(PLShipInfo ship) where T : PLUIScreen => (T)Screen(ship, typeof(T));
+
+        // A part of the bridge at the bearing, height metres above eye height, facing the spawn.
+        static void Place(Transform part, float bearing, float height)
+        {
+            var towards = Quaternion.Euler(0f, bearing, 0f) * Vector3.forward;
+            part.localPosition = towards * ScreenRange + Vector3.up * height;
+            part.localRotation = Quaternion.LookRotation(-towards);
+        }
+
+        // A crew's ship's screens beside the engineer's: its bridge.
+        static void CrewScreens(PLShipInfo ship)
+        {
+            Bridge(ship);
+        }
+
+        // A crew's ship's bridge: the startup screen and, below it, the switchboard's three levers (ship power, warp core,
+        // shields) and the reactor safety lever.
+        static void Bridge(PLShipInfo ship)
+        {
+            Screen<PLStartupScreen>(ship);
+            var board = ship.StartupSwitchBoard;
+            var levers = new PLStartupSwitch[3];
+            for (int i = 0; i < levers.Length; i++)
+            {
+                var lever = levers[i] = Lever(ship, "StartupSwitch" + i, (i - 1.5f) * LeverBearing, typeof(PLStartupSwitch)).GetComponent<PLStartupSwitch>();
+                lever.SwitchID = i;
+                lever.MyBoard = board;
+                lever.OptionalShipInfo = ship;
+                lever.BoxCollider = lever.GetComponent<BoxCollider>();
+                lever.AnimationName = lever.GetComponent<Animation>().clip.name;
+            }
+            board.SwitchOne = levers[0];
+            board.SwitchTwo = levers[1];
+            board.SwitchThree = levers[2];
+            var safety = Lever(ship, "ReactorSafetyPanel", 1.5f * LeverBearing, typeof(PLReactorSafetyPanel)).GetComponent<PLReactorSafetyPanel>();
+            safety.MyShipInfo = ship;
+            safety.BoxCollider = safety.GetComponent<BoxCollider>();
+            safety.AnimationName = safety.GetComponent<Animation>().clip.name;
+        }
+
+        // A lever: its handle's box collider and its pull animation.
+        static GameObject Lever(PLShipInfo ship, string name, float bearing, Type type)
+        {
+            var go = Child(ship.gameObject, name, typeof(BoxCollider), typeof(Animation), type);
+            go.GetComponent<BoxCollider>().size = new Vector3(0.2f, 0.3f, 0.1f);
+            Place(go.transform, bearing, -LeverDrop);
+            var animation = go.GetComponent<Animation>();
+            animation.clip = new AnimationClip { name = name + "Pull" };
+            animation.AddClip(animation.clip, animation.clip.name);
+            return go;
+        }
+    }
+}
