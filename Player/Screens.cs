@@ -3,7 +3,7 @@
 // screen the startup switchboard's three levers and the reactor safety lever, each with the box collider a look hits.
 using System;
 using UnityEngine;
-using UnityEngine.StandIn;
+using UnityEngine.UI;
 
 namespace Player
 {
@@ -54,10 +54,38 @@ namespace Player
             part.localRotation = Quaternion.LookRotation(-towards);
         }
 
-        // A crew's ship's screens beside the engineer's: its bridge.
+        // The ships whose classes give them no nuclear device slot (PLShipInfo's SetupShipStats overrides).
+        static readonly Type[] NoNuclearDevice =
+        {
+            typeof(PLStarGazerInfo), typeof(PLPolytechShipInfo), typeof(PLFluffyShipInfo2), typeof(PLCivilianStartingShipInfo), typeof(PLFluffyShipInfo),
+            typeof(PLWDAnnihilatorInfo), typeof(PLOldWarsShip_Sylvassi), typeof(PLAbyssShipInfo),
+        };
+
+        // The icons and names the screens show: the ship systems' icons (sensor and torpedo screens), the classes' icons
+        // (nuke and teleporter screens), the auxiliary reactor's systems, each named after what its power does (PLAtrium,
+        // PLLifeSupportSystem, PLShipInfoBase, PLShipInfo, PLTurret, PLShipStats, PLUIOutsideWorldUI), a geothermal
+        // planet screen's circles; the open starmap's distress signal marker.
+        static void BuildScreens(PLGlobal global)
+        {
+            global.SystemIcon = Placeholders.Many<Texture2D>(4, "SystemIcon");
+            global.ClassIcons = Placeholders.Many<Texture2D>(Classes, "ClassIcon");
+            global.AuxSystemNames = new[] { "Atrium Healing", "Oxygen Generation", "Hull Acid Cleaning", "Interior Lights", "Turret Aim Assist", "Cyber Defense", "Intruder Alarm", "Missile Lock-On" };
+            global.GeothermalImages = Placeholders.Many<Texture2D>(3, "GeothermalImage");
+            Add(Built<PLTabMenu>().Starmap.StarmapDistressPrefab, typeof(RectTransform), typeof(Image));
+        }
+
+        // A crew's ship's screens beside the pilot's warp drive screen and the engineer's reactor and coolant screens: the
+        // bridge, the captain's, comms, log and small starmap screens, the pilot's, the auxiliary reactor, the scientist's
+        // computer, virus and sensor screens, the torpedo launcher and, on ships that carry nuclear devices, the nuke screen.
         static void CrewScreens(PLShipInfo ship)
         {
             Bridge(ship);
+            foreach (var type in new[] { typeof(PLCaptainScreen), typeof(PLCommsScreen), typeof(PLLogScreen), typeof(PLSmallStarMapScreen), typeof(PLUIPilotingScreen),
+                typeof(PLEngineerAuxReactorScreen), typeof(PLScientistComputerScreen), typeof(PLScientistVirusScreen), typeof(PLScientistSensorScreen), typeof(PLMissileLauncherScreen) })
+                Screen(ship, type);
+            ship.GetComponentInChildren<PLLogScreen>().ScreenTitle = "Ship Log";
+            if (Array.IndexOf(NoNuclearDevice, ship.GetType()) < 0)
+                Screen<PLWeaponsNukeScreen>(ship);
         }
 
         // A crew's ship's bridge: the startup screen and, below it, the switchboard's three levers (ship power, warp core,

@@ -29,6 +29,7 @@ namespace Player
             global.UIRootPrefab = Prefab("UIRootPrefab", typeof(UIRoot));
             Child(global.UIRootPrefab, "Camera", typeof(Camera), typeof(UICamera));
             Child(global.UIRootPrefab, "Panel", typeof(UIPanel));
+            BuildScreens(global);
         }
 
         // A ship is the root of its parts (kept across the levels it warps through), with a screen hub and its warp drive

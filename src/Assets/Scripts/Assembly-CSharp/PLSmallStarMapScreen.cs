@@ -33,6 +33,11 @@ public class PLSmallStarMapScreen : PLUIScreen
 		GalaxyPanel.transform.parent = ClippingPanel.cachedTransform;
 	}
 
+	public override bool UIIsSetup()
+	{
+		return base.UIIsSetup() && StarmapPanel != null;
+	}
+
 	public override void Update()
 	{
 		Vector2 vector = screenPointToUI(new Vector3(MouseLoc.x * 512f, MouseLoc.y * 512f, 0f));

@@ -90,6 +90,64 @@ public class PLCaptainScreen : PLUIScreen
 
 	private PLCachedFormatString<string, float> cO2Right = new PLCachedFormatString<string, float>();
 
+	protected override void SetupUI()
+	{
+		base.SetupUI();
+		this.StatusPanel = base.CreatePanelEditable("Ship Status", Vector3.zero, new Vector2(256f, 400f), this.UI_White, out this.StatusPanel_TitleLabel, null, UIWidget.Pivot.TopLeft);
+		this.EnemyStatusPanel = base.CreatePanelEditable("Enemy Status", new Vector3(256f, 0f, 0f), new Vector2(256f, 400f), this.UI_White, out this.EnemyStatusPanel_TitleLabel, null, UIWidget.Pivot.TopLeft);
+		this.EnemyStatusInfo_Root = base.CreateBlankPanel("EnemyStatusInfo", Vector3.zero, new Vector2(256f, 400f), this.EnemyStatusPanel.transform, UIWidget.Pivot.TopLeft);
+		this.EnemyShipArrow = new UITexture[2];
+		this.EnemyShipArrow[0] = base.CreateTexture(PLGlobal.Instance.RightArrow, new Vector3(236f, -20f, 0f), new Vector2(32f, 32f), this.UI_Grey, this.EnemyStatusPanel.transform, UIWidget.Pivot.Center);
+		this.EnemyShipArrow[1] = base.CreateTexture(PLGlobal.Instance.LeftArrow, new Vector3(200f, -20f, 0f), new Vector2(32f, 32f), this.UI_Grey, this.EnemyStatusPanel.transform, UIWidget.Pivot.Center);
+		this.SystemIcon = new UITexture[4, 2];
+		this.SystemFireIcon = new UITexture[4, 2];
+		this.SystemBarOver = new UISprite[4, 2];
+		this.SystemBarInterior = new UISprite[4, 2];
+		this.SystemHealthLabel = new UILabel[4, 2];
+		this.SystemBarMasks = new UIPanel[4, 2];
+		this.HullLeft = new UILabel[2];
+		this.HullRight = new UILabel[2];
+		this.ShldLeft = new UILabel[2];
+		this.ShldRight = new UILabel[2];
+		this.O2Left = new UILabel[2];
+		this.O2Right = new UILabel[2];
+		this.QtShldLeft = new UILabel[2];
+		this.QtShldRight = new UILabel[2];
+		this.ReacStsLeft = new UILabel[2];
+		this.ReacStsRight = new UILabel[2];
+		for (int i = 0; i < 2; i++)
+		{
+			Transform panel = (i == 0) ? this.StatusPanel.transform : this.EnemyStatusInfo_Root.transform;
+			for (int j = 0; j < 4; j++)
+			{
+				Vector3 position = new Vector3(24f + 58f * (float)j, -50f, 0f);
+				this.SystemIcon[j, i] = base.CreateTexture(PLGlobal.Instance.SystemIcon[j], position, new Vector2(32f, 32f), this.UI_White, panel, UIWidget.Pivot.TopLeft);
+				this.SystemBarOver[j, i] = base.CreateVerticalBar(position + new Vector3(4f, -40f, 0f), new Vector2(24f, 90f), out this.SystemBarInterior[j, i], this.UI_White, panel, out this.SystemBarMasks[j, i]);
+				this.SystemFireIcon[j, i] = base.CreateTexture(PLGlobal.Instance.FireIcon, position + new Vector3(0f, -136f, 0f), new Vector2(32f, 32f), this.UI_White, panel, UIWidget.Pivot.TopLeft);
+				this.SystemHealthLabel[j, i] = base.CreateLabel("-", position + new Vector3(16f, -185f, 0f), 14, this.UI_White, panel, UIWidget.Pivot.Center);
+			}
+			this.HullLeft[i] = base.CreateLabel("HULL", new Vector3(20f, -220f, 0f), 14, this.UI_White, panel, UIWidget.Pivot.TopLeft);
+			this.HullRight[i] = base.CreateLabel("", new Vector3(236f, -220f, 0f), 14, this.UI_White, panel, UIWidget.Pivot.TopRight);
+			this.ShldLeft[i] = base.CreateLabel("SHIELDS", new Vector3(20f, -250f, 0f), 14, this.UI_White, panel, UIWidget.Pivot.TopLeft);
+			this.ShldRight[i] = base.CreateLabel("", new Vector3(236f, -250f, 0f), 14, PLGlobal.Instance.ShieldsColor, panel, UIWidget.Pivot.TopRight);
+			this.O2Left[i] = base.CreateLabel("O2", new Vector3(20f, -280f, 0f), 14, this.UI_White, panel, UIWidget.Pivot.TopLeft);
+			this.O2Right[i] = base.CreateLabel("", new Vector3(236f, -280f, 0f), 14, this.UI_White, panel, UIWidget.Pivot.TopRight);
+			this.QtShldLeft[i] = base.CreateLabel("QT SHIELD", new Vector3(20f, -310f, 0f), 14, this.UI_White, panel, UIWidget.Pivot.TopLeft);
+			this.QtShldRight[i] = base.CreateLabel("", new Vector3(236f, -310f, 0f), 14, this.UI_White, panel, UIWidget.Pivot.TopRight);
+			this.ReacStsLeft[i] = base.CreateLabel("REACTOR", new Vector3(20f, -340f, 0f), 14, this.UI_White, panel, UIWidget.Pivot.TopLeft);
+			this.ReacStsRight[i] = base.CreateLabel("", new Vector3(236f, -340f, 0f), 14, this.UI_White, panel, UIWidget.Pivot.TopRight);
+		}
+		this.ShipClaimRoot = base.CreateBlankPanel("ShipClaim", Vector3.zero, new Vector2(512f, 400f), null, UIWidget.Pivot.TopLeft);
+		this.ShipClaimBG = base.CreateTexture(PLGlobal.Instance.WhitePixel, Vector3.zero, new Vector2(512f, 400f), Color.black, this.ShipClaimRoot.transform, UIWidget.Pivot.TopLeft);
+		this.ShipClaimLabel = base.CreateLabel("", new Vector3(256f, -150f, 0f), 18, this.UI_White, this.ShipClaimRoot.transform, UIWidget.Pivot.Center);
+		this.ClaimShipBtn = base.CreateButtonEditable("ClaimShipBtn", "CLAIM SHIP", new Vector3(106f, -250f, 0f), new Vector2(300f, 50f), this.UI_White, out this.ClaimShipBtnLabel, this.ShipClaimRoot.transform, UIWidget.Pivot.TopLeft);
+		this.ShipClaimRoot.alpha = 0f;
+		base.CreateButton("GreenAlertBtn", "GREEN", new Vector3(6f, 410f, 0f), new Vector2(120f, 50f), Color.green, null, UIWidget.Pivot.TopLeft);
+		base.CreateButton("YellowAlertBtn", "YELLOW", new Vector3(131f, 410f, 0f), new Vector2(120f, 50f), Color.yellow, null, UIWidget.Pivot.TopLeft);
+		base.CreateButton("RedAlertBtn", "RED", new Vector3(256f, 410f, 0f), new Vector2(120f, 50f), Color.red, null, UIWidget.Pivot.TopLeft);
+		base.CreateButton("AbandonShipBtn", "ABANDON", new Vector3(381f, 410f, 0f), new Vector2(125f, 50f), this.UI_White, null, UIWidget.Pivot.TopLeft);
+	}
+
 	public float GetEngineeringSystemPower()
 	{
 		if (PLEncounterManager.Instance.PlayerShip != null)
