@@ -9,13 +9,14 @@ namespace Player
 {
     public static partial class Scenes
     {
-        // The screens around the spawn, one every ScreenBearing degrees from the bow (the way a crewman faces on his
-        // spawn) to the right, ScreenRange metres away at eye height; each ScreenSize metres square.
+        // The screens around the spawn, ScreenRange metres away at eye height, each ScreenSize metres square: the startup
+        // screen ahead (the bow, the way a crewman faces on his spawn), then one every ScreenBearing degrees, in turn to
+        // the right and to the left of it.
         static readonly Type[] ScreenRing =
         {
-            typeof(PLStartupScreen), typeof(PLCaptainScreen), typeof(PLCommsScreen), typeof(PLLogScreen), typeof(PLSmallStarMapScreen),
-            typeof(PLUIPilotingScreen), typeof(PLWarpDriveScreen), typeof(PLEngineerReactorScreen), typeof(PLEngineerCoolantScreen),
-            typeof(PLEngineerAuxReactorScreen), typeof(PLScientistComputerScreen), typeof(PLScientistVirusScreen), typeof(PLScientistSensorScreen),
+            typeof(PLStartupScreen), typeof(PLWarpDriveScreen), typeof(PLCommsScreen), typeof(PLEngineerReactorScreen), typeof(PLCaptainScreen),
+            typeof(PLEngineerCoolantScreen), typeof(PLScientistComputerScreen), typeof(PLUIPilotingScreen), typeof(PLScientistVirusScreen),
+            typeof(PLScientistSensorScreen), typeof(PLLogScreen), typeof(PLEngineerAuxReactorScreen), typeof(PLSmallStarMapScreen),
             typeof(PLMissileLauncherScreen), typeof(PLWeaponsNukeScreen),
         };
         const float ScreenBearing = 20f, ScreenRange = 2f, ScreenSize = 0.6f;
@@ -38,7 +39,8 @@ namespace Player
             var go = Child(ship.gameObject, type.Name, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider), type);
             go.GetComponent<MeshFilter>().sharedMesh = go.GetComponent<MeshCollider>().sharedMesh = ScreenMesh;
             Drawn(go);
-            Place(go.transform, Array.IndexOf(ScreenRing, type) * ScreenBearing, 0f);
+            int place = Array.IndexOf(ScreenRing, type);
+            Place(go.transform, (place + 1) / 2 * (place % 2 == 1 ? ScreenBearing : -ScreenBearing), 0f);
             go.transform.localScale = Vector3.one * ScreenSize;
             var screen = (PLUIScreen)go.GetComponent(type);
             screen.MyScreenHubBase = ship.MyScreenBase;

@@ -38,7 +38,7 @@ namespace Tests
             BootReturning();
             OfflineGameTests.StartNewCrew("Endeavour");
             var station = Object.FindObjectOfType<PLHailTarget_CustomGeneralShop>();
-            PLCommsScreen.SelectHailTarget(station, Ship);
+            ScreenTests.Hail(station);
             ChooseOnComms("Browse Goods");
             Until(() => Wares(false).Length == station.MyShop.MyPDE.Wares.Count, "the station's wares on the shop menu");
             return station.MyShop;

@@ -76,33 +76,25 @@ namespace Tests
         static UIWidget ScreenWidget(string name) => Hub.ScreenRootPanel.GetComponentsInChildren<UIWidget>(true).First(w => w.name == name);
         static string[] ScreenTexts() => Hub.ScreenRootPanel.GetComponentsInChildren<UILabel>(true).Select(l => l.text).ToArray();
 
-        // The screen's input is where the pointer is on it (0-1 across, 0-1 down; the screen is 512 units square around its
-        // panel): here at fraction x across the widget, just below its top edge.
-        static Vector2 PointerOn(PLUIScreen screen, UIWidget widget, float x)
+        // The engineer points at the screen's widget and clicks.
+        static void ClickOn(PLUIScreen screen, string button)
         {
-            var rect = screen.GetUIRectOfWidget(widget);
-            var panel = screen.MyRootPanel.cachedTransform.localPosition;
-            return new Vector2((rect.x + rect.width * x - panel.x + 256f) / 512f, (256f - (rect.y - 1f - panel.y)) / 512f);
+            ScreenTests.Click(screen, ScreenWidget(button));
+            Frames(2);
         }
-
-        // The engineer clicks (presses and releases the mouse button) on the screen's widget.
         static void ClickOn(PLUIScreen screen, UIWidget widget)
         {
-            InputState.PressMouse(0);
-            Frames(1);
-            InputState.ReleaseMouse(0);
-            screen.DoInput(PointerOn(screen, widget, 0.5f), true, screen);
-            Frames(5);
+            ScreenTests.Click(screen, widget);
+            Frames(2);
         }
-        static void ClickOn(PLUIScreen screen, string button) => ClickOn(screen, ScreenWidget(button));
 
-        // The engineer holds the mouse button at fraction x along the screen's bar labelled label.
+        // The engineer points at fraction x along the screen's bar labelled label and holds the mouse button a moment.
         static void PressOnBar(PLUIScreen screen, string label, float x)
         {
             var bar = Hub.ScreenRootPanel.GetComponentsInChildren<UILabel>(true).First(l => l.text == label).transform.parent.GetComponent<UIWidget>();
+            ScreenTests.Point(screen, ScreenTests.On(screen, bar, x));
             InputState.PressMouse(0);
             Frames(1);
-            screen.DoInput(PointerOn(screen, bar, x), true, screen);
             InputState.ReleaseMouse(0);
             Frames(2);
         }
@@ -116,9 +108,9 @@ namespace Tests
             PLServer.Instance.CurrentCrewCredits = 150;
             // The crew pulls the bridge's shields lever (the startup switchboard's third switch): the shields go down, as
             // the depot's repair lasers need.
-            PLServer.Instance.photonView.RPC("SetStartupSwitchStatus", PhotonTargets.AllViaServer, Ship.ShipID, 2, false);
+            ScreenTests.PullLever(2);
             Until(() => !Ship.ShieldIsActive, "the shields down");
-            PLCommsScreen.SelectHailTarget(Object.FindObjectOfType<PLHailTarget_CustomRepairDepot>(), (PLShipInfo)Ship);
+            ScreenTests.Hail(Object.FindObjectOfType<PLHailTarget_CustomRepairDepot>());
             EconomyTests.ChooseOnComms("Repair 50 HULL for 100 Cr");
 
             Assert.Equal(50, PLServer.Instance.CurrentCrewCredits);

@@ -24,8 +24,7 @@ namespace Tests
             BootReturning();
             Settings.SeedRandom(1);
             StartNewCrew("Endeavour");
-            Ship.StartupStepIndex = 5;
-            Frames(10);
+            ScreenTests.PowerUp();
         }
 
         // The pilot turns the ship's nose to the sector (what the ship's controls do in flight) and holds it there.
@@ -35,11 +34,11 @@ namespace Tests
             Frames(20);
         }
 
-        // A click on the warp drive screen's jump button (the screen's handler of a click on its button); the server sends
-        // its queued calls five times a second.
+        // A click on the warp drive screen's jump button (the crewman points at it); the server sends its queued calls
+        // five times a second.
         internal static void ClickJump()
         {
-            WarpScreen.OnButtonClick(WarpScreen.MyRootPanel.GetComponentsInChildren<UIWidget>(true).Single(w => w.name == "Jump"));
+            ScreenTests.Click(WarpScreen, "Jump");
             Frames(12);
         }
 
@@ -163,7 +162,7 @@ namespace Tests
             var button = WarpScreen.MyRootPanel.GetComponentsInChildren<UIWidget>(true).Single(w => w.name == "BlindJump");
             var label = button.GetComponentInChildren<UILabel>();
             Assert.Equal("CLICK TO UNLOCK", label.text);
-            WarpScreen.OnButtonClick(button);
+            ScreenTests.Click(WarpScreen, button);
             Frames(12);
             Assert.True(Ship.BlindJumpUnlocked);
             Assert.Equal("BLIND JUMP", label.text);
@@ -171,7 +170,7 @@ namespace Tests
             Assert.Equal(-1, Ship.WarpTargetID);
             float hull = Ship.MyStats.HullCurrent;
             int fuel = Ship.NumberOfFuelCapsules;
-            WarpScreen.OnButtonClick(button);
+            ScreenTests.Click(WarpScreen, button);
             Until(() => Ship.InWarp, "the blind jump");
             Assert.NotEqual(-1, Ship.WarpTargetID);
             Assert.True(Ship.MyStats.HullCurrent < hull);

@@ -1,0 +1,204 @@
+// A crew's ship as its crew uses it in person: the bridge's levers and the startup screen that power the ship up, and
+// the screens aboard (the engineer's, pilot's, scientist's, captain's and comms screens) used by pointing the pawn at
+// them (moving the mouse) and clicking.
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.StandIn;
+using Xunit;
+using static Tests.Game;
+using static Tests.MainMenuUser;
+
+namespace Tests
+{
+    public class ScreenTests
+    {
+        static PLShipInfo Ship => (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+        internal static T Screen<T>() where T : PLUIScreen => Ship.GetComponentInChildren<T>();
+        static PLStartupSwitch Lever(int id) => Ship.GetComponentsInChildren<PLStartupSwitch>().Single(s => s.SwitchID == id);
+
+        // A new crew aboard the Endeavour at the colonial hub, the player its captain.
+        static void NewCrew()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+        }
+
+        // What the crewman sees through: the local pawn's camera.
+        static Transform Eye => PLCameraSystem.GetACamera().transform;
+
+        // The crewman moves the mouse by (x, y) for a frame (his look turns right and up) and takes a frame to see where
+        // he looks.
+        static void MoveMouse(Vector2 by)
+        {
+            InputState.SetValue(Mouse.current.delta.x, by.x);
+            InputState.SetValue(Mouse.current.delta.y, by.y);
+            Frames(1);
+            InputState.SetValue(Mouse.current.delta.x, 0f);
+            InputState.SetValue(Mouse.current.delta.y, 0f);
+            Frames(1);
+        }
+        // A small mouse movement (the look turns no faster than the game turns it).
+        static Vector2 Small(Vector2 by) => Vector2.Max(Vector2.Min(by, new Vector2(0.2f, 0.2f)), new Vector2(-0.2f, -0.2f));
+
+        // He turns until he looks straight at the point: a sweep of the mouse while he is far off, then small moves.
+        internal static void Face(Vector3 point)
+        {
+            for (int i = 0; i < 1000; i++)
+            {
+                var to = Eye.InverseTransformDirection(point - Eye.position);
+                var off = new Vector2(Mathf.Atan2(to.x, to.z), Mathf.Atan2(to.y, new Vector2(to.x, to.z).magnitude)) * Mathf.Rad2Deg;
+                if (off.magnitude < 0.2f) return;
+                if (off.magnitude > 3f)
+                {
+                    InputState.SetValue(Mouse.current.delta.x, Mathf.Clamp(off.x, -1f, 1f));
+                    InputState.SetValue(Mouse.current.delta.y, Mathf.Clamp(off.y, -1f, 1f));
+                    Frames(1);
+                }
+                else MoveMouse(Small(off * 0.2f));
+            }
+            Assert.True(false, "could not turn to " + point);
+        }
+
+        // He turns to the screen, then follows its pointer (the hair cross it draws where he looks) to the point of it
+        // (0-1 across, 0-1 down).
+        internal static void Point(PLUIScreen screen, Vector2 at)
+        {
+            Face(screen.transform.position);
+            for (int i = 0; i < 200 && screen.IsCapturingMouse && (screen.MouseLoc - at).magnitude > 0.003f; i++)
+                MoveMouse(Small(new Vector2(at.x - screen.MouseLoc.x, screen.MouseLoc.y - at.y) * 3f));
+            Assert.True(screen.IsCapturingMouse && (screen.MouseLoc - at).magnitude < 0.01f, "the pointer at " + at + " on " + screen.name + ", not " + screen.MouseLoc);
+        }
+
+        // Where the widget is on its screen, at fraction x across it, half way down (the screen is 512 units square
+        // around its panel).
+        internal static Vector2 On(PLUIScreen screen, UIWidget widget, float x = 0.5f)
+        {
+            var rect = screen.GetUIRectOfWidget(widget);
+            var panel = screen.MyRootPanel.cachedTransform.localPosition;
+            return new Vector2((rect.x + rect.width * x - panel.x + 256f) / 512f, (256f - (rect.y - rect.height * 0.5f - panel.y)) / 512f);
+        }
+
+        // A click: the mouse button pressed and released.
+        internal static void Click()
+        {
+            InputState.PressMouse(0);
+            Frames(1);
+            InputState.ReleaseMouse(0);
+            Frames(3);
+        }
+
+        // He points at the screen's widget and clicks.
+        internal static void Click(PLUIScreen screen, UIWidget widget)
+        {
+            Point(screen, On(screen, widget));
+            Click();
+        }
+        internal static void Click(PLUIScreen screen, string widget) => Click(screen, Widget(screen, widget));
+        internal static UIWidget Widget(PLUIScreen screen, string name) => screen.MyRootPanel.GetComponentsInChildren<UIWidget>(true).First(w => w.name == name);
+
+        // He looks at the lever and pulls it (the click): one of the startup switchboard's (0: ship power, 1: warp core,
+        // 2: shields) or another.
+        internal static void PullLever(int id) => Pull(Lever(id));
+        static void Pull(Component lever)
+        {
+            Face(lever.transform.position);
+            Click();
+            Frames(20);
+        }
+
+        // The captain hails the target from the comms screen: he clicks its row (a button captioned with its name) once
+        // the screen lists it.
+        internal static void Hail(PLHailTarget target)
+        {
+            var comms = Screen<PLCommsScreen>();
+            UIWidget Row() => comms.MyRootPanel.GetComponentsInChildren<UIWidget>(true).FirstOrDefault(w => w.name == "Button" && w.GetComponentInChildren<UILabel>().text == PLLocalize.Localize(target.GetName(), false));
+            Until(() => Row() != null, "the comms screen's row of " + target.GetName());
+            Click(comms, Row());
+            Frames(12);
+        }
+
+        // Runs frames until done holds, for at most 20 s of real time (the ship's OS boots and its warp core primes on
+        // the server's clock, which is the machine's).
+        static void UntilRealTime(Func<bool> done, string what)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!done() && watch.Elapsed.TotalSeconds < 20)
+            {
+                Frames(1);
+                Thread.Sleep(5);
+            }
+            Assert.True(done(), "waited in vain for " + what);
+        }
+
+        // The startup screen's instruction (its step's text).
+        static string StartupStep => Screen<PLStartupScreen>().MyRootPanel.GetComponentsInChildren<UILabel>(true).Select(l => l.text)
+            .First(t => t.StartsWith("Pull") || t.StartsWith("Boot") || t.StartsWith("Prime") || t.StartsWith("Enable") || t.StartsWith("System"));
+
+        // The crew powers its ship up as its startup screen tells: the levers pulled, the ship's OS booted and the warp
+        // core primed from the screen's buttons, until the screen shows the system active.
+        internal static void PowerUp()
+        {
+            for (int i = 0; i < 10 && StartupStep != "System Is Active"; i++)
+            {
+                var step = StartupStep;
+                Frames(10);   // a step already done passes on its own
+                if (step != StartupStep) continue;
+                if (step.Contains("Lever")) Pull(Lever(step.Last() - '1'));
+                else Click(Screen<PLStartupScreen>(), step.StartsWith("Boot") ? "BootShipOS_Btn" : "PrimeWarpCore_Btn");
+                UntilRealTime(() => StartupStep != step, "the step after " + step);
+            }
+            Assert.Equal("System Is Active", StartupStep);
+            // With the warp core restarted, the scientist's computer hands the ship's systems back to the crew (its
+            // manual override).
+            if (!Ship.CrewControlEnabled)
+            {
+                Click(Screen<PLScientistComputerScreen>(), "EnableCrewControl_Btn");
+                Until(() => Ship.CrewControlEnabled, "the crew's control of the ship");
+            }
+        }
+
+        [Fact]
+        public void Explore()
+        {
+            NewCrew();
+            PlayerLoop.RunFrames(200);
+            foreach (var sc in Ship.MyScreenBase.AllScreens) Console.WriteLine($"SCR {sc.name} setup {sc.UIIsSetup()}");
+            Console.WriteLine("EXC " + PlayerLoop.ExceptionCount);
+        }
+
+        [Fact]
+        public void TheCrewPowersItsShipUpByTheLeversAndTheStartupScreen()
+        {
+            NewCrew();
+            // The first lever shuts the ship down: its reactor powers nothing, its screens show no signal.
+            Pull(Lever(0));
+            Until(() => Ship.StartupStepIndex == 0, "the ship shut down");
+            Frames(10);
+            Assert.Equal("Pull Lever 1", StartupStep);
+            Assert.Equal(0f, Ship.MyStats.ReactorTotalOutput);
+            Assert.False(Ship.ShipOSIsBooted);
+
+            // Lever 1 powers the reactor again, the screen boots the ship's OS, lever 2 starts the warp core, the screen
+            // primes it and lever 3 raises the shields.
+            Pull(Lever(0));
+            Until(() => Ship.MyStats.ReactorTotalOutput > 0f, "the reactor's power");
+            Assert.Equal("Boot ShipOS", StartupStep);
+            PowerUp();
+            Assert.Equal(5, Ship.StartupStepIndex);
+            Assert.True(Ship.ShipOSIsBooted && Ship.WarpDriveIsPrimed && Ship.CrewControlEnabled);
+            Until(() => Ship.ShieldIsActive, "the shields up");
+
+            // The reactor safety lever beside them switches the reactor's safety off and on.
+            var safety = Ship.GetComponentInChildren<PLReactorSafetyPanel>();
+            Pull(safety);
+            Assert.False(Ship.ReactorCoolingEnabled);
+            Frames(60);
+            Pull(safety);
+            Assert.True(Ship.ReactorCoolingEnabled);
+        }
+    }
+}
