@@ -82,6 +82,28 @@ namespace Tests
             return new Vector2((rect.x + rect.width * x - panel.x + 256f) / 512f, (256f - (rect.y - rect.height * 0.5f - panel.y)) / 512f);
         }
 
+        // Where the widget stands on its screen (its pivot: a caption's middle).
+        static Vector2 At(PLUIScreen screen, UIWidget widget) => On(screen, widget, 0f) + new Vector2(0f, -screen.GetUIRectOfWidget(widget).height * 0.5f / 512f);
+
+        // The texts the screen shows.
+        static string[] Captions(PLUIScreen screen) => screen.MyRootPanel.GetComponentsInChildren<UILabel>(true).Where(l => l.isVisible).Select(l => l.text).ToArray();
+
+        // He points at the screen's switch (a caption) and presses the mouse button on it.
+        static void Press(PLUIScreen screen, UIWidget widget)
+        {
+            Point(screen, At(screen, widget));
+            Click();
+        }
+
+        // He points at the caption of the screen (the label with the text, once the screen shows it) and clicks.
+        static void ClickCaption(PLUIScreen screen, string text)
+        {
+            UILabel Caption() => screen.MyRootPanel.GetComponentsInChildren<UILabel>(true).FirstOrDefault(l => l.text == text);
+            Until(() => Caption() != null, "the caption " + text + " on " + screen.name);
+            Point(screen, At(screen, Caption()));
+            Click();
+        }
+
         // A click: the mouse button pressed and released.
         internal static void Click()
         {
@@ -164,10 +186,146 @@ namespace Tests
         [Fact]
         public void Explore()
         {
+            BootReturning();
+            Settings.SeedRandom(1);
+            OfflineGameTests.StartNewCrew("Endeavour");
+            Frames(30);
+            var here = OfflineGameTests.CurrentSector;
+            Console.WriteLine($"HERE {here.ID} {here.VisualIndication} faction {here.MySPI.Faction}");
+            foreach (var n in here.Neighbors)
+            {
+                Console.WriteLine($"NB {n.ID} {n.VisualIndication} inrange {n.IsThisSectorWithinPlayerWarpRange()} faction {n.MySPI.Faction} level? ships {string.Join(",", PLServer.Instance.AllPSIs.Where(p => p.MyCurrentSector == n).Select(p => p.Type + "/f" + p.FactionID + "/h" + p.ForcedHostile))}");
+            }
+        }
+
+        [Fact]
+        public void TheScientistRunsAWarpProgramFromHisComputer()
+        {
             NewCrew();
-            PlayerLoop.RunFrames(200);
-            foreach (var sc in Ship.MyScreenBase.AllScreens) Console.WriteLine($"SCR {sc.name} setup {sc.UIIsSetup()}");
-            Console.WriteLine("EXC " + PlayerLoop.ExceptionCount);
+            var computer = Screen<PLScientistComputerScreen>();
+            var booster = Ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_PROGRAM, false).OfType<PLWarpDriveProgram>().Single(p => p.Name == "Thrust Booster");
+            float thrust = Ship.MyStats.ThrustOutputMax;
+
+            // The computer's Programs tab, the program's icon (its short name), its Execute button.
+            ClickCaption(computer, "Programs");
+            ClickCaption(computer, booster.ShortName);
+            Until(() => Captions(computer).Contains(booster.Name), "the program's page");
+            Click(computer, "Programs_SelectedProgramExecuteButton");
+            Until(() => Ship.MyStats.ThrustOutputMax > thrust, "the boosted thrust");
+            Assert.Equal(0, booster.Level);
+        }
+
+        [Fact]
+        public void ThePilotsScreenSwitchesTheThrustModeAndTheSectorsShown()
+        {
+            NewCrew();
+            var piloting = Screen<PLUIPilotingScreen>();
+            Assert.Equal(0, Ship.FlightThrustMode);
+
+            Click(piloting, "PreciseThrust");
+            Assert.Equal(1, Ship.FlightThrustMode);
+            bool shown = Ship.MyShipControl.ShowSectorsPilot;
+            Click(piloting, shown ? "Sectors_Disabled" : "Sectors_Enabled");
+            Assert.Equal(!shown, Ship.MyShipControl.ShowSectorsPilot);
+        }
+
+        [Fact]
+        public void TheCaptainsScreenShowsTheShipsSystemsAndSetsTheAlertLevel()
+        {
+            NewCrew();
+            var captain = Screen<PLCaptainScreen>();
+            // The ship's status: its name, its four systems' health, hull and shields.
+            Until(() => Captions(captain).Contains(Ship.ShipNameValue), "the ship's status");
+            for (int i = 0; i < 4; i++)
+                Assert.Contains(Mathf.RoundToInt((float)Ship.GetSystemFromID(i).Health).ToString(), Captions(captain));
+            Assert.Contains(Mathf.RoundToInt(Ship.MyStats.HullCurrent) + " / " + Mathf.RoundToInt(Ship.MyStats.HullMax), Captions(captain));
+
+            Click(captain, "RedAlertBtn");
+            Assert.Equal(2, Ship.AlertLevel);
+        }
+
+        [Fact]
+        public void TheAuxiliaryReactorSendsPowerToASystem()
+        {
+            NewCrew();
+            var aux = Screen<PLEngineerAuxReactorScreen>();
+            Until(() => Captions(aux).Contains("Oxygen Generation"), "the auxiliary systems");
+            // The switches on the line of the life support's oxygen generation (aux system 1), which has power.
+            var labels = aux.MyRootPanel.GetComponentsInChildren<UILabel>(true);
+            var line = labels.First(l => l.text == "Oxygen Generation").transform.localPosition.y;
+            UILabel Switch(string text) => labels.First(l => l.text == text && Mathf.Abs(l.transform.localPosition.y - line) < 1f);
+            Assert.True(Ship.IsAuxSystemActive(1));
+
+            // Off cuts its power; on sends the aux reactor's power to it again.
+            Press(aux, Switch("OFF"));
+            Assert.False(Ship.IsAuxSystemActive(1));
+            Press(aux, Switch("ON"));
+            Assert.True(Ship.IsAuxSystemActive(1));
+        }
+
+        // The Tab key (the tab menu opens or closes).
+        static void PressTab()
+        {
+            InputState.Press(KeyCode.Tab);
+            Frames(1);
+            InputState.Release(KeyCode.Tab);
+            Frames(2);
+        }
+
+        [Fact]
+        public void AVirusProgramRunFromTheScientistsComputerReachesADetectedEnemyShip()
+        {
+            // The crew (in the galaxy of one random seed, whose colonial hub trades virus programs) buys one at the trading
+            // station hailed from the comms and installs it from the cargo on the tab menu's ship page.
+            BootReturning();
+            Settings.SeedRandom(1);
+            OfflineGameTests.StartNewCrew("Endeavour");
+            Hail(UnityEngine.Object.FindObjectOfType<PLHailTarget_CustomGeneralShop>());
+            EconomyTests.ChooseOnComms("Browse Goods");
+            var shop = PLTabMenu.Instance.ItemShopMenu;
+            Until(() => shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().Any(w => w.MyWare.GetItemName(true) == "Phalanx [VIRUS]"), "the virus program for sale");
+            shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().First(w => !w.IsSellView && w.MyWare.GetItemName(true) == "Phalanx [VIRUS]").BuySellButton.onClick.Invoke();
+            Frames(60);
+            var virus = Ship.MyStats.GetCargo().OfType<PLWarpDriveProgram>().Single(p => p.IsVirus);
+            PressTab();   // the tab menu closes the shop
+            PLTabMenu.Instance.SelectTab(1);
+            Frames(3);
+            PLTabMenu.Instance.allSCDs.Single(d => d.Component == virus).Button.Select();
+            Frames(2);
+            PLTabMenu.Instance.SHIP_EquipButton.OnPointerClick(null);
+            Frames(3);
+            PressTab();
+            Assert.Equal(ESlotType.E_COMP_PROGRAM, virus.VisualSlotType);
+
+            // The crew warps (the ship's nose on the sector, the jump button charging and engaging the drive; after eight
+            // seconds of the server's clock the button ends the warp) to a neighbouring contested sector where a drone
+            // patrols; the game spawns the drone there and the ship's sensors detect it.
+            var goal = OfflineGameTests.CurrentSector.Neighbors.First(n => n.IsThisSectorWithinPlayerWarpRange() && n.MySPI.Faction == 2
+                && PLServer.Instance.AllPSIs.Any(p => p.MyCurrentSector == n && p.Type == EShipType.E_WDDRONE1));
+            TravelTests.PointShipAt(goal);
+            TravelTests.ClickJump();
+            Until(() => Ship.WarpChargeStage == EWarpChargeStage.E_WCS_READY, "the charged warp drive");
+            int jumps = PLNetworkManager.Instance.NumJumps;
+            TravelTests.ClickJump();
+            Until(() => PLNetworkManager.Instance.NumJumps == jumps + 1, "the target sector's level");
+            Thread.Sleep(8100);
+            TravelTests.ClickJump();
+            Until(() => !Ship.InWarp && OfflineGameTests.CurrentSector == goal, "the arrival");
+            PLShipInfoBase drone = null;
+            Until(() => (drone = PLEncounterManager.Instance.AllShips.Values.FirstOrDefault(s => s.ShipTypeID == EShipType.E_WDDRONE1)) != null, "the sector's drone");
+            Until(() => drone.MySensorObjectShip.IsDetectedBy(Ship), "the drone detected");
+            Console.WriteLine($"DBG0 hostile {Ship.ShouldBeHostileToShip(drone, true, false, true)} faction {drone.FactionID} dact [{drone.SelectedActorID}] sact [{Ship.SelectedActorID}] sector {PLServer.GetCurrentSector().MySPI.Faction} flagged {drone.IsFlagged} rev {PLServer.Instance.IsCrewRepRevealed} dronehostile {drone.ShouldBeHostileToShip(Ship, true, false, true)}");
+
+            // The scientist runs the virus program; the virus screen shows it sent at the drone.
+            var computer = Screen<PLScientistComputerScreen>();
+            ClickCaption(computer, "Programs");
+            ClickCaption(computer, virus.ShortName);
+            Until(() => Captions(computer).Contains(virus.Name), "the program's page");
+            Click(computer, "Programs_SelectedProgramExecuteButton");
+            Frames(30);
+            Console.WriteLine($"DBG1 lvl {virus.Level} queue {Ship.VirusSendQueue.ForwardDictionary.Count} hostile {Ship.ShouldBeHostileToShip(drone, true, false, true)} det {drone.MySensorObjectShip.IsDetectedBy(Ship)} drone team {drone.TeamID} stats {drone.MyStats != null} hasv");
+            Until(() => Ship.VirusSendQueue.ForwardDictionary.Values.Any(v => v.AttemptCounterMap.ContainsKey(drone.ShipID)), "the virus sent at the drone");
+            Console.WriteLine("DBG " + string.Join("|", Captions(Screen<PLScientistVirusScreen>())));
         }
 
         [Fact]
