@@ -113,10 +113,11 @@ namespace Tests
             Frames(3);
         }
 
-        // He points at the screen's widget and clicks.
+        // He points at the screen's widget (at the part of it on the screen) and clicks.
         internal static void Click(PLUIScreen screen, UIWidget widget)
         {
-            Point(screen, On(screen, widget));
+            var at = On(screen, widget);
+            Point(screen, new Vector2(Mathf.Clamp(at.x, 0.03f, 0.97f), Mathf.Clamp(at.y, 0.03f, 0.97f)));
             Click();
         }
         internal static void Click(PLUIScreen screen, string widget) => Click(screen, Widget(screen, widget));
@@ -261,6 +262,24 @@ namespace Tests
             Assert.False(Ship.IsAuxSystemActive(1));
             Press(aux, Switch("ON"));
             Assert.True(Ship.IsAuxSystemActive(1));
+        }
+
+        [Fact]
+        public void TheSensorScreenRunsAnEMSweep()
+        {
+            NewCrew();
+            var sensor = Screen<PLScientistSensorScreen>();
+            Until(() => Captions(sensor).Contains("Active Scans"), "the sensor screen");
+            Frames(50);   // its pages slide into place
+            // The Active Scans drawer (along the foot of the screen) opens on a click; its EM sweep runs for its seconds.
+            var drawer = sensor.MyRootPanel.GetComponentsInChildren<UILabel>(true).First(l => l.text == "Active Scans").transform.parent.GetComponentsInChildren<UISprite>(true).First();
+            Click(sensor, drawer);
+            Frames(50);
+            Click(sensor, "MS_ActiveScanButton0");
+            Assert.True(Ship.IsActiveScanInProgress());
+            Frames(2);
+            Assert.Contains("ACTIVE SCAN IN PROGRESS", Captions(sensor));
+            Until(() => !Ship.IsActiveScanInProgress(), "the end of the sweep");
         }
 
         // The Tab key (the tab menu opens or closes).
