@@ -185,21 +185,6 @@ namespace Tests
         }
 
         [Fact]
-        public void Explore()
-        {
-            BootReturning();
-            Settings.SeedRandom(1);
-            OfflineGameTests.StartNewCrew("Endeavour");
-            Frames(30);
-            var here = OfflineGameTests.CurrentSector;
-            Console.WriteLine($"HERE {here.ID} {here.VisualIndication} faction {here.MySPI.Faction}");
-            foreach (var n in here.Neighbors)
-            {
-                Console.WriteLine($"NB {n.ID} {n.VisualIndication} inrange {n.IsThisSectorWithinPlayerWarpRange()} faction {n.MySPI.Faction} level? ships {string.Join(",", PLServer.Instance.AllPSIs.Where(p => p.MyCurrentSector == n).Select(p => p.Type + "/f" + p.FactionID + "/h" + p.ForcedHostile))}");
-            }
-        }
-
-        [Fact]
         public void TheScientistRunsAWarpProgramFromHisComputer()
         {
             NewCrew();
@@ -332,19 +317,27 @@ namespace Tests
             Until(() => !Ship.InWarp && OfflineGameTests.CurrentSector == goal, "the arrival");
             PLShipInfoBase drone = null;
             Until(() => (drone = PLEncounterManager.Instance.AllShips.Values.FirstOrDefault(s => s.ShipTypeID == EShipType.E_WDDRONE1)) != null, "the sector's drone");
-            Until(() => drone.MySensorObjectShip.IsDetectedBy(Ship), "the drone detected");
-            Console.WriteLine($"DBG0 hostile {Ship.ShouldBeHostileToShip(drone, true, false, true)} faction {drone.FactionID} dact [{drone.SelectedActorID}] sact [{Ship.SelectedActorID}] sector {PLServer.GetCurrentSector().MySPI.Faction} flagged {drone.IsFlagged} rev {PLServer.Instance.IsCrewRepRevealed} dronehostile {drone.ShouldBeHostileToShip(Ship, true, false, true)}");
 
-            // The scientist runs the virus program; the virus screen shows it sent at the drone.
+            // The scientist runs the Detector program (tripled sensors) until the drone is detected, then the virus
+            // program: the virus goes out to the drone, and the virus screen shows it attempting the drone.
             var computer = Screen<PLScientistComputerScreen>();
             ClickCaption(computer, "Programs");
-            ClickCaption(computer, virus.ShortName);
-            Until(() => Captions(computer).Contains(virus.Name), "the program's page");
-            Click(computer, "Programs_SelectedProgramExecuteButton");
-            Frames(30);
-            Console.WriteLine($"DBG1 lvl {virus.Level} queue {Ship.VirusSendQueue.ForwardDictionary.Count} hostile {Ship.ShouldBeHostileToShip(drone, true, false, true)} det {drone.MySensorObjectShip.IsDetectedBy(Ship)} drone team {drone.TeamID} stats {drone.MyStats != null} hasv");
+            Run(computer, Ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_PROGRAM, false).OfType<PLWarpDriveProgram>().Single(p => p.Name == "Detector"));
+            Until(() => drone.MySensorObjectShip.IsDetectedBy(Ship), "the drone detected");
+            Run(computer, virus);
             Until(() => Ship.VirusSendQueue.ForwardDictionary.Values.Any(v => v.AttemptCounterMap.ContainsKey(drone.ShipID)), "the virus sent at the drone");
-            Console.WriteLine("DBG " + string.Join("|", Captions(Screen<PLScientistVirusScreen>())));
+            // The virus screen lists the drone among its targets, attempted or infected.
+            Until(() => Captions(Screen<PLScientistVirusScreen>()).Any(c => c.StartsWith("ATTEMPT") || c.StartsWith("ACTIVE")), "the drone's status on the virus screen");
+            Assert.Contains(Captions(Screen<PLScientistVirusScreen>()), c => c.Contains(drone.ShipNameValue));
+        }
+
+        // The scientist runs the program from his computer's Programs page: its icon (its short name), its Execute button.
+        static void Run(PLScientistComputerScreen computer, PLWarpDriveProgram program)
+        {
+            ClickCaption(computer, program.ShortName);
+            Until(() => Captions(computer).Contains(program.Name), "the program's page");
+            Click(computer, "Programs_SelectedProgramExecuteButton");
+            Frames(5);
         }
 
         [Fact]
