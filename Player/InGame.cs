@@ -63,9 +63,11 @@ namespace Player
             // The dice game a crew plays aboard (PLShipInfo.CreateDiceGame).
             var dice = NetworkPrefab("NetworkPrefabs/LiarsDiceGame", typeof(PLLiarsDiceGame)).GetComponent<PLLiarsDiceGame>();
             Add(dice.Canvas.gameObject, typeof(PLGraphicRaycaster));
+            InPersonAboard(dice);
             // The crew's pawns by race (PLPlayer.GetPawnPrefabName), which the appearance menu previews too.
             foreach (var race in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" })
                 Customizable(Pawn(NetworkPrefab("NetworkPrefabs/" + race)));
+            RegisterShips();
         }
 
         // Scene 0's managers and UI parts that only a running game uses.
@@ -75,6 +77,7 @@ namespace Player
             var tab = Built<PLTabMenu>();
             var classMenu = Built<PLUIClassSelectionMenu>();
             BuildCombat(global);
+            BuildShips(global);
             // The classes' names (as the game names them) and descriptions, and the class menu's player name labels.
             global.ClassNames = Enumerable.Range(0, Classes).Select(PLPlayer.GetClassNameFromID).ToArray();
             global.ClassDesc = Placeholders.Many<string>(Classes, "ClassDesc");
@@ -113,6 +116,7 @@ namespace Player
             Child(load.LoadGamePrefab, "DeleteSave", typeof(RectTransform), typeof(Image), typeof(Button));
             tab.ItemShopMenu = Child(tab.gameObject, "ItemShopMenu", typeof(PLItemShopMenu)).GetComponent<PLItemShopMenu>();
             tab.DialogueMenu = Child(tab.gameObject, "DialogueMenu", typeof(PLDialogueMenu)).GetComponent<PLDialogueMenu>();
+            DialogueChoices(tab.DialogueMenu);
             tab.BotInvBtns = Placeholders.Many<Button>(4, "BotInvBtn", tab);
             tab.BotInvLabels = Placeholders.Many<Text>(4, "BotInvLabel", tab);
             BuildShip(tab);
@@ -125,6 +129,7 @@ namespace Player
             Obj("Game", typeof(PLGamePlanet));
             BuildShipHub();
             BuildTradingStation();
+            HubResident();
             ActivateBuilt();
         }
 
@@ -209,6 +214,7 @@ namespace Player
             ship.MySensorObjectShip = ship.GetComponent<PLSensorObjectShip>();
             ship.MySensorObjectShip.MyShipInfo = ship;
             Drawn(ship.Shield);
+            Body(ship);
             Add(ship.gameObject, typeof(PLFlightAI));
             ship.MyFlightAI = ship.GetComponent<PLFlightAI>();
             ship.MyFlightAI.MyShipInfo = ship;

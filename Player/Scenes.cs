@@ -101,6 +101,7 @@ namespace Player
 
             Obj("PLIntro", typeof(PLIntro));
             BuildIntroForGame();
+            BuildButtons();
             ActivateBuilt();
         }
 
