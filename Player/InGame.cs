@@ -201,12 +201,12 @@ namespace Player
             return ship;
         }
 
-        // A ship (a crew's or a drone) as a flying body: the exterior (rigidbody, controls and its hull's mesh collider) with the shield bubble drawn
+        // A ship (a crew's or a drone) as a flying body: the exterior (rigidbody and controls) with the shield bubble drawn
         // around it, its sensor object, its flight AI that flies it when nobody pilots it, and its five systems (engineering, weapons,
         // computer, life support, piloting) as parts of it.
         static PLShipInfoBase Flying(PLShipInfoBase ship)
         {
-            Add(ship.Exterior, typeof(Rigidbody), typeof(PLShipControl), typeof(MeshCollider));
+            Add(ship.Exterior, typeof(Rigidbody), typeof(PLShipControl));
             ship.MyShipControl = ship.Exterior.GetComponent<PLShipControl>();
             ship.MyShipControl.ShipInfo = ship;
             // What other ships' sensors detect, scan and target of it.

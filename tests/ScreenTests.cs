@@ -17,8 +17,9 @@ namespace Tests
     public class ScreenTests
     {
         static PLShipInfo Ship => (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
-        internal static T Screen<T>() where T : PLUIScreen => Ship.GetComponentInChildren<T>();
-        static PLStartupSwitch Lever(int id) => Ship.GetComponentsInChildren<PLStartupSwitch>().Single(s => s.SwitchID == id);
+        // A screen or lever in the ship's interior.
+        internal static T Screen<T>() where T : Component => Ship.InteriorDynamic.GetComponentInChildren<T>();
+        static PLStartupSwitch Lever(int id) => Ship.InteriorDynamic.GetComponentsInChildren<PLStartupSwitch>().Single(s => s.SwitchID == id);
 
         // A new crew aboard the Endeavour at the colonial hub, the player its captain.
         static void NewCrew()
@@ -323,7 +324,9 @@ namespace Tests
             var computer = Screen<PLScientistComputerScreen>();
             ClickCaption(computer, "Programs");
             Run(computer, Ship.MyStats.GetComponentsOfType(ESlotType.E_COMP_PROGRAM, false).OfType<PLWarpDriveProgram>().Single(p => p.Name == "Detector"));
-            Until(() => drone.MySensorObjectShip.IsDetectedBy(Ship), "the drone detected");
+            // The drone may be far yet: the scientist watches for up to the program's minute.
+            for (int i = 0; i < 3000 && !drone.MySensorObjectShip.IsDetectedBy(Ship); i++) Frames(1);
+            Assert.True(drone.MySensorObjectShip.IsDetectedBy(Ship), "the drone undetected");
             Run(computer, virus);
             Until(() => Ship.VirusSendQueue.ForwardDictionary.Values.Any(v => v.AttemptCounterMap.ContainsKey(drone.ShipID)), "the virus sent at the drone");
             // The virus screen lists the drone among its targets, attempted or infected.
@@ -363,7 +366,7 @@ namespace Tests
             Until(() => Ship.ShieldIsActive, "the shields up");
 
             // The reactor safety lever beside them switches the reactor's safety off and on.
-            var safety = Ship.GetComponentInChildren<PLReactorSafetyPanel>();
+            var safety = Screen<PLReactorSafetyPanel>();
             Pull(safety);
             Assert.False(Ship.ReactorCoolingEnabled);
             Frames(60);

@@ -115,10 +115,13 @@ namespace Tests
 
             Assert.Equal(50, PLServer.Instance.CurrentCrewCredits);
             Until(() => Stats.HullCurrent == Stats.HullMax - 50f, "the repaired hull on the ship's stats");
-            // Short of the price, the fixed deal repairs nothing; the depot's other deal offers what the credits pay for.
+            // Short of the price, the fixed deal repairs nothing; the depot's other deal offers what the credits pay for (the
+            // comms relabel a shown choice only now and then: the captain closes the transmission and hails the depot again).
             EconomyTests.ChooseOnComms("Repair 50 HULL for 100 Cr");
             Assert.Equal(50, PLServer.Instance.CurrentCrewCredits);
             Assert.Equal(Stats.HullMax - 50f, Stats.HullCurrent);
+            ScreenTests.Click(ScreenTests.Screen<PLCommsScreen>(), "CloseTransmission");
+            ScreenTests.Hail(Object.FindObjectOfType<PLHailTarget_CustomRepairDepot>());
             Until(() => EconomyTests.CommsChoiceTexts().Contains("Repair 25 HULL for 50 Cr"), "the deal the credits pay for");
         }
 

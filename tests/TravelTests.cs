@@ -15,7 +15,7 @@ namespace Tests
     public class TravelTests
     {
         static PLShipInfo Ship => (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
-        static PLWarpDriveScreen WarpScreen => Ship.GetComponentInChildren<PLWarpDriveScreen>();
+        static PLWarpDriveScreen WarpScreen => ScreenTests.Screen<PLWarpDriveScreen>();
 
         // A new crew (in the galaxy of one random seed) whose ship has gone through its startup (its reactor powers the
         // systems).

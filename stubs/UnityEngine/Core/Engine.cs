@@ -51,13 +51,15 @@ namespace UnityEngine
             return true;
         }
 
-        // Activation: Awake once, OnEnable/OnDisable as the behaviour becomes live or not.
+        // Activation: Awake once, OnEnable/OnDisable as the behaviour becomes live or not. The children are those the object
+        // had as it became active: one that an Awake moves out of the hierarchy is activated all the same, as Unity does.
         internal static void Activate(GameObject go)
         {
+            var children = go.m_Transform.m_Children.ToArray();
             foreach (var c in go.m_Components.ToArray())
                 if (c is MonoBehaviour mb && !mb.m_Destroyed && go.activeInHierarchy) Awaken(mb);
-            foreach (var t in go.m_Transform.m_Children.ToArray())
-                if (t.gameObject.m_ActiveSelf && go.activeInHierarchy) Activate(t.gameObject);
+            foreach (var t in children)
+                if (t.gameObject.activeInHierarchy && t.gameObject.InScene) Activate(t.gameObject);
         }
         internal static void Awaken(MonoBehaviour mb)
         {
