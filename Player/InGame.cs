@@ -39,6 +39,7 @@ namespace Player
             SceneRegistry.Register(CombatTrainingLevelID, "CombatTraining", BuildAcademy);
             RegisterEconomy();
             RegisterTravel();
+            RegisterSpecial();
 
             // The moons a planet level adds around its planet, drawn.
             foreach (var moon in new[] { "Prefabs/Moon", "Prefabs/Moon2", "Prefabs/Moon3" })
@@ -78,6 +79,7 @@ namespace Player
             var classMenu = Built<PLUIClassSelectionMenu>();
             BuildCombat(global);
             BuildShips(global);
+            BuildSpecial();
             // The classes' names (as the game names them) and descriptions, and the class menu's player name labels.
             global.ClassNames = Enumerable.Range(0, Classes).Select(PLPlayer.GetClassNameFromID).ToArray();
             global.ClassDesc = Placeholders.Many<string>(Classes, "ClassDesc");
@@ -121,6 +123,7 @@ namespace Player
             tab.BotInvLabels = Placeholders.Many<Text>(4, "BotInvLabel", tab);
             BuildShip(tab);
             BuildCrew(tab);
+            BuildAI(global);
         }
 
         // The colonial hub, where a Colonial Union crew starts: a planet level.
@@ -171,6 +174,7 @@ namespace Player
         static PLPawn Pawn(GameObject go, int sceneViewID = 0)
         {
             Add(go, typeof(PhotonView), typeof(CharacterController), typeof(PLPawn), typeof(PLMouseLook));
+            go.layer = InteriorLayer;
             var pawn = go.GetComponent<PLPawn>();
             pawn.HorizontalMouseLook = go.GetComponent<PLMouseLook>();
             pawn.VerticalMouseLook = Child(pawn.CameraRotationPoint.gameObject, "VerticalMouseLook", typeof(PLMouseLook)).GetComponent<PLMouseLook>();
@@ -218,6 +222,7 @@ namespace Player
             Add(ship.gameObject, typeof(PLFlightAI));
             ship.MyFlightAI = ship.GetComponent<PLFlightAI>();
             ship.MyFlightAI.MyShipInfo = ship;
+            ship.MyFlightAI.TargetObjectToFlyTo = null;   // an object to fly to is the game's to give (none in the scene)
             ship.EngineeringSystem = System<PLEngineeringSystem>(ship);
             ship.WeaponsSystem = System<PLWeaponsSystem>(ship);
             ship.ComputerSystem = System<PLComputerSystem>(ship);

@@ -179,8 +179,7 @@ namespace Tests
             Assert.Null(Top);
 
             // A key rebound afterwards (escape menu > Controls) is written to the bindings file, not over the save.
-            var keyboard = new Keyboard();
-            InputState.AddDevice(keyboard);
+            var keyboard = Keyboard.current;
             OpenEscapeMenu();
             Click(PLUIEscapeMenu.Instance.Visuals, "Controls");
             SettingsTests.RebindFlashlight(KeyCode.J);

@@ -1,0 +1,111 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+using static Tests.Game;
+using static Tests.MainMenuUser;
+
+namespace Tests
+{
+    public class AITests
+    {
+        static PLShipInfo Ship => (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+
+        // The captain of a new crew aboard, once his ship has loaded its deck's navigation graph (a few seconds after it comes).
+        static void StartAsCaptain()
+        {
+            BootReturning();
+            OfflineGameTests.StartNewCrew("Endeavour");
+            Until(() => PLPathfinder.GetInstance().GetPGEforShip(Ship) != null, "the deck's navigation graph");
+        }
+
+        [Fact]
+        public void ADroneTheGunnerHitsTurnsOnTheCrewsShipAndClosesIn()
+        {
+            // The crew's gunner, at the main turret of the running ship, hits a drone some 400 m ahead: it turns hostile.
+            var (ship, drone, turret) = CombatTests.GunnerFacingADrone();
+            CombatTests.FireMainTurret(turret, drone);
+            Assert.Contains(ship.ShipID, drone.HostileShips);
+            float far = Vector3.Distance(drone.Exterior.transform.position, ship.Exterior.transform.position);
+
+            // Its flight AI's tree picks the attack on the ship it now targets, and flies it in towards the ship. (Its
+            // turrets' fire does not yet reach the ship on the stand-ins, CombatTests.EnemyHit: the ship takes no damage.)
+            Until(() => drone.TargetShip_ForAI == ship && drone.MyFlightAI.CurrentPriorityType == BLPilotAI.PriorityType.PT_SHOULD_ATTACK, "the drone's attack");
+            Until(() => Vector3.Distance(drone.Exterior.transform.position, ship.Exterior.transform.position) < far - 30f, "the drone closing in");
+        }
+
+        [Fact]
+        public void ABotOrderedToAttentionPlansItsWayOverTheDeckToItsTurretStation()
+        {
+            StartAsCaptain();
+            // The captain adds a weapons bot from the crew list and, holding the order key, gives the order "At Attention".
+            Press(KeyCode.Tab);
+            PLTabMenu.Instance.PlayerInfoDisplays.SelectMany(r => r.Buttons).First(b => b.m_Label.gameObject.activeSelf && b.m_Label.text == "Add WeapBot")
+                .GetComponent<PLUnityUIHoverButton>().OnPointerClick(null);
+            Press(KeyCode.Escape);
+            var bot = Assert.Single(PLServer.Instance.AllPlayers, p => p != null && p.IsBot);
+            // At ease (the crew's first order) it stays by the spawn.
+            Until(() => bot.ActiveMainPriority?.TypeData == (int)EAIPriorityListDisplayed.AT_EASE, "the bot at ease");
+            InputState.Press(KeyCode.O);
+            Frames(2);
+            Assert.Equal("At Attention", PLTabMenu.Instance.CaptainOrderGridLabels[1].text);
+            PLTabMenu.Instance.CaptainOrderGridButtons[1].OnPointerClick(null);
+            InputState.Release(KeyCode.O);
+
+            // The bot makes for the main turret station: its way runs over the deck from where it stands to the station.
+            // (It stays where it stands: PLController moves a pawn by its character controller, which the pawn prefab
+            // doesn't link to the pawn's own, and a pawn on its feet walks by its animation's root motion, which the
+            // stand-ins don't have.)
+            var pawn = bot.GetPawn();
+            var controller = (PLBotController)pawn.MyController;
+            var station = Ship.WeaponsSystem.MainTurretStationTransform.position;
+            Until(() => bot.ActiveMainPriority.TypeData == (int)EAIPriorityListDisplayed.MAN_TURRET && controller.Path != null
+                && Vector3.Distance(controller.Path.vectorPath.Last(), station - Vector3.up) < 0.1f, "the bot's way to the station");
+            var way = controller.Path.vectorPath;
+            Assert.InRange(Vector3.Distance(way[0], pawn.transform.position - Vector3.up), 0f, 0.1f);
+            // Each leg of it runs over the deck's walkable ground, through the doorways of the rooms between.
+            var deck = PLPathfinder.GetInstance().GetPGEforShip(Ship).Graph;
+            Assert.All(way.Zip(way.Skip(1), (a, b) => (a, b)), leg => Assert.False(deck.Linecast(leg.a, leg.b), "a leg off the deck: " + leg));
+        }
+
+        [Fact]
+        public void ADamagedSystemCatchesFireTheFireSpreadsAndTheCrewmansExtinguisherPutsItOut()
+        {
+            StartAsCaptain();
+            var me = PLNetworkManager.Instance.LocalPlayer;
+            Until(() => me.AttemptedToMoveDefaultItemsFromLocker, "the crewman's items from his class locker");
+            var extinguisher = Assert.IsType<PLPawnItem_FireGun>(me.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_FIREGUN));
+            // A drone's heavy hit aimed at the engineering system, as its turret reports it (the turret's ClientShipTakeDamage RPC).
+            var drone = PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE1, null);
+            Frames(5);
+            var engineering = Ship.EngineeringSystem;
+            PLServer.Instance.photonView.RPC("ClientShipTakeDamage", PhotonTargets.All, Ship.ShipID, 1500f, false, (int)EDamageType.E_BEAM, 0.5f, engineering.SystemID, drone.ShipID, 0);
+            Assert.True(engineering.GetHealthRatio() < 0.5f);
+            // It catches fire on the deck by its terminal; the fire spreads.
+            var fire = Assert.Single(Ship.AllFires.Values);
+            Assert.True(engineering.IsOnFire());
+            Assert.InRange(Vector3.Distance(fire.transform.position, engineering.MyInstance.transform.position), 0f, 1.5f);
+            Until(() => Ship.CountNonNullFires() > 1, "the fire spreading");
+
+            // The crewman takes his extinguisher in hand by its key and puts the fires out one by one, each from two paces
+            // before it (he walks there: the test places him, walking has no stand-in), holding the fire button.
+            Press(KeyCode.Alpha1 + extinguisher.EquipID);
+            Assert.Same(extinguisher, me.MyInventory.ActiveItem);
+            var pawn = PLNetworkManager.Instance.MyLocalPawn;
+            while (Ship.CountNonNullFires() > 0)
+            {
+                var next = Ship.AllFires.Values.Where(f => f != null).OrderBy(f => f.FireID).First();
+                pawn.transform.position = next.transform.position + Vector3.up - pawn.HorizontalMouseLook.transform.forward * 2f;
+                InputState.Press(KeyCode.Mouse0);
+                Frames(2);
+                Assert.True(extinguisher.IsPuttingOutFire);
+                Until(() => next == null || !next.GetFlamesActive(), "the fire put out");
+                InputState.Release(KeyCode.Mouse0);
+                Frames(2);
+            }
+            // The system is no longer on fire once the last of its fire has died down.
+            Until(() => !engineering.IsOnFire(), "the engineering system no longer on fire");
+            Assert.Equal(0, Ship.CountNonNullFires());
+        }
+    }
+}

@@ -1,0 +1,259 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.Game;
+using static Tests.MainMenuUser;
+using static Tests.OfflineGameTests;
+
+namespace Tests
+{
+    public class SpecialLevelTests
+    {
+        static Keyboard Keyboard()
+        {
+            var keyboard = new Keyboard();
+            InputState.AddDevice(keyboard);
+            return keyboard;
+        }
+
+        // Runs frames until done holds as a long wait does, the game running at two frames a second (at most ten minutes of
+        // game time); fails naming what it waited for.
+        static void Slowly(Func<bool> done, string what, Action eachFrame = null)
+        {
+            PlayerLoop.FrameStep = 0.5f;
+            try
+            {
+                for (int i = 0; i < 1200 && !done(); i++)
+                {
+                    Frames(1);
+                    eachFrame?.Invoke();
+                }
+            }
+            finally { PlayerLoop.FrameStep = 0.02f; }
+            Assert.True(done(), "waited in vain for " + what);
+        }
+
+        // The crewman walks up to the thing and faces it from a pace or two away.
+        static void WalkUpTo(Transform thing, float paces = 2f)
+        {
+            var pawn = PLNetworkManager.Instance.MyLocalPawn;
+            pawn.transform.position = thing.position - pawn.HorizontalMouseLook.transform.forward * paces;
+            Frames(5);
+        }
+
+        // A new crew comes to the sector of a special level (and its captain goes down to the planet's surface). The way there
+        // is jumps across the galaxy (for the Lost Colony, a campaign of its own: four fragments, the Grand Warp Gate, the warp
+        // guardian), not played here: once the galaxy has the sector, the crew is sent on the warp the game begins for a jump
+        // (NetworkBeginWarp, as the warp guardian's defeat sends it to the Lost Colony) and the warp is skipped
+        // (PLShipInfo.SkipWarp); the teleporter screen aboard isn't built, so the captain is sent down by its teleport
+        // (NetworkTeleportToSubHub to the planet's sub-hub).
+        static void ComeToTheSectorOf(ESectorVisualIndication kind, int levelID)
+        {
+            BootReturning();
+            StartNewCrew("Endeavour");
+            var galaxy = PLGlobal.Instance.Galaxy;
+            Until(() => galaxy.GetSectorOfVisualIndication(kind) != null, "the sector " + kind);
+            var ship = PLEncounterManager.Instance.PlayerShip;
+            PLServer.Instance.photonView.RPC("NetworkBeginWarp", PhotonTargets.All, ship.ShipID, galaxy.GetSectorOfVisualIndication(kind).ID,
+                PLServer.Instance.GetEstimatedServerMs(), PLNetworkManager.Instance.LocalPlayer.GetPlayerID());
+            Until(() => SceneManager.GetActiveScene().buildIndex == levelID, "the level " + levelID);
+            Frames(30);
+            ship.photonView.RPC("SkipWarp", PhotonTargets.All);
+            Until(() => !ship.InWarp, "the end of the warp");
+        }
+
+        static void ComeToThePlanetOf(ESectorVisualIndication kind, int levelID)
+        {
+            ComeToTheSectorOf(kind, levelID);
+            PLNetworkManager.Instance.LocalPlayer.photonView.RPC("NetworkTeleportToSubHub", PhotonTargets.All, 9001, 0);
+            Until(() => PLNetworkManager.Instance.LocalPlayer.OnPlanet, "the captain on the planet");
+        }
+
+        // The captain clicks a button of an in-world screen: he walks up to the screen, points at the button and clicks.
+        // Pointing the pawn at a screen (its look onto the screen's collider giving the screen its mouse location) isn't in
+        // the stand-ins yet: the screen takes the mouse location that pointing at the button gives (the button's centre on
+        // the 512-pixel screen) as the mouse button comes up (PLUIScreen.DoInput).
+        static void ClickOnScreen(PLUIScreen screen, string button)
+        {
+            WalkUpTo(screen.transform, 1.5f);
+            Until(() => screen.MyRootPanel.gameObject.activeInHierarchy, "the screen lit");
+            var widget = screen.MyRootPanel.GetComponentsInChildren<UIWidget>(true).Single(w => w.name == button);
+            var rect = screen.GetUIRectOfWidget(widget);
+            var root = screen.MyRootPanel.cachedTransform.localPosition;
+            var pixel = new Vector2(rect.center.x + 256f - root.x, 256f - (rect.y - rect.height * 0.5f - root.y));
+            InputState.PressMouse(0);
+            Frames(1);
+            InputState.ReleaseMouse(0);
+            screen.DoInput(pixel / 512f, true, screen);
+            Frames(2);
+        }
+
+        // A node of the chair's puzzle screen the captain can click whose address shows twice (the match of the layer).
+        static Button MatchingNode() => PLLCChairUI.Instance.MyCanvas.GetComponentsInChildren<Button>()
+            .Select(b => (button: b, label: b.GetComponentInChildren<Text>()))
+            .Where(n => n.button.enabled && n.label != null && n.label.enabled && n.label.text.Length == 4)
+            .GroupBy(n => n.label.text).Where(g => g.Count() == 2).Select(g => g.First().button).FirstOrDefault();
+
+        [Fact]
+        public void AnEndingChosenInTheLostColonysChairShowsTheVictoryScreenThenTheCreditsAndLeaveReturnsToTheMainMenu()
+        {
+            ComeToThePlanetOf(ESectorVisualIndication.TOPSEC, 121);
+            var keyboard = Keyboard();
+            var chair = PLLCChair.Instance;
+            var me = PLNetworkManager.Instance.LocalPlayer;
+            var gun = me.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_REPAIRGUN);
+            Press(KeyCode.Alpha1 + gun.EquipID);
+
+            // The door to the chair stays shut while its workstations show errors; one of them is broken. The captain repairs
+            // it with the repair gun (holding fire at it), then holds the activate key at each until its error clears.
+            var door = chair.GetAllWorkstations().Where(ws => ws.PrePhase).ToArray();
+            Until(() => door.Any(ws => ws.HasError), "the errors on the door's workstations");
+            Assert.Contains(door, ws => (float)ws.Health < (float)ws.MaxHealth);
+            Assert.False(chair.AccessDoor.IsOpen());
+            foreach (var ws in door.Where(ws => ws.HasError))
+            {
+                WalkUpTo(ws.transform);
+                InputState.Press(KeyCode.Mouse0);
+                Slowly(() => (float)ws.Health >= (float)ws.MaxHealth, "the workstation repaired");
+                InputState.Release(KeyCode.Mouse0);
+                InputState.Press(keyboard[Key.E]);
+                Until(() => !ws.HasError, "the workstation's error cleared");
+                InputState.Release(keyboard[Key.E]);
+                Frames(2);
+            }
+            Until(() => chair.AccessDoor.IsOpen(), "the open door");
+
+            // Beside the chair, the activate key seats the captain: its puzzle screen shows and the colony's last phase begins.
+            WalkUpTo(chair.transform, 1f);
+            Assert.True(chair.Triggered);
+            Press(keyboard[Key.E]);
+            Assert.Equal(me.GetPlayerID(), chair.PlayerIDInChair);
+            Assert.True(chair.Triggered_LevelTwo);
+            Assert.True(PLLCChairUI.Instance.MyCanvas.enabled);
+
+            // Layer by layer the captain clicks the address showing twice (looking a moment at what it did before the next),
+            // while the colony's progress fills; at the top of it the endings are offered. He keeps the Infected for himself.
+            float lastClick = 0f;
+            Slowly(() => chair.Triggered_LevelThree, "the chair's last phase", () =>
+            {
+                var node = MatchingNode();
+                if (node != null && PLLCChairUI.Instance.CurrentLayer < 8 && Time.time - lastClick > 2f)
+                {
+                    node.OnPointerClick(null);
+                    lastClick = Time.time;
+                }
+            });
+            Assert.Equal(8, PLLCChairUI.Instance.CurrentLayer);
+            Frames(2);
+            Assert.True(PLLCChairUI.Instance.KeepItEndingButton.IsActive());
+            PLLCChairUI.Instance.KeepItEndingButton.OnPointerClick(null);
+
+            // The ending plays (its video: the placeholder clip is over at once), the victory screen shows with the credits
+            // over it, and the crew is left in the level after the game. Back on the credits shows the victory screen; its Leave returns to the main menu.
+            Until(() => Top is PLCreditsMenu, "the credits");
+            Until(() => SceneManager.GetActiveScene().buildIndex == PLGlobal.PostGameLevelID, "the level after the game");
+            Assert.Equal(new[] { typeof(PLCreditsMenu), typeof(PLGameVictoryScreen) }, Menu.ActiveMenus.Select(m => m.GetType()));
+            Assert.True(PLGameProgressManager.Instance.AnyEndingCompleted);
+            Click("Back");
+            Assert.IsType<PLGameVictoryScreen>(Top);
+            Assert.Contains("Victory!", Texts());
+            Click("Leave");
+            Until(Player.Program.MainMenuOpen, "the main menu");
+            Assert.Null(PhotonNetwork.room);
+        }
+
+        [Fact]
+        public void TheCaptainSignsUpForTheBurrowArenaAndTheFirstWaveComes()
+        {
+            ComeToThePlanetOf(ESectorVisualIndication.DESERT_HUB, 95);
+            var arena = UnityEngine.Object.FindObjectOfType<PLBurrowArena>();
+            var signup = UnityEngine.Object.FindObjectOfType<PLBurrowArenaSignupScreen>();
+            var pawn = PLNetworkManager.Instance.MyLocalPawn;
+            int credits = PLServer.Instance.CurrentCrewCredits;
+            // The captain takes a few seconds to come over to the arena (its ground's graph is loaded by then).
+            Frames(200);
+            Assert.True(signup.UIIsSetup());
+
+            // Enter Tournament asks to confirm the payment; CONFIRM pays 100 credits and the arena takes the crew in: the
+            // captain stands at its start, held still for the first seconds.
+            ClickOnScreen(signup, "Enter_Tournament");
+            Assert.Equal(1, signup.StepID);
+            Assert.False(arena.ArenaIsActive);
+            ClickOnScreen(signup, "Enter_Tournament_Actual");
+            Assert.True(arena.ArenaIsActive);
+            Assert.Equal(credits - 100, (int)PLServer.Instance.CurrentCrewCredits);
+            Assert.True(pawn.SpawnedInArena);
+            Until(() => Vector3.Distance(pawn.transform.position, arena.PlayerSpawnLoc.position) < 5f, "the captain at the arena's start");
+            Assert.Contains(PLNetworkManager.Instance.LocalPlayer, arena.ParticipantsSortedByScore);
+
+            // The first wave: out of a spawn point come the arena's bandits, crewmen of the other team with their pawns.
+            Slowly(() => arena.WaveID == 0 && arena.SpawnedPawns.Count > 0, "the first wave");
+            var bandit = Assert.Single(arena.SpawnedPlayers);
+            Assert.Equal("Arena Bandit", bandit.GetPlayerName(false));
+            Assert.Equal(1, (int)bandit.TeamID);
+            Assert.Same(bandit.GetPawn(), Assert.Single(arena.SpawnedPawns));
+            Assert.Contains(arena.SpawnLocs, spawn => Vector3.Distance(spawn.position, bandit.GetPawn().transform.position) < 5f);
+        }
+
+        [Fact]
+        public void TheCaptainEntersARaceOnTheGaragesStartScreenAndTheRacersLineUpAndStart()
+        {
+            ComeToTheSectorOf(ESectorVisualIndication.RACING_SECTOR, 104);
+            var race = UnityEngine.Object.FindObjectOfType<PLRace>();
+            var ship = PLEncounterManager.Instance.PlayerShip;
+            Assert.Same(race, ship.CurrentRace);
+            Assert.False(race.ReadyToStart);
+            // The captain goes over to the garage (teleported to its sub-hub, as the ship's teleporter sends him; the
+            // teleporter screen aboard isn't built) and clicks Enter Race on its start screen.
+            PLNetworkManager.Instance.LocalPlayer.photonView.RPC("NetworkTeleportToSubHub", PhotonTargets.All, 9100, 0);
+            var screen = UnityEngine.Object.FindObjectOfType<PLRaceStartScreen>();
+            Until(() => screen.UIIsSetup(), "the start screen");
+            ClickOnScreen(screen, "Enter_Race");
+            Assert.True(race.ReadyToStart);
+            Assert.Equal(1, PLServer.Instance.RacesStartedBitfield);
+
+            // Six racers line up behind the start, the crew's ship last; after thirty seconds the race is on.
+            Frames(10);
+            var racers = PLEncounterManager.Instance.AllShips.Values.Where(s => s != ship).Distinct().ToArray();
+            Assert.Equal(new[] { "Yellow Bolt", "Upshot", "Clean Getaway", "Misdirection", "Driftmaster", "Slipstream" }, racers.Select(r => r.ShipNameValue));
+            Assert.All(racers, r => Assert.Same(race, r.CurrentRace));
+            Assert.All(racers, r => Assert.True(Vector3.Distance(r.Exterior.transform.position, race.GetLocation(0)) < Vector3.Distance(ship.Exterior.transform.position, race.GetLocation(0))));
+            Assert.False(race.InProgress);
+            Slowly(() => race.InProgress, "the start of the race");
+            Assert.Equal(0, ship.CompletedLaps);
+            Assert.False(race.RaceEnded);
+        }
+
+        [Fact]
+        public void AnAbyssCrewStartsInTheAbyss()
+        {
+            BootReturning();
+            var menu = OpenNewCrewMenu();
+            menu.ChooseShip(14);   // the abyss submersible: the abyss campaign
+            menu.ShipNameField.text = "Deep";
+            menu.ClickEngage();
+            ChooseClass(0);
+            CaptainReady();
+
+            Assert.Equal(136, SceneManager.GetActiveScene().buildIndex);
+            Assert.Equal(ESectorVisualIndication.ABYSS, CurrentSector.VisualIndication);
+            Assert.IsType<PLAbyssEncounter>(PLEncounterManager.Instance.GetCPEI());
+            Assert.NotNull(PLAbyssLevelManager.Instance);
+            var ship = Assert.IsType<PLAbyssShipInfo>(PLEncounterManager.Instance.PlayerShip);
+            Assert.Same(ship, PLNetworkManager.Instance.MyLocalPawn.CurrentShip);
+            // Some seconds in, the level's spawners bring out its four bosses, waiting to be woken.
+            var manager = PLAbyssLevelManager.Instance;
+            Until(() => manager.BossSpawner.GetMySpawnedShip() != null, "the abyss's bosses");
+            Assert.IsType<PLAbyssLavaBoss>(manager.LavaBossSpawner.GetMySpawnedShip());
+            Assert.IsType<PLAbyssArmoredWarden>(manager.WardenBossSpawner.GetMySpawnedShip());
+            Assert.IsType<PLMatrixDroneCommanderInfo>(manager.MatrixBossSpawner.GetMySpawnedShip());
+            Assert.IsType<PLAbyssBoss>(manager.BossSpawner.GetMySpawnedShip());
+            Assert.False(ship.DefeatedBoss);
+        }
+    }
+}
