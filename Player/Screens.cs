@@ -1,7 +1,7 @@
-// The screens of a crew's ship as its bridge holds them, in the ship's interior (its dynamic part, where the game looks for
-// them, PLServer.SetAuxReactorConfigOn): a ring of drawn screens around the crew's spawn, each a square panel facing the
-// spawn that a crewman's look hits (its mesh collider), on the ship's screen hub; under the startup screen the startup
-// switchboard's three levers and the reactor safety lever, each with the box collider a look hits.
+// The screens of a crew's ship as its bridge holds them, in the ship's interior (which the ship moves to a place of its
+// own, where its crew spawns): a ring of drawn screens around the crew's spawn, each a square panel facing the spawn that
+// a crewman's look hits (its mesh collider), on the ship's screen hub; under the startup screen the startup switchboard's
+// three levers and the reactor safety lever, each with the box collider a look hits.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -37,7 +37,7 @@ namespace Player
         // The screen of type on the ship's screen hub, at its place in the ring.
         static PLUIScreen Screen(PLShipInfo ship, Type type)
         {
-            var go = Child(ship.InteriorDynamic, type.Name, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider), type);
+            var go = Child(ship.InteriorStatic, type.Name, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider), type);
             go.GetComponent<MeshFilter>().sharedMesh = go.GetComponent<MeshCollider>().sharedMesh = ScreenMesh;
             Drawn(go);
             int place = Array.IndexOf(ScreenRing, type);
@@ -119,7 +119,7 @@ namespace Player
         // A lever: its handle's box collider and its pull animation.
         static GameObject Lever(PLShipInfo ship, string name, float bearing, Type type)
         {
-            var go = Child(ship.InteriorDynamic, name, typeof(BoxCollider), typeof(Animation), type);
+            var go = Child(ship.InteriorStatic, name, typeof(BoxCollider), typeof(Animation), type);
             go.GetComponent<BoxCollider>().size = new Vector3(0.2f, 0.3f, 0.1f);
             Place(go.transform, bearing, -LeverDrop);
             var animation = go.GetComponent<Animation>();

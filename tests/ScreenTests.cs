@@ -17,9 +17,9 @@ namespace Tests
     public class ScreenTests
     {
         static PLShipInfo Ship => (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
-        // A screen or lever in the ship's interior.
-        internal static T Screen<T>() where T : Component => Ship.InteriorDynamic.GetComponentInChildren<T>();
-        static PLStartupSwitch Lever(int id) => Ship.InteriorDynamic.GetComponentsInChildren<PLStartupSwitch>().Single(s => s.SwitchID == id);
+        // A screen of the ship's screen hub; a lever of its switchboard.
+        internal static T Screen<T>() where T : PLUIScreen => Ship.MyScreenBase.AllScreens.OfType<T>().First();
+        static PLStartupSwitch Lever(int id) => UnityEngine.Object.FindObjectsOfType<PLStartupSwitch>().Single(s => s.OptionalShipInfo == Ship && s.SwitchID == id);
 
         // A new crew aboard the Endeavour at the colonial hub, the player its captain.
         static void NewCrew()
@@ -366,7 +366,7 @@ namespace Tests
             Until(() => Ship.ShieldIsActive, "the shields up");
 
             // The reactor safety lever beside them switches the reactor's safety off and on.
-            var safety = Screen<PLReactorSafetyPanel>();
+            var safety = UnityEngine.Object.FindObjectsOfType<PLReactorSafetyPanel>().Single(p => p.MyShipInfo == Ship);
             Pull(safety);
             Assert.False(Ship.ReactorCoolingEnabled);
             Frames(60);
