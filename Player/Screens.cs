@@ -12,7 +12,8 @@ namespace Player
     {
         // The screens around the spawn, ScreenRange metres away at eye height, each ScreenSize metres square: the startup
         // screen ahead (the bow, the way a crewman faces on his spawn), then one every ScreenBearing degrees, in turn to
-        // the right and to the left of it.
+        // the right and to the left of it. A screen sparks as the hull takes a heavy hit and burns whoever stands within 2 m
+        // of the spot 1.2 m before it (PLUIScreen.Spark): the ring leaves the spawn clear of those spots.
         static readonly Type[] ScreenRing =
         {
             typeof(PLStartupScreen), typeof(PLWarpDriveScreen), typeof(PLCommsScreen), typeof(PLEngineerReactorScreen), typeof(PLCaptainScreen),
@@ -20,7 +21,7 @@ namespace Player
             typeof(PLScientistSensorScreen), typeof(PLLogScreen), typeof(PLEngineerAuxReactorScreen), typeof(PLSmallStarMapScreen),
             typeof(PLMissileLauncherScreen), typeof(PLWeaponsNukeScreen),
         };
-        const float ScreenBearing = 20f, ScreenRange = 2f, ScreenSize = 0.6f;
+        const float ScreenBearing = 20f, ScreenRange = 3.5f, ScreenSize = 1f;
         // The levers stand below the startup screen, LeverDrop metres under eye height, LeverBearing degrees apart.
         const float LeverDrop = 0.6f, LeverBearing = 6f;
 
