@@ -302,14 +302,13 @@ namespace Tests
             PressTab();
             Assert.Equal(ESlotType.E_COMP_PROGRAM, virus.VisualSlotType);
 
-            // The crew warps (the ship's nose on the sector, the jump button charging and engaging the drive; after eight
+            // The crew warps (the ship's nose on the sector, the charged drive engaged by the jump button; after eight
             // seconds of the server's clock the button ends the warp) to a neighbouring contested sector where a drone
             // patrols; the game spawns the drone there and the ship's sensors detect it.
             var goal = OfflineGameTests.CurrentSector.Neighbors.First(n => n.IsThisSectorWithinPlayerWarpRange() && n.MySPI.Faction == 2
                 && PLServer.Instance.AllPSIs.Any(p => p.MyCurrentSector == n && p.Type == EShipType.E_WDDRONE1));
             TravelTests.PointShipAt(goal);
-            TravelTests.ClickJump();
-            Until(() => Ship.WarpChargeStage == EWarpChargeStage.E_WCS_READY, "the charged warp drive");
+            Ship.WarpChargeStage = EWarpChargeStage.E_WCS_READY;   // charged as the jump button charges it (25 s; TravelTests)
             int jumps = PLNetworkManager.Instance.NumJumps;
             TravelTests.ClickJump();
             Until(() => PLNetworkManager.Instance.NumJumps == jumps + 1, "the target sector's level");

@@ -121,6 +121,7 @@ namespace Tests
             Assert.Equal(50, PLServer.Instance.CurrentCrewCredits);
             Assert.Equal(Stats.HullMax - 50f, Stats.HullCurrent);
             ScreenTests.Click(ScreenTests.Screen<PLCommsScreen>(), "CloseTransmission");
+            Until(() => ((PLShipInfo)Ship).CurrentHailTargetSelection == null && !EconomyTests.CommsChoices().Any(), "the transmission closed");
             ScreenTests.Hail(Object.FindObjectOfType<PLHailTarget_CustomRepairDepot>());
             Until(() => EconomyTests.CommsChoiceTexts().Contains("Repair 25 HULL for 50 Cr"), "the deal the credits pay for");
         }

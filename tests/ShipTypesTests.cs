@@ -54,8 +54,7 @@ namespace Tests
             BootReturning();
             UnityEngine.StandIn.Settings.SeedRandom(3);
             StartNewCrew("Endeavour");
-            Ship.StartupStepIndex = 5;
-            Frames(10);
+            ScreenTests.PowerUp();
             var first = CurrentSector.Neighbors.First(n => n.IsThisSectorWithinPlayerWarpRange() && ShipTypesIn(n).Contains(EShipType.E_WDDRONE2));
             var met = WarpTo(first);
             Assert.IsType<PLWDDroneInfo02>(met.Single(s => s.ShipTypeID == EShipType.E_WDDRONE2));
