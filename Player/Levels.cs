@@ -1,0 +1,205 @@
+// The levels of the galaxy's sectors and of the crews' starts: PLEncounterManager.CreatePersistantEncounterInstanceOfID
+// gives each sector kind its encounter, whose LevelID (or its encounter's, from encounters.xml) is the scene it loads,
+// and PLNetworkManager.MasterClientPickStartingSpotFromShipType starts each starting ship in one of those sectors. By
+// kind: a level in space (its game a PLGameShip), a planet (its game a PLGamePlanet, whose surface is a teleporter
+// location, sub-hub 9001, the crew beams down to) and a station (a shop, warp gate or factory the crew hails from the
+// comms, in space or on a planet). Each holds what its encounter's code finds or reads: objects by name, by tag or by
+// type, and the prefabs its encounter instantiates. The levels other parts build stand apart: 2 (Travel), 3, 120, 127
+// (InGame); 95, 104, 106, 107, 121, 126, 133, 134 and 136 are special levels of their own.
+using System;
+using UnityEngine;
+using UnityEngine.Playables;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static partial class Scenes
+    {
+        // Levels in space with nothing of their encounter's own: nebulae (32; green, 68), black holes (33), the Gentlemen's
+        // start (9), infected and molten asteroid caves (39, 41), the alien tentacle creature's cave (94), the comet (130)
+        // and the sectors of PLSpaceLevelEncounter (91, 92, 112, 131).
+        static readonly int[] OpenSpaceLevels = { 9, 32, 33, 39, 41, 68, 91, 92, 94, 112, 130, 131 };
+        // Planets with nothing of their encounter's own (PLPlanetLevelEncounter's and the plain planet encounters' levels),
+        // the W.D. start (10), where the Destroyer and the Cruiser start, and the Polytech hub (132), the Polytech ship's.
+        static readonly int[] PlanetLevels = { 10, 11, 12, 13, 15, 16, 18, 19, 20, 21, 23, 24, 25, 26, 28, 29, 30, 31, 34, 40, 42, 43, 44, 45, 46,
+            47, 48, 49, 50, 51, 52, 53, 54, 55, 56, 57, 58, 60, 62, 63, 64, 65, 69, 70, 71, 72, 73, 74, 76, 77, 78, 80, 81, 83, 84, 85, 86, 87,
+            88, 89, 90, 93, 96, 97, 98, 102, 103, 108, 111, 113, 115, 117, 118, 119, 128, 129, 132, 135 };
+        // Points a level is strewn with, found by their tag: the mines a mine field lays (PLPersistantEncounterInstance.
+        // LateSetupMinesAndScraps) and the scrap a space cave holds (PLSpaceCaveEncounter.InitGame).
+        const int MinePoints = 6, ScrapPoints = 3;
+        // The bars of the wasted wing info box's readout.
+        const int WastedWingReadoutBars = 8;
+
+        // The scene view id the next object of the level being built gets.
+        static int s_LevelViewID;
+
+        static void RegisterLevels()
+        {
+            foreach (var id in OpenSpaceLevels) Level(id, "Space", null);
+            foreach (var id in PlanetLevels) Level(id, "Planet", null);
+            // Shops in space, each with the hail target that browses its wares.
+            Level(4, "Space", () => Shop<PLShop_Exotic1, PLHailTarget_ExoticShop>());
+            Level(5, "Space", () => Shop<PLShop_Exotic2, PLHailTarget_ExoticShop>());
+            Level(6, "Space", () => Shop<PLShop_Exotic3, PLHailTarget_ExoticShop>());
+            Level(7, "Space", () => Shop<PLShop_General, PLHailTarget_CustomGeneralShop>());
+            Level(114, "Space", () => Shop<PLShop_Scrapyard, PLHailTarget_CustomGeneralShop>());
+            Level(122, "Space", () => Shop<PLShop_Sylvassi, PLHailTarget_ExoticShop>());
+            Level(123, "Space", () => Shop<PLShop_Processors, PLHailTarget_ExoticShop>());
+            Level(124, "Space", () => Shop<PLShop_Virus, PLHailTarget_ExoticShop>());
+            Level(125, "Space", () => Shop<PLShop_Programs, PLHailTarget_ExoticShop>());
+            // The warp network station: its gate, aligned to the sector the crew pays for on the comms.
+            Level(17, "Space", WarpStation);
+            // Sectors strewn with points: mines (35), scrap in space caves (36, 37; 38 the elder ore cave and the whiteout).
+            Level(35, "Space", () => Points("Mines", MinePoints));
+            foreach (var id in new[] { 36, 37, 38 }) Level(id, "Space", () => Points("Scraps", ScrapPoints));
+            // Infected space: the fog that follows the ship (PLInfectedEncounter).
+            Level(22, "Space", () => Obj("InfectedSpecialFog"));
+            // Too close to a star: the star, whose random child item the encounter generates from the sector's seed.
+            Level(59, "Space", () => Obj("Space", typeof(PLRandomChildItem)));
+            // The strange object with radiation, which the sector's light shines from.
+            Level(61, "Space", () => Obj("RadSource"));
+            // The CU contraband station: its encounter sends an investigator drone aboard the crew's ship.
+            Level(75, "Space", null);
+            // The swarm keeper's fog.
+            Level(79, "Space", () => Obj("SpecialFog_Keeper"));
+            // The asteroid to stop (PLStopAsteroidEncounter): the planet it falls on and its moon, the asteroid, the timer
+            // view and its UI text, the burning light, the fire around the player's ship with its light, the win and loss cutscenes.
+            Level(110, "Space", StopAsteroid);
+            // The Cornelia station hub (27) and the AOG hub (67, where the Stargazer and the Carrier start): their fog.
+            foreach (var id in new[] { 27, 67 }) Level(id, "Planet", () => Obj("SpecialFog"));
+            // The snow train, the far camera's anchor at its start.
+            Level(82, "Planet", () => { Obj("TrainStart"); Obj("TrainRoot"); });
+            // The Fluffy Biscuit factories (99, where the Fluffy delivery ship starts; 100, 101).
+            foreach (var id in new[] { 99, 100, 101 }) Level(id, "Planet", FluffyFactory);
+            // The infected flagship: fog, the fighters' spawn points and target, the end cutscene and the self-destruct
+            // countdown that ends in it (PLForsakenFlagshipCountdown.Instance, asked when the crew engages the warp drive).
+            Level(105, "Planet", () =>
+            {
+                Obj("InfectedSpecialFog");
+                Obj("InfectedFighterSpawner");
+                Obj("InfectedFighterSpawner2");
+                Obj("InfectedFighterTarget");
+                var countdown = Obj("ForsakenFlagshipCountdown", typeof(Canvas), typeof(PhotonView), typeof(PLForsakenFlagshipCountdown)).GetComponent<PLForsakenFlagshipCountdown>();
+                countdown.GetComponent<PhotonView>().viewID = ++s_LevelViewID;
+                countdown.EndCinematic = Cinematic("EndCinematic");
+            });
+            // The wasted wing: the source (the crystal boss), its info box (the bars of its readout), the win and loss
+            // cutscenes.
+            Level(109, "Planet", () =>
+            {
+                var infoBox = Obj("WastedWingInfoBox", typeof(Canvas), typeof(PhotonView), typeof(PLWastedWingInfoBox)).GetComponent<PLWastedWingInfoBox>();
+                infoBox.GetComponent<PhotonView>().viewID = ++s_LevelViewID;
+                infoBox.BarImages = Placeholders.Many<Image>(WastedWingReadoutBars, "BarImage", infoBox);
+                infoBox.Boss = Obj("TheSource", typeof(PLCrystalBoss)).GetComponent<PLCrystalBoss>();
+                Cinematic("Source_PlayerWin_Cinematic");
+                Cinematic("Source_PlayerLoss_Cinematic");
+            });
+            // The prison break: the security drones' spawn points, the alarm's ambience, the end cutscene.
+            Level(116, "Planet", () =>
+            {
+                for (int i = 1; i <= 3; i++) Obj("DroneSpawn" + i);
+                Obj("AlarmAmbientSFX_PrisonBreak", typeof(PLAmbientSFXControl));
+                Cinematic("EndCinematic");
+            });
+            NetworkPrefab("NetworkPrefabs/Investigator", typeof(PLCUInvestigatorDrone));
+        }
+
+        // The prefabs of PLGlobal that levels' encounters instantiate: a mine field's proximity mine (its idle light is its
+        // third material) and the small infected mines, each the component its encounter looks up.
+        static void BuildLevels(PLGlobal global)
+        {
+            Add(global.ProximityMinePrefab, typeof(PLProximityMine), typeof(SphereCollider));
+            var mine = Drawn(global.ProximityMinePrefab).GetComponent<MeshRenderer>();
+            mine.sharedMaterials = Placeholders.Many<Material>(3, "ProximityMineMaterial");
+            Add(Drawn(global.InfectedMineSmallPrefab), typeof(PLInfectedMine));
+        }
+
+        // A level of a kind (Space or Planet), holding what holds adds.
+        static void Level(int id, string kind, Action holds) => SceneRegistry.Register(id, kind + id, () =>
+        {
+            s_LevelViewID = 0;
+            if (kind == "Planet")
+            {
+                var game = Obj("Game", typeof(PLGamePlanet), typeof(PLTeleportationLocationInstance));
+                Teleporter(game.GetComponent<PLTeleportationLocationInstance>());
+            }
+            else Obj("Game", typeof(PLGameShip));
+            holds?.Invoke();
+            ActivateBuilt();
+        });
+
+        // A station that sells: the shop seen by the sensors under its name, and the hail target the crew browses it from.
+        static GameObject Shop<TShop, THail>() where TShop : PLShop where THail : PLHailTarget
+        {
+            var station = Obj(typeof(TShop).Name, typeof(PhotonView), typeof(PLSensorObject), typeof(TShop), typeof(THail));
+            station.GetComponent<PhotonView>().viewID = ++s_LevelViewID;
+            var shop = station.GetComponent<TShop>();
+            shop.MySensorObject = station.GetComponent<PLSensorObject>();
+            var hail = station.GetComponent<THail>();
+            hail.SensorObject = shop.MySensorObject;
+            switch ((PLHailTarget)hail)
+            {
+                case PLHailTarget_ExoticShop exotic: exotic.MyShop = shop; break;
+                case PLHailTarget_CustomGeneralShop general: general.MyShop = shop; break;
+                case PLHailTarget_FBFactory factory: factory.MyShop = shop; break;
+            }
+            return station;
+        }
+
+        static void WarpStation()
+        {
+            var gate = Obj("WarpStation", typeof(PhotonView), typeof(PLSensorObject), typeof(PLWarpStation), typeof(PLHailTarget_WarpStation));
+            gate.GetComponent<PhotonView>().viewID = ++s_LevelViewID;
+            var hail = gate.GetComponent<PLHailTarget_WarpStation>();
+            hail.MyStation = gate.GetComponent<PLWarpStation>();
+            hail.SensorObject = gate.GetComponent<PLSensorObject>();
+        }
+
+        // A Fluffy Biscuit factory: seen by the sensors, it sells recipe modules, repairs hulls and refills biscuit bombs
+        // (PLHailTarget_FBFactory: its shop, its repair depot, the factory's own RPC).
+        static void FluffyFactory()
+        {
+            var go = Shop<PLShop_FBFactory, PLHailTarget_FBFactory>();
+            Add(go, typeof(PLFluffyFactory), typeof(PLRepairDepot));
+            var factory = go.GetComponent<PLFluffyFactory>();
+            factory.MySensorObject = go.GetComponent<PLSensorObject>();
+            factory.MyRepairDepot = go.GetComponent<PLRepairDepot>();
+            factory.MyRepairDepot.MySensorObject = factory.MySensorObject;
+            go.GetComponent<PLHailTarget_FBFactory>().MyFactory = factory;
+        }
+
+        // n points of the level tagged tag, spread around its middle.
+        static void Points(string tag, int n)
+        {
+            for (int i = 0; i < n; i++)
+            {
+                var point = Obj(tag + i);
+                point.tag = tag;
+                point.transform.position = Quaternion.Euler(0f, i * 360f / n, 0f) * new Vector3(0f, 0f, 600f + 100f * i);
+            }
+        }
+
+        // A cutscene the encounter triggers (PLCinematicVolume: its director and its volume) by its scene view.
+        static PLCinematicVolume Cinematic(string name)
+        {
+            var cinematic = Obj(name, typeof(PhotonView), typeof(PlayableDirector), typeof(PLAABB), typeof(PLCinematicVolume));
+            cinematic.GetComponent<PhotonView>().viewID = ++s_LevelViewID;
+            return cinematic.GetComponent<PLCinematicVolume>();
+        }
+
+        static void StopAsteroid()
+        {
+            Drawn(Obj("AsteroidSetup_Planet"));
+            Drawn(Obj("AsteroidSetup_Moon"));
+            Drawn(Obj("AsteroidSetup_Asteroid"));
+            Drawn(Obj("Mission_Asteroid_01"));
+            Obj("PLTimingView", typeof(PhotonView), typeof(PLTimingView)).GetComponent<PhotonView>().viewID = ++s_LevelViewID;
+            Obj("AsteroidSetup_UI_Timer", typeof(Canvas), typeof(Text));
+            Obj("AsteroidSetup_BurningLight", typeof(Light));
+            Obj("PlayerShip_ParticleSystem_Burning", typeof(ParticleSystem), typeof(Light));
+            Cinematic("WinCutscene");
+            Cinematic("LossCutscene");
+        }
+    }
+}
