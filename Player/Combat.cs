@@ -5,6 +5,7 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 
 namespace Player
 {
@@ -17,10 +18,12 @@ namespace Player
         {
             // A destroyed ship's explosion, and the hull hits it throws around.
             global.ShipExplosions = Enumerable.Range(0, ShipExplosions).Select(i => Prefab("ShipExplosion" + i)).ToArray();
+            ShotEffects(global);
             ResourceRegistry.Register("HullHit", Prefab("HullHit"));
             ResourceRegistry.Register("AbyssHullHit", Prefab("AbyssHullHit"));
             // The scrap a destroyed ship leaves in space, for a ship to fly by and collect.
             Add(global.ScrapPrefab, typeof(Rigidbody), typeof(PLSpaceScrap));
+            global.ScrapPrefab.GetComponent<Rigidbody>().useGravity = false;
             // The probe a powered ship's sensor dish fires now and then, unmanned.
             ResourceRegistry.Register("Probe", Prefab("Probe", typeof(PLProbeInstance)));
             // The security drone (E_WDDRONE1) the academy's weapons test and the sectors' drone patrols spawn.
@@ -37,11 +40,19 @@ namespace Player
                 atrium.GetComponent<PLAtrium>().MyShipInfo = ship.GetComponent<PLShipInfo>();
                 SystemTerminals(ship.GetComponent<PLShipInfo>());
             }
+            // The marker the outside view shows on a detected ship (PLUIOutsideWorldUI.GetShipUIElementForShip finds its parts
+            // by name): its name, frame, hull and shield bars, lock, warp and distress icons, the lock-on icons of its systems.
+            var outside = Built<PLUIOutsideWorldUI>();
+            foreach (var part in new[] { "Corners", "HullValue", "ShldValue", "Shld", "Hull" }) Child(outside.ShipUIElement_Prefab, part, typeof(Image));
+            foreach (var part in new[] { "ShipName", "WarpCharge" }) Child(outside.ShipUIElement_Prefab, part, typeof(Text));
+            foreach (var part in new[] { "LockIcon", "Distress1", "Distress2", "Distress3", "WarpIcon" }) Child(outside.ShipUIElement_Prefab, part, typeof(RawImage));
+            for (int i = 0; i < 4; i++) Child(Child(outside.ShipUIElement_Prefab, "SystemLockOnIcon" + i, typeof(Image)), "Text", typeof(Text));
             // A turret shows its gunner the turret HUD.
             foreach (var turret in Turrets)
             {
                 var instance = ((GameObject)Resources.Load("NetworkPrefabs/Component_Prefabs/" + turret)).GetComponent<PLTurretInstance>();
                 instance.TurretHUD = Child(instance.gameObject, "TurretHUD", typeof(PLTurretHUD)).GetComponent<PLTurretHUD>();
+                Barrel(instance);
             }
         }
 
@@ -52,17 +63,19 @@ namespace Player
         {
             academy.DroneSpawnTransforms = Placeholders.Many<Transform>(3, "DroneSpawn", academy);
             academy.ScienceDroneSpawnTransforms = Placeholders.Many<Transform>(3, "ScienceDroneSpawn", academy);
+            DroneSpawnsAhead(academy);
             var ship = academy.Ship;
             Switchboard(ship.gameObject);
             MainTurretStation(ship);
             ((PLUIScreen)Drawn(Child(ship.gameObject, "PLStartupScreen", typeof(PLStartupScreen))).GetComponent<PLStartupScreen>()).MyScreenHubBase = ship.MyScreenBase;
         }
 
-        // A drone: a ship without crew or interior, a flying body of its own.
+        // A drone: a ship without crew or interior, a flying body of its own that flies itself.
         static PLShipInfoBase Drone(GameObject go)
         {
             var ship = go.GetComponent<PLShipInfoBase>();
             ship.ShipRoot = go;
+            ship.AIControlled = true;   // nobody aboard: its flight AI flies it
             return Flying(ship);
         }
 

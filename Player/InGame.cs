@@ -64,9 +64,11 @@ namespace Player
             // The dice game a crew plays aboard (PLShipInfo.CreateDiceGame).
             var dice = NetworkPrefab("NetworkPrefabs/LiarsDiceGame", typeof(PLLiarsDiceGame)).GetComponent<PLLiarsDiceGame>();
             Add(dice.Canvas.gameObject, typeof(PLGraphicRaycaster));
+            InPersonAboard(dice);
             // The crew's pawns by race (PLPlayer.GetPawnPrefabName), which the appearance menu previews too.
             foreach (var race in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" })
                 Customizable(Pawn(NetworkPrefab("NetworkPrefabs/" + race)));
+            RegisterShips();
         }
 
         // Scene 0's managers and UI parts that only a running game uses.
@@ -76,6 +78,7 @@ namespace Player
             var tab = Built<PLTabMenu>();
             var classMenu = Built<PLUIClassSelectionMenu>();
             BuildCombat(global);
+            BuildShips(global);
             // The classes' names (as the game names them) and descriptions, and the class menu's player name labels.
             global.ClassNames = Enumerable.Range(0, Classes).Select(PLPlayer.GetClassNameFromID).ToArray();
             global.ClassDesc = Placeholders.Many<string>(Classes, "ClassDesc");
@@ -115,6 +118,7 @@ namespace Player
             Child(load.LoadGamePrefab, "DeleteSave", typeof(RectTransform), typeof(Image), typeof(Button));
             tab.ItemShopMenu = Child(tab.gameObject, "ItemShopMenu", typeof(PLItemShopMenu)).GetComponent<PLItemShopMenu>();
             tab.DialogueMenu = Child(tab.gameObject, "DialogueMenu", typeof(PLDialogueMenu)).GetComponent<PLDialogueMenu>();
+            DialogueChoices(tab.DialogueMenu);
             tab.BotInvBtns = Placeholders.Many<Button>(4, "BotInvBtn", tab);
             tab.BotInvLabels = Placeholders.Many<Text>(4, "BotInvLabel", tab);
             BuildShip(tab);
@@ -127,6 +131,7 @@ namespace Player
             Obj("Game", typeof(PLGamePlanet));
             BuildShipHub();
             BuildTradingStation();
+            HubResident();
             ActivateBuilt();
         }
 
@@ -197,14 +202,19 @@ namespace Player
         }
 
         // A ship (a crew's or a drone) as a flying body: the exterior (rigidbody and controls) with the shield bubble drawn
-        // around it, its flight AI that flies it when nobody pilots it, and its five systems (engineering, weapons,
+        // around it, its sensor object, its flight AI that flies it when nobody pilots it, and its five systems (engineering, weapons,
         // computer, life support, piloting) as parts of it.
         static PLShipInfoBase Flying(PLShipInfoBase ship)
         {
             Add(ship.Exterior, typeof(Rigidbody), typeof(PLShipControl));
             ship.MyShipControl = ship.Exterior.GetComponent<PLShipControl>();
             ship.MyShipControl.ShipInfo = ship;
+            // What other ships' sensors detect, scan and target of it.
+            Add(ship.gameObject, typeof(PLSensorObjectShip));
+            ship.MySensorObjectShip = ship.GetComponent<PLSensorObjectShip>();
+            ship.MySensorObjectShip.MyShipInfo = ship;
             Drawn(ship.Shield);
+            Body(ship);
             Add(ship.gameObject, typeof(PLFlightAI));
             ship.MyFlightAI = ship.GetComponent<PLFlightAI>();
             ship.MyFlightAI.MyShipInfo = ship;
