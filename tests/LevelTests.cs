@@ -16,6 +16,8 @@ namespace Tests
     public class LevelTests
     {
         static PLShipInfo Ship => PLEncounterManager.Instance.PlayerShip;
+        // The random seed of a galaxy with a short course from the W.D. start through the kinds of sector below.
+        const int CourseSeed = 1;
 
         // A veteran's progress.data, as the game's PLGameProgressManager wrote it after an earlier play: an ending reached,
         // 23 levels earned aligned with the Colonial Union and 21 with the W.D. Corp. It unlocks the Outrider (CU), the
@@ -61,28 +63,45 @@ namespace Tests
             Assert.Same(Ship, PLNetworkManager.Instance.MyLocalPawn.CurrentShip);
         }
 
-        // Sectors by kind: a nebula, a mine field, a planet's level and an infected sector (any sector the infection holds).
-        static bool Nebula(PLSectorInfo s) => s.VisualIndication == ESectorVisualIndication.NEBULA && s.MySPI.Faction != 4;
-        static bool MineField(PLSectorInfo s) => s.VisualIndication == ESectorVisualIndication.MINE_FIELD && s.MySPI.Faction != 4;
-        static bool Planet(PLSectorInfo s) => s.VisualIndication.ToString().Contains("PLANET") && s.MySPI.Faction != 4;
-        static bool Infected(PLSectorInfo s) => s.MySPI.Faction == 4;
-
-        // A course through sectors of the kinds in turn, each a neighbour in the ship's warp range of the one before (as the
-        // starmap shows them once it has found every sector's neighbours; PLSectorInfo.IsThisSectorWithinPlayerWarpRange
-        // measures from the current sector only).
-        static List<PLSectorInfo> Course(PLSectorInfo from, params Func<PLSectorInfo, bool>[] kinds)
+        // Sectors by kind: a nebula, a mine field, a planet's level (the W.D. start's too) and an infected sector (any sector
+        // the infection holds).
+        static readonly Func<PLSectorInfo, bool>[] Kinds =
         {
-            if (kinds.Length == 0) return new List<PLSectorInfo>();
+            s => s.VisualIndication == ESectorVisualIndication.NEBULA && s.MySPI.Faction != 4,
+            s => s.VisualIndication == ESectorVisualIndication.MINE_FIELD && s.MySPI.Faction != 4,
+            s => (s.VisualIndication.ToString().Contains("PLANET") || s.VisualIndication == ESectorVisualIndication.WD_START) && s.MySPI.Faction != 4,
+            s => s.MySPI.Faction == 4,
+        };
+
+        // The shortest course from the current sector through a sector of each kind, each sector a neighbour in the ship's
+        // warp range of the one before (as the starmap shows them once it has found every sector's neighbours;
+        // PLSectorInfo.IsThisSectorWithinPlayerWarpRange measures from the current sector only).
+        static List<PLSectorInfo> Course()
+        {
             float range = Ship.MyStats.WarpRange;
-            foreach (var next in from.Neighbors.Where(kinds[0]))
+            int all = (1 << Kinds.Length) - 1;
+            var from = new Dictionary<(PLSectorInfo, int), (PLSectorInfo, int)> { { (CurrentSector, 0), (null, 0) } };
+            var queue = new Queue<(PLSectorInfo sector, int kinds)>();
+            queue.Enqueue((CurrentSector, 0));
+            while (queue.Count > 0)
             {
-                var d = next.Position - from.Position;
-                d.z = 0f;
-                if (next == from || d.sqrMagnitude >= range * range) continue;
-                var rest = Course(next, kinds.Skip(1).ToArray());
-                if (rest == null) continue;
-                rest.Insert(0, next);
-                return rest;
+                var at = queue.Dequeue();
+                if (at.kinds == all)
+                {
+                    var course = new List<PLSectorInfo>();
+                    for (var leg = at; leg.Item1 != CurrentSector || leg.Item2 != 0; leg = from[leg]) course.Insert(0, leg.Item1);
+                    return course;
+                }
+                foreach (var next in at.sector.Neighbors)
+                {
+                    var d = next.Position - at.sector.Position;
+                    d.z = 0f;
+                    if (d.sqrMagnitude >= range * range || next.MissionSpecificID != -1) continue;
+                    var reached = (next, at.kinds | Enumerable.Range(0, Kinds.Length).Where(k => Kinds[k](next)).Sum(k => 1 << k));
+                    if (from.ContainsKey(reached)) continue;
+                    from[reached] = at;
+                    queue.Enqueue(reached);
+                }
             }
             return null;
         }
@@ -107,34 +126,28 @@ namespace Tests
         [Fact]
         public void AShipWarpsIntoANebulaAMineFieldAPlanetAndAnInfectedSectorAndArrivesInEach()
         {
-            // A W.D. crew of the Destroyer, whose galaxy (of one random seed) has such a course from the W.D. start.
+            // A W.D. crew of the Destroyer, in a galaxy (of one random seed) with such a course from the W.D. start.
             BootReturning();
-            Settings.SeedRandom(17);
+            Settings.SeedRandom(CourseSeed);
             StartCrewOf(4);
             Ship.StartupStepIndex = 5;
             Until(() => CurrentSector.Neighbors.Count > 0 && !PLServer.Instance.GalaxyPathing_InProgress, "the sectors' neighbours");
-            var course = Course(CurrentSector, Nebula, MineField, Planet, Infected);
+            var course = Course();
             Assert.NotNull(course);
 
-            WarpTo(course[0]);
-            Assert.Equal(32, SceneManager.GetActiveScene().buildIndex);
-            Assert.IsType<PLNebulaEncounter>(PLEncounterManager.Instance.GetCPEI());
-
-            // The mine field's level lays a mine at each of its mine points.
-            WarpTo(course[1]);
-            Assert.Equal(35, SceneManager.GetActiveScene().buildIndex);
-            Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<PLProximityMine>());
-
-            // The planet's level: its surface a teleporter location the crew can beam down to.
-            WarpTo(course[2]);
-            var planet = Assert.IsAssignableFrom<PLPersistantPlanetEncounterInstance>(PLEncounterManager.Instance.GetCPEI());
-            Assert.Equal((int)planet.LevelID, SceneManager.GetActiveScene().buildIndex);
-            var game = Assert.IsType<PLGamePlanet>(PLNetworkManager.Instance.CurrentGame);
-            Assert.Equal(9001, game.GetComponent<PLTeleportationLocationInstance>().SubHubID);
-
-            WarpTo(course[3]);
-            Assert.Equal(22, SceneManager.GetActiveScene().buildIndex);
-            Assert.IsType<PLInfectedEncounter>(PLEncounterManager.Instance.GetCPEI());
+            foreach (var sector in course)
+            {
+                WarpTo(sector);
+                // The sector's encounter's level is loaded (the level of an encounter of encounters.xml is its own).
+                var encounter = PLEncounterManager.Instance.GetCPEI();
+                Assert.Equal(encounter.MyEncounter?.LevelID ?? (int)encounter.LevelID, SceneManager.GetActiveScene().buildIndex);
+                if (Kinds[0](sector)) Assert.IsType<PLNebulaEncounter>(encounter);
+                // The mine field's level has mines laid at its mine points (two seconds after it is set up).
+                if (Kinds[1](sector)) Until(() => UnityEngine.Object.FindObjectsOfType<PLProximityMine>().Any(), "the mine field's mines");
+                // A planet's level: its surface a teleporter location the crew can beam down to.
+                if (Kinds[2](sector)) Assert.Equal(9001, Assert.IsType<PLGamePlanet>(PLNetworkManager.Instance.CurrentGame).GetComponent<PLTeleportationLocationInstance>().SubHubID);
+                if (Kinds[3](sector)) Assert.IsType<PLInfectedEncounter>(encounter);
+            }
         }
     }
 }
