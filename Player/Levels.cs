@@ -5,7 +5,7 @@
 // location, sub-hub 9001, the crew beams down to) and a station (a shop, warp gate or factory the crew hails from the
 // comms, in space or on a planet). Each holds what its encounter's code finds or reads: objects by name, by tag or by
 // type, and the prefabs its encounter instantiates. The levels other parts build stand apart: 2 (Travel), 3, 120, 127
-// (InGame); 95, 104, 106, 107, 121, 126, 133, 134 and 136 are special levels of their own.
+// (InGame); 95, 104, 106, 107, 121, 133 and 136 are special levels of their own (Special).
 using System;
 using UnityEngine;
 using UnityEngine.Playables;
@@ -30,6 +30,8 @@ namespace Player
         const int MinePoints = 6, ScrapPoints = 3;
         // The bars of the wasted wing info box's readout.
         const int WastedWingReadoutBars = 8;
+        // The pieces of each side of the warp guardian's bubble and the particle systems of its wormhole.
+        const int WarpBubblePieces = 6, WormholeSystems = 3;
 
         // The scene view id the next object of the level being built gets.
         static int s_LevelViewID;
@@ -63,6 +65,15 @@ namespace Player
             Level(75, "Space", null);
             // The swarm keeper's fog.
             Level(79, "Space", () => Obj("SpecialFog_Keeper"));
+            // The warp guardian's battle (PLWarpBattleEncounter): the galaxy and its dust, the warp bubble's front and back
+            // and the wormhole's particle systems.
+            Level(126, "Space", WarpBattle);
+            // The unseen mothership's battlefield (PLUnseenMSEncounter): the debris kept ahead of the ship and the ambience.
+            Level(134, "Space", () =>
+            {
+                Obj("BattlefieldDebrisPS", typeof(ParticleSystem));
+                Obj("SpaceAmb_SFX", typeof(PLSpaceSimpleFXControl));
+            });
             // The asteroid to stop (PLStopAsteroidEncounter): the planet it falls on and its moon, the asteroid, the timer
             // view and its UI text, the burning light, the fire around the player's ship with its light, the win and loss cutscenes.
             Level(110, "Space", StopAsteroid);
@@ -186,6 +197,26 @@ namespace Player
             var cinematic = Obj(name, typeof(PhotonView), typeof(PlayableDirector), typeof(PLAABB), typeof(PLCinematicVolume));
             cinematic.GetComponent<PhotonView>().viewID = ++s_LevelViewID;
             return cinematic.GetComponent<PLCinematicVolume>();
+        }
+
+        // The warp bubble's sides are pieces (each of two materials: its own and the crack's the guardian gives it as it
+        // breaks), which the encounter sorts by depth and sets loose one by one.
+        static void WarpBattle()
+        {
+            Obj("GalaxyPS", typeof(ParticleSystem));
+            Obj("GalaxyPS_Dust", typeof(ParticleSystem));
+            foreach (var side in new[] { "WarpBubble_Front", "WarpBubble_Back" })
+            {
+                var bubble = Obj(side);
+                for (int i = 0; i < WarpBubblePieces; i++)
+                {
+                    var piece = Drawn(Child(bubble, side + "_Piece" + i, typeof(MeshCollider)));
+                    piece.transform.localPosition = new Vector3(0f, 0f, 40f * i);
+                    piece.GetComponent<MeshRenderer>().sharedMaterials = Placeholders.Many<Material>(2, piece.name + "_Material");
+                }
+            }
+            var wormhole = Obj("WormholePSs");
+            for (int i = 0; i < WormholeSystems; i++) Child(wormhole, "WormholePS" + i, typeof(ParticleSystem));
         }
 
         static void StopAsteroid()
