@@ -117,13 +117,20 @@ namespace Player
         }
 
         // The prefabs of PLGlobal that levels' encounters instantiate: a mine field's proximity mine (its idle light is its
-        // third material) and the small infected mines, each the component its encounter looks up.
+        // third material) and the small infected mines, each the component its encounter looks up; the outside view's
+        // marker on what a level holds.
         static void BuildLevels(PLGlobal global)
         {
             Add(global.ProximityMinePrefab, typeof(PLProximityMine), typeof(SphereCollider));
             var mine = Drawn(global.ProximityMinePrefab).GetComponent<MeshRenderer>();
             mine.sharedMaterials = Placeholders.Many<Material>(3, "ProximityMineMaterial");
             Add(Drawn(global.InfectedMineSmallPrefab), typeof(PLInfectedMine));
+            // The marker the outside view puts on a level's damageable objects and objective (and, for a keen-eyed pilot or
+            // on the sensor dish, on its mines and scrap); PLUIOutsideWorldUI.RequestKeenUIElement finds its parts by name:
+            // its frame, its label and a nuke's health bars.
+            var outside = Built<PLUIOutsideWorldUI>();
+            foreach (var part in new[] { "Corners", "NukeHP", "NukeHPSlow", "NukeHPBG" }) Child(outside.KeenUIElement_Prefab, part, typeof(Image));
+            Child(outside.KeenUIElement_Prefab, "ShipName", typeof(Text));
         }
 
         // A level of a kind (Space or Planet), holding what holds adds.
