@@ -36,11 +36,11 @@ namespace Tests
             CaptainReady();
         }
 
-        // The Intrepid (button 0) starts at the colonial hub (OfflineGameTests); the abyss ship (14) in the abyss.
+        // The Intrepid (button 0) starts at the colonial hub (OfflineGameTests), the Roland (3) and Fluffy Two (13) too
+        // (ShipTypesTests); the abyss ship (14) in the abyss (SpecialLevelTests).
         [Theory]
         [InlineData(1, typeof(PLCruiserInfo), ESectorVisualIndication.WD_START, 10)]
         [InlineData(2, typeof(PLStarGazerInfo), ESectorVisualIndication.AOG_HUB, 67)]
-        [InlineData(3, typeof(PLRolandInfo), ESectorVisualIndication.COLONIAL_HUB, 3)]
         [InlineData(4, typeof(PLWDDestroyerInfo), ESectorVisualIndication.WD_START, 10)]
         [InlineData(5, typeof(PLCarrierInfo), ESectorVisualIndication.AOG_HUB, 67)]
         [InlineData(6, typeof(PLOutriderInfo), ESectorVisualIndication.COLONIAL_HUB, 3)]
@@ -50,7 +50,6 @@ namespace Tests
         [InlineData(10, typeof(PLOldWarsShip_Human), ESectorVisualIndication.COLONIAL_HUB, 3)]
         [InlineData(11, typeof(PLOldWarsShip_Sylvassi), ESectorVisualIndication.AOG_HUB, 67)]
         [InlineData(12, typeof(PLPolytechShipInfo), ESectorVisualIndication.PT_HUB, 132)]
-        [InlineData(13, typeof(PLFluffyShipInfo2), ESectorVisualIndication.COLONIAL_HUB, 3)]
         public void AStartingShipTheMenuUnlocksStartsItsCrewInItsStartLevel(int shipButton, Type shipClass, ESectorVisualIndication start, int level)
         {
             BootReturning(VeteranProgress);
