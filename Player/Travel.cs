@@ -29,6 +29,7 @@ namespace Player
             global.UIRootPrefab = Prefab("UIRootPrefab", typeof(UIRoot));
             Child(global.UIRootPrefab, "Camera", typeof(Camera), typeof(UICamera));
             Child(global.UIRootPrefab, "Panel", typeof(UIPanel));
+            BuildScreens(global);
         }
 
         // A ship is the root of its parts (kept across the levels it warps through), with a screen hub and its warp drive
@@ -40,8 +41,7 @@ namespace Player
             hub.OptionalShipInfo = ship;
             hub.OptionalTLI = ship.MyTLI;
             ship.MyScreenBase = hub;
-            var screen = Drawn(Child(hub.gameObject, "WarpDriveScreen", typeof(MeshRenderer), typeof(MeshFilter), typeof(PLWarpDriveScreen))).GetComponent<PLWarpDriveScreen>();
-            screen.MyScreenHubBase = hub;
+            Screen<PLWarpDriveScreen>(ship);
         }
     }
 }
