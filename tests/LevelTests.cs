@@ -129,7 +129,7 @@ namespace Tests
             BootReturning();
             Settings.SeedRandom(CourseSeed);
             StartCrewOf(4);
-            Ship.StartupStepIndex = 5;
+            ScreenTests.PowerUp();
             Until(() => CurrentSector.Neighbors.Count > 0 && !PLServer.Instance.GalaxyPathing_InProgress, "the sectors' neighbours");
             var course = Course();
             Assert.NotNull(course);
