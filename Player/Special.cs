@@ -161,7 +161,7 @@ namespace Player
             arena.Arenas = new List<PLBurrowArena.Arena> { new PLBurrowArena.Arena { Waves = waves.ToList() } };
             // Where one walks on the surface (the town's ground: spots every two paces around the arena's ring and the way to
             // it, each joined to the next): the level's graph, which its A* connection loads, as the editor saves graph data.
-            var astar = Child(surface, "AStarConnection", typeof(PLPlanetAStarConnection)).GetComponent<PLPlanetAStarConnection>();
+            var astar = Placeholders.Part("AStarConnection", surface.transform).AddComponent<PLPlanetAStarConnection>();
             astar.TLI = tli;
             astar.DataPath = "Assets/Resources/" + DesertHubGraph + ".bytes";
             ResourceRegistry.Register(DesertHubGraph, new TextAsset(GroundGraph(-24, 24, -4, 64, 2)));
