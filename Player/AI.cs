@@ -94,6 +94,7 @@ namespace Player
             var all = boxes.Aggregate((a, b) => (Vector3.Min(a.min, b.min), Vector3.Max(a.max, b.max)));
             graph.forcedBoundsCenter = (all.min + all.max) / 2f;
             graph.forcedBoundsSize = all.max - all.min;
+            Floor(interior.gameObject, new Vector3(all.min.x, deck, all.min.z), new Vector3(all.max.x, deck, all.max.z));
 
             // The graph data, as the editor saves it among the ship's assets (one per ship), and the connection that loads
             // it for the ship (its Pathfinder field, the scene's A* object, nothing reads: a placeholder would be a second one).

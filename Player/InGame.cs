@@ -170,10 +170,13 @@ namespace Player
             return player;
         }
 
-        // A crewman's pawn: the body turns with the horizontal mouse look, the camera point with the vertical one.
+        // A crewman's pawn: the body turns with the horizontal mouse look, the camera point with the vertical one; it walks
+        // by its own character controller.
         static PLPawn Pawn(GameObject go, int sceneViewID = 0)
         {
-            Add(go, typeof(PhotonView), typeof(CharacterController), typeof(PLPawn), typeof(PLMouseLook));
+            Add(go, typeof(PhotonView), typeof(CharacterController));
+            go.AddComponent<PLPawn>().MyCharacterController = go.GetComponent<CharacterController>();
+            Add(go, typeof(PLPawn), typeof(PLMouseLook));
             go.layer = InteriorLayer;
             var pawn = go.GetComponent<PLPawn>();
             pawn.HorizontalMouseLook = go.GetComponent<PLMouseLook>();

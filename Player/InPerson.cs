@@ -36,6 +36,7 @@ namespace Player
             var pickup = Child(game.GetComponent<PLGamePlanet>().PlanetRoot, "ShieldGenerator", typeof(PLPickupComponent)).GetComponent<PLPickupComponent>();
             pickup.transform.localPosition = new Vector3(5f, 0f, 0f);
             pickup.ItemType = ESlotType.E_COMP_SHLD;
+            Floor(game, game.transform.position - new Vector3(10f, StandHeight, 10f), game.transform.position + new Vector3(10f, -StandHeight, 10f));
         }
 
         // The crew spawns in its ship's interior (which the ship moves away from its exterior, PLShipInfo.SetupInteriorPosition),

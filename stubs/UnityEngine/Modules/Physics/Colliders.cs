@@ -5,7 +5,7 @@ using System;
 namespace UnityEngine
 {
     [Flags] public enum MeshColliderCookingOptions { None = 0, CookForFasterSimulation = 2, EnableMeshCleaning = 4, WeldColocatedVertices = 8, UseFastMidphase = 16 }
-    public enum CollisionFlags { None = 0 }
+    [Flags] public enum CollisionFlags { None = 0, Sides = 1, CollidedSides = 1, Above = 2, CollidedAbove = 2, Below = 4, CollidedBelow = 4 }
 
     public class Collider : Component
     {
@@ -198,7 +198,12 @@ namespace UnityEngine
         public float slopeLimit { get; set; } = 45f;
         public float stepOffset { get; set; } = 0.3f;
         public bool detectCollisions { get; set; } = true;
-        public bool isGrounded => false;
+        public float skinWidth { get; set; } = 0.08f;
+        // Whether the last move touched something below, and what it touched.
+        public bool isGrounded => (collisionFlags & CollisionFlags.Below) != 0;
+        public CollisionFlags collisionFlags { get; private set; }
+        public Vector3 velocity { get; private set; }
+        float m_FallSpeed;
         internal override Bounds LocalBounds => new Bounds(center, new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f));
 
         // An upright capsule, as the controller's shape is.
@@ -213,15 +218,51 @@ namespace UnityEngine
             return (ClosestOnSegment(p, a, b) - p).magnitude <= cr + r;
         }
 
-        // The controller does not collide with anything while moving: the whole motion is carried out and nothing is touched.
+        // The controller moves by the motion and stops at the enabled solid colliders in its way (not its own object's): the
+        // sideways part sweeps its capsule above the step offset (so it climbs what is lower), the upward part its top
+        // sphere, the downward part its bottom sphere; it stays the skin width off what it touches.
         public CollisionFlags Move(Vector3 motion)
         {
-            transform.position += motion;
-            return CollisionFlags.None;
+            var flags = CollisionFlags.None;
+            var solids = new System.Collections.Generic.List<Collider>();
+            foreach (var c in Physics.Colliders(Physics.AllLayers))
+                if (!c.isTrigger && !c.transform.IsChildOf(transform)) solids.Add(c);
+            Vector3 start = transform.position;
+            Vector3 side = new Vector3(motion.x, 0f, motion.z);
+            if (side.sqrMagnitude > 0f)
+            {
+                CapsuleCollider.WorldCapsule(this, center, radius, height, 1, out var a, out var b, out float r);
+                Vector3 low = a + Vector3.up * Math.Min(stepOffset, (b - a).magnitude);
+                float d = Math.Min(Sweep(solids, low, r, side), Sweep(solids, b, r, side));
+                if (d < side.magnitude) flags |= CollisionFlags.Sides;
+                transform.position += side.normalized * d;
+            }
+            if (motion.y != 0f)
+            {
+                CapsuleCollider.WorldCapsule(this, center, radius, height, 1, out var a, out var b, out float r);
+                Vector3 up = new Vector3(0f, motion.y, 0f);
+                float d = Sweep(solids, motion.y > 0f ? b : a, r, up);
+                if (d < Math.Abs(motion.y)) flags |= motion.y > 0f ? CollisionFlags.Above : CollisionFlags.Below;
+                transform.position += up.normalized * d;
+            }
+            collisionFlags = flags;
+            velocity = Time.deltaTime > 0f ? (transform.position - start) / Time.deltaTime : Vector3.zero;
+            return flags;
         }
+        // How far a sphere at from can go along motion before it comes within the skin width of a solid.
+        float Sweep(System.Collections.Generic.List<Collider> solids, Vector3 from, float r, Vector3 motion)
+        {
+            float len = motion.magnitude, d = len;
+            var ray = new Ray(from, motion);
+            foreach (var c in solids)
+                if (c.Cast(ray, r, len + skinWidth, out var hit)) d = Math.Min(d, Math.Max(hit.distance - skinWidth, 0f));
+            return d;
+        }
+        // Moves at the speed across, falling under gravity while nothing holds the controller up.
         public bool SimpleMove(Vector3 speed)
         {
-            Move(new Vector3(speed.x, 0f, speed.z) * Time.deltaTime);
+            m_FallSpeed = isGrounded ? 0f : m_FallSpeed + Physics.gravity.y * Time.deltaTime;
+            Move(new Vector3(speed.x, m_FallSpeed, speed.z) * Time.deltaTime);
             return isGrounded;
         }
     }
