@@ -53,9 +53,8 @@ namespace Tests
             InputState.Release(KeyCode.O);
 
             // The bot makes for the main turret station: its way runs over the deck from where it stands to the station.
-            // (It stays where it stands: PLController moves a pawn by its character controller, which the pawn prefab
-            // doesn't link to the pawn's own, and a pawn on its feet walks by its animation's root motion, which the
-            // stand-ins don't have.)
+            // (It stays where it stands: a bot's pawn on its feet walks by its animation's root motion, PLController.WalkToTargetPos
+            // moving it by its character controller only while it is off the ground, and the stand-ins have no root motion.)
             var pawn = bot.GetPawn();
             var controller = (PLBotController)pawn.MyController;
             var station = Ship.WeaponsSystem.MainTurretStationTransform.position;

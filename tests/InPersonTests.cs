@@ -64,15 +64,33 @@ namespace Tests
             return resident;
         }
 
+        // The crewman turns to face the place with the mouse and holds the forward key until he stands that near it.
+        static void WalkUpTo(Keyboard keyboard, Transform place, float near)
+        {
+            float Bearing()
+            {
+                var to = MyPawn.transform.InverseTransformDirection(place.position - MyPawn.transform.position);
+                return Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg;
+            }
+            for (int i = 0; i < 300 && Mathf.Abs(Bearing()) > 1f; i++)
+            {
+                InputState.SetValue(Mouse.current.delta.x, Mathf.Clamp(Bearing() * 0.2f, -5f, 5f));
+                Frames(1);
+            }
+            InputState.SetValue(Mouse.current.delta.x, 0f);
+            InputState.Press(keyboard[Key.W]);
+            Until(() => Vector3.ProjectOnPlane(place.position - MyPawn.transform.position, Vector3.up).magnitude < near, "the crewman near " + place.name);
+            InputState.Release(keyboard[Key.W]);
+            Frames(3);
+        }
+
         [Fact]
         public void TheCrewmanTalksToAResidentOfTheHubAndTheConversationGoesOnByHisChoice()
         {
             var keyboard = StartCrew();
             var resident = TeleportToTheHubStation();
-            // He walks up to the resident (no floor is under the stand-in's pawns, so his steps are set as the other tests
-            // set them): within reach, the prompt names the talk key.
-            MyPawn.transform.position = resident.transform.position - new Vector3(0f, 0f, 1.5f);
-            Frames(3);
+            // He walks up to the resident: within reach, the prompt names the talk key.
+            WalkUpTo(keyboard, resident.transform, 1.5f);
             Assert.Equal("Talk to <Hub Resident>", Prompt);
             Assert.Equal("talk_to_npc", PromptAction);
 

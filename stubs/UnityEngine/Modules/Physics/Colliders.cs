@@ -249,13 +249,14 @@ namespace UnityEngine
             velocity = Time.deltaTime > 0f ? (transform.position - start) / Time.deltaTime : Vector3.zero;
             return flags;
         }
-        // How far a sphere at from can go along motion before it comes within the skin width of a solid.
+        // How far a sphere at from can go along motion before it comes within the skin width of a solid (swept from a skin
+        // width back, so that a solid it already touches stops it).
         float Sweep(System.Collections.Generic.List<Collider> solids, Vector3 from, float r, Vector3 motion)
         {
             float len = motion.magnitude, d = len;
-            var ray = new Ray(from, motion);
+            var ray = new Ray(from - motion.normalized * skinWidth, motion);
             foreach (var c in solids)
-                if (c.Cast(ray, r, len + skinWidth, out var hit)) d = Math.Min(d, Math.Max(hit.distance - skinWidth, 0f));
+                if (c.Cast(ray, r, len + 2f * skinWidth, out var hit)) d = Math.Min(d, Math.Max(hit.distance - 2f * skinWidth, 0f));
             return d;
         }
         // Moves at the speed across, falling under gravity while nothing holds the controller up.
