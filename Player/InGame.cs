@@ -182,6 +182,7 @@ namespace Player
             pawn.HorizontalMouseLook = go.GetComponent<PLMouseLook>();
             pawn.VerticalMouseLook = Child(pawn.CameraRotationPoint.gameObject, "VerticalMouseLook", typeof(PLMouseLook)).GetComponent<PLMouseLook>();
             pawn.VerticalMouseLook.IsVerticalMouseLook = true;
+            pawn.MyMouseLooks = new[] { pawn.HorizontalMouseLook, pawn.VerticalMouseLook };
             if (sceneViewID != 0) go.GetComponent<PhotonView>().viewID = sceneViewID;
             return pawn;
         }

@@ -52,6 +52,7 @@ namespace Player
                 var ship = ((GameObject)Resources.Load("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(type))).GetComponent<PLShipInfo>();
                 var interior = ship.InteriorStatic;
                 foreach (GameObject spawner in ship.Spawners) spawner.transform.SetParent(interior.transform, false);
+                ship.CaptainsChairPivot.SetParent(interior.transform, false);
                 ship.CaptainsChairPivot.localPosition = new Vector3(0f, 0f, -4f);
                 ship.PilotingHUD = Child(ship.gameObject, "PilotingHUD", typeof(PLPilotingHUD)).GetComponent<PLPilotingHUD>();
                 var root = Child(interior, "LiarsDiceRoot").transform;

@@ -86,15 +86,15 @@ namespace Tests
             Assert.InRange(Vector3.Distance(fire.transform.position, engineering.MyInstance.transform.position), 0f, 1.5f);
             Until(() => Ship.CountNonNullFires() > 1, "the fire spreading");
 
-            // The crewman takes his extinguisher in hand by its key and puts the fires out one by one, each from two paces
-            // before it (he walks there: the test places him, walking has no stand-in), holding the fire button.
+            // The crewman takes his extinguisher in hand by its key and puts the fires out one by one, walking up to two paces
+            // before each, holding the fire button.
             Press(KeyCode.Alpha1 + extinguisher.EquipID);
             Assert.Same(extinguisher, me.MyInventory.ActiveItem);
             var pawn = PLNetworkManager.Instance.MyLocalPawn;
             while (Ship.CountNonNullFires() > 0)
             {
                 var next = Ship.AllFires.Values.Where(f => f != null).OrderBy(f => f.FireID).First();
-                pawn.transform.position = next.transform.position + Vector3.up - pawn.HorizontalMouseLook.transform.forward * 2f;
+                InPersonTests.WalkUpTo(next.transform, 2f);
                 InputState.Press(KeyCode.Mouse0);
                 Frames(2);
                 Assert.True(extinguisher.IsPuttingOutFire);

@@ -65,22 +65,22 @@ namespace Tests
         }
 
         // The crewman turns to face the place with the mouse and holds the forward key until he stands that near it.
-        static void WalkUpTo(Keyboard keyboard, Transform place, float near)
+        internal static void WalkUpTo(Transform place, float near)
         {
             float Bearing()
             {
                 var to = MyPawn.transform.InverseTransformDirection(place.position - MyPawn.transform.position);
                 return Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg;
             }
-            for (int i = 0; i < 300 && Mathf.Abs(Bearing()) > 1f; i++)
+            for (int i = 0; i < 720 && Mathf.Abs(Bearing()) > 1f; i++)
             {
                 InputState.SetValue(Mouse.current.delta.x, Mathf.Clamp(Bearing() * 0.2f, -5f, 5f));
                 Frames(1);
             }
             InputState.SetValue(Mouse.current.delta.x, 0f);
-            InputState.Press(keyboard[Key.W]);
+            InputState.Press(KeyCode.W);
             Until(() => Vector3.ProjectOnPlane(place.position - MyPawn.transform.position, Vector3.up).magnitude < near, "the crewman near " + place.name);
-            InputState.Release(keyboard[Key.W]);
+            InputState.Release(KeyCode.W);
             Frames(3);
         }
 
@@ -90,7 +90,7 @@ namespace Tests
             var keyboard = StartCrew();
             var resident = TeleportToTheHubStation();
             // He walks up to the resident: within reach, the prompt names the talk key.
-            WalkUpTo(keyboard, resident.transform, 1.5f);
+            WalkUpTo(resident.transform, 1.5f);
             Assert.Equal("Talk to <Hub Resident>", Prompt);
             Assert.Equal("talk_to_npc", PromptAction);
 
@@ -136,8 +136,7 @@ namespace Tests
             var pickup = UnityEngine.Object.FindObjectOfType<PLPickupComponent>();
             var cargo = PLEncounterManager.Instance.PlayerShip.MyStats.GetSlot(ESlotType.E_COMP_CARGO);
             Assert.Empty(cargo);
-            MyPawn.transform.position = pickup.transform.position - new Vector3(1f, 0f, 0f);
-            Frames(3);
+            WalkUpTo(pickup.transform, 1f);
             Assert.Equal("pick up <" + pickup.GetCompName() + ">", Prompt);
             Assert.Equal("pickup_item", PromptAction);
 
@@ -157,8 +156,7 @@ namespace Tests
             var ship = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
             var chair = ship.MyStats.GetShipComponent<PLCaptainsChair>(ESlotType.E_COMP_CAPTAINS_CHAIR, false);
             Until(() => chair.MyInstance != null, "the captain's chair");
-            MyPawn.transform.position = chair.MyInstance.transform.position - new Vector3(1f, 0f, 0f);
-            Frames(3);
+            WalkUpTo(chair.MyInstance.transform, 1f);
             Assert.Equal("use <" + chair.GetItemName(false) + ">", Prompt);
 
             Press(keyboard[Key.E]);
