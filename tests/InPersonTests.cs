@@ -250,9 +250,13 @@ namespace Tests
             var keyboard = StartCrew();
             var ship = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
             Until(() => ship.GetLiarsDice() != null, "the ship's dice table");
-            // He steps back from the table, out of its reach.
-            MyPawn.transform.position -= new Vector3(0f, 0f, 3f);
-            Frames(3);
+            var dice = ship.GetLiarsDice();
+            // He steps back from the table (holding the back key), out of its reach.
+            InputState.Press(KeyCode.S);
+            Until(() => Vector3.ProjectOnPlane(dice.transform.position - MyPawn.transform.position, Vector3.up).magnitude > 4f, "the crewman away from the table");
+            InputState.Release(KeyCode.S);
+            // The table's prompt goes (PLGlobal clears one not set for ten frames).
+            Frames(12);
             Assert.Equal("", Prompt);
 
             Press(keyboard[Key.E]);
