@@ -108,6 +108,7 @@ namespace Player
         {
             var game = Obj("Game", typeof(PLGamePlanet), typeof(PLTeleportationLocationInstance));
             Teleporter(game.GetComponent<PLTeleportationLocationInstance>());
+            Floor(game, new Vector3(-10f, -StandHeight, -10f), new Vector3(10f, -StandHeight, 20f));
             var chair = Obj("LCChair", typeof(PhotonView), typeof(Animator), typeof(PLLCChair)).GetComponent<PLLCChair>();
             chair.photonView.viewID = ChairViewID;
             chair.transform.position = new Vector3(0f, 0f, 10f);

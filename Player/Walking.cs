@@ -1,5 +1,5 @@
-// Where pawns walk: the floor under a ship's deck and under the colonial hub's station, a solid slab whose top is the
-// ground the pawns' character controllers stand on.
+// Where pawns walk: the floor under a ship's deck, under the colonial hub's station and under the Lost Colony's lab, a
+// solid slab whose top is the ground the pawns' character controllers stand on.
 using UnityEngine;
 
 namespace Player

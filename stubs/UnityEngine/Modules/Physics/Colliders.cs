@@ -199,10 +199,9 @@ namespace UnityEngine
         public float stepOffset { get; set; } = 0.3f;
         public bool detectCollisions { get; set; } = true;
         public float skinWidth { get; set; } = 0.08f;
-        // Whether the last move touched something below, and what it touched.
+        // Whether the last move touched something below; what the last move touched.
         public bool isGrounded => (collisionFlags & CollisionFlags.Below) != 0;
         public CollisionFlags collisionFlags { get; private set; }
-        public Vector3 velocity { get; private set; }
         float m_FallSpeed;
         internal override Bounds LocalBounds => new Bounds(center, new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f));
 
@@ -227,7 +226,6 @@ namespace UnityEngine
             var solids = new System.Collections.Generic.List<Collider>();
             foreach (var c in Physics.Colliders(Physics.AllLayers))
                 if (!c.isTrigger && !c.transform.IsChildOf(transform)) solids.Add(c);
-            Vector3 start = transform.position;
             Vector3 side = new Vector3(motion.x, 0f, motion.z);
             if (side.sqrMagnitude > 0f)
             {
@@ -246,7 +244,6 @@ namespace UnityEngine
                 transform.position += up.normalized * d;
             }
             collisionFlags = flags;
-            velocity = Time.deltaTime > 0f ? (transform.position - start) / Time.deltaTime : Vector3.zero;
             return flags;
         }
         // How far a sphere at from can go along motion before it comes within the skin width of a solid (swept from a skin
