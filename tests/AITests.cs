@@ -86,15 +86,16 @@ namespace Tests
             Assert.InRange(Vector3.Distance(fire.transform.position, engineering.MyInstance.transform.position), 0f, 1.5f);
             Until(() => Ship.CountNonNullFires() > 1, "the fire spreading");
 
-            // The crewman takes his extinguisher in hand by its key and puts the fires out one by one, walking up to two paces
-            // before each, holding the fire button.
+            // The crewman takes his extinguisher in hand by its key and puts the fires out one by one, each from two paces
+            // before it, holding the fire button (the test places him there: the bridge's screens ring the spawn closely,
+            // and a straight walk to a fire meets them; the way round them is not walked here).
             Press(KeyCode.Alpha1 + extinguisher.EquipID);
             Assert.Same(extinguisher, me.MyInventory.ActiveItem);
             var pawn = PLNetworkManager.Instance.MyLocalPawn;
             while (Ship.CountNonNullFires() > 0)
             {
                 var next = Ship.AllFires.Values.Where(f => f != null).OrderBy(f => f.FireID).First();
-                InPersonTests.WalkUpTo(next.transform, 2f);
+                pawn.transform.position = next.transform.position + Vector3.up - pawn.HorizontalMouseLook.transform.forward * 2f;
                 InputState.Press(KeyCode.Mouse0);
                 Frames(2);
                 Assert.True(extinguisher.IsPuttingOutFire);

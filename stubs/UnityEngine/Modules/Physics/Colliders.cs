@@ -218,28 +218,35 @@ namespace UnityEngine
         }
 
         // The controller moves by the motion and stops at the enabled solid colliders in its way (not its own object's): the
-        // sideways part sweeps its capsule above the step offset (so it climbs what is lower), the upward part its top
-        // sphere, the downward part its bottom sphere; it stays the skin width off what it touches.
+        // sideways part sweeps its capsule above the step offset (so it climbs what is lower) and slides along what it meets,
+        // the upward part its top sphere, the downward part its bottom sphere; it stays the skin width off what it touches.
         public CollisionFlags Move(Vector3 motion)
         {
             var flags = CollisionFlags.None;
             var solids = new System.Collections.Generic.List<Collider>();
             foreach (var c in Physics.Colliders(Physics.AllLayers))
                 if (!c.isTrigger && !c.transform.IsChildOf(transform)) solids.Add(c);
+            // Sideways it slides along what stops it, with what is left of the motion.
             Vector3 side = new Vector3(motion.x, 0f, motion.z);
-            if (side.sqrMagnitude > 0f)
+            for (int i = 0; i < 3 && side.sqrMagnitude > 1e-10f; i++)
             {
                 CapsuleCollider.WorldCapsule(this, center, radius, height, 1, out var a, out var b, out float r);
                 Vector3 low = a + Vector3.up * Math.Min(stepOffset, (b - a).magnitude);
-                float d = Math.Min(Sweep(solids, low, r, side), Sweep(solids, b, r, side));
-                if (d < side.magnitude) flags |= CollisionFlags.Sides;
+                float dLow = Sweep(solids, low, r, side, out var nLow), dTop = Sweep(solids, b, r, side, out var nTop);
+                float d = Math.Min(dLow, dTop);
                 transform.position += side.normalized * d;
+                if (d >= side.magnitude) break;
+                flags |= CollisionFlags.Sides;
+                Vector3 n = dLow <= dTop ? nLow : nTop;
+                n = new Vector3(n.x, 0f, n.z).normalized;
+                side = side.normalized * (side.magnitude - d);
+                side -= n * Vector3.Dot(side, n);
             }
             if (motion.y != 0f)
             {
                 CapsuleCollider.WorldCapsule(this, center, radius, height, 1, out var a, out var b, out float r);
                 Vector3 up = new Vector3(0f, motion.y, 0f);
-                float d = Sweep(solids, motion.y > 0f ? b : a, r, up);
+                float d = Sweep(solids, motion.y > 0f ? b : a, r, up, out _);
                 if (d < Math.Abs(motion.y)) flags |= motion.y > 0f ? CollisionFlags.Above : CollisionFlags.Below;
                 transform.position += up.normalized * d;
             }
@@ -247,13 +254,18 @@ namespace UnityEngine
             return flags;
         }
         // How far a sphere at from can go along motion before it comes within the skin width of a solid (swept from a skin
-        // width back, so that a solid it already touches stops it).
-        float Sweep(System.Collections.Generic.List<Collider> solids, Vector3 from, float r, Vector3 motion)
+        // width back, so that a solid it already touches stops it), and the normal of the solid's face it meets.
+        float Sweep(System.Collections.Generic.List<Collider> solids, Vector3 from, float r, Vector3 motion, out Vector3 normal)
         {
             float len = motion.magnitude, d = len;
+            normal = Vector3.zero;
             var ray = new Ray(from - motion.normalized * skinWidth, motion);
             foreach (var c in solids)
-                if (c.Cast(ray, r, len + 2f * skinWidth, out var hit)) d = Math.Min(d, Math.Max(hit.distance - 2f * skinWidth, 0f));
+                if (c.Cast(ray, r, len + 2f * skinWidth, out var hit) && Math.Max(hit.distance - 2f * skinWidth, 0f) < d)
+                {
+                    d = Math.Max(hit.distance - 2f * skinWidth, 0f);
+                    normal = hit.normal;
+                }
             return d;
         }
         // Moves at the speed across, falling under gravity while nothing holds the controller up.
