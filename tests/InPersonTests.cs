@@ -64,15 +64,33 @@ namespace Tests
             return resident;
         }
 
+        // The crewman turns to face the place with the mouse and holds the forward key until he stands that near it.
+        internal static void WalkUpTo(Transform place, float near)
+        {
+            float Bearing()
+            {
+                var to = MyPawn.transform.InverseTransformDirection(place.position - MyPawn.transform.position);
+                return Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg;
+            }
+            for (int i = 0; i < 720 && Mathf.Abs(Bearing()) > 1f; i++)
+            {
+                InputState.SetValue(Mouse.current.delta.x, Mathf.Clamp(Bearing() * 0.2f, -5f, 5f));
+                Frames(1);
+            }
+            InputState.SetValue(Mouse.current.delta.x, 0f);
+            InputState.Press(KeyCode.W);
+            Until(() => Vector3.ProjectOnPlane(place.position - MyPawn.transform.position, Vector3.up).magnitude < near, "the crewman near " + place.name);
+            InputState.Release(KeyCode.W);
+            Frames(3);
+        }
+
         [Fact]
         public void TheCrewmanTalksToAResidentOfTheHubAndTheConversationGoesOnByHisChoice()
         {
             var keyboard = StartCrew();
             var resident = TeleportToTheHubStation();
-            // He walks up to the resident (no floor is under the stand-in's pawns, so his steps are set as the other tests
-            // set them): within reach, the prompt names the talk key.
-            MyPawn.transform.position = resident.transform.position - new Vector3(0f, 0f, 1.5f);
-            Frames(3);
+            // He walks up to the resident: within reach, the prompt names the talk key.
+            WalkUpTo(resident.transform, 1.5f);
             Assert.Equal("Talk to <Hub Resident>", Prompt);
             Assert.Equal("talk_to_npc", PromptAction);
 
@@ -118,8 +136,7 @@ namespace Tests
             var pickup = UnityEngine.Object.FindObjectOfType<PLPickupComponent>();
             var cargo = PLEncounterManager.Instance.PlayerShip.MyStats.GetSlot(ESlotType.E_COMP_CARGO);
             Assert.Empty(cargo);
-            MyPawn.transform.position = pickup.transform.position - new Vector3(1f, 0f, 0f);
-            Frames(3);
+            WalkUpTo(pickup.transform, 1f);
             Assert.Equal("pick up <" + pickup.GetCompName() + ">", Prompt);
             Assert.Equal("pickup_item", PromptAction);
 
@@ -139,8 +156,7 @@ namespace Tests
             var ship = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
             var chair = ship.MyStats.GetShipComponent<PLCaptainsChair>(ESlotType.E_COMP_CAPTAINS_CHAIR, false);
             Until(() => chair.MyInstance != null, "the captain's chair");
-            MyPawn.transform.position = chair.MyInstance.transform.position - new Vector3(1f, 0f, 0f);
-            Frames(3);
+            WalkUpTo(chair.MyInstance.transform, 1f);
             Assert.Equal("use <" + chair.GetItemName(false) + ">", Prompt);
 
             Press(keyboard[Key.E]);
@@ -234,9 +250,13 @@ namespace Tests
             var keyboard = StartCrew();
             var ship = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
             Until(() => ship.GetLiarsDice() != null, "the ship's dice table");
-            // He steps back from the table, out of its reach.
-            MyPawn.transform.position -= new Vector3(0f, 0f, 3f);
-            Frames(3);
+            var dice = ship.GetLiarsDice();
+            // He steps back from the table (holding the back key), out of its reach.
+            InputState.Press(KeyCode.S);
+            Until(() => Vector3.ProjectOnPlane(dice.transform.position - MyPawn.transform.position, Vector3.up).magnitude > 4f, "the crewman away from the table");
+            InputState.Release(KeyCode.S);
+            // The table's prompt goes (PLGlobal clears one not set for ten frames).
+            Frames(12);
             Assert.Equal("", Prompt);
 
             Press(keyboard[Key.E]);
