@@ -16,10 +16,10 @@ namespace Player
 {
     public static partial class Scenes
     {
-        // Levels in space with nothing of their encounter's own: nebulae (32; green, 68), black holes (33), the Gentlemen's
-        // start (9), infected and molten asteroid caves (39, 41), the alien tentacle creature's cave (94), the comet (130)
-        // and the sectors of PLSpaceLevelEncounter (91, 92, 112, 131).
-        static readonly int[] OpenSpaceLevels = { 9, 32, 33, 39, 41, 68, 91, 92, 94, 112, 130, 131 };
+        // Levels in space with nothing of their encounter's own: nebulae (32; green, 68), the Gentlemen's start (9), infected
+        // and molten asteroid caves (39, 41), the alien tentacle creature's cave (94), the comet (130) and the sectors of
+        // PLSpaceLevelEncounter (91, 92, 112, 131).
+        static readonly int[] OpenSpaceLevels = { 9, 32, 39, 41, 68, 91, 92, 94, 112, 130, 131 };
         // Planets with nothing of their encounter's own (PLPlanetLevelEncounter's and the plain planet encounters' levels),
         // the W.D. start (10), where the Destroyer and the Cruiser start, and the Polytech hub (132), the Polytech ship's.
         static readonly int[] PlanetLevels = { 10, 11, 12, 13, 15, 16, 18, 19, 20, 21, 23, 24, 25, 26, 28, 29, 30, 31, 34, 40, 42, 43, 44, 45, 46,
@@ -61,6 +61,8 @@ namespace Player
             Level(59, "Space", () => Obj("Space", typeof(PLRandomChildItem)));
             // The strange object with radiation, which the sector's light shines from.
             Level(61, "Space", () => Obj("RadSource"));
+            // The black hole at the sector's centre (BlackHoles.cs).
+            Level(33, "Space", BlackHole);
             // The CU contraband station: its encounter sends an investigator drone aboard the crew's ship.
             Level(75, "Space", null);
             // The swarm keeper's fog.

@@ -24,7 +24,7 @@ namespace Player
         // wrecks of a ship graveyard (generated from the sector's seed, PLGraveyardEncounter.InitGame).
         static void BuildTravel(PLGlobal global)
         {
-            global.AsteroidPrefabs = new[] { Drawn(Prefab("Asteroid0")), Drawn(Prefab("Asteroid1")), Drawn(Prefab("Asteroid2")) };
+            global.AsteroidPrefabs = new[] { Drawn(Prefab("Asteroid0", typeof(MeshCollider))), Drawn(Prefab("Asteroid1", typeof(MeshCollider))), Drawn(Prefab("Asteroid2", typeof(MeshCollider))) };
             global.GraveyardPrefab = Prefab("GraveyardPrefab", typeof(PLRandomChildItem));
             global.UIRootPrefab = Prefab("UIRootPrefab", typeof(UIRoot));
             Child(global.UIRootPrefab, "Camera", typeof(Camera), typeof(UICamera));
