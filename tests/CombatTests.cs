@@ -171,17 +171,33 @@ namespace Tests
             Assert.NotSame(drone, PLAcademy.Instance.WeapTestDroneSpawn);
         }
 
-        [Fact]
-        public void ThePlayersShipDestroyedEndsTheRunWithTheCrewPerished()
-        {
-            BootReturning();
-            OfflineGameTests.StartNewCrew("Endeavour");
-            var ship = PLEncounterManager.Instance.PlayerShip;
-            Frames(500);   // the crew has been playing for a while
+        // A galaxy (its seed) with a black hole among the colonial hub's neighbours in the Intrepid's warp range.
+        const int BlackHoleSeed = 108;
 
-            EnemyHit(ship, 100000, ship, -1);
-            Frames(2);
-            Assert.True(ship == null);
+        [Fact]
+        public void ThePlayersShipPulledIntoABlackHoleEndsTheRunWithTheCrewPerished()
+        {
+            // A crew of the Intrepid in the galaxy of the seed the captain types in the new-crew menu's custom galaxy
+            // settings; its ship powered up, it warps to the black hole beside the colonial hub.
+            BootReturning();
+            var menu = OfflineGameTests.OpenNewCrewMenu();
+            Click(menu.CustomGalaxyButton);
+            PLUIEditGalaxySettingsMenu.Instance.CustomGalaxySettings_CustomSeed.text = BlackHoleSeed.ToString();
+            Click(PLUIEditGalaxySettingsMenu.Instance.Visuals, "Apply");
+            Click(menu.ShipSelectionButtons[0]);
+            menu.ShipNameField.text = "Endeavour";
+            Click(menu.Visuals, "Engage");
+            OfflineGameTests.ChooseClass(0);
+            OfflineGameTests.CaptainReady();
+            ScreenTests.PowerUp();
+            Until(() => OfflineGameTests.CurrentSector.Neighbors.Count > 0 && !PLServer.Instance.GalaxyPathing_InProgress, "the sectors' neighbours");
+            var blackHole = OfflineGameTests.CurrentSector.Neighbors.First(n => n.IsThisSectorWithinPlayerWarpRange() && n.VisualIndication == ESectorVisualIndication.BLACKHOLE);
+            var ship = PLEncounterManager.Instance.PlayerShip;
+            LevelTests.WarpTo(blackHole);
+
+            // The black hole at the sector's centre pulls the ship in and wears it down until it is destroyed.
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<PLBlackHole>());
+            Until(() => ship == null, "the ship destroyed by the black hole");
             Assert.True(PLEncounterManager.Instance.PlayerShip == null);
             Assert.True(PLNetworkManager.Instance.MyLocalPawn == null);
             UntilRealTime(() => Top is PLGameOverScreen, "the game over screen");

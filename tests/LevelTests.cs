@@ -107,7 +107,7 @@ namespace Tests
 
         // The pilot points the ship at the sector, the charged drive is engaged, the sector's level loads in warp and, after
         // eight seconds of the server's clock, the jump button skips the rest of the warp.
-        static void WarpTo(PLSectorInfo sector)
+        internal static void WarpTo(PLSectorInfo sector)
         {
             PointShipAt(sector);
             Assert.Equal(sector.ID, Ship.WarpTargetID);
