@@ -89,10 +89,9 @@ namespace Tests
             Frames(2);
         }
 
-        // An enemy's hit on the crew's ship, as an enemy turret reports it to everyone (PLTurret's ClientShipTakeDamage RPC),
-        // where no enemy's fire brings it in a test's time: a hostile drone's beams do reach the crew's ship (AITests), but
-        // once its shields are down they take some 30 of its 1760 hull a beam, minutes of play to destroy it; and no drone
-        // ever targets the training ship (PLShipInfoBase's automatic targeting passes over E_ACADEMY).
+        // An enemy's hit on the training ship, as an enemy turret reports it to everyone (PLTurret's ClientShipTakeDamage
+        // RPC): no drone ever targets the training ship (PLShipInfoBase's automatic targeting passes over E_ACADEMY), so no
+        // enemy's fire brings it.
         static void EnemyHit(PLShipInfoBase target, float damage, PLShipInfoBase attacker, int turretID = 0) =>
             PLServer.Instance.photonView.RPC("ClientShipTakeDamage", PhotonTargets.All, target.ShipID, damage, false, (int)EDamageType.E_BEAM, 0.5f, -1, attacker.ShipID, turretID);
 
