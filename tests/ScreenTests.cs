@@ -22,7 +22,7 @@ namespace Tests
         static PLStartupSwitch Lever(int id) => UnityEngine.Object.FindObjectsOfType<PLStartupSwitch>().Single(s => s.OptionalShipInfo == Ship && s.SwitchID == id);
 
         // A new crew aboard the Endeavour at the colonial hub, the player its captain.
-        static void NewCrew()
+        internal static void NewCrew()
         {
             BootReturning();
             OfflineGameTests.StartNewCrew("Endeavour");

@@ -19,17 +19,10 @@ namespace Tests
         static PLTabMenu Tab => PLTabMenu.Instance;
         static PLScreenHubBase Hub => ((PLShipInfo)Ship).MyScreenBase;
 
-        // A new crew aboard the Endeavour at the colonial hub, the player its captain.
-        static void NewCrew()
-        {
-            BootReturning();
-            OfflineGameTests.StartNewCrew("Endeavour");
-        }
-
         // The captain of a new crew opens the tab menu (Tab key) on its ship page (the page's tab button).
         static void OpenShipPage()
         {
-            NewCrew();
+            ScreenTests.NewCrew();
             ShowShipPage();
         }
         static void ShowShipPage()
@@ -102,7 +95,7 @@ namespace Tests
         [Fact]
         public void TheRepairDepotHailedFromTheCommsRepairsTheHullForTheCrewsCredits()
         {
-            NewCrew();
+            ScreenTests.NewCrew();
             Ship.MyHull.Current -= 100f;   // the hull hit
             Until(() => Stats.HullCurrent == Stats.HullMax - 100f, "the hit on the ship's stats");
             PLServer.Instance.CurrentCrewCredits = 150;
@@ -155,7 +148,7 @@ namespace Tests
         [Fact]
         public void TheEscapeMenusShipComponentsButtonShowsTheShipsStatusAndComponents()
         {
-            NewCrew();
+            ScreenTests.NewCrew();
             OfflineGameTests.OpenEscapeMenu();
             PLUIEscapeMenu.Instance.OnClick_ShipComponents();
             Frames(3);
@@ -245,7 +238,7 @@ namespace Tests
         [Fact]
         public void TheCaptainRenamesTheShipInTheGameSettings()
         {
-            NewCrew();
+            ScreenTests.NewCrew();
             OfflineGameTests.OpenEscapeMenu();
             PLUIEscapeMenu.Instance.OnClick_EditGameSettings();
             Frames(3);
@@ -260,7 +253,7 @@ namespace Tests
         [Fact]
         public void TheReactorScreenOverclocksTheReactor()
         {
-            NewCrew();
+            ScreenTests.NewCrew();
             var screen = Screen<PLEngineerReactorScreen>();
             Assert.Contains(Ship.MyReactor.Name, ScreenTexts());
             float output = Stats.ReactorBoostedOutputMax;
@@ -273,7 +266,7 @@ namespace Tests
         [Fact]
         public void TheReactorScreensShieldsBarSetsTheShieldsPowerLevel()
         {
-            NewCrew();
+            ScreenTests.NewCrew();
             var screen = Screen<PLEngineerReactorScreen>();
             Assert.Equal(new[] { 0.5f, 0.5f, 0.5f, 0.5f }, Ship.SystemPowerLevels);
             PressOnBar(screen, "Shields", 0.2f);
@@ -285,7 +278,7 @@ namespace Tests
         [Fact]
         public void TheCoolantScreensPumpDrawsOnTheCoolantReserves()
         {
-            NewCrew();
+            ScreenTests.NewCrew();
             var screen = Screen<PLEngineerCoolantScreen>();
             Assert.Equal(1f, Ship.ReactorCoolantLevelPercent);
             ClickOn(screen, "CoolantPumpBtn_High");
@@ -298,7 +291,7 @@ namespace Tests
         [Fact]
         public void TheCoolantScreenLoadsAFuelCapsuleIntoTheJumpDrive()
         {
-            NewCrew();
+            ScreenTests.NewCrew();
             var screen = Screen<PLEngineerCoolantScreen>();
             Assert.False(Ship.WarpCapsuleIsLoaded);
             Assert.Contains("Load Fuel", ScreenTexts());
@@ -312,7 +305,7 @@ namespace Tests
         [Fact]
         public void TheCoolantScreenSendsAChosenDistressSignal()
         {
-            NewCrew();
+            ScreenTests.NewCrew();
             var screen = Screen<PLEngineerCoolantScreen>();
             // Switched on with no signal chosen, it goes off again.
             ClickOn(screen, "DistressSignal_On");
@@ -329,7 +322,7 @@ namespace Tests
         [Fact]
         public void WithoutFuelCapsulesNothingIsLoaded()
         {
-            NewCrew();
+            ScreenTests.NewCrew();
             var screen = Screen<PLEngineerCoolantScreen>();
             Ship.NumberOfFuelCapsules = 0;
             ClickOn(screen, "LoadFuel");

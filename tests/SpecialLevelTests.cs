@@ -43,7 +43,8 @@ namespace Tests
             Assert.True(done(), "waited in vain for " + what);
         }
 
-        // The crewman walks up to the thing and faces it from a pace or two away.
+        // The crewman comes up to the thing and faces it from a pace or two away: placed there, not walked (the special
+        // levels' floors are laid only where their encounters need them; InPersonTests.WalkUpTo walks aboard and on the hub).
         static void WalkUpTo(Transform thing, float paces = 2f)
         {
             var pawn = PLNetworkManager.Instance.MyLocalPawn;
@@ -95,21 +96,17 @@ namespace Tests
         }
 
         // The captain clicks a button of an in-world screen: he walks up to the screen, points at the button and clicks.
-        // Pointing the pawn at a screen (its look onto the screen's collider giving the screen its mouse location) isn't in
-        // the stand-ins yet: the screen takes the mouse location that pointing at the button gives (the button's centre on
-        // the 512-pixel screen) as the mouse button comes up (PLUIScreen.DoInput).
+        // The special levels' screens have no collider a look hits (the ship's screens have theirs, ScreenTests.Point): the
+        // screen takes the mouse location that pointing at the button gives (the button's centre on the screen) as the mouse
+        // button comes up (PLUIScreen.DoInput).
         static void ClickOnScreen(PLUIScreen screen, string button)
         {
             WalkUpTo(screen.transform, 1.5f);
             Until(() => screen.MyRootPanel.gameObject.activeInHierarchy, "the screen lit");
-            var widget = screen.MyRootPanel.GetComponentsInChildren<UIWidget>(true).Single(w => w.name == button);
-            var rect = screen.GetUIRectOfWidget(widget);
-            var root = screen.MyRootPanel.cachedTransform.localPosition;
-            var pixel = new Vector2(rect.center.x + 256f - root.x, 256f - (rect.y - rect.height * 0.5f - root.y));
             InputState.PressMouse(0);
             Frames(1);
             InputState.ReleaseMouse(0);
-            screen.DoInput(pixel / 512f, true, screen);
+            screen.DoInput(ScreenTests.On(screen, ScreenTests.Widget(screen, button)), true, screen);
             Frames(2);
         }
 
