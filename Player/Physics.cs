@@ -18,12 +18,17 @@ namespace Player
         // them on it), where the crew's pawns walk and the pawns' weapons aim (PLPawn.GetCurrentRaycastCollisionMask, 2050).
         const int ExteriorLayer = 19, InteriorLayer = 11;
 
-        // The exterior's hull (a mesh collider, taken by its mesh's bounds) and the shield bubble around it, moving with it:
-        // a crew's ship is some 80 m long, a drone a tenth of that.
+        // The exterior's hull (a mesh collider, taken by its mesh's bounds) and the shield bubble around it, moving with it,
+        // both solid (ships strike one another on the bubble: PLShipControl.OnCollisionEnter lights the shield where they
+        // meet; PLShipControl.NetworkedShipMovement sets every exterior collider back to solid), so both weigh in the body's
+        // inertia. At the exterior's scale a crew's ship is some 20 m long, its nose 10 m out from its centre: its flight looks
+        // that far out for what it would strike (PLShipControl.UpdateCollisionAvoidanceSphere), the sensor dish's mark stands
+        // 0.16 of its nearest camera distance, 60 m, out (PLShipInfo.UpdateSensorDish), its ways are swept with a sphere of
+        // 5 to 6 m, its breadth (PLShipControl, PLFlightAI); a drone's bubble is some 10 m round (the same mark's distance).
         static void Body(PLShipInfoBase ship)
         {
             ship.Exterior.GetComponent<Rigidbody>().useGravity = false;
-            Vector3 size = ship is PLShipInfo ? new Vector3(30f, 14f, 80f) : new Vector3(8f, 4f, 8f);
+            Vector3 size = ship is PLShipInfo ? new Vector3(8f, 5f, 20f) : new Vector3(10f, 5f, 12f);
             var hull = (Mesh)Placeholders.Make(typeof(Mesh), ship.Exterior.name);
             hull.bounds = new Bounds(Vector3.zero, size);
             // The exterior is drawn with the hull's mesh, from which the ship builds its virtual hull (PLShipInfoBase.Start):
@@ -91,14 +96,18 @@ namespace Player
             turret.Proj.GetComponent<Rigidbody>().useGravity = false;
         }
 
-        // The training ship in flight: the academy's drones come out ahead of it and above, a few hundred metres off, within its
+        // The training ship in flight: its exterior flies clear of the academy's halls, where its crew walks (the academy's
+        // ship keeps its interior where the scene puts it, PLShipInfo.SetupInteriorPosition), so its hull and bubble never
+        // sweep through a crewman; the academy's drones come out ahead of it and above, a few hundred metres off, within its
         // main turret's reach and arc (it stands on the hull's back and looks no more than 10 degrees below the hull's plane;
         // a drone in the academy wanders about where it came out, PLFlightAI_Patrol); its pilot sees the piloting HUD (off
         // until someone flies).
         static void TrainingShipInFlight(PLAcademy academy)
         {
+            var exterior = academy.Ship.Exterior.transform;
+            exterior.position = new Vector3(0f, 200f, 0f);
             for (int i = 0; i < academy.DroneSpawnTransforms.Length; i++)
-                academy.DroneSpawnTransforms[i].position = academy.Ship.transform.position + new Vector3(80f * (i - 1), 120f - 20f * i, 300f + 40f * i);
+                academy.DroneSpawnTransforms[i].position = exterior.position + new Vector3(80f * (i - 1), 120f - 20f * i, 300f + 40f * i);
             var ship = academy.Ship;
             ship.PilotingHUD = Child(ship.gameObject, "PilotingHUD", typeof(PLPilotingHUD)).GetComponent<PLPilotingHUD>();
             ship.PilotingHUD.MyShipInfo = ship;

@@ -45,8 +45,10 @@ namespace UnityEngine
         }
         public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
 
-        // The centre of mass is the body's origin; the inertia tensor is a solid box of the body's mass over its colliders'
-        // extent (unit, as Unity has it, for a body without colliders).
+        // The centre of mass is the body's origin; the inertia tensor is Unity's over the body's enabled solid colliders, the
+        // mass shared by their volumes: a sphere's own 2/5 m r², a box's (any other shape a box of its bounds, as the queries
+        // take it) m (a² + b²) / 12 of its full sizes, each moved to the origin by the parallel axes (unit, as Unity has it,
+        // for a body without colliders).
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
@@ -64,18 +66,29 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 e = Vector3.zero;
-                bool any = false;
+                var shapes = new List<(Vector3 centre, Vector3 own, float volume)>();
                 foreach (var c in GetComponentsInChildren<Collider>())
                 {
-                    if (c.isTrigger || c.attachedRigidbody != this) continue;
-                    Bounds b = c.bounds;
-                    Vector3 lo = transform.InverseTransformDirection(b.min - transform.position), hi = transform.InverseTransformDirection(b.max - transform.position);
-                    e = Vector3.Max(e, Vector3.Max(Abs(lo), Abs(hi)));
-                    any = true;
+                    if (c.isTrigger || !c.enabled || c.attachedRigidbody != this) continue;
+                    Vector3 scale = Abs(c.transform.lossyScale), centre = transform.InverseTransformPoint(c.transform.TransformPoint(c.LocalBounds.center));
+                    if (c is SphereCollider sphere)
+                    {
+                        float r = sphere.radius * Math.Max(scale.x, Math.Max(scale.y, scale.z));
+                        shapes.Add((centre, Vector3.one * (0.4f * r * r), 4f / 3f * Mathf.PI * r * r * r));
+                    }
+                    else
+                    {
+                        Vector3 s = Vector3.Scale(c.LocalBounds.size, scale);
+                        shapes.Add((centre, new Vector3(s.y * s.y + s.z * s.z, s.x * s.x + s.z * s.z, s.x * s.x + s.y * s.y) / 12f, s.x * s.y * s.z));
+                    }
                 }
-                if (!any || e == Vector3.zero) return Vector3.one;
-                return new Vector3(e.y * e.y + e.z * e.z, e.x * e.x + e.z * e.z, e.x * e.x + e.y * e.y) * (mass / 3f);
+                float total = 0f;
+                foreach (var shape in shapes) total += shape.volume;
+                if (total <= 0f) return Vector3.one;
+                Vector3 inertia = Vector3.zero;
+                foreach (var (p, own, volume) in shapes)
+                    inertia += (own + new Vector3(p.y * p.y + p.z * p.z, p.x * p.x + p.z * p.z, p.x * p.x + p.y * p.y)) * (mass * volume / total);
+                return inertia;
             }
         }
         static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
