@@ -47,7 +47,7 @@ namespace UnityEngine.StandIn
         {
             foreach (var go in Engine.Objects.ToArray())
                 if (!go.m_Destroyed && go.m_Transform.m_Parent == null) Engine.DestroyNow(go);
-            Engine.Objects.Clear(); Engine.Behaviours.Clear(); Engine.Coroutines.Clear(); Engine.PendingDestroy.Clear(); Collider.s_All.Clear();
+            Engine.Objects.Clear(); Engine.Behaviours.Clear(); Engine.Coroutines.Clear(); Engine.PendingDestroy.Clear(); Collider.s_All.Clear(); Contacts.Reset();
             Engine.ExceptionCount = 0; Engine.LastException = null;
             SceneManagement.SceneManager.Reset();
             SceneRegistry.Clear();

@@ -21,6 +21,9 @@ namespace UnityEngine
 
         internal virtual Bounds LocalBounds => default;
         public Bounds bounds => Bounds.ToWorld(transform, LocalBounds);
+        // The sphere around the shape in world space, which the physics step sweeps; an upright shape's segment and radius.
+        internal virtual (Vector3 c, float r) Ball() => (transform.TransformPoint(LocalBounds.center), LocalBounds.extents.magnitude * MaxScale);
+        internal virtual void Segment(out Vector3 a, out Vector3 b, out float r) { (a, r) = Ball(); b = a; }
         public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
 
         // A ray against this collider alone (its layer and trigger flag don't matter); a ray starting inside misses it.
@@ -143,6 +146,7 @@ namespace UnityEngine
             return hit;
         }
         internal override bool Overlaps(Vector3 p, float r) => (transform.TransformPoint(center) - p).magnitude <= radius * MaxScale + r;
+        internal override (Vector3 c, float r) Ball() => (transform.TransformPoint(center), radius * MaxScale);
     }
 
     public class CapsuleCollider : Collider
@@ -158,6 +162,7 @@ namespace UnityEngine
         }
         // The capsule in world space: its segment's ends and radius.
         internal void World(out Vector3 a, out Vector3 b, out float r) => WorldCapsule(this, center, radius, height, direction, out a, out b, out r);
+        internal override void Segment(out Vector3 a, out Vector3 b, out float r) => World(out a, out b, out r);
         internal static void WorldCapsule(Collider c, Vector3 center, float radius, float height, int direction, out Vector3 a, out Vector3 b, out float r)
         {
             Vector3 sc = c.transform.lossyScale, axis = Vector3.zero;
@@ -222,6 +227,7 @@ namespace UnityEngine
             CapsuleCollider.WorldCapsule(this, center, radius, height, 1, out var a, out var b, out float cr);
             return (ClosestOnSegment(p, a, b) - p).magnitude <= cr + r;
         }
+        internal override void Segment(out Vector3 a, out Vector3 b, out float r) => CapsuleCollider.WorldCapsule(this, center, radius, height, 1, out a, out b, out r);
 
         // The controller moves by the motion and stops at the enabled solid colliders in its way (not its own object's): the
         // sideways part sweeps its capsule above the step offset (so it climbs what is lower) and slides along what it meets,

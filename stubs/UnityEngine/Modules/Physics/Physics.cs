@@ -80,8 +80,8 @@ namespace UnityEngine
         public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers) => Colliders(layerMask).Any(c => c.Overlaps(position, radius));
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) => Colliders(layerMask).Where(c => c.Overlaps(position, radius)).ToArray();
 
-        // No collision is ever simulated, so there is nothing to ignore; transforms are read as they stand.
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true) { }
+        // The two colliders no longer meet in the physics step (Contacts.cs); transforms are read as they stand.
+        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true) => Contacts.Ignore(collider1, collider2, ignore);
         public static void SyncTransforms() { }
     }
 }

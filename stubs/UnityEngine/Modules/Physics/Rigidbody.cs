@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Rigidbody, joints and collision records. Each fixed step (after the
 // FixedUpdate calls) every active non-kinematic body integrates the forces and torques given since the last step, gravity,
-// drag and its velocities into its position and rotation; impulses and velocity changes take effect at once. Bodies never
-// collide with one another.
+// drag and its velocities into its position and rotation, its move stopping where its colliders meet a solid collider
+// (Contacts.cs: the contact and trigger messages); impulses and velocity changes take effect at once.
 using System;
 using System.Collections.Generic;
 
@@ -113,7 +113,7 @@ namespace UnityEngine
             if (w.magnitude > maxAngularVelocity) w = w.normalized * maxAngularVelocity;
             velocity = v;
             angularVelocity = w;
-            transform.position += v * dt;
+            Contacts.Move(this, v * dt);
             if (w != Vector3.zero) transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w.normalized) * transform.rotation;
         }
 
@@ -124,7 +124,9 @@ namespace UnityEngine
             foreach (var go in Engine.Objects)
                 if (!go.m_Destroyed && go.activeInHierarchy && go.InScene)
                     foreach (var c in go.m_Components) if (c is Rigidbody rb && !rb.m_Destroyed) bodies.Add(rb);
+            Contacts.Begin();
             foreach (var rb in bodies) rb.Step(dt);
+            Contacts.End();
         }
     }
 
@@ -164,11 +166,22 @@ namespace UnityEngine
         public Collider otherCollider { get; internal set; }
     }
 
+    // What a script hears of a contact: the other collider and its rigidbody (whose object and transform stand for it if it
+    // has one), the other's velocity less its own, and the contact point with the normal pointing towards this side.
     public class Collision
     {
-        public Collider collider { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
-        public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
-        public GameObject gameObject => collider != null ? collider.gameObject : null;
+        internal Collision(Collider collider, Rigidbody rigidbody, Vector3 relativeVelocity, Vector3 point, Vector3 normal, Collider thisCollider)
+        {
+            this.collider = collider;
+            this.rigidbody = rigidbody;
+            this.relativeVelocity = relativeVelocity;
+            contacts = new[] { new ContactPoint { point = point, normal = normal, thisCollider = thisCollider, otherCollider = collider } };
+        }
+        public Collider collider { get; }
+        public Rigidbody rigidbody { get; }
+        public Vector3 relativeVelocity { get; }
+        public ContactPoint[] contacts { get; }
+        public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
+        public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
     }
 }
