@@ -35,7 +35,7 @@ namespace Player
         // A crew's ship's deck: its interior (which the ship moves to a place of its own, PLShipInfo.SetupInteriorPosition)
         // holds the parts its crew walks among, in rooms in a row from aft to fore: the atrium; the bridge, where the crew
         // comes aboard (the classes' spawn points, the teleporter's target), with the startup switchboard, its levers and
-        // the screens; the systems' terminals; the main turret station. The graph has a node at each part, at each room's
+        // the screens; the systems' terminals; the turret stations. The graph has a node at each part, at each room's
         // middle and at each doorway between two rooms, each part linked to its room's middle, each room's middle to its
         // doorways.
         static void Deck(PLShipInfo ship)
@@ -47,7 +47,7 @@ namespace Player
                 ("Bridge", ship.Spawners.Cast<GameObject>().Select(s => s.transform).Concat(ship.MyTLI.AllTTIs.Select(t => t.transform))
                     .Append(ship.StartupSwitchBoard.transform).ToArray()),
                 ("Systems", ship.RepairableSystemInstances.Select(s => s.transform).ToArray()),
-                ("MainTurretStation", new[] { ship.WeaponsSystem.MainTurretStationTransform }),
+                ("TurretStations", ship.WeaponsSystem.RegularTurretStationTransforms.Prepend(ship.WeaponsSystem.MainTurretStationTransform).ToArray()),
             }.Where(r => r.Item2.Length > 0).ToArray();
             // The screens and the switchboard's levers stand on the bridge.
             var bridge = ship.GetComponentsInChildren<PLUIScreen>(true).Cast<Component>().Concat(ship.GetComponentsInChildren<PLStartupSwitch>(true))

@@ -19,6 +19,7 @@ namespace Player
             // A destroyed ship's explosion, and the hull hits it throws around.
             global.ShipExplosions = Enumerable.Range(0, ShipExplosions).Select(i => Prefab("ShipExplosion" + i)).ToArray();
             ShotEffects(global);
+            Grenades();
             ResourceRegistry.Register("HullHit", Prefab("HullHit"));
             ResourceRegistry.Register("AbyssHullHit", Prefab("AbyssHullHit"));
             // The scrap a destroyed ship leaves in space, for a ship to fly by and collect.
@@ -79,8 +80,15 @@ namespace Player
             return Flying(ship);
         }
 
-        // A ship's main turret station stands apart from the pilot's seat.
-        static void MainTurretStation(PLShipInfo ship) => ship.WeaponsSystem.MainTurretStationTransform.localPosition = new Vector3(0f, 0f, 20f);
+        // A ship's main turret station stands apart from the pilot's seat, the stations of its regular turrets beside it.
+        static void MainTurretStation(PLShipInfo ship)
+        {
+            var weapons = ship.WeaponsSystem;
+            weapons.MainTurretStationTransform.localPosition = new Vector3(0f, 0f, 20f);
+            weapons.RegularTurretStationTransforms = Placeholders.Many<Transform>(ship.RegularTurretPoints.Length, "RegularTurretStation", weapons);
+            for (int i = 0; i < weapons.RegularTurretStationTransforms.Length; i++)
+                weapons.RegularTurretStationTransforms[i].localPosition = new Vector3((i % 2 == 0 ? -4f : 4f) * (i / 2 + 1), 0f, 20f);
+        }
 
         // A crew's ship's five systems each have a terminal aboard, in a row ahead of the crew's spawn, that a repair gun
         // fixes (PLShipInfo's repairable system instances).

@@ -180,6 +180,7 @@ namespace Player
             go.AddComponent<PLPawn>().MyCharacterController = go.GetComponent<CharacterController>();
             Add(go, typeof(PLPawn), typeof(PLMouseLook));
             go.layer = InteriorLayer;
+            go.tag = "Pawn";   // what a trigger volume tells a pawn by (PLBaseTransformVolume)
             var pawn = go.GetComponent<PLPawn>();
             pawn.HorizontalMouseLook = go.GetComponent<PLMouseLook>();
             pawn.VerticalMouseLook = Child(pawn.CameraRotationPoint.gameObject, "VerticalMouseLook", typeof(PLMouseLook)).GetComponent<PLMouseLook>();

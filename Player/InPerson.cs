@@ -1,5 +1,6 @@
 // In person: the dialogue menu's choices (a button per line the crewman may say, wired to the choice), a resident of the
-// colonial hub's station to talk to and a shield generator left lying there (the station is the hub level's teleporter
+// colonial hub's station to talk to, a shield generator and a heal grenade launcher left lying there, the lift's trigger
+// volume (the station is the hub level's teleporter
 // location, which a teleport lands on, and its planet root, whose pickups the level's encounter lists), and
 // aboard every crew's ship the captain's chair and the liar's dice table: the seats around it in the ship's interior, its
 // dice drawn with their two materials (the body and the pips the table tints), its states and score rows, its buttons
@@ -36,6 +37,15 @@ namespace Player
             var pickup = Child(game.GetComponent<PLGamePlanet>().PlanetRoot, "ShieldGenerator", typeof(PLPickupComponent)).GetComponent<PLPickupComponent>();
             pickup.transform.localPosition = new Vector3(5f, 0f, 0f);
             pickup.ItemType = ESlotType.E_COMP_SHLD;
+            // A heal grenade launcher lies five paces behind the target, and five paces to its left the station's lift, whose
+            // volume makes the lift the base of a pawn standing in it (PLBaseTransformVolume: a trigger).
+            var launcher = Child(game.GetComponent<PLGamePlanet>().PlanetRoot, "HealGrenadeLauncher", typeof(PLPickupObject)).GetComponent<PLPickupObject>();
+            launcher.transform.localPosition = new Vector3(0f, 0f, -5f);
+            launcher.ItemType = EPawnItemType.E_HEAL_GRENADE;
+            var lift = Child(game, "LiftVolume", typeof(BoxCollider), typeof(PLBaseTransformVolume));
+            lift.transform.localPosition = new Vector3(-5f, 0f, 0f);
+            lift.GetComponent<BoxCollider>().isTrigger = true;
+            lift.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
             Floor(game, game.transform.position - new Vector3(10f, StandHeight, 10f), game.transform.position + new Vector3(10f, -StandHeight, 10f));
         }
 

@@ -1,7 +1,8 @@
 // Ships as bodies in space and what their turrets shoot at: a ship's exterior is a rigidbody that gravity doesn't pull
 // (space has none to fall by), with its hull's collider and the shield bubble around it, both on the exterior layer, which
 // the turrets' shots test besides the default layer (PLMegaTurret and PLTurret cast on 524289: layers 0 and 19); its
-// turrets stand on its hull and fire from their barrels; the training ship's drones come out ahead of it.
+// turrets stand on its hull and fire from their barrels, their shots flying bodies; the grenades the crewmen's launchers fire;
+// the training ship's drones come out ahead of it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -77,7 +78,8 @@ namespace Player
         // A turret's barrel: its firing point sits on the joint the gunner turns, so a shot leaves where the turret points;
         // its animation plays on it, its firing among its clips (PLTurret.Fire plays it, PLBasicTurret.Fire speeds it up);
         // the shot a turret firing projectiles fires (PLTurret.Fire sets its rigidbody's velocity, its projectile's damage
-        // and ignores its collider for the firing ship's hull) is a prefab of its own, a body flying untouched by gravity.
+        // and ignores its collider for the firing ship's hull) is a prefab of its own, a body flying untouched by gravity, tagged
+        // as a projectile (what it strikes tells it from a ship: PLProjectile and PLShipControl.OnCollisionEnter).
         static void Barrel(PLTurretInstance turret)
         {
             turret.FiringLoc.SetParent(turret.RefJoint, false);
@@ -89,6 +91,17 @@ namespace Player
             Object.Destroy(turret.Proj);
             turret.Proj = Prefab(turret.name + "Proj", typeof(Rigidbody), typeof(SphereCollider), typeof(PLProjectile));
             turret.Proj.GetComponent<Rigidbody>().useGravity = false;
+            turret.Proj.tag = "Projectile";
+        }
+
+        // The grenade a heal grenade launcher fires (PLPawnItem_LauncherBase.OnActive instantiates it over the network and throws
+        // it by its rigidbody): a small ball with its rigidbody and collider, which sticks where it lands, and the burst it
+        // leaves where it bursts.
+        static void Grenades()
+        {
+            var grenade = NetworkPrefab("NetworkPrefabs/SpecialObjects/HealGrenade", typeof(Rigidbody), typeof(SphereCollider), typeof(PLHealGrenadeInstance));
+            grenade.GetComponent<SphereCollider>().radius = 0.1f;
+            grenade.GetComponent<PLHealGrenadeInstance>().ExplosionPrefab = Prefab("HealGrenadeBurst");
         }
 
         // The training ship in flight: the academy's drones come out ahead of it and above, a few hundred metres off, within its

@@ -21,11 +21,11 @@ namespace Tests
             return keyboard;
         }
 
-        // The crewman walks to the main turret station of his ship (in combat training, the training ship).
-        static void WalkToMainTurret(PLShipInfo ship = null)
+        // The crewman walks to a turret station of his ship (by default the main turret's of combat training's training ship).
+        static void WalkToTurret(Transform station = null)
         {
-            ship = ship ?? PLAcademy.Instance.Ship;
-            PLNetworkManager.Instance.MyLocalPawn.transform.position = ship.WeaponsSystem.MainTurretStationTransform.position;
+            station = station ?? PLAcademy.Instance.Ship.WeaponsSystem.MainTurretStationTransform;
+            PLNetworkManager.Instance.MyLocalPawn.transform.position = station.position;
             Frames(2);
         }
 
@@ -36,7 +36,7 @@ namespace Tests
         static PLShipInfoBase TrainingDrone()
         {
             var keyboard = StartCombatTraining();
-            WalkToMainTurret();
+            WalkToTurret();
             PressActivate(keyboard);
             Until(() => PLAcademy.Instance.WeapTestDroneSpawn != null && PLAcademy.Instance.WeapTestDroneSpawn.ShieldIsActive, "the training drone, shields up");
             var drone = PLAcademy.Instance.WeapTestDroneSpawn;
@@ -113,7 +113,7 @@ namespace Tests
         {
             var keyboard = StartCombatTraining();
             var ship = PLAcademy.Instance.Ship;
-            WalkToMainTurret();
+            WalkToTurret();
             Assert.Equal("use <Main Turret>", ship.WeaponsSystem.TurretActivateStringToDraw);
             Assert.True(PLAcademy.Instance.WeapTestDroneSpawn == null);
 
@@ -266,15 +266,48 @@ namespace Tests
         // hostile, flies about the ship on the side it came from), and the crewman manning the turret.
         internal static (PLShipInfoBase ship, PLShipInfoBase drone, PLMegaTurret turret) GunnerFacingADrone(float away = 400f)
         {
-            TravelTests.StartCrewAboardARunningShip();
-            var ship = PLEncounterManager.Instance.PlayerShip;
-            var ahead = ship.Exterior.transform.TransformPoint(new Vector3(-60f, 150f, away));
-            var drone = PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE1, null, ahead);
-            WalkToMainTurret((PLShipInfo)ship);
+            var (ship, drone) = DroneAhead(away);
+            WalkToTurret(ship.WeaponsSystem.MainTurretStationTransform);
             PressActivate(Keyboard.current);
             var turret = (PLMegaTurret)ship.MyStats.GetMainTurret();
             Assert.True(turret.IsCurrentlyControlledByHuman());
             return (ship, drone, turret);
+        }
+
+        static (PLShipInfo ship, PLShipInfoBase drone) DroneAhead(float away)
+        {
+            TravelTests.StartCrewAboardARunningShip();
+            var ship = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+            var ahead = ship.Exterior.transform.TransformPoint(new Vector3(-60f, 150f, away));
+            return (ship, PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE1, null, ahead));
+        }
+
+        [Fact]
+        public void TheGunnersPlasmaTurretShotFliesToTheDroneAndStrikesItsShields()
+        {
+            // The Intrepid's second regular turret fires plasma shots (PLBasicTurret: bodies flying at the turret's speed). The
+            // crewman takes it at its station and aims it at a drone ahead.
+            var (ship, drone) = DroneAhead(400f);
+            var turret = Assert.IsType<PLBasicTurret>(ship.MyStats.GetRegularTurretAtIndex(1));
+            WalkToTurret(ship.WeaponsSystem.RegularTurretStationTransforms[1]);
+            Assert.Equal("use <Plasma Turret>", ship.WeaponsSystem.TurretActivateStringToDraw);
+            PressActivate(Keyboard.current);
+            Assert.True(turret.IsCurrentlyControlledByHuman());
+            AimAt(turret, drone);
+            float shields = drone.MyStats.ShieldsCurrent, hull = drone.MyStats.HullCurrent;
+
+            // He holds the fire button: the charged turret fires a shot, which flies until it meets the drone's shield bubble
+            // (PLProjectile.OnCollisionEnter), bursts there and costs the drone shields, its hull whole.
+            InputState.PressMouse(0);
+            PLProjectile shot = null;
+            for (int i = 0; i < 300 && shot == null; i++) { AimStep(turret, drone); shot = UnityEngine.Object.FindObjectOfType<PLProjectile>(); }
+            InputState.ReleaseMouse(0);
+            Assert.True(shot != null, "the turret's shot");
+            Assert.Equal(shields, drone.MyStats.ShieldsCurrent);
+            Until(() => shot == null, "the shot's end");
+            Assert.True(drone.MyStats.ShieldsCurrent < shields);
+            Assert.Equal(hull, drone.MyStats.HullCurrent);
+            Assert.Contains(ship.ShipID, drone.HostileShips);
         }
 
         [Fact]

@@ -150,7 +150,7 @@ namespace Tests
         }
 
         // The inventory page's row of an item (a button showing its name) in grid.
-        static Button ItemRow(Transform grid, string name) =>
+        internal static Button ItemRow(Transform grid, string name) =>
             grid.GetComponentsInChildren<Button>().Single(b => b.GetComponentInChildren<Text>().text == name);
 
         [Fact]

@@ -1,5 +1,6 @@
 // In person, in a new crew's game: talking to a resident of the colonial hub's station (the talk key beside him, his
-// lines and the crewman's choices in the dialogue menu), picking up a component lying there, the captain's chair, and liar's dice at the ship's table with a bot (sitting down by
+// lines and the crewman's choices in the dialogue menu), picking up a component lying there, a grenade thrown there, the
+// station lift's trigger volume, the captain's chair, and liar's dice at the ship's table with a bot (sitting down by
 // the use key, a round dealt, a raise by the table's buttons, the bot's answer, leaving by the key); each key pressed
 // out of reach does nothing.
 using System;
@@ -147,6 +148,64 @@ namespace Tests
             // Nothing is left to pick up: the prompt goes (PLGlobal clears one not set for ten frames).
             Frames(12);
             Assert.Equal("", Prompt);
+        }
+
+        [Fact]
+        public void AGrenadeTheCrewmanThrowsSticksWhereItLandsAndBurstsThereAtHisCommand()
+        {
+            var keyboard = StartCrew();
+            var resident = TeleportToTheHubStation();
+            // He picks up the heal grenade launcher lying on the station, equips it to a free slot on the tab menu's inventory
+            // page and takes it in hand by its key.
+            WalkUpTo(UnityEngine.Object.FindObjectOfType<PLPickupObject>().transform, 1f);
+            Assert.Equal("pick up <Heal Grenade Launcher>", Prompt);
+            Press(keyboard[Key.E]);
+            var launcher = Assert.Single(Me.MyInventory.AllItems.OfType<PLPawnItem_HealGrenade>());
+            var tab = PLTabMenu.Instance;
+            Press(KeyCode.Tab);
+            tab.SelectTab(2);
+            Frames(2);
+            CrewTests.ItemRow(tab.InventoryGrid, launcher.GetItemName(false)).Select();
+            Frames(2);
+            Click(tab.UseItemButton);
+            Frames(2);
+            Click(tab.Slots.First(s => s.text.EndsWith("(EMPTY)")).GetComponent<Button>());
+            Frames(2);
+            Press(KeyCode.Escape);
+            Press(KeyCode.Alpha1 + launcher.EquipID);
+            Assert.Same(launcher, Me.MyInventory.ActiveItem);
+
+            // He turns back to the resident, a step towards him, and fires: the grenade flies, falls to the station's floor and
+            // sticks where it lands.
+            WalkUpTo(resident.transform, 8f);
+            Press(KeyCode.Mouse0);
+            var grenade = UnityEngine.Object.FindObjectOfType<PLHealGrenadeInstance>();
+            Assert.True(grenade != null, "the thrown grenade");
+            var body = grenade.GetComponent<Rigidbody>();
+            Until(() => body.isKinematic, "the grenade stuck");
+            var landed = grenade.transform.position;
+            float floor = MyPawn.transform.position.y - 1f;
+            Assert.InRange(landed.y, floor, floor + 0.2f);
+            Frames(10);
+            Assert.Equal(landed, grenade.transform.position);
+            // His alternate fire bursts it there.
+            Press(KeyCode.Mouse1);
+            Assert.True(grenade == null);
+            Assert.Equal(landed, GameObject.Find("HealGrenadeBurst(Clone)").transform.position);
+        }
+
+        [Fact]
+        public void TheStationsLiftVolumeTakesTheCrewmanWalkingIntoItAndLetsHimGo()
+        {
+            var keyboard = StartCrew();
+            var resident = TeleportToTheHubStation();
+            var lift = UnityEngine.Object.FindObjectOfType<PLBaseTransformVolume>();
+            Assert.NotSame(lift.Base, MyPawn.AltBase);
+            // Walking into the lift's volume makes the lift his base; walking out of it again, none.
+            WalkUpTo(lift.transform, 0.5f);
+            Assert.Same(lift.Base, MyPawn.AltBase);
+            WalkUpTo(resident.transform, 1.5f);
+            Assert.Null(MyPawn.AltBase);
         }
 
         [Fact]
