@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): colliders. Each holds its shape (sphere, capsule, box; a mesh collider is its
-// mesh's bounds) and answers the physics queries on it: a ray or a swept sphere against the shape, and overlap with a sphere.
+// mesh's bounds) and answers the physics queries on it: a ray or a swept sphere against the shape, and overlap with a sphere;
+// a moving rigidbody's collider is swept in the physics step as the sphere around its shape (Contacts.cs). A character
+// controller moves by its own sweeps and, in the physics step, enters and leaves trigger colliders.
 using System;
 using System.Collections.Generic;
 

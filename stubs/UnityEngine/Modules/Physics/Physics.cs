@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Physics scene queries. Rays, sphere casts and overlaps test the enabled
 // colliders of the loaded scenes' active objects on the layers of the mask (triggers too while queriesHitTriggers, as
-// Unity's default has it); a cast starting inside a collider does not hit it. Gravity is read by the rigidbodies' step.
+// Unity's default has it); a cast starting inside a collider does not hit it. Gravity is read by the rigidbodies' step,
+// whose contacts (Contacts.cs) skip the pairs of colliders IgnoreCollision is given.
 using System.Collections.Generic;
 using System.Linq;
 
