@@ -263,7 +263,7 @@ namespace Tests
         // A crew aboard its running ship (TravelTests.StartCrewAboardARunningShip) with a drone in the sector, as an
         // encounter spawns one, ahead of the crew's ship and above it (some way off, where its main turret reaches: the
         // turret stands on the hull's back and looks no more than 10 degrees below the hull's plane, and the drone, once
-        // hostile, flies about the ship on the side it came from), and the crewman manning the turret.
+        // hostile, flies about the ship on the side it came from), and the crewman manning the main turret.
         internal static (PLShipInfoBase ship, PLShipInfoBase drone, PLMegaTurret turret) GunnerFacingADrone(float away = 400f)
         {
             var (ship, drone) = DroneAhead(away);
@@ -274,6 +274,7 @@ namespace Tests
             return (ship, drone, turret);
         }
 
+        // The crew and the drone, nobody at a turret yet.
         static (PLShipInfo ship, PLShipInfoBase drone) DroneAhead(float away)
         {
             TravelTests.StartCrewAboardARunningShip();

@@ -18,9 +18,11 @@ namespace UnityEngine
         const float Skin = 0.01f;
 
         static readonly HashSet<(Collider, Collider)> s_Ignored = new HashSet<(Collider, Collider)>();
-        // The step's solid colliders with the spheres around them (worked out when a sweep first needs them), and triggers.
+        // The step's solid colliders with the spheres around them (worked out when a sweep first needs them, each moved body's
+        // worked out again), and triggers.
         static readonly List<Collider> s_Solids = new List<Collider>(), s_Triggers = new List<Collider>();
         static readonly List<(Vector3 c, float r)> s_Balls = new List<(Vector3, float)>();
+        static readonly Dictionary<Collider, int> s_Index = new Dictionary<Collider, int>();
         // The bodies' colliders touching others (own, other) in the last step and in this one; the hits of this step with the
         // body's velocity before it; the colliders inside triggers (mover, trigger) in the last step.
         static Dictionary<(Collider, Collider), Rigidbody> s_Touching = new Dictionary<(Collider, Collider), Rigidbody>(), s_Touched = new Dictionary<(Collider, Collider), Rigidbody>();
@@ -44,7 +46,7 @@ namespace UnityEngine
         // The step begins: the enabled colliders of the loaded scenes' active objects.
         internal static void Begin()
         {
-            s_Solids.Clear(); s_Balls.Clear(); s_Triggers.Clear(); s_Hits.Clear(); s_Movers.Clear();
+            s_Solids.Clear(); s_Balls.Clear(); s_Index.Clear(); s_Triggers.Clear(); s_Hits.Clear(); s_Movers.Clear();
             Collider.s_All.RemoveAll(c => c.m_Destroyed);
             foreach (var c in Collider.s_All)
                 if (c.enabled && c.gameObject.activeInHierarchy && c.gameObject.InScene) (c.isTrigger ? s_Triggers : s_Solids).Add(c);
@@ -66,7 +68,8 @@ namespace UnityEngine
         {
             var own = body.detectCollisions && move != Vector3.zero ? Own(body) : null;
             if (own == null || own.Count == 0) { body.transform.position += move; return; }
-            if (s_Balls.Count == 0) foreach (var c in s_Solids) s_Balls.Add(c.Ball());
+            if (s_Balls.Count == 0)
+                foreach (var c in s_Solids) { s_Index[c] = s_Balls.Count; s_Balls.Add(c.Ball()); }
             float len = move.magnitude, best = len;
             Collider hitOwn = null;
             var hit = default(RaycastHit);
@@ -82,8 +85,9 @@ namespace UnityEngine
                 }
             }
             s_Movers.AddRange(own);
-            if (hitOwn == null) { body.transform.position += move; return; }
-            body.transform.position += move / len * Math.Max(best - Skin, 0f);
+            body.transform.position += hitOwn == null ? move : move / len * Math.Max(best - Skin, 0f);
+            foreach (var c in own) if (s_Index.TryGetValue(c, out int i)) s_Balls[i] = c.Ball();
+            if (hitOwn == null) return;
             Vector3 v = body.velocity;
             float into = Vector3.Dot(v, hit.normal);
             if (into < 0f) body.velocity = v - hit.normal * into;
