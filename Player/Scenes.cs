@@ -75,7 +75,9 @@ namespace Player
             tab.FragmentCircleBGPrefab = Prefab("FragmentCircleBGPrefab", typeof(RectTransform), typeof(Image));
             Child(tab.FragmentCircleBGPrefab, "Inner", typeof(RectTransform), typeof(Image));
 
-            Menu<PLInGameUI>();
+            // The HUD shows the scanner's image with its group, a part of the HUD of its own (PLInGameUI.Update).
+            var hud = Menu<PLInGameUI>();
+            hud.ScannerImage.transform.SetParent(Child(hud.gameObject, "Scanner").transform, false);
             Menu<PLUIMainMenu>();
             Menu<PLUIInsideWorldUI>();
             Menu<PLUIOutsideWorldUI>();

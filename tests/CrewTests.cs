@@ -309,6 +309,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ALineTypedInTheChatShowsOnTheHUDsChat()
+        {
+            StartAsCaptain();
+            // The chat key opens the chat line, the keys type it and the chat key again sends it (once it has been open 0.3 s).
+            Press(KeyCode.Return);
+            InputState.Type("Warp in 3, all hands to stations!");
+            Frames(20);
+            Assert.EndsWith("Say: Warp in 3, all hands to stations!", PLInGameUI.Instance.ChatLabel.text.TrimEnd('|'));
+            Press(KeyCode.Return);
+            Assert.True(PLInGameUI.Instance.isActiveAndEnabled);
+            Assert.Contains("Tester <Captain> </color>: Warp in 3, all hands to stations!", PLInGameUI.Instance.ChatLabel.text);
+        }
+
+        [Fact]
         public void TheHandsKeepTheFirstSlotNoItemTakesItAndTheyMoveToNoOther()
         {
             StartAsCaptain();
