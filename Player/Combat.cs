@@ -68,6 +68,12 @@ namespace Player
             Switchboard(ship.gameObject);
             MainTurretStation(ship);
             Screen<PLStartupScreen>(ship);
+            // The floor the crewman walks from his spawn to the main turret station, and where he respawns after a death
+            // (PLAcademy.RespawnPawn; no tip volume moves him on to a later point).
+            Vector3 spawn = academy.Pawn.transform.position, station = ship.WeaponsSystem.MainTurretStationTransform.position;
+            Floor(academy.gameObject, Vector3.Min(spawn, station) - new Vector3(5f, StandHeight, 5f), Vector3.Max(spawn, station) + new Vector3(5f, -StandHeight, 5f));
+            academy.RespawnTransforms = Placeholders.Many<Transform>(1, "RespawnTransform", academy);
+            academy.RespawnTransforms[0].position = spawn;
         }
 
         // A drone: a ship without crew or interior, a flying body of its own that flies itself.

@@ -21,13 +21,9 @@ namespace Tests
             return keyboard;
         }
 
-        // The crewman walks to the main turret station of his ship (in combat training, the training ship).
-        static void WalkToMainTurret(PLShipInfo ship = null)
-        {
-            ship = ship ?? PLAcademy.Instance.Ship;
-            PLNetworkManager.Instance.MyLocalPawn.transform.position = ship.WeaponsSystem.MainTurretStationTransform.position;
-            Frames(2);
-        }
+        // The crewman walks by the keys to the main turret station of his ship (in combat training, the training ship).
+        static void WalkToMainTurret(PLShipInfo ship = null) =>
+            InPersonTests.WalkUpTo((ship ?? PLAcademy.Instance.Ship).WeaponsSystem.MainTurretStationTransform, 1f);
 
         // He presses the activate key there (PLWeaponsSystem.Update claims the station's turret).
         static void PressActivate(Keyboard keyboard) => Press(keyboard[Key.E]);
@@ -113,7 +109,13 @@ namespace Tests
         {
             var keyboard = StartCombatTraining();
             var ship = PLAcademy.Instance.Ship;
+            var pawn = PLNetworkManager.Instance.MyLocalPawn;
+            var spawn = pawn.transform.position;
             WalkToMainTurret();
+            // He walked there on the floor, from his spawn.
+            Assert.True(pawn.MyCharacterController.isGrounded);
+            Assert.Equal(spawn.y, pawn.transform.position.y, 1);
+            Assert.True((pawn.transform.position - spawn).magnitude > 15f);
             Assert.Equal("use <Main Turret>", ship.WeaponsSystem.TurretActivateStringToDraw);
             Assert.True(PLAcademy.Instance.WeapTestDroneSpawn == null);
 
