@@ -72,6 +72,18 @@ namespace Player
             foreach (var bolt in new[] { global.LaserPistolBoltPrefab, global.PiercingLaserPistolBoltPrefab, global.HeavyBeamPistolBoltPrefab,
                 global.HeavyPistolBoltPrefab, global.ShotgunPistolBoltPrefab, global.WDHeavyBoltPrefab })
                 Add(bolt, typeof(PLBolt));
+            // What a bolt hits: a pawn's body and head (PLBolt tests its path against the spheres a pawn finds among its
+            // parts, PLPawnBase); the glow a gun's barrel shows while it is overheated.
+            foreach (var race in new[] { "PLPawnHuman", "PLPawnSylvassi", "PLPawnAndroid" })
+            {
+                var pawn = (GameObject)Resources.Load("NetworkPrefabs/" + race);
+                Child(pawn, "BodySphere", typeof(PLPawnCollisionSphere));
+                var head = Child(pawn, "HeadSphere", typeof(PLPawnCollisionSphere));
+                head.transform.localPosition = new Vector3(0f, 0.75f, 0f);
+                head.GetComponent<PLPawnCollisionSphere>().Radius = 0.25f;
+                head.GetComponent<PLPawnCollisionSphere>().IsHead = true;
+            }
+            Add(global.OverheatPSPrefab, typeof(ParticleSystem));
             BuildGalaxySettings();
         }
 
@@ -149,7 +161,7 @@ namespace Player
             arena.SpawnLocs = Enumerable.Range(0, ArenaSpawnPoints).Select(i => Spot(arena.gameObject, "SpawnLoc" + i,
                 arena.transform.position + Quaternion.Euler(0f, 360f * i / ArenaSpawnPoints, 0f) * Vector3.forward * 15f)).ToArray();
             arena.PlayerSpawnLoc = Spot(arena.gameObject, "PlayerSpawnLoc", arena.transform.position);
-            arena.PlayerExitLoc = Spot(surface, "PlayerExitLoc", new Vector3(0f, 0f, 20f));
+            arena.PlayerExitLoc = Spot(surface, "PlayerExitLoc", new Vector3(0f, StandHeight, 20f));
             arena.PlayerStartPlatform = Drawn(Child(arena.gameObject, "PlayerStartPlatform")).GetComponent<MeshRenderer>();
             arena.ObstacleLayouts = Enumerable.Range(0, ArenaObstacleLayouts).Select(i => new PLBurrowArena.ObstacleLayout
                 { Root = Child(arena.gameObject, "ObstacleLayout" + i, typeof(BoxCollider)).transform }).ToList();
@@ -166,6 +178,11 @@ namespace Player
             astar.TLI = tli;
             astar.DataPath = "Assets/Resources/" + DesertHubGraph + ".bytes";
             ResourceRegistry.Register(DesertHubGraph, new TextAsset(GroundGraph(-24, 24, -4, 64, 2)));
+            // The ground itself, level with the graph (the arena puts a pawn a metre over the node nearest its spawn point,
+            // PLBurrowArena), under the town and the ring; the spots a pawn is put on as they stand (the teleporter's
+            // target, the arena's exit) are a pawn's height over it.
+            Floor(surface, new Vector3(-26f, 0f, -6f), new Vector3(26f, 0f, 66f));
+            tli.AllTTIs[0].transform.position = Vector3.up * StandHeight;
             // The arena's screens.
             var hub = Child(surface, "ArenaScreenHub", typeof(PLScreenHubBase)).GetComponent<PLScreenHubBase>();
             hub.transform.position = new Vector3(0f, 0f, 5f);
