@@ -61,7 +61,7 @@ namespace Player
             Level(59, "Space", () => Obj("Space", typeof(PLRandomChildItem)));
             // The strange object with radiation, which the sector's light shines from.
             Level(61, "Space", () => Obj("RadSource"));
-            // The black hole at the sector's centre (BlackHoles.cs).
+            // The black hole off the arrival point (BlackHoles.cs).
             Level(33, "Space", BlackHole);
             // The CU contraband station: its encounter sends an investigator drone aboard the crew's ship.
             Level(75, "Space", null);

@@ -175,11 +175,10 @@ namespace Tests
         // A galaxy (its seed) with a black hole among the colonial hub's neighbours in the Intrepid's warp range.
         const int BlackHoleSeed = 108;
 
-        [Fact]
-        public void ThePlayersShipPulledIntoABlackHoleEndsTheRunWithTheCrewPerished()
+        // A crew of the Intrepid in the galaxy of the seed the captain types in the new-crew menu's custom galaxy settings;
+        // its ship powered up, it warps to the black hole beside the colonial hub. Returns the ship, just out of the warp.
+        static PLShipInfoBase WarpToTheBlackHole()
         {
-            // A crew of the Intrepid in the galaxy of the seed the captain types in the new-crew menu's custom galaxy
-            // settings; its ship powered up, it warps to the black hole beside the colonial hub.
             BootReturning();
             var menu = OfflineGameTests.OpenNewCrewMenu();
             Click(menu.CustomGalaxyButton);
@@ -193,12 +192,44 @@ namespace Tests
             ScreenTests.PowerUp();
             Until(() => OfflineGameTests.CurrentSector.Neighbors.Count > 0 && !PLServer.Instance.GalaxyPathing_InProgress, "the sectors' neighbours");
             var blackHole = OfflineGameTests.CurrentSector.Neighbors.First(n => n.IsThisSectorWithinPlayerWarpRange() && n.VisualIndication == ESectorVisualIndication.BLACKHOLE);
-            var ship = PLEncounterManager.Instance.PlayerShip;
             LevelTests.WarpTo(blackHole);
+            return PLEncounterManager.Instance.PlayerShip;
+        }
 
-            // The black hole at the sector's centre pulls the ship in and wears it down until it is destroyed.
+        [Fact]
+        public void AShipWarpedToABlackHoleArrivesWholeIsPulledInAndWornDownAndWarpsOut()
+        {
+            var ship = WarpToTheBlackHole();
+            var blackHole = UnityEngine.Object.FindObjectOfType<PLBlackHole>();
+            float Distance() => (blackHole.transform.position - ship.Exterior.transform.position).magnitude;
+            // The ship comes out of the warp whole, some way off the black hole.
+            Assert.Equal(ship.MyStats.HullMax, ship.MyStats.HullCurrent);
+            float arrived = Distance();
+            Assert.InRange(arrived, 1000f, 9000f);
+
+            // The black hole pulls it in, and its hits wear down the shields.
+            float shields = ship.MyStats.ShieldsCurrent;
+            Frames(500);
+            Assert.True(Distance() < arrived - 50f);
+            Assert.True(ship.MyStats.ShieldsCurrent < shields * 0.75f);
+            Assert.Equal(ship.MyStats.HullMax, ship.MyStats.HullCurrent);
+
+            // Before they reach the hull (a hit on it throws the warp drive's charge back, PLShipStats.TakeDamage), the crew
+            // warps out to a neighbouring sector.
+            var next = OfflineGameTests.CurrentSector.Neighbors.First(n => n.IsThisSectorWithinPlayerWarpRange() && n.VisualIndication != ESectorVisualIndication.BLACKHOLE);
+            LevelTests.WarpTo(next);
+            Assert.True(ship != null && !ship.HasBeenDestroyed);
+            Assert.True(UnityEngine.Object.FindObjectOfType<PLBlackHole>() == null);
+        }
+
+        [Fact]
+        public void ThePlayersShipPulledIntoABlackHoleEndsTheRunWithTheCrewPerished()
+        {
+            var ship = WarpToTheBlackHole();
+
+            // Left there, the ship is pulled in and worn down until it is destroyed (a minute and more: the wait runs slowly).
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<PLBlackHole>());
-            Until(() => ship == null, "the ship destroyed by the black hole");
+            SpecialLevelTests.Slowly(() => ship == null, "the ship destroyed by the black hole");
             Assert.True(PLEncounterManager.Instance.PlayerShip == null);
             Assert.True(PLNetworkManager.Instance.MyLocalPawn == null);
             UntilRealTime(() => Top is PLGameOverScreen, "the game over screen");

@@ -28,7 +28,7 @@ namespace Tests
 
         // Runs frames until done holds as a long wait does, the game running at two frames a second (at most ten minutes of
         // game time); fails naming what it waited for.
-        static void Slowly(Func<bool> done, string what, Action eachFrame = null)
+        internal static void Slowly(Func<bool> done, string what, Action eachFrame = null)
         {
             PlayerLoop.FrameStep = 0.5f;
             try
