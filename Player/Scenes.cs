@@ -86,6 +86,8 @@ namespace Player
             pawnMenu.NewItemVisuals = Placeholders.Many<GameObject>(5, "NewItemVisual", pawnMenu);
             pawnMenu.UnlockCosmeticManager = Child(pawnMenu.gameObject, "UnlockCosmeticManager", typeof(PLUnlockCosmeticManager)).GetComponent<PLUnlockCosmeticManager>();
 
+            // The ship's properties the new-crew menu's Ship Info opens (its texts and component grids are placeholders).
+            Menu<PLUIViewShipPropertiesMenu>();
             var classMenu = Menu<PLUIClassSelectionMenu>();
             classMenu.ClassButtons = Placeholders.Many<Button>(Classes, "ClassButton", classMenu);
             BuildCustomize(pawnMenu);

@@ -102,6 +102,29 @@ namespace Tests
         }
 
         [Fact]
+        public void ShipInfoOnTheNewCrewMenuShowsTheChosenShipsPropertiesAndEscapeClosesIt()
+        {
+            BootReturning();
+            var menu = OpenNewCrewMenu();
+            Click(menu.ShipSelectionButtons[3]);
+            Assert.Equal("Roland", menu.ShipTypeName.text);
+            Click(menu.Visuals, "Ship Info");
+            Assert.IsType<PLViewShipPropertiesMenu>(Top);
+            var properties = PLUIViewShipPropertiesMenu.Instance;
+            Assert.True(properties.Visuals.activeSelf);
+            Assert.Equal("Roland", properties.ShipTypeName.text);
+            Assert.Contains("HULL", properties.StatList.text);
+            Assert.Contains(properties.TargetShipInfo.MyStats.HullMax.ToString("0"), properties.StatList2.text);
+            // Its installed components, a button each in the grids.
+            Assert.NotEmpty(properties.ShipComponentsGrid_Basics.GetComponentsInChildren<Button>());
+
+            Press(Keyboard.current[Key.Escape]);
+            Assert.IsType<PLCreateGameMenu>(Top);
+            Frames(30);
+            Assert.False(properties.Visuals.activeSelf);
+        }
+
+        [Fact]
         public void StartingACrewOnlineFindsNoServerAndOffersToReconnect()
         {
             BootReturning();
