@@ -21,9 +21,8 @@ namespace Tests
             return keyboard;
         }
 
-        // The crewman walks by the keys to the main turret station of his ship (in combat training, the training ship).
-        static void WalkToMainTurret(PLShipInfo ship = null) =>
-            InPersonTests.WalkUpTo((ship ?? PLAcademy.Instance.Ship).WeaponsSystem.MainTurretStationTransform, 1f);
+        // The crewman walks by the keys from his spawn to combat training's main turret station.
+        static void WalkToMainTurret() => InPersonTests.WalkUpTo(PLAcademy.Instance.Ship.WeaponsSystem.MainTurretStationTransform, 1f);
 
         // He presses the activate key there (PLWeaponsSystem.Update claims the station's turret).
         static void PressActivate(Keyboard keyboard) => Press(keyboard[Key.E]);
@@ -303,7 +302,10 @@ namespace Tests
             var ship = PLEncounterManager.Instance.PlayerShip;
             var ahead = ship.Exterior.transform.TransformPoint(new Vector3(-60f, 150f, away));
             var drone = PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE1, null, ahead);
-            WalkToMainTurret((PLShipInfo)ship);
+            // He comes to the main turret station: placed there, not walked (aboard a crew's ship the bridge's screens and
+            // switchboard around the crew's spawn stand in the straight way, Player/Screens.cs).
+            PLNetworkManager.Instance.MyLocalPawn.transform.position = ((PLShipInfo)ship).WeaponsSystem.MainTurretStationTransform.position;
+            Frames(2);
             PressActivate(Keyboard.current);
             var turret = (PLMegaTurret)ship.MyStats.GetMainTurret();
             Assert.True(turret.IsCurrentlyControlledByHuman());
