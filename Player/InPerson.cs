@@ -1,6 +1,7 @@
 // In person: the dialogue menu's choices (a button per line the crewman may say, wired to the choice), a resident of the
-// colonial hub's station to talk to and a shield generator left lying there (the station is the hub level's teleporter
-// location, which a teleport lands on, and its planet root, whose pickups the level's encounter lists), and
+// colonial hub's station to talk to, a shield generator, scrap and a battery left lying there, a battery input and a neural
+// rewriter (the station is the hub level's teleporter location, which a teleport lands on, and its planet root, whose
+// pickups the level's encounter lists), and
 // aboard every crew's ship the captain's chair and the liar's dice table: the seats around it in the ship's interior, its
 // dice drawn with their two materials (the body and the pips the table tints), its states and score rows, its buttons
 // wired to the table's bidding.
@@ -22,8 +23,12 @@ namespace Player
             Wiring.AddPersistentListener(prefab.GetComponent<Button>().onClick, prefab.GetComponent<PLDialogueChoiceActor>().OnClick);
         }
 
+        // The battery input's scene view id in the colonial hub level.
+        const int BatteryInputViewID = 3;
+
         // The colonial hub's station, the level's teleporter location with its target, a resident of the hub standing five
-        // paces ahead of the target and a shield generator to pick up five paces to its right.
+        // paces ahead of the target, a shield generator to pick up five paces to its right and scrap five paces to its left;
+        // five paces behind it a battery input, with a battery lying to its left and a neural rewriter to its right.
         static void HubResident()
         {
             var game = Built<PLGamePlanet>().gameObject;
@@ -33,9 +38,20 @@ namespace Player
             resident.transform.localPosition = new Vector3(0f, 0f, 5f);
             resident.ActorName = "ColonialHubResident";
             resident.DisplayName = "Hub Resident";
-            var pickup = Child(game.GetComponent<PLGamePlanet>().PlanetRoot, "ShieldGenerator", typeof(PLPickupComponent)).GetComponent<PLPickupComponent>();
+            var root = game.GetComponent<PLGamePlanet>().PlanetRoot;
+            var pickup = Child(root, "ShieldGenerator", typeof(PLPickupComponent)).GetComponent<PLPickupComponent>();
             pickup.transform.localPosition = new Vector3(5f, 0f, 0f);
             pickup.ItemType = ESlotType.E_COMP_SHLD;
+            var scrap = Child(root, "Scrap", typeof(PLPickupComponent)).GetComponent<PLPickupComponent>();
+            scrap.transform.localPosition = new Vector3(-5f, 0f, 0f);
+            scrap.ItemType = ESlotType.E_COMP_SCRAP;
+            var battery = Child(root, "Battery", typeof(PLPickupObject)).GetComponent<PLPickupObject>();
+            battery.transform.localPosition = new Vector3(-5f, 0f, -5f);
+            battery.ItemType = EPawnItemType.E_BATTERY;
+            var input = Child(game, "BatteryInput", typeof(PhotonView), typeof(PLBatteryInput));
+            input.transform.localPosition = new Vector3(0f, 0f, -5f);
+            input.GetComponent<PhotonView>().viewID = BatteryInputViewID;
+            Child(game, "NeuralRewriter", typeof(PLNeuralRewriter)).transform.localPosition = new Vector3(5f, 0f, -5f);
             Floor(game, game.transform.position - new Vector3(10f, StandHeight, 10f), game.transform.position + new Vector3(10f, -StandHeight, 10f));
         }
 

@@ -1,7 +1,7 @@
 // The screens of a crew's ship as its bridge holds them, in the ship's interior (which the ship moves to a place of its
 // own, where its crew spawns): a ring of drawn screens around the crew's spawn, each a square panel facing the spawn that
 // a crewman's look hits (its mesh collider), on the ship's screen hub; under the startup screen the startup switchboard's
-// three levers and the reactor safety lever, each with the box collider a look hits.
+// three levers, the reactor safety lever and the warp fuel boost lever, each with the box collider a look hits.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -93,7 +93,7 @@ namespace Player
         }
 
         // A crew's ship's bridge: the startup screen and, below it, the switchboard's three levers (ship power, warp core,
-        // shields) and the reactor safety lever.
+        // shields), the reactor safety lever and the warp fuel boost lever.
         static void Bridge(PLShipInfo ship)
         {
             Screen<PLStartupScreen>(ship);
@@ -115,6 +115,14 @@ namespace Player
             safety.MyShipInfo = ship;
             safety.BoxCollider = safety.GetComponent<BoxCollider>();
             safety.AnimationName = safety.GetComponent<Animation>().clip.name;
+            // Left of them the warp fuel boost lever, which recharges the programs with the fuel capsule the coolant screen
+            // loads; its light model's second material glows while one is loaded.
+            var fuel = Lever(ship, "WarpFuelBoostLever", -2.5f * LeverBearing, typeof(PLWarpFuelBoostLever)).GetComponent<PLWarpFuelBoostLever>();
+            fuel.MyShipInfo = ship;
+            fuel.BoxCollider = fuel.GetComponent<BoxCollider>();
+            fuel.MyAnimation = fuel.GetComponent<Animation>();
+            fuel.AnimationName = fuel.MyAnimation.clip.name;
+            fuel.LightModelRenderer.sharedMaterials = new[] { fuel.LightModelRenderer.sharedMaterial, (Material)Placeholders.Make(typeof(Material), "FuelLoadedGlow") };
         }
 
         // A lever: its handle's box collider and its pull animation.

@@ -458,6 +458,28 @@ public class PLUIInsideWorldUI : PLUIMenu
 					num14 = plpickupObject.PickupID;
 				}
 			}
+			IEnumerable<PLPlayerDroppedItem> enumerable = null;
+			if (PLNetworkManager.Instance.LocalPlayer.MyCurrentTLI != null && PLNetworkManager.Instance.LocalPlayer.MyCurrentTLI.MyShipInfo != null)
+			{
+				enumerable = PLNetworkManager.Instance.LocalPlayer.MyCurrentTLI.MyShipInfo.AllPlayerDroppedItems;
+			}
+			else if (PLEncounterManager.Instance.GetCPEI() != null)
+			{
+				enumerable = PLEncounterManager.Instance.GetCPEI().AllPlayerDroppedItems;
+			}
+			if (enumerable != null)
+			{
+				foreach (PLPlayerDroppedItem plplayerDroppedItem in enumerable)
+				{
+					if (plplayerDroppedItem != null && Vector3.SqrMagnitude(plplayerDroppedItem.Position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < num15)
+					{
+						num15 = Vector3.SqrMagnitude(plplayerDroppedItem.Position - PLNetworkManager.Instance.MyLocalPawn._transform.position);
+						text = PLPawnItem.CreatePawnItemFromHash((int)plplayerDroppedItem.ItemHash.GetDecrypted()).GetItemName(false);
+						text2 = "AttemptToPickupDroppedPlayerPawnItem";
+						num14 = plplayerDroppedItem.DroppedItemID;
+					}
+				}
+			}
 			PLShipInfo currentShip = PLNetworkManager.Instance.MyLocalPawn.CurrentShip;
 			PLCaptainsChair plcaptainsChair = (currentShip != null) ? currentShip.MyStats.GetShipComponent<PLCaptainsChair>(ESlotType.E_COMP_CAPTAINS_CHAIR, false) : null;
 			if (plcaptainsChair != null && plcaptainsChair.MyInstance != null && (currentShip.CaptainsChairPlayerID == -1 || PLNetworkManager.Instance.LocalPlayer.IsSittingInCaptainsChair()) && Vector3.SqrMagnitude(plcaptainsChair.MyInstance.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < 4f)
@@ -471,6 +493,119 @@ public class PLUIInsideWorldUI : PLUIMenu
 					});
 				}
 			}
+			if (currentShip != null)
+			{
+				foreach (CargoObjectDisplay cargoObjectDisplay in currentShip.GetCODs())
+				{
+					if (cargoObjectDisplay.DisplayedItem is PLScrapCargo && Vector3.SqrMagnitude(cargoObjectDisplay.RootObj.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < 4f)
+					{
+						PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize("process <", false) + cargoObjectDisplay.DisplayedItem.GetItemName(false) + ">", "", "process_scrap");
+						if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.process_scrap) && !PLNetworkManager.Instance.IsTyping)
+						{
+							PLNetworkManager.Instance.LocalPlayer.photonView.RPC("AttemptToProcessScrapCargo", PhotonTargets.MasterClient, new object[]
+							{
+								currentShip.ShipID,
+								cargoObjectDisplay.DisplayedItem.NetID
+							});
+						}
+						break;
+					}
+				}
+			}
+			if (currentShip != null && currentShip.WeapUpgradeUIWorldRoot != null && Vector3.SqrMagnitude(currentShip.WeapUpgradeUIWorldRoot.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < 4f)
+			{
+				if (currentShip.WeapUpgrade_PawnItemInLockerHash > 0U)
+				{
+					PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize("pick up <", false) + PLPawnItem.CreatePawnItemFromHash((int)currentShip.WeapUpgrade_PawnItemInLockerHash).GetItemName(false) + ">", "", "pickup_item");
+					if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.pickup_item) && !PLNetworkManager.Instance.IsTyping)
+					{
+						currentShip.photonView.RPC("Request_WeapUpgrade_TakeItem", PhotonTargets.MasterClient, new object[]
+						{
+							PLNetworkManager.Instance.LocalPlayer.GetPlayerID()
+						});
+					}
+				}
+				else if (PLNetworkManager.Instance.LocalPlayer.MyInventory.ActiveItem != null && PLNetworkManager.Instance.LocalPlayer.MyInventory.ActiveItem.PawnItemType != EPawnItemType.E_HANDS)
+				{
+					PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize("place <", false) + PLNetworkManager.Instance.LocalPlayer.MyInventory.ActiveItem.GetItemName(false) + ">", "", "activate_station");
+					if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.activate_station) && !PLNetworkManager.Instance.IsTyping)
+					{
+						currentShip.photonView.RPC("Request_WeapUpgrade_PlaceItem", PhotonTargets.MasterClient, new object[]
+						{
+							PLNetworkManager.Instance.LocalPlayer.GetPlayerID(),
+							PLNetworkManager.Instance.LocalPlayer.MyInventory.ActiveItem.NetID
+						});
+					}
+				}
+			}
+			if (currentShip != null && currentShip.HullHealSwitch != null && Vector3.SqrMagnitude(currentShip.HullHealSwitch.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < 4f)
+			{
+				PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize("use <", false) + PLLocalize.Localize("Hull Heal Switch", false) + ">", "", "activate_station");
+				if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.activate_station) && !PLNetworkManager.Instance.IsTyping)
+				{
+					currentShip.photonView.RPC("HullHealSwitchPulled", PhotonTargets.MasterClient, Array.Empty<object>());
+					PLNetworkManager.Instance.MyLocalPawn.photonView.RPC("Anim_PullLever", PhotonTargets.Others, Array.Empty<object>());
+				}
+			}
+			PLAbyssShipInfo plabyssShipInfo = currentShip as PLAbyssShipInfo;
+			if (plabyssShipInfo != null && plabyssShipInfo.MissileRefillModule != null && Vector3.SqrMagnitude(plabyssShipInfo.MissileRefillModule.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < 4f)
+			{
+				PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize("use <", false) + PLLocalize.Localize("Missile Refill", false) + ">", "", "activate_station");
+				if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.activate_station) && !PLNetworkManager.Instance.IsTyping)
+				{
+					plabyssShipInfo.photonView.RPC("RefillTorpedoes", PhotonTargets.MasterClient, Array.Empty<object>());
+				}
+			}
+			PLAmmoRefill plammoRefill = null;
+			foreach (PLAmmoRefill plammoRefill2 in PLGameStatic.Instance.m_AmmoRefills)
+			{
+				if (plammoRefill2 != null && plammoRefill2.ClipAvailable && plammoRefill2.MyTLI == PLNetworkManager.Instance.LocalPlayer.MyCurrentTLI && Vector3.SqrMagnitude(plammoRefill2.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < plammoRefill2.Range * plammoRefill2.Range)
+				{
+					plammoRefill = plammoRefill2;
+				}
+			}
+			if (plammoRefill != null)
+			{
+				PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize("pick up <", false) + PLLocalize.Localize("Ammo Clip", false) + ">", "", "pickup_item");
+				if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.pickup_item) && !PLNetworkManager.Instance.IsTyping)
+				{
+					plammoRefill.MyTLI.MyShipInfo.photonView.RPC("PlayerRequestsAmmoClip", PhotonTargets.MasterClient, new object[]
+					{
+						Array.IndexOf<PLAmmoRefill>(plammoRefill.MyTLI.MyShipInfo.MyAmmoRefills, plammoRefill)
+					});
+				}
+			}
+			PLPawnItem_Battery pawnItemOfType = PLNetworkManager.Instance.LocalPlayer.MyInventory.GetPawnItemOfType<PLPawnItem_Battery>();
+			foreach (PLBatteryInput plbatteryInput in PLBatteryInput.All)
+			{
+				if (pawnItemOfType != null && plbatteryInput != null && !plbatteryInput.CurrentStatus && Vector3.SqrMagnitude(plbatteryInput.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < 4f)
+				{
+					PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize("use <", false) + pawnItemOfType.GetItemName(false) + ">", "", "activate_station");
+					if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.activate_station) && !PLNetworkManager.Instance.IsTyping)
+					{
+						PLNetworkManager.Instance.LocalPlayer.photonView.RPC("Request_UseBatteryInput", PhotonTargets.MasterClient, new object[]
+						{
+							plbatteryInput.photonView.viewID
+						});
+					}
+					break;
+				}
+			}
+			foreach (PLNeuralRewriter plneuralRewriter in PLGameStatic.Instance.m_NeuralRewriters)
+			{
+				if (plneuralRewriter != null && Vector3.SqrMagnitude(plneuralRewriter.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < 4f)
+				{
+					PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize("use <", false) + PLLocalize.Localize("Neural Rewriter", false) + ">", "", "activate_station");
+					if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.activate_station) && !PLNetworkManager.Instance.IsTyping)
+					{
+						PLServer.Instance.photonView.RPC("ResetTalentPointsOfPlayer", PhotonTargets.MasterClient, new object[]
+						{
+							PLNetworkManager.Instance.LocalPlayer.GetPlayerID()
+						});
+					}
+					break;
+				}
+			}
 			if (text2 != "")
 			{
 				PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize("pick up <", false) + text + ">", "", "pickup_item");
@@ -480,6 +615,7 @@ public class PLUIInsideWorldUI : PLUIMenu
 					{
 						num14
 					});
+					PLNetworkManager.Instance.MyLocalPawn.photonView.RPC("Anim_Pickup", PhotonTargets.Others, Array.Empty<object>());
 				}
 			}
 		}
