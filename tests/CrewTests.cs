@@ -21,7 +21,7 @@ namespace Tests
         }
 
         // Tab (released) opens the tab menu.
-        static void OpenTabMenu()
+        internal static void OpenTabMenu()
         {
             Press(KeyCode.Tab);
             Assert.True(Tab.TabMenuActive);
@@ -49,14 +49,14 @@ namespace Tests
         }
 
         // The crew levels up (two XP), so each crewman has two talent points.
-        static void LevelUp()
+        internal static void LevelUp()
         {
             PLServer.Instance.CurrentCrewXP += 2;
             Until(() => PLServer.Instance.CurrentCrewLevel == 2, "the crew's level-up");
         }
 
         // The talent row the talents page shows for name.
-        static Button TalentRow(string name) =>
+        internal static Button TalentRow(string name) =>
             Tab.TalentGrid.GetComponentsInChildren<Button>().First(b => b.GetComponentInChildren<Text>().text == name);
 
         [Fact]
@@ -150,7 +150,7 @@ namespace Tests
         }
 
         // The inventory page's row of an item (a button showing its name) in grid.
-        static Button ItemRow(Transform grid, string name) =>
+        internal static Button ItemRow(Transform grid, string name) =>
             grid.GetComponentsInChildren<Button>().Single(b => b.GetComponentInChildren<Text>().text == name);
 
         [Fact]
@@ -184,7 +184,7 @@ namespace Tests
         }
 
         // The crewman's phase pistol, once he has his class's items (his pawn takes them from the class locker, equipped).
-        static PLPawnItem StartingPistol()
+        internal static PLPawnItem StartingPistol()
         {
             Until(() => Me.AttemptedToMoveDefaultItemsFromLocker, "the crewman's items from his class locker");
             return Me.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_PHASEPISTOL);

@@ -54,22 +54,28 @@ namespace Tests
         // ships yet, so its click is not made here.
         static PLDialogueActorInstance TeleportToTheHubStation()
         {
-            var station = PLTeleportationLocationInstance.GetTLIWIthSubHubID(9001);
-            Me.photonView.RPC("NetworkTeleportToSubHub", PhotonTargets.All, station.SubHubID, 0);
-            MyPawn.transform.position = station.AllTTIs[0].transform.position + Vector3.up * 0.2f;
-            Frames(5);
-            Assert.Same(station, Me.MyCurrentTLI);
+            TeleportTo(PLTeleportationLocationInstance.GetTLIWIthSubHubID(9001));
             var resident = UnityEngine.Object.FindObjectOfType<PLDialogueActorInstance>();
             Until(() => resident.ActorTypeData != null, "the resident's lines");
             return resident;
         }
 
+        // The teleport to the location (a ship's interior or the hub's station), onto its target.
+        static void TeleportTo(PLTeleportationLocationInstance location)
+        {
+            Me.photonView.RPC("NetworkTeleportToSubHub", PhotonTargets.All, location.SubHubID, 0);
+            MyPawn.transform.position = location.AllTTIs[0].transform.position + Vector3.up * 0.2f;
+            Frames(5);
+            Assert.Same(location, Me.MyCurrentTLI);
+        }
+
         // The crewman turns to face the place with the mouse and holds the forward key until he stands that near it.
-        internal static void WalkUpTo(Transform place, float near)
+        internal static void WalkUpTo(Transform place, float near) => WalkUpTo(place.position, near, place.name);
+        static void WalkUpTo(Vector3 place, float near, string what)
         {
             float Bearing()
             {
-                var to = MyPawn.transform.InverseTransformDirection(place.position - MyPawn.transform.position);
+                var to = MyPawn.transform.InverseTransformDirection(place - MyPawn.transform.position);
                 return Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg;
             }
             for (int i = 0; i < 720 && Mathf.Abs(Bearing()) > 1f; i++)
@@ -79,7 +85,7 @@ namespace Tests
             }
             InputState.SetValue(Mouse.current.delta.x, 0f);
             InputState.Press(KeyCode.W);
-            Until(() => Vector3.ProjectOnPlane(place.position - MyPawn.transform.position, Vector3.up).magnitude < near, "the crewman near " + place.name);
+            Until(() => Vector3.ProjectOnPlane(place - MyPawn.transform.position, Vector3.up).magnitude < near, "the crewman near " + what);
             InputState.Release(KeyCode.W);
             Frames(3);
         }
@@ -133,7 +139,7 @@ namespace Tests
         {
             var keyboard = StartCrew();
             TeleportToTheHubStation();
-            var pickup = UnityEngine.Object.FindObjectOfType<PLPickupComponent>();
+            var pickup = UnityEngine.Object.FindObjectsOfType<PLPickupComponent>().Single(p => p.ItemType == ESlotType.E_COMP_SHLD);
             var cargo = PLEncounterManager.Instance.PlayerShip.MyStats.GetSlot(ESlotType.E_COMP_CARGO);
             Assert.Empty(cargo);
             WalkUpTo(pickup.transform, 1f);
@@ -184,10 +190,10 @@ namespace Tests
 
         // The captain adds a pilot bot from the crew list; at ease (the new crew's standing order), the bot sits down at
         // the ship's dice table once a game is on.
-        static PLPlayer AddBot(Keyboard keyboard)
+        static PLPlayer AddBot(Keyboard keyboard, string button = "Add PiBot")
         {
             Press(keyboard[Key.Tab]);
-            PLTabMenu.Instance.PlayerInfoDisplays.SelectMany(r => r.Buttons).First(b => b.m_Label.gameObject.activeSelf && b.m_Label.text == "Add PiBot")
+            PLTabMenu.Instance.PlayerInfoDisplays.SelectMany(r => r.Buttons).First(b => b.m_Label.gameObject.activeSelf && b.m_Label.text == button)
                 .GetComponent<PLUnityUIHoverButton>().OnPointerClick(null);
             Frames(5);
             Press(keyboard[Key.Tab]);
@@ -262,6 +268,179 @@ namespace Tests
             Press(keyboard[Key.E]);
             Assert.Null(Me.CurrentlyInLiarsDiceGame);
             Assert.Empty(PLNetworkManager.Instance.MainMenu.ActiveMenus);
+        }
+
+        [Fact]
+        public void ScrapFromTheStationIsProcessedInTheHoldAndTheInterceptorsHullHealSwitchSpendsIt()
+        {
+            // A veteran's crew of the Interceptor (an ending reached unlocks it), at the colonial hub.
+            BootReturning(LevelTests.VeteranProgress);
+            var keyboard = new Keyboard();
+            InputState.AddDevice(keyboard);
+            LevelTests.StartCrewOf(10);
+            var ship = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+            // He picks up the scrap lying on the station and, back aboard, walks up to it in the hold: the prompt names the
+            // process scrap key, which turns it into processed scrap.
+            TeleportTo(PLTeleportationLocationInstance.GetTLIWIthSubHubID(9001));
+            WalkUpTo(UnityEngine.Object.FindObjectsOfType<PLPickupComponent>().Single(p => p.ItemType == ESlotType.E_COMP_SCRAP).transform, 1f);
+            Press(keyboard[Key.E]);
+            var scrap = Assert.IsType<PLScrapCargo>(Assert.Single(ship.MyStats.GetCargo()));
+            TeleportTo(ship.MyTLI);
+            WalkUpTo(ship.CargoBases[scrap.SortID].transform, 1f);
+            Assert.Equal("process <Scrap>", Prompt);
+            Assert.Equal("process_scrap", PromptAction);
+            Press(keyboard[Key.R]);
+            Assert.Empty(ship.MyStats.GetCargo());
+            Assert.Equal(1, (int)PLServer.Instance.CurrentUpgradeMats);
+
+            // The hull-heal switch spends it on a damaged hull only: pulled with the hull whole, its light flashes.
+            var heal = ship.HullHealSwitch;
+            WalkUpTo(heal.transform, 1f);
+            Assert.Equal("use <Hull Heal Switch>", Prompt);
+            Assert.Equal(Color.green, heal.MyLight.color);
+            Press(keyboard[Key.E]);
+            Assert.NotEqual(Color.green, heal.MyLight.color);
+            Assert.Equal(1, (int)PLServer.Instance.CurrentUpgradeMats);
+            // A drone's hit on the hull, as its turret reports it (the turret's ClientShipTakeDamage RPC); the switch heals it.
+            var drone = PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE1, null);
+            Frames(5);
+            PLServer.Instance.photonView.RPC("ClientShipTakeDamage", PhotonTargets.All, ship.ShipID, 400f, false, (int)EDamageType.E_BEAM, 0.5f, -1, drone.ShipID, 0);
+            float hull = ship.MyHull.Current;
+            Assert.True(hull < ship.MyStats.HullMax);
+            Press(keyboard[Key.E]);
+            Assert.Equal(Mathf.Min(hull + 200f, ship.MyStats.HullMax), ship.MyHull.Current);
+            Assert.Equal(0, (int)PLServer.Instance.CurrentUpgradeMats);
+        }
+        [Fact]
+        public void TheCrewmanTakesAnAmmoClipFromTheAmmoRefillThatRefillsHisWeapon()
+        {
+            var keyboard = StartCrew();
+            var ship = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+            // The scientist's heal beam pistol fires ammo: the captain has a scientist bot send it to him from the
+            // inventory page (the bot's inventory, the pistol's Send, the captain among those to send it to).
+            var bot = AddBot(keyboard, "Add SciBot");
+            Until(() => bot.MyInventory.AllItems.Any(i => i.UsesAmmo), "the bot's items");
+            var pistol = bot.MyInventory.AllItems.Single(i => i.UsesAmmo);
+            CrewTests.OpenTabMenu();
+            PLTabMenu.Instance.SelectTab(2);
+            Click(PLTabMenu.Instance.BotInvBtns[0]);
+            CrewTests.ItemRow(PLTabMenu.Instance.EquipmentGrid, pistol.GetItemName(false)).Select();
+            Frames(2);
+            Click(PLTabMenu.Instance.UseItemButton.transform.parent.gameObject, "Send");
+            Frames(2);
+            Click(PLTabMenu.Instance.SendItem_Targets[0].GetComponent<Button>());
+            Frames(5);
+            Assert.Contains(pistol, Me.MyInventory.AllItems);
+            // He equips it to slot 5 (Equip, the slot), takes it in hand by its key and fires it (holding the fire button).
+            Click(PLTabMenu.Instance.EditPlayerInvBtn_Reset);
+            CrewTests.ItemRow(PLTabMenu.Instance.InventoryGrid, pistol.GetItemName(false)).Select();
+            Frames(2);
+            Click(PLTabMenu.Instance.UseItemButton);
+            Click(PLTabMenu.Instance.Slots[4].GetComponent<Button>());
+            Press(keyboard[Key.Tab]);
+            Press(keyboard[Key.Digit5]);
+            Assert.Same(pistol, Me.MyInventory.ActiveItem);
+            InputState.PressMouse(0);
+            Frames(60);
+            InputState.ReleaseMouse(0);
+            Frames(2);
+            int fired = pistol.AmmoCurrent;
+            Assert.True(fired < pistol.AmmoMax);
+
+            // The engineer loads a fuel capsule from the coolant screen and the warp fuel boost lever recharges the programs
+            // with it: the ammo refill has a clip again.
+            var refill = ship.MyAmmoRefills.Single();
+            Assert.False(refill.ClipAvailable);
+            ScreenTests.Click(ScreenTests.Screen<PLEngineerCoolantScreen>(), "LoadFuel");
+            Until(() => ship.WarpCapsuleIsLoaded, "the fuel capsule loaded");
+            ScreenTests.Pull(ship.WarpFuelBoostLever);
+            Assert.True(refill.ClipAvailable);
+            // At the refill his pistol's ammo is topped up from its supply, and the prompt names the pickup key for the clip.
+            WalkUpTo(refill.transform, 1f);
+            Until(() => pistol.AmmoCurrent == pistol.AmmoMax, "the pistol refilled");
+            Assert.True(refill.SupplyAmount < 1f);
+            Assert.Equal("pick up <Ammo Clip>", Prompt);
+            Press(keyboard[Key.E]);
+            Assert.False(refill.ClipAvailable);
+            Assert.Contains(Me.MyInventory.AllItems, i => i.PawnItemType == EPawnItemType.E_AMMO_CLIP);
+        }
+        [Fact]
+        public void AtTheStationTheCrewmanPutsABatteryInItsInputAndTheNeuralRewriterResetsHisTalents()
+        {
+            var keyboard = StartCrew();
+            // The crew has levelled up; he ranks a talent on the talents page.
+            CrewTests.LevelUp();
+            CrewTests.OpenTabMenu();
+            PLTabMenu.Instance.SetCrewPage(1);
+            Frames(2);
+            CrewTests.TalentRow("Health Boost").OnPointerClick(null);
+            Frames(2);
+            Press(keyboard[Key.Tab]);
+            Assert.Equal(1, (int)Me.Talents[(int)ETalents.HEALTH_BOOST]);
+            TeleportToTheHubStation();
+            // He picks up the battery lying there; at the battery input the prompt names the use key, which puts it in.
+            WalkUpTo(UnityEngine.Object.FindObjectsOfType<PLPickupObject>().Single(p => p.ItemType == EPawnItemType.E_BATTERY).transform, 1f);
+            Press(keyboard[Key.E]);
+            var battery = Assert.IsType<PLPawnItem_Battery>(Me.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_BATTERY));
+            var input = UnityEngine.Object.FindObjectOfType<PLBatteryInput>();
+            Assert.Equal(Color.red, input.StatusLight.color);
+            WalkUpTo(input.transform, 1f);
+            Assert.Equal("use <Battery>", Prompt);
+            Assert.Equal("activate_station", PromptAction);
+            Press(keyboard[Key.E]);
+            Assert.True(input.CurrentStatus);
+            Assert.Equal(Color.green, input.StatusLight.color);
+            Assert.DoesNotContain(battery, Me.MyInventory.AllItems);
+            // The neural rewriter beside it resets his talents: the point is his to spend again.
+            WalkUpTo(UnityEngine.Object.FindObjectOfType<PLNeuralRewriter>().transform, 1f);
+            Assert.Equal("use <Neural Rewriter>", Prompt);
+            Press(keyboard[Key.E]);
+            Assert.Equal(0, (int)Me.Talents[(int)ETalents.HEALTH_BOOST]);
+            Assert.Equal(2, (int)Me.TalentPointsAvailable);
+        }
+
+        [Fact]
+        public void AnItemIsPlacedInTheWeaponsUpgradeStationAndTakenBackAndADroppedItemIsPickedUpAgain()
+        {
+            var keyboard = StartCrew();
+            var ship = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+            // Another crewman's client in the room sees what the crewman does (through the network stand-in).
+            var other = RemoteClients.Join("Other");
+            var pistol = CrewTests.StartingPistol();
+            Press(KeyCode.Alpha1 + pistol.EquipID);
+            Assert.Same(pistol, Me.MyInventory.ActiveItem);
+            // At the weapons upgrade station the prompt offers to place the item in his hand there, and then to take it back.
+            WalkUpTo(ship.WeapUpgradeUIWorldRoot, 1f);
+            Assert.Equal("place <Phase Pistol>", Prompt);
+            Press(keyboard[Key.E]);
+            Assert.DoesNotContain(pistol, Me.MyInventory.AllItems);
+            Assert.Equal(pistol.getHash(), ship.WeapUpgrade_PawnItemInLockerHash);
+            Frames(3);
+            Assert.Equal("pick up <Phase Pistol>", Prompt);
+            Press(keyboard[Key.E]);
+            Assert.Equal(0u, ship.WeapUpgrade_PawnItemInLockerHash);
+            pistol = Me.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_PHASEPISTOL);
+
+            // Unequipped and dropped from the inventory page, it lies on the deck; the pickup key takes it back, and the
+            // other crewman sees him pick it up.
+            CrewTests.OpenTabMenu();
+            PLTabMenu.Instance.SelectTab(2);
+            Frames(2);
+            CrewTests.ItemRow(PLTabMenu.Instance.EquipmentGrid, "Phase Pistol").Select();
+            Frames(2);
+            Click(PLTabMenu.Instance.DiscardItemButton);
+            CrewTests.ItemRow(PLTabMenu.Instance.InventoryGrid, "Phase Pistol").Select();
+            Frames(2);
+            Click(PLTabMenu.Instance.DiscardItemButton);
+            Press(keyboard[Key.Tab]);
+            Assert.DoesNotContain(pistol, Me.MyInventory.AllItems);
+            var dropped = Assert.Single(ship.AllPlayerDroppedItems);
+            WalkUpTo(dropped.Position, 1f, "the dropped pistol");
+            Assert.Equal("pick up <Phase Pistol>", Prompt);
+            Press(keyboard[Key.E]);
+            Assert.Empty(ship.AllPlayerDroppedItems);
+            Assert.Contains(Me.MyInventory.AllItems, i => i.PawnItemType == EPawnItemType.E_PHASEPISTOL);
+            Assert.Contains(RemoteClients.Received(other), r => r.MethodName == "Anim_Pickup" && r.ViewID == MyPawn.photonView.viewID);
         }
     }
 }

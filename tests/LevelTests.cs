@@ -22,11 +22,11 @@ namespace Tests
         // A veteran's progress.data, as the game's PLGameProgressManager wrote it after an earlier play: an ending reached,
         // 23 levels earned aligned with the Colonial Union and 21 with the W.D. Corp. It unlocks the Outrider (CU), the
         // Annihilator (W.D.), the civilian ship and the two Old Wars ships (any ending) in the new-crew menu.
-        static void VeteranProgress(string data) =>
+        internal static void VeteranProgress(string data) =>
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "progress.data"), Path.Combine(data, "progress.data"));
 
         // A new crew of the ship of the new-crew menu's button, with the player as its captain.
-        static void StartCrewOf(int shipButton)
+        internal static void StartCrewOf(int shipButton)
         {
             var menu = OpenNewCrewMenu();
             menu.ChooseShip(shipButton);

@@ -127,7 +127,7 @@ namespace Tests
         // He looks at the lever and pulls it (the click): one of the startup switchboard's (0: ship power, 1: warp core,
         // 2: shields) or another.
         internal static void PullLever(int id) => Pull(Lever(id));
-        static void Pull(Component lever)
+        internal static void Pull(Component lever)
         {
             Face(lever.transform.position);
             Click();
