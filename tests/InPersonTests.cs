@@ -1,7 +1,9 @@
 // In person, in a new crew's game: talking to a resident of the colonial hub's station (the talk key beside him, his
 // lines and the crewman's choices in the dialogue menu), picking up a component lying there, the captain's chair, and liar's dice at the ship's table with a bot (sitting down by
 // the use key, a round dealt, a raise by the table's buttons, the bot's answer, leaving by the key); each key pressed
-// out of reach does nothing.
+// out of reach does nothing. The ship's hold and the station's fittings: scrap processed by its key and spent at the
+// Interceptor's hull-heal switch, the ammo refill's supply and clip, a battery put in its input, the neural rewriter, the
+// weapons upgrade station taking and giving back an item, a dropped item picked up again.
 using System;
 using System.IO;
 using System.Linq;
@@ -311,6 +313,7 @@ namespace Tests
             Assert.Equal(Mathf.Min(hull + 200f, ship.MyStats.HullMax), ship.MyHull.Current);
             Assert.Equal(0, (int)PLServer.Instance.CurrentUpgradeMats);
         }
+
         [Fact]
         public void TheCrewmanTakesAnAmmoClipFromTheAmmoRefillThatRefillsHisWeapon()
         {
@@ -364,11 +367,12 @@ namespace Tests
             Assert.False(refill.ClipAvailable);
             Assert.Contains(Me.MyInventory.AllItems, i => i.PawnItemType == EPawnItemType.E_AMMO_CLIP);
         }
+
         [Fact]
         public void AtTheStationTheCrewmanPutsABatteryInItsInputAndTheNeuralRewriterResetsHisTalents()
         {
             var keyboard = StartCrew();
-            // The crew has levelled up; he ranks a talent on the talents page.
+            // The crew has levelled up (as CrewTests levels it); he ranks a talent on the talents page.
             CrewTests.LevelUp();
             CrewTests.OpenTabMenu();
             PLTabMenu.Instance.SetCrewPage(1);
