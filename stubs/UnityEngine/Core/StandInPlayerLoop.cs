@@ -14,8 +14,8 @@ namespace UnityEngine.StandIn
         // Set by Application.Quit; the Player stops running frames when it sees it.
         public static bool QuitRequested { get; set; }
 
-        // One frame: time, scene loads, Start, FixedUpdate and the physics step, Update, coroutines, LateUpdate, the cameras'
-        // OnPreCull, OnGUI (one Repaint event), end-of-frame coroutines, destroys.
+        // One frame: time, scene loads, Start, FixedUpdate and the physics step, Update, coroutines, the animators' update (root
+        // motion), LateUpdate, the cameras' OnPreCull, OnGUI (one Repaint event), end-of-frame coroutines, destroys.
         public static void RunFrame()
         {
             Time.Advance(FrameStep);
@@ -30,6 +30,7 @@ namespace UnityEngine.StandIn
             Engine.RunStarts();
             Engine.RunUpdates("Update");
             Engine.ResumeCoroutines(false);
+            Animator.UpdateAll(Time.deltaTime);
             Engine.RunUpdates("LateUpdate");
             Engine.RunCameraUpdates("OnPreCull");
             Event.current = new Event { type = EventType.Repaint };

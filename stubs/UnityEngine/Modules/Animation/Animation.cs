@@ -1,5 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): legacy Animation, AnimationState, AnimationClip, Animator and their records.
-// Clips, states, parameters and play state are held and timed by Time; no pose is ever sampled.
+// Clips, states, parameters and play state are held and timed by Time; no pose is ever sampled. Root motion alone is
+// applied: once a frame, after Update, an animator whose controller gives its root a velocity (a stand-in hook; every
+// controller gives none unless the Player's subclass says otherwise) has that frame's step as its deltaPosition; a script
+// beside it with OnAnimatorMove gets the call, else with applyRootMotion on the step moves the object through its
+// character controller (so walls and floors hold) or its transform.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -82,6 +86,9 @@ namespace UnityEngine
 
     public class RuntimeAnimatorController : Object
     {
+        // Stand-in hook (not Unity API): the velocity, in metres a second in the animated object's own frame, at which the
+        // controller's clips move the root for the animator's parameters as they stand; none without clips that move it.
+        protected internal virtual Vector3 RootVelocity(Animator animator) => Vector3.zero;
     }
 
     public class Avatar : Object
@@ -102,8 +109,9 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public bool applyRootMotion { get; set; }
-        // No pose is evaluated, so root motion never moves.
-        public Vector3 deltaPosition => Vector3.zero;
+        // The root's step in the last animation update (world space); no clip turns it.
+        [NonSerialized] Vector3 m_DeltaPosition;
+        public Vector3 deltaPosition => m_DeltaPosition;
         public Quaternion deltaRotation => Quaternion.identity;
         public int layerCount => runtimeAnimatorController != null ? 1 : 0;
 
@@ -123,5 +131,31 @@ namespace UnityEngine
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
         public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
         public int GetCurrentAnimatorClipInfoCount(int layerIndex) => 0;
+
+        // The animation update of the loaded scenes' active, enabled animators that have a controller: the root's step for
+        // dt, then OnAnimatorMove on the scripts beside the animator, or (with none) the step applied as root motion.
+        internal static void UpdateAll(float dt)
+        {
+            var animators = new List<Animator>();
+            foreach (var go in Engine.Objects)
+                if (!go.m_Destroyed && go.activeInHierarchy && go.InScene)
+                    foreach (var c in go.m_Components) if (c is Animator a && !a.m_Destroyed && a.m_Enabled && a.runtimeAnimatorController != null) animators.Add(a);
+            foreach (var a in animators)
+            {
+                if (a.m_Destroyed || !a.gameObject.activeInHierarchy) continue;
+                a.m_DeltaPosition = a.transform.rotation * a.runtimeAnimatorController.RootVelocity(a) * dt;
+                bool handled = false;
+                foreach (var c in a.gameObject.m_Components.ToArray())
+                    if (c is MonoBehaviour mb && !mb.m_Destroyed && mb.m_Enabled && Engine.FindMethod(mb.GetType(), "OnAnimatorMove", 0) != null)
+                    {
+                        handled = true;
+                        Engine.Call(mb, "OnAnimatorMove");
+                    }
+                if (handled || !a.applyRootMotion || a.m_DeltaPosition == Vector3.zero) continue;
+                var controller = a.GetComponent<CharacterController>();
+                if (controller != null && controller.enabled) controller.Move(a.m_DeltaPosition);
+                else a.transform.position += a.m_DeltaPosition;
+            }
+        }
     }
 }

@@ -226,6 +226,7 @@ namespace UnityEngine
         // The controller moves by the motion and stops at the enabled solid colliders in its way (not its own object's): the
         // sideways part sweeps its capsule above the step offset (so it climbs what is lower) and slides along what it meets,
         // the upward part its top sphere, the downward part its bottom sphere; it stays the skin width off what it touches.
+        // A move only sideways ends by stepping down as far as the step offset onto what is under it (touching below).
         public CollisionFlags Move(Vector3 motion)
         {
             var flags = CollisionFlags.None;
@@ -247,6 +248,12 @@ namespace UnityEngine
                 n = new Vector3(n.x, 0f, n.z).normalized;
                 side = side.normalized * (side.magnitude - d);
                 side -= n * Vector3.Dot(side, n);
+            }
+            if (motion.y == 0f && (motion.x != 0f || motion.z != 0f))
+            {
+                CapsuleCollider.WorldCapsule(this, center, radius, height, 1, out var a, out _, out float r);
+                float d = Sweep(solids, a, r, Vector3.down * stepOffset, out _);
+                if (d < stepOffset) { flags |= CollisionFlags.Below; transform.position += Vector3.down * d; }
             }
             if (motion.y != 0f)
             {
