@@ -73,6 +73,15 @@ namespace Player
                 float wall = (ordered[i].Item2.Max(p => p.position.z) + ordered[i + 1].Item2.Min(p => p.position.z)) / 2f;
                 boxes[i].max.z = boxes[i + 1].min.z = wall;
             }
+            // The bridge's screens ring the spawn, open only aft (Screens.cs): its doorways are reached from a node a pace aft
+            // of the ring's gap, a doorway fore of it round the ring's right side, a pace clear of it (within the bridge).
+            var spawn = ((GameObject)ship.Spawners[0]).transform.position;
+            float round = ScreenRange + 1f;
+            var gap = Node(spawn + new Vector3(0f, 0f, -round));
+            var side = Node(spawn + new Vector3(round, 0f, -round));
+            graph.Connect(gap, side);
+            int ring = ordered.TakeWhile(r => r.Item1 != "Bridge").Count();
+            boxes[ring].max.x = Mathf.Max(boxes[ring].max.x, spawn.x + round + 1f);
             for (int i = 0; i < ordered.Length; i++)
             {
                 var (name, parts) = ordered[i];
@@ -84,12 +93,13 @@ namespace Player
                 area.Dimensions = new Vector3(max.x - min.x, RoomHeight + 0.5f, max.z - min.z);
                 var middle = Node(area.transform.position);
                 foreach (var part in parts) graph.Connect(Node(part.position), middle);
+                if (i == ring) graph.Connect(middle, gap);
                 if (i == 0) continue;
                 // The doorway to the room aft of it, in the middle of the wall between them.
                 var (aftMin, aftMax) = boxes[i - 1];
-                var door = Node(new Vector3((Mathf.Max(min.x, aftMin.x) + Mathf.Min(max.x, aftMax.x)) / 2f, deck, min.z));
-                graph.Connect(door, middle);
-                graph.Connect(door, Node(new Vector3((aftMin.x + aftMax.x) / 2f, deck, (aftMin.z + aftMax.z) / 2f)));
+                var door = Node(new Vector3(i - 1 == ring ? spawn.x + round : (Mathf.Max(min.x, aftMin.x) + Mathf.Min(max.x, aftMax.x)) / 2f, deck, min.z));
+                graph.Connect(door, i == ring ? gap : middle);
+                graph.Connect(door, i - 1 == ring ? side : Node(new Vector3((aftMin.x + aftMax.x) / 2f, deck, (aftMin.z + aftMax.z) / 2f)));
             }
             var all = boxes.Aggregate((a, b) => (Vector3.Min(a.min, b.min), Vector3.Max(a.max, b.max)));
             graph.forcedBoundsCenter = (all.min + all.max) / 2f;

@@ -38,6 +38,7 @@ namespace Player
                 body.references.rightHand = Placeholders.Part("RightHand", body.transform).transform;
                 body.solver.rightHandEffector.target = Placeholders.Part("RightHandTarget", body.transform).transform;
                 body.solver.leftHandEffector.target = Placeholders.Part("LeftHandTarget", body.transform).transform;
+                Walker(pawn);
             }
             // The label a crewmate's pawn shows over its head (PLUIInsideWorldUI.CreateUIElementForTransform): its name, damage,
             // health bars and voice chat icon.

@@ -1,5 +1,6 @@
 // Where pawns walk: the floor under a ship's deck, under the colonial hub's station and under the Lost Colony's lab, a
-// solid slab whose top is the ground the pawns' character controllers stand on.
+// solid slab whose top is the ground the pawns' character controllers stand on; and how a pawn not steered by its user
+// walks: by its animator's root motion, which its locomotion controller gives.
 using UnityEngine;
 
 namespace Player
@@ -14,6 +15,24 @@ namespace Player
             floor.layer = InteriorLayer;
             floor.transform.position = new Vector3((min.x + max.x) / 2f, min.y - 0.25f, (min.z + max.z) / 2f);
             floor.GetComponent<BoxCollider>().size = new Vector3(max.x - min.x, 0.5f, max.z - min.z);
+        }
+
+        // A pawn's animator stands beside its character controller (root motion moves the object the animator is on), with
+        // the locomotion controller the prefab and either gender's body hold (PLPawn.DefaultAnimatorController).
+        static void Walker(PLPawn pawn)
+        {
+            Object.Destroy(pawn.MyAnim.gameObject);
+            Add(pawn.gameObject, typeof(Animator));
+            pawn.MyAnim = pawn.GetComponent<Animator>();
+            pawn.MyAnim.runtimeAnimatorController = pawn.HumanMale_Anims = pawn.HumanFemale_Anims = new Locomotion { name = "PawnLocomotion" };
+        }
+
+        // The pawns' locomotion clips, which move the root forward at "Speed" and sideways at "Direction" (PLPawn feeds them
+        // its controller's root motion target), in metres a second in the body's frame: the scale PLController.WalkToTargetPos
+        // moves a pawn off the ground by for the same two values.
+        class Locomotion : RuntimeAnimatorController
+        {
+            protected override Vector3 RootVelocity(Animator animator) => new Vector3(animator.GetFloat("Direction"), 0f, animator.GetFloat("Speed"));
         }
     }
 }
