@@ -18,6 +18,7 @@ public class AIDataIndividual
             if (Priorities[i] != null &&
                 (Priorities[i].Type == AIPriorityType.SINGLE ||
                 Priorities[i].Type == AIPriorityType.E_CLASS_MAIN ||
+                Priorities[i].Type == AIPriorityType.E_MAIN ||
                 Priorities[i].Type == AIPriorityType.E_TWEAK))
             {
                 if ((int)Priorities[i].TypeData == (int)inPriType)
