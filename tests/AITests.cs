@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -41,13 +42,12 @@ namespace Tests
             Assert.True(ship.MyStats.ShieldsCurrent < shields * 0.5f);
         }
 
-        [Fact]
-        public void ABotOrderedToAttentionPlansItsWayOverTheDeckToItsTurretStation()
+        // The captain adds a bot from the crew list (its row's button) and, holding the order key, gives the order of the
+        // order menu's button.
+        static PLPlayer BotOrdered(string add, int order, string label)
         {
-            StartAsCaptain();
-            // The captain adds a weapons bot from the crew list and, holding the order key, gives the order "At Attention".
             Press(KeyCode.Tab);
-            PLTabMenu.Instance.PlayerInfoDisplays.SelectMany(r => r.Buttons).First(b => b.m_Label.gameObject.activeSelf && b.m_Label.text == "Add WeapBot")
+            PLTabMenu.Instance.PlayerInfoDisplays.SelectMany(r => r.Buttons).First(b => b.m_Label.gameObject.activeSelf && b.m_Label.text == add)
                 .GetComponent<PLUnityUIHoverButton>().OnPointerClick(null);
             Press(KeyCode.Escape);
             var bot = Assert.Single(PLServer.Instance.AllPlayers, p => p != null && p.IsBot);
@@ -55,13 +55,31 @@ namespace Tests
             Until(() => bot.ActiveMainPriority?.TypeData == (int)EAIPriorityListDisplayed.AT_EASE, "the bot at ease");
             InputState.Press(KeyCode.O);
             Frames(2);
-            Assert.Equal("At Attention", PLTabMenu.Instance.CaptainOrderGridLabels[1].text);
-            PLTabMenu.Instance.CaptainOrderGridButtons[1].OnPointerClick(null);
+            Assert.Equal(label, PLTabMenu.Instance.CaptainOrderGridLabels[order].text);
+            PLTabMenu.Instance.CaptainOrderGridButtons[order].OnPointerClick(null);
             InputState.Release(KeyCode.O);
+            return bot;
+        }
+
+        // Runs frames until done holds, the pawn on its feet all the while: no step of a frame longer than a walk's.
+        static void WalkingUntil(PLPawn pawn, Func<bool> done, string what)
+        {
+            var last = pawn.transform.position;
+            Until(() =>
+            {
+                Assert.InRange(Vector3.Distance(pawn.transform.position, last), 0f, 0.1f);
+                last = pawn.transform.position;
+                return done();
+            }, what);
+        }
+
+        [Fact]
+        public void ABotOrderedToAttentionWalksOverTheDeckToItsTurretStationAndTakesIt()
+        {
+            StartAsCaptain();
+            var bot = BotOrdered("Add WeapBot", 1, "At Attention");
 
             // The bot makes for the main turret station: its way runs over the deck from where it stands to the station.
-            // (It stays where it stands: a bot's pawn on its feet walks by its animation's root motion, PLController.WalkToTargetPos
-            // moving it by its character controller only while it is off the ground, and the stand-ins have no root motion.)
             var pawn = bot.GetPawn();
             var controller = (PLBotController)pawn.MyController;
             var station = Ship.WeaponsSystem.MainTurretStationTransform.position;
@@ -72,6 +90,28 @@ namespace Tests
             // Each leg of it runs over the deck's walkable ground, through the doorways of the rooms between.
             var deck = PLPathfinder.GetInstance().GetPGEforShip(Ship).Graph;
             Assert.All(way.Zip(way.Skip(1), (a, b) => (a, b)), leg => Assert.False(deck.Linecast(leg.a, leg.b), "a leg off the deck: " + leg));
+            // It walks it (out of the ring of screens round the spawn and round it, through the rooms fore of it) until the
+            // station is in its reach, and the game gives it the main turret.
+            var turret = Ship.MyStats.GetMainTurret();
+            WalkingUntil(pawn, () => Ship.GetCurrentTurretControllerPlayerID(turret.TurretID) == bot.GetPlayerID(), "the bot at the turret");
+            Assert.InRange(Vector3.Distance(pawn.transform.position, station), 0f, 4f);
+        }
+
+        [Fact]
+        public void ABotOrderedToStayCloseToTheCaptainFollowsHimOverTheDeck()
+        {
+            StartAsCaptain();
+            var bot = BotOrdered("Add SciBot", 3, "Stay Close To Captain");
+            Until(() => bot.ActiveMainPriority.TypeData == (int)EAIPriorityListDisplayed.CLOSE_TO_CAPTAIN, "the bot's new task");
+            // The captain walks back (holding the back key) out of the ring of screens round the spawn, some paces away; the
+            // bot follows him out and comes up close to him.
+            var me = PLNetworkManager.Instance.MyLocalPawn;
+            var spawn = me.transform.position;
+            InputState.Press(KeyCode.S);
+            Until(() => Vector3.Distance(me.transform.position, spawn) > 10f, "the captain away from the spawn");
+            InputState.Release(KeyCode.S);
+            var pawn = bot.GetPawn();
+            WalkingUntil(pawn, () => Vector3.Distance(pawn.transform.position, me.transform.position) < 5f && Vector3.Distance(pawn.transform.position, spawn) > 5f, "the bot close to the captain");
         }
 
         [Fact]
