@@ -14,6 +14,15 @@ public partial class PLShipInfo : PLShipInfoBase
 		}
 	}
 
+	[PunRPC]
+	public void SkipWarpAt(int serverMs)
+	{
+		if (this.InWarp)
+		{
+			this.LastBeginWarpServerTime = serverMs - Mathf.CeilToInt(this.WarpTravelDist * 1000000f);
+		}
+	}
+
 	public Transform GetSitRefForClassID(int classID)
 	{
 		return this.GetSitRefForClassID(classID, null);
