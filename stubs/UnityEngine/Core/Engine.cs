@@ -174,13 +174,14 @@ namespace UnityEngine
                 if (mb.m_Started && !mb.m_Destroyed && mb.m_Enabled && mb.gameObject.activeInHierarchy) Call(mb, message);
         }
 
-        // A camera's rendering callbacks (OnPreCull): each enabled camera calls them on the behaviours beside it before it
-        // culls; nothing is drawn after them.
-        internal static void RunCameraUpdates(string message)
+        // A camera's rendering callbacks (OnPreCull before it culls, OnRenderImage with the image it rendered): each enabled
+        // camera calls them on the behaviours beside it; nothing is drawn.
+        internal static void RunCameraUpdates(string message, params object[] args)
         {
             foreach (var mb in Behaviours.ToArray())
-                if (mb.m_Started && !mb.m_Destroyed && mb.m_Enabled && FindMethod(mb.GetType(), message, 0) != null && mb.gameObject.activeInHierarchy
-                    && mb.GetComponent<Camera>() is Camera c && c.enabled) Call(mb, message);
+                if (mb.m_Started && !mb.m_Destroyed && mb.m_Enabled && FindMethod(mb.GetType(), message, args.Length) is MethodInfo m && mb.gameObject.activeInHierarchy
+                    && mb.GetComponent<Camera>() is Camera c && c.enabled)
+                    try { m.Invoke(mb, args); } catch (Exception e) { Report(e); }
         }
 
         // Coroutines: run at once up to the first yield, then resumed by the player loop.

@@ -7,6 +7,8 @@ namespace UnityEngine.StandIn
     {
         // Seconds of unscaled time one frame advances (default 0.02, same as Time.fixedDeltaTime, so one FixedUpdate per frame).
         public static float FrameStep { get; set; } = 0.02f;
+        // The image the cameras render (blank).
+        static readonly RenderTexture s_Image = new RenderTexture(2, 2, 0);
         // Exceptions thrown by game callbacks or coroutines since the last Reset (each is logged to stderr and the frame goes on).
         public static int ExceptionCount => Engine.ExceptionCount;
         // The last such exception, or null.
@@ -15,7 +17,8 @@ namespace UnityEngine.StandIn
         public static bool QuitRequested { get; set; }
 
         // One frame: time, scene loads, Start, FixedUpdate and the physics step, Update, coroutines, LateUpdate, the cameras'
-        // OnPreCull, OnGUI (one Repaint event), end-of-frame coroutines, destroys.
+        // OnPreCull and OnRenderImage (a blank image, rendered to the screen), OnGUI (one Repaint event), end-of-frame
+        // coroutines, destroys.
         public static void RunFrame()
         {
             Time.Advance(FrameStep);
@@ -32,6 +35,7 @@ namespace UnityEngine.StandIn
             Engine.ResumeCoroutines(false);
             Engine.RunUpdates("LateUpdate");
             Engine.RunCameraUpdates("OnPreCull");
+            Engine.RunCameraUpdates("OnRenderImage", s_Image, null);
             Event.current = new Event { type = EventType.Repaint };
             try { Engine.RunUpdates("OnGUI"); } finally { Event.current = null; }
             Engine.ResumeCoroutines(true);
