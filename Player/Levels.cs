@@ -7,6 +7,7 @@
 // type, and the prefabs its encounter instantiates. The levels other parts build stand apart: 2 (Travel), 3, 120, 127
 // (InGame); 95, 104, 106, 107, 121, 133 and 136 are special levels of their own (Special).
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Playables;
 using UnityEngine.StandIn;
@@ -32,6 +33,9 @@ namespace Player
         const int WastedWingReadoutBars = 8;
         // The pieces of each side of the warp guardian's bubble and the particle systems of its wormhole.
         const int WarpBubblePieces = 6, WormholeSystems = 3;
+        // The health of each of the warp guardian's modules (four times that at most once the battle begins; its first
+        // phase starts with its parts worn): the bottom armor falls to two shots of a crew's main turret.
+        const float WarpGuardianModuleHealth = 400f;
 
         // The scene view id the next object of the level being built gets.
         static int s_LevelViewID;
@@ -67,9 +71,14 @@ namespace Player
             Level(75, "Space", null);
             // The swarm keeper's fog.
             Level(79, "Space", () => Obj("SpecialFog_Keeper"));
-            // The warp guardian's battle (PLWarpBattleEncounter): the galaxy and its dust, the warp bubble's front and back
-            // and the wormhole's particle systems.
+            // The warp guardian's battle (PLWarpBattleEncounter): the galaxy and its dust, the warp bubble's front and back,
+            // the wormhole's particle systems and the guardian.
             Level(126, "Space", WarpBattle);
+            // What the guardian sends out: its cannon's nukes, the crawlers its boarding system sends aboard the crew's ship,
+            // the points of its lightning.
+            Missile("NetworkPrefabs/Nuke_WG", typeof(PLNuke));
+            NetworkPrefab("NetworkPrefabs/Infected_Spider_WG", typeof(Pathfinding.Seeker), typeof(PLInfectedSpider_WG));
+            NetworkPrefab("NetworkPrefabs/LightningPoint");
             // The unseen mothership's battlefield (PLUnseenMSEncounter): the debris kept ahead of the ship and the ambience.
             Level(134, "Space", () =>
             {
@@ -119,14 +128,21 @@ namespace Player
         }
 
         // The prefabs of PLGlobal that levels' encounters instantiate: a mine field's proximity mine (its idle light is its
-        // third material) and the small infected mines, each the component its encounter looks up; the outside view's
-        // marker on what a level holds.
+        // third material) and the small infected mines, each the component its encounter looks up; a ship's warp blocker;
+        // the main camera's reflection; the outside view's marker on what a level holds.
         static void BuildLevels(PLGlobal global)
         {
             Add(global.ProximityMinePrefab, typeof(PLProximityMine), typeof(SphereCollider));
             var mine = Drawn(global.ProximityMinePrefab).GetComponent<MeshRenderer>();
             mine.sharedMaterials = Placeholders.Many<Material>(3, "ProximityMineMaterial");
             Add(Drawn(global.InfectedMineSmallPrefab), typeof(PLInfectedMine));
+            // The blocker a ship's warp draws around it (the warp battle's encounter takes it over and blackens it on arrival).
+            Drawn(global.ShipWarpBlockerEffectGO);
+            // The main camera's reflection (the camera sub-system's post-process), whose flip the warp guardian's second phase
+            // waits for.
+            var cameras = Built<PLCameraSystem>().DefaultSubSystem;
+            Add(cameras.MainCameras[0].gameObject, typeof(PLPostProcessReflection));
+            cameras.ReflectionPostProcess = cameras.MainCameras[0].GetComponent<PLPostProcessReflection>();
             // The marker the outside view puts on a level's damageable objects and objective (and, for a keen-eyed pilot or
             // on the sensor dish, on its mines and scrap); PLUIOutsideWorldUI.RequestKeenUIElement finds its parts by name:
             // its frame, its label and a nuke's health bars.
@@ -226,7 +242,64 @@ namespace Player
             }
             var wormhole = Obj("WormholePSs");
             for (int i = 0; i < WormholeSystems; i++) Child(wormhole, "WormholePS" + i, typeof(ParticleSystem));
+            WarpGuardian();
         }
+
+        // The warp guardian (PLWarpGuardian), a ship of the level's own with its scene view: a drone's flying body whose
+        // hull is clad in its eight modules, each a damageable part of it drawn with the clean material (which turns dirty
+        // and back between its phases) and hit on its collider, which finds its part. Destroyed, a module stays visible and
+        // breaks off (PLWGVisualPart); the guardian's attacks come from the face beam on its head (fired ahead of it), the
+        // energy projectiles from its right side, the cannon's missiles from its left. The bubble's boundary is a sphere
+        // around the sector's middle, which the guardian's colliders pass through.
+        static void WarpGuardian()
+        {
+            var go = Obj("WarpGuardian", typeof(PhotonView), typeof(PLWarpGuardian));
+            go.GetComponent<PhotonView>().viewID = ++s_LevelViewID;
+            var guardian = (PLWarpGuardian)Drone(go);
+            var body = guardian.Exterior;
+            foreach (var (field, pos, size) in WarpGuardianModules)
+            {
+                var module = Child(body, field, typeof(PhotonView), typeof(PLDamageableSpaceObject)).GetComponent<PLDamageableSpaceObject>();
+                module.GetComponent<PhotonView>().viewID = ++s_LevelViewID;
+                module.transform.localPosition = pos;
+                module.Destroyable = module.StayVisibleWhenDestroyed = true;
+                module.MaxHealth = module.Health = module.SlowHealth = WarpGuardianModuleHealth;
+                var visual = Drawn(Child(module.gameObject, "Visual", typeof(BoxCollider)));
+                visual.layer = ExteriorLayer;
+                visual.GetComponent<MeshRenderer>().sharedMaterial = guardian.CleanMat;
+                visual.GetComponent<BoxCollider>().size = size;
+                Add(visual, typeof(PLDamageableSpaceObject_Collider));
+                module.Visuals = new[] { visual };
+                typeof(PLWarpGuardian).GetField(field).SetValue(guardian, module);
+            }
+            guardian.BeamFireLoc = Spot(guardian.HeadBeamWeapon.gameObject, "BeamFireLoc", new Vector3(0f, 10f, 60f));
+            guardian.BeamObjects = Placeholders.Many<GameObject>(2, "BeamObject", guardian.FaceBeamActiveGO.transform);
+            guardian.SideEnergyProjFireLoc = Spot(guardian.SideEnergyProjWeapon.gameObject, "SideEnergyProjFireLoc", new Vector3(60f, 3f, 8f));
+            guardian.SideCannonFireLoc = Spot(guardian.SideCannonModule.gameObject, "SideCannonFireLoc", new Vector3(-60f, 3f, 8f));
+            guardian.LightningSpawnPoints = Enumerable.Range(0, 4).Select(i => Spot(body, "LightningSpawnPoint" + i, Quaternion.Euler(0f, 90f * i, 0f) * Vector3.forward * 45f)).ToArray();
+            guardian.StunnedPS = Placeholders.Many<ParticleSystem>(2, "StunnedPS", guardian);
+            guardian.EnergyProjPrefab = Prefab("EnergyProjPrefab", typeof(Rigidbody), typeof(SphereCollider), typeof(PLCurvedProjectile));
+            guardian.EnergyProjPrefab.GetComponent<Rigidbody>().useGravity = false;
+            var boundary = Obj("WarpBubble_Boundary", typeof(SphereCollider)).GetComponent<SphereCollider>();
+            boundary.isTrigger = true;
+            boundary.radius = 3000f;
+            guardian.IgnoredBoundaryCollider = boundary;
+        }
+
+        // The guardian's modules (its fields) where they sit on its hull and the size of each: the head ahead, the weapons at
+        // the sides, the boost module behind, the boarding system and the module repair module on its back, the bottom armor
+        // cladding its underside from tail to chin, over the core.
+        static readonly (string field, Vector3 pos, Vector3 size)[] WarpGuardianModules =
+        {
+            ("HeadBeamWeapon", new Vector3(0f, 10f, 45f), new Vector3(24f, 20f, 24f)),
+            ("SideEnergyProjWeapon", new Vector3(45f, 3f, 8f), new Vector3(24f, 15f, 30f)),
+            ("SideCannonModule", new Vector3(-45f, 3f, 8f), new Vector3(24f, 15f, 30f)),
+            ("BoostModule", new Vector3(0f, 3f, -45f), new Vector3(30f, 21f, 24f)),
+            ("BoardingSystem", new Vector3(0f, 21f, -15f), new Vector3(21f, 12f, 21f)),
+            ("ModuleRepairModule", new Vector3(0f, 21f, 15f), new Vector3(21f, 12f, 21f)),
+            ("BottomArmor", new Vector3(0f, -15f, 12f), new Vector3(60f, 12f, 96f)),
+            ("Core", new Vector3(0f, -5f, 0f), new Vector3(12f, 6f, 12f)),
+        };
 
         static void StopAsteroid()
         {
