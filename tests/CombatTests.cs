@@ -22,7 +22,7 @@ namespace Tests
         }
 
         // The crewman walks to the main turret station of his ship (in combat training, the training ship).
-        static void WalkToMainTurret(PLShipInfo ship = null)
+        internal static void WalkToMainTurret(PLShipInfo ship = null)
         {
             ship = ship ?? PLAcademy.Instance.Ship;
             PLNetworkManager.Instance.MyLocalPawn.transform.position = ship.WeaponsSystem.MainTurretStationTransform.position;
@@ -30,7 +30,7 @@ namespace Tests
         }
 
         // He presses the activate key there (PLWeaponsSystem.Update claims the station's turret).
-        static void PressActivate(Keyboard keyboard) => Press(keyboard[Key.E]);
+        internal static void PressActivate(Keyboard keyboard) => Press(keyboard[Key.E]);
 
         // Combat training's gunner: the crewman has taken the main turret and the training drone is out, its shields charged.
         static PLShipInfoBase TrainingDrone()
@@ -45,29 +45,30 @@ namespace Tests
         }
 
         // A frame of the gunner's aim: he moves the mouse to turn the turret (the turret camera turns with it) toward the
-        // target ship; true if the turret pointed at it.
-        static bool AimStep(PLTurret turret, PLShipInfoBase target)
+        // target (a ship's exterior, a part of a ship); true if the turret pointed at it.
+        static bool AimStep(PLTurret turret, Transform target)
         {
             var barrel = turret.TurretInstance.FiringLoc;
-            var to = barrel.InverseTransformDirection((target.Exterior.transform.position - barrel.position).normalized);
+            var to = barrel.InverseTransformDirection((target.position - barrel.position).normalized);
             InputState.SetValue(Mouse.current.delta.x, Mathf.Clamp(to.x * 10f, -5f, 5f));
             InputState.SetValue(Mouse.current.delta.y, Mathf.Clamp(to.y * 10f, -5f, 5f));
             Frames(1);
             return to.z > 0.9999f;
         }
 
-        // The gunner aims at the target ship until the turret holds on it.
-        static void AimAt(PLTurret turret, PLShipInfoBase target)
+        // The gunner aims at the target until the turret holds on it.
+        static void AimAt(PLTurret turret, Transform target)
         {
             for (int i = 0, steady = 0; i < 900 && steady < 10; i++) steady = AimStep(turret, target) ? steady + 1 : 0;
             Assert.True(AimStep(turret, target), "the turret aimed at " + target.name);
         }
 
-        // A shot of the main turret at the target ship, the gunner keeping his aim on it: once the turret has charged (and
+        // A shot of the main turret at the target (a ship, a part of one), the gunner keeping his aim on it: once the turret has charged (and
         // cooled down from the last shot), he holds the fire button while the shot's charge bar fills and lets go at its mark
         // (the best-timed shot does the most damage); the beam fires when the shot has charged (on the server clock, which
         // is the machine's: real time).
-        internal static void FireMainTurret(PLMegaTurret turret, PLShipInfoBase target)
+        internal static void FireMainTurret(PLMegaTurret turret, PLShipInfoBase target) => FireMainTurret(turret, target.Exterior.transform);
+        internal static void FireMainTurret(PLMegaTurret turret, Transform target)
         {
             AimAt(turret, target);
             for (int i = 0; i < 3000 && (turret.ChargeAmount < 1f || turret.IsOverheated); i++) AimStep(turret, target);

@@ -258,6 +258,48 @@ namespace Tests
         }
 
         [Fact]
+        public void TheGunnerShootsOffTheWarpGuardiansBottomArmorAndTheGuardiansRoutineTurnsItsWeaponsOnTheCrewsShip()
+        {
+            // The crew warps to the warp guardian's sector (the warp is begun and skipped as above; the guardian skips a long
+            // one itself): the guardian is there, its battle begun.
+            ComeToTheSectorOf(ESectorVisualIndication.LCWBATTLE, 126, LostColonySeed);
+            Assert.IsType<PLWarpBattleEncounter>(PLEncounterManager.Instance.GetCPEI());
+            var guardian = PLWarpGuardian.Instance;
+            Assert.NotNull(guardian);
+            Assert.Equal(1, guardian.GetCurrentPhase());
+            var ship = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+            Assert.DoesNotContain(guardian.ShipID, ship.HostileShips);
+
+            // Its first phase starts with its parts worn and its core out of reach under the bottom armor. The captain takes
+            // the main turret; the pilot keeps the ship's back, where the turret stands, to the armor (what the ship's
+            // controls do in flight) and the gunner shoots at it until it breaks off.
+            var armor = guardian.BottomArmor;
+            Assert.False(guardian.Core.Damageable);
+            CombatTests.WalkToMainTurret(ship);
+            CombatTests.PressActivate(Keyboard());
+            var turret = (PLMegaTurret)ship.MyStats.GetMainTurret();
+            float health = armor.Health;
+            for (int shot = 0; shot < 4 && !armor.Destroyed; shot++)
+            {
+                var exterior = ship.Exterior.transform;
+                exterior.rotation = Quaternion.FromToRotation(exterior.up, armor.transform.position - exterior.position) * exterior.rotation;
+                CombatTests.FireMainTurret(turret, armor.transform);
+                Assert.True(armor.Health < health, "the armor hit");
+                health = armor.Health;
+            }
+            Assert.True(armor.Destroyed);
+            Assert.False(armor.IsVisibleToPlayersInUI());
+            Frames(2);
+            Assert.Same(guardian.transform, armor.transform.parent);
+            Assert.True(guardian.Core.Damageable);
+
+            // The guardian's routine turns its weapons on the ship: their hits wear its shields and hull down.
+            float shields = ship.MyStats.ShieldsCurrent, hull = ship.MyStats.HullCurrent;
+            Slowly(() => ship.MyStats.ShieldsCurrent < shields || ship.MyStats.HullCurrent < hull, "the guardian's fire on the ship");
+            Assert.Contains(guardian.ShipID, ship.HostileShips);
+        }
+
+        [Fact]
         public void AnAbyssCrewStartsInTheAbyss()
         {
             BootReturning();
