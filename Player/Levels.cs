@@ -74,9 +74,10 @@ namespace Player
             // The warp guardian's battle (PLWarpBattleEncounter): the galaxy and its dust, the warp bubble's front and back,
             // the wormhole's particle systems and the guardian.
             Level(126, "Space", WarpBattle);
-            // What the guardian sends out: its cannon's nukes, the crawlers its boarding system sends aboard the crew's ship,
-            // the points of its lightning.
+            // What the guardian sends out: its cannon's nukes (projectiles, which its own parts let through), the crawlers its
+            // boarding system sends aboard the crew's ship, the points of its lightning.
             Missile("NetworkPrefabs/Nuke_WG", typeof(PLNuke));
+            ((GameObject)Resources.Load("NetworkPrefabs/Nuke_WG")).tag = "Projectile";
             NetworkPrefab("NetworkPrefabs/Infected_Spider_WG", typeof(Pathfinding.Seeker), typeof(PLInfectedSpider_WG));
             NetworkPrefab("NetworkPrefabs/LightningPoint");
             // The unseen mothership's battlefield (PLUnseenMSEncounter): the debris kept ahead of the ship and the ambience.
@@ -249,7 +250,8 @@ namespace Player
         // hull is clad in its eight modules, each a damageable part of it drawn with the clean material (which turns dirty
         // and back between its phases) and hit on its collider, which finds its part. Destroyed, a module stays visible and
         // breaks off (PLWGVisualPart); the guardian's attacks come from the face beam on its head (fired ahead of it), the
-        // energy projectiles from its right side, the cannon's missiles from its left. The bubble's boundary is a sphere
+        // energy projectiles (projectiles, which its own parts let through) from its right side, the cannon's missiles from
+        // its left. The bubble's boundary is a sphere
         // around the sector's middle, which the guardian's colliders pass through.
         static void WarpGuardian()
         {
@@ -280,6 +282,7 @@ namespace Player
             guardian.StunnedPS = Placeholders.Many<ParticleSystem>(2, "StunnedPS", guardian);
             guardian.EnergyProjPrefab = Prefab("EnergyProjPrefab", typeof(Rigidbody), typeof(SphereCollider), typeof(PLCurvedProjectile));
             guardian.EnergyProjPrefab.GetComponent<Rigidbody>().useGravity = false;
+            guardian.EnergyProjPrefab.tag = "Projectile";
             var boundary = Obj("WarpBubble_Boundary", typeof(SphereCollider)).GetComponent<SphereCollider>();
             boundary.isTrigger = true;
             boundary.radius = 3000f;
