@@ -1,6 +1,7 @@
 // In person: the dialogue menu's choices (a button per line the crewman may say, wired to the choice), a resident of the
-// colonial hub's station to talk to, a shield generator and a heal grenade launcher left lying there and its lift's
-// trigger volume (the station is the hub level's teleporter location, which a teleport lands on, and its planet root, whose
+// colonial hub's station to talk to, a shield generator, scrap, a battery and a heal grenade launcher left lying there, a
+// battery input, a neural rewriter and its lift's trigger volume (the station is the hub level's teleporter location, which
+// a teleport lands on, and its planet root, whose
 // pickups the level's encounter lists), and
 // aboard every crew's ship the captain's chair and the liar's dice table: the seats around it in the ship's interior, its
 // dice drawn with their two materials (the body and the pips the table tints), its states and score rows, its buttons
@@ -23,8 +24,12 @@ namespace Player
             Wiring.AddPersistentListener(prefab.GetComponent<Button>().onClick, prefab.GetComponent<PLDialogueChoiceActor>().OnClick);
         }
 
+        // The battery input's scene view id in the colonial hub level.
+        const int BatteryInputViewID = 3;
+
         // The colonial hub's station, the level's teleporter location with its target, a resident of the hub standing five
-        // paces ahead of the target and a shield generator to pick up five paces to its right.
+        // paces ahead of the target, a shield generator to pick up five paces to its right and scrap five paces to its left;
+        // five paces behind it a battery input, with a battery lying to its left and a neural rewriter to its right.
         static void HubResident()
         {
             var game = Built<PLGamePlanet>().gameObject;
@@ -34,16 +39,27 @@ namespace Player
             resident.transform.localPosition = new Vector3(0f, 0f, 5f);
             resident.ActorName = "ColonialHubResident";
             resident.DisplayName = "Hub Resident";
-            var pickup = Child(game.GetComponent<PLGamePlanet>().PlanetRoot, "ShieldGenerator", typeof(PLPickupComponent)).GetComponent<PLPickupComponent>();
+            var root = game.GetComponent<PLGamePlanet>().PlanetRoot;
+            var pickup = Child(root, "ShieldGenerator", typeof(PLPickupComponent)).GetComponent<PLPickupComponent>();
             pickup.transform.localPosition = new Vector3(5f, 0f, 0f);
             pickup.ItemType = ESlotType.E_COMP_SHLD;
-            // A heal grenade launcher lies five paces behind the target, and five paces to its left the station's lift, whose
+            var scrap = Child(root, "Scrap", typeof(PLPickupComponent)).GetComponent<PLPickupComponent>();
+            scrap.transform.localPosition = new Vector3(-5f, 0f, 0f);
+            scrap.ItemType = ESlotType.E_COMP_SCRAP;
+            var battery = Child(root, "Battery", typeof(PLPickupObject)).GetComponent<PLPickupObject>();
+            battery.transform.localPosition = new Vector3(-5f, 0f, -5f);
+            battery.ItemType = EPawnItemType.E_BATTERY;
+            var input = Child(game, "BatteryInput", typeof(PhotonView), typeof(PLBatteryInput));
+            input.transform.localPosition = new Vector3(0f, 0f, -5f);
+            input.GetComponent<PhotonView>().viewID = BatteryInputViewID;
+            Child(game, "NeuralRewriter", typeof(PLNeuralRewriter)).transform.localPosition = new Vector3(5f, 0f, -5f);
+            // A heal grenade launcher lies in the far left corner, and five paces right and ahead the station's lift, whose
             // volume makes the lift the base of a pawn standing in it (PLBaseTransformVolume: a trigger).
-            var launcher = Child(game.GetComponent<PLGamePlanet>().PlanetRoot, "HealGrenadeLauncher", typeof(PLPickupObject)).GetComponent<PLPickupObject>();
-            launcher.transform.localPosition = new Vector3(0f, 0f, -5f);
+            var launcher = Child(root, "HealGrenadeLauncher", typeof(PLPickupObject)).GetComponent<PLPickupObject>();
+            launcher.transform.localPosition = new Vector3(-8f, 0f, 8f);
             launcher.ItemType = EPawnItemType.E_HEAL_GRENADE;
             var lift = Child(game, "LiftVolume", typeof(BoxCollider), typeof(PLBaseTransformVolume));
-            lift.transform.localPosition = new Vector3(-5f, 0f, 0f);
+            lift.transform.localPosition = new Vector3(5f, 0f, 5f);
             lift.GetComponent<BoxCollider>().isTrigger = true;
             lift.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
             Floor(game, game.transform.position - new Vector3(10f, StandHeight, 10f), game.transform.position + new Vector3(10f, -StandHeight, 10f));

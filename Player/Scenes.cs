@@ -75,7 +75,9 @@ namespace Player
             tab.FragmentCircleBGPrefab = Prefab("FragmentCircleBGPrefab", typeof(RectTransform), typeof(Image));
             Child(tab.FragmentCircleBGPrefab, "Inner", typeof(RectTransform), typeof(Image));
 
-            Menu<PLInGameUI>();
+            // The HUD shows the scanner's image with its group, a part of the HUD of its own (PLInGameUI.Update).
+            var hud = Menu<PLInGameUI>();
+            hud.ScannerImage.transform.SetParent(Child(hud.gameObject, "Scanner").transform, false);
             Menu<PLUIMainMenu>();
             Menu<PLUIInsideWorldUI>();
             Menu<PLUIOutsideWorldUI>();
@@ -84,6 +86,8 @@ namespace Player
             pawnMenu.NewItemVisuals = Placeholders.Many<GameObject>(5, "NewItemVisual", pawnMenu);
             pawnMenu.UnlockCosmeticManager = Child(pawnMenu.gameObject, "UnlockCosmeticManager", typeof(PLUnlockCosmeticManager)).GetComponent<PLUnlockCosmeticManager>();
 
+            // The ship's properties the new-crew menu's Ship Info opens (its texts and component grids are placeholders).
+            Menu<PLUIViewShipPropertiesMenu>();
             var classMenu = Menu<PLUIClassSelectionMenu>();
             classMenu.ClassButtons = Placeholders.Many<Button>(Classes, "ClassButton", classMenu);
             BuildCustomize(pawnMenu);

@@ -21,22 +21,25 @@ namespace Tests
             return keyboard;
         }
 
-        // The crewman walks to a turret station of his ship (by default the main turret's of combat training's training ship).
-        static void WalkToTurret(Transform station = null)
+        // The crewman walks by the keys from his spawn to combat training's main turret station.
+        static void WalkToMainTurret() => InPersonTests.WalkUpTo(PLAcademy.Instance.Ship.WeaponsSystem.MainTurretStationTransform, 1f);
+
+        // Aboard a crew's ship he comes to a turret station: placed there, not walked (the bridge's screens and switchboard
+        // around the crew's spawn stand in the straight way, Player/Screens.cs).
+        static void ComeToTurret(Transform station)
         {
-            station = station ?? PLAcademy.Instance.Ship.WeaponsSystem.MainTurretStationTransform;
             PLNetworkManager.Instance.MyLocalPawn.transform.position = station.position;
             Frames(2);
         }
 
         // He presses the activate key there (PLWeaponsSystem.Update claims the station's turret).
-        static void PressActivate(Keyboard keyboard) => Press(keyboard[Key.E]);
+        internal static void PressActivate(Keyboard keyboard) => Press(keyboard[Key.E]);
 
         // Combat training's gunner: the crewman has taken the main turret and the training drone is out, its shields charged.
         static PLShipInfoBase TrainingDrone()
         {
             var keyboard = StartCombatTraining();
-            WalkToTurret();
+            WalkToMainTurret();
             PressActivate(keyboard);
             Until(() => PLAcademy.Instance.WeapTestDroneSpawn != null && PLAcademy.Instance.WeapTestDroneSpawn.ShieldIsActive, "the training drone, shields up");
             var drone = PLAcademy.Instance.WeapTestDroneSpawn;
@@ -45,29 +48,32 @@ namespace Tests
         }
 
         // A frame of the gunner's aim: he moves the mouse to turn the turret (the turret camera turns with it) toward the
-        // target ship; true if the turret pointed at it.
-        static bool AimStep(PLTurret turret, PLShipInfoBase target)
+        // target (a ship, a part of one); true if the turret pointed at it.
+        static bool AimStep(PLTurret turret, PLShipInfoBase target) => AimStep(turret, target.Exterior.transform);
+        static bool AimStep(PLTurret turret, Transform target)
         {
             var barrel = turret.TurretInstance.FiringLoc;
-            var to = barrel.InverseTransformDirection((target.Exterior.transform.position - barrel.position).normalized);
+            var to = barrel.InverseTransformDirection((target.position - barrel.position).normalized);
             InputState.SetValue(Mouse.current.delta.x, Mathf.Clamp(to.x * 10f, -5f, 5f));
             InputState.SetValue(Mouse.current.delta.y, Mathf.Clamp(to.y * 10f, -5f, 5f));
             Frames(1);
             return to.z > 0.9999f;
         }
 
-        // The gunner aims at the target ship until the turret holds on it.
-        static void AimAt(PLTurret turret, PLShipInfoBase target)
+        // The gunner aims at the target until the turret holds on it.
+        static void AimAt(PLTurret turret, PLShipInfoBase target) => AimAt(turret, target.Exterior.transform);
+        static void AimAt(PLTurret turret, Transform target)
         {
             for (int i = 0, steady = 0; i < 900 && steady < 10; i++) steady = AimStep(turret, target) ? steady + 1 : 0;
             Assert.True(AimStep(turret, target), "the turret aimed at " + target.name);
         }
 
-        // A shot of the main turret at the target ship, the gunner keeping his aim on it: once the turret has charged (and
-        // cooled down from the last shot), he holds the fire button while the shot's charge bar fills and lets go at its mark
-        // (the best-timed shot does the most damage); the beam fires when the shot has charged (on the server clock, which
-        // is the machine's: real time).
-        internal static void FireMainTurret(PLMegaTurret turret, PLShipInfoBase target)
+        // A shot of the main turret at the target (a ship, a part of one), the gunner keeping his aim on it: once the turret
+        // has charged (and cooled down from the last shot), he holds the fire button while the shot's charge bar fills and lets
+        // go at its mark (the best-timed shot does the most damage); the beam fires when the shot has charged (on the server
+        // clock, which is the machine's: real time).
+        internal static void FireMainTurret(PLMegaTurret turret, PLShipInfoBase target) => FireMainTurret(turret, target.Exterior.transform);
+        internal static void FireMainTurret(PLMegaTurret turret, Transform target)
         {
             AimAt(turret, target);
             for (int i = 0; i < 3000 && (turret.ChargeAmount < 1f || turret.IsOverheated); i++) AimStep(turret, target);
@@ -113,7 +119,13 @@ namespace Tests
         {
             var keyboard = StartCombatTraining();
             var ship = PLAcademy.Instance.Ship;
-            WalkToTurret();
+            var pawn = PLNetworkManager.Instance.MyLocalPawn;
+            var spawn = pawn.transform.position;
+            WalkToMainTurret();
+            // He walked there on the floor, from his spawn.
+            Assert.True(pawn.MyCharacterController.isGrounded);
+            Assert.Equal(spawn.y, pawn.transform.position.y, 1);
+            Assert.True((pawn.transform.position - spawn).magnitude > 15f);
             Assert.Equal("use <Main Turret>", ship.WeaponsSystem.TurretActivateStringToDraw);
             Assert.True(PLAcademy.Instance.WeapTestDroneSpawn == null);
 
@@ -173,11 +185,10 @@ namespace Tests
         // A galaxy (its seed) with a black hole among the colonial hub's neighbours in the Intrepid's warp range.
         const int BlackHoleSeed = 108;
 
-        [Fact]
-        public void ThePlayersShipPulledIntoABlackHoleEndsTheRunWithTheCrewPerished()
+        // A crew of the Intrepid in the galaxy of the seed the captain types in the new-crew menu's custom galaxy settings;
+        // its ship powered up, it warps to the black hole beside the colonial hub. Returns the ship, just out of the warp.
+        static PLShipInfoBase WarpToTheBlackHole()
         {
-            // A crew of the Intrepid in the galaxy of the seed the captain types in the new-crew menu's custom galaxy
-            // settings; its ship powered up, it warps to the black hole beside the colonial hub.
             BootReturning();
             var menu = OfflineGameTests.OpenNewCrewMenu();
             Click(menu.CustomGalaxyButton);
@@ -191,12 +202,44 @@ namespace Tests
             ScreenTests.PowerUp();
             Until(() => OfflineGameTests.CurrentSector.Neighbors.Count > 0 && !PLServer.Instance.GalaxyPathing_InProgress, "the sectors' neighbours");
             var blackHole = OfflineGameTests.CurrentSector.Neighbors.First(n => n.IsThisSectorWithinPlayerWarpRange() && n.VisualIndication == ESectorVisualIndication.BLACKHOLE);
-            var ship = PLEncounterManager.Instance.PlayerShip;
             LevelTests.WarpTo(blackHole);
+            return PLEncounterManager.Instance.PlayerShip;
+        }
 
-            // The black hole at the sector's centre pulls the ship in and wears it down until it is destroyed.
+        [Fact]
+        public void AShipWarpedToABlackHoleArrivesWholeIsPulledInAndWornDownAndWarpsOut()
+        {
+            var ship = WarpToTheBlackHole();
+            var blackHole = UnityEngine.Object.FindObjectOfType<PLBlackHole>();
+            float Distance() => (blackHole.transform.position - ship.Exterior.transform.position).magnitude;
+            // The ship comes out of the warp whole, some way off the black hole.
+            Assert.Equal(ship.MyStats.HullMax, ship.MyStats.HullCurrent);
+            float arrived = Distance();
+            Assert.InRange(arrived, 1000f, 9000f);
+
+            // The black hole pulls it in, and its hits wear down the shields.
+            float shields = ship.MyStats.ShieldsCurrent;
+            Frames(500);
+            Assert.True(Distance() < arrived - 50f);
+            Assert.True(ship.MyStats.ShieldsCurrent < shields * 0.75f);
+            Assert.Equal(ship.MyStats.HullMax, ship.MyStats.HullCurrent);
+
+            // Before they reach the hull (a hit on it throws the warp drive's charge back, PLShipStats.TakeDamage), the crew
+            // warps out to a neighbouring sector.
+            var next = OfflineGameTests.CurrentSector.Neighbors.First(n => n.IsThisSectorWithinPlayerWarpRange() && n.VisualIndication != ESectorVisualIndication.BLACKHOLE);
+            LevelTests.WarpTo(next);
+            Assert.True(ship != null && !ship.HasBeenDestroyed);
+            Assert.True(UnityEngine.Object.FindObjectOfType<PLBlackHole>() == null);
+        }
+
+        [Fact]
+        public void ThePlayersShipPulledIntoABlackHoleEndsTheRunWithTheCrewPerished()
+        {
+            var ship = WarpToTheBlackHole();
+
+            // Left there, the ship is pulled in and worn down until it is destroyed (a minute and more: the wait runs slowly).
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<PLBlackHole>());
-            Until(() => ship == null, "the ship destroyed by the black hole");
+            SpecialLevelTests.Slowly(() => ship == null, "the ship destroyed by the black hole");
             Assert.True(PLEncounterManager.Instance.PlayerShip == null);
             Assert.True(PLNetworkManager.Instance.MyLocalPawn == null);
             UntilRealTime(() => Top is PLGameOverScreen, "the game over screen");
@@ -267,7 +310,7 @@ namespace Tests
         internal static (PLShipInfoBase ship, PLShipInfoBase drone, PLMegaTurret turret) GunnerFacingADrone(float away = 400f)
         {
             var (ship, drone) = DroneAhead(away);
-            WalkToTurret(ship.WeaponsSystem.MainTurretStationTransform);
+            ComeToTurret(ship.WeaponsSystem.MainTurretStationTransform);
             PressActivate(Keyboard.current);
             var turret = (PLMegaTurret)ship.MyStats.GetMainTurret();
             Assert.True(turret.IsCurrentlyControlledByHuman());
@@ -290,7 +333,7 @@ namespace Tests
             // crewman takes it at its station and aims it at a drone ahead.
             var (ship, drone) = DroneAhead(400f);
             var turret = Assert.IsType<PLBasicTurret>(ship.MyStats.GetRegularTurretAtIndex(1));
-            WalkToTurret(ship.WeaponsSystem.RegularTurretStationTransforms[1]);
+            ComeToTurret(ship.WeaponsSystem.RegularTurretStationTransforms[1]);
             Assert.Equal("use <Plasma Turret>", ship.WeaponsSystem.TurretActivateStringToDraw);
             PressActivate(Keyboard.current);
             Assert.True(turret.IsCurrentlyControlledByHuman());

@@ -28,7 +28,7 @@ namespace Tests
 
         // Runs frames until done holds as a long wait does, the game running at two frames a second (at most ten minutes of
         // game time); fails naming what it waited for.
-        static void Slowly(Func<bool> done, string what, Action eachFrame = null)
+        internal static void Slowly(Func<bool> done, string what, Action eachFrame = null)
         {
             PlayerLoop.FrameStep = 0.5f;
             try
@@ -215,6 +215,24 @@ namespace Tests
             Assert.Equal(1, (int)bandit.TeamID);
             Assert.Same(bandit.GetPawn(), Assert.Single(arena.SpawnedPawns));
             Assert.Contains(arena.SpawnLocs, spawn => Vector3.Distance(spawn.position, bandit.GetPawn().transform.position) < 5f);
+            // He stands on the arena's ground, as the captain does.
+            var target = bandit.GetPawn();
+            Until(() => target.MyCharacterController.isGrounded, "the bandit on the ground");
+            Frames(20);
+            Assert.True(target.MyCharacterController.isGrounded);
+            Assert.InRange(target.transform.position.y - pawn.transform.position.y, -0.2f, 0.2f);
+
+            // The captain takes his phase pistol in hand by its key, walks up to the bandit and shoots him down (the pistol
+            // fires while the "Item 2" key, 2, is held: PLPawnItem_PhasePistol.OnActive). With the wave's bandits down, the
+            // next wave comes.
+            var pistol = PLNetworkManager.Instance.LocalPlayer.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_PHASEPISTOL);
+            Press(KeyCode.Alpha1 + pistol.EquipID);
+            InPersonTests.WalkUpTo(target.transform, 10f);
+            InputState.Press(KeyCode.Alpha2);
+            Until(() => target.IsDead, "the bandit shot down");
+            InputState.Release(KeyCode.Alpha2);
+            Slowly(() => arena.WaveID == 1 && arena.SpawnedPawns.Count > 0, "the next wave");
+            Assert.DoesNotContain(target, arena.SpawnedPawns);
         }
 
         [Fact]
@@ -255,6 +273,50 @@ namespace Tests
             Assert.Equal(0, ship.CompletedLaps);
             Assert.Equal(1, PLServer.Instance.RacesLostBitfield);
             Assert.Equal(0, PLServer.Instance.RacesWonBitfield);
+        }
+
+        [Fact]
+        public void TheGunnerShootsOffTheWarpGuardiansBottomArmorAndTheGuardiansRoutineTurnsItsWeaponsOnTheCrewsShip()
+        {
+            // The crew warps to the warp guardian's sector (the warp is begun and skipped as above; the guardian skips a long
+            // one itself): the guardian is there, its battle begun.
+            ComeToTheSectorOf(ESectorVisualIndication.LCWBATTLE, 126, LostColonySeed);
+            Assert.IsType<PLWarpBattleEncounter>(PLEncounterManager.Instance.GetCPEI());
+            var guardian = PLWarpGuardian.Instance;
+            Assert.NotNull(guardian);
+            Assert.Equal(1, guardian.GetCurrentPhase());
+            var ship = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+            Assert.DoesNotContain(guardian.ShipID, ship.HostileShips);
+
+            // Its first phase starts with its parts worn and its core out of reach under the bottom armor. The captain takes
+            // the main turret; the pilot keeps the ship's back, where the turret stands, to the armor (what the ship's
+            // controls do in flight) and the gunner shoots at it until it breaks off.
+            var armor = guardian.BottomArmor;
+            Assert.False(guardian.Core.Damageable);
+            // (He is placed at the station, as CombatTests.GunnerFacingADrone places him.)
+            PLNetworkManager.Instance.MyLocalPawn.transform.position = ship.WeaponsSystem.MainTurretStationTransform.position;
+            Frames(2);
+            CombatTests.PressActivate(Keyboard());
+            var turret = (PLMegaTurret)ship.MyStats.GetMainTurret();
+            float health = armor.Health;
+            for (int shot = 0; shot < 4 && !armor.Destroyed; shot++)
+            {
+                var exterior = ship.Exterior.transform;
+                exterior.rotation = Quaternion.FromToRotation(exterior.up, armor.transform.position - exterior.position) * exterior.rotation;
+                CombatTests.FireMainTurret(turret, armor.transform);
+                Assert.True(armor.Health < health, "the armor hit");
+                health = armor.Health;
+            }
+            Assert.True(armor.Destroyed);
+            Assert.False(armor.IsVisibleToPlayersInUI());
+            Frames(2);
+            Assert.Same(guardian.transform, armor.transform.parent);
+            Assert.True(guardian.Core.Damageable);
+
+            // The guardian's routine turns its weapons on the ship: their hits wear its shields and hull down.
+            float shields = ship.MyStats.ShieldsCurrent, hull = ship.MyStats.HullCurrent;
+            Slowly(() => ship.MyStats.ShieldsCurrent < shields || ship.MyStats.HullCurrent < hull, "the guardian's fire on the ship");
+            Assert.Contains(guardian.ShipID, ship.HostileShips);
         }
 
         [Fact]

@@ -18,11 +18,13 @@ namespace UnityEngine
         const float Skin = 0.01f;
 
         static readonly HashSet<(Collider, Collider)> s_Ignored = new HashSet<(Collider, Collider)>();
-        // The step's solid colliders with the spheres around them (worked out when a sweep first needs them, each moved body's
-        // worked out again), and triggers.
+        // The step's solid colliders with the spheres around them (gathered when a sweep first needs them, each moved body's
+        // worked out again), its triggers and character controllers.
         static readonly List<Collider> s_Solids = new List<Collider>(), s_Triggers = new List<Collider>();
         static readonly List<(Vector3 c, float r)> s_Balls = new List<(Vector3, float)>();
         static readonly Dictionary<Collider, int> s_Index = new Dictionary<Collider, int>();
+        static readonly List<Collider> s_Controllers = new List<Collider>();
+        static bool s_Gathered;
         // The bodies' colliders touching others (own, other) in the last step and in this one; the hits of this step with the
         // body's velocity before it; the colliders inside triggers (mover, trigger) in the last step.
         static Dictionary<(Collider, Collider), Rigidbody> s_Touching = new Dictionary<(Collider, Collider), Rigidbody>(), s_Touched = new Dictionary<(Collider, Collider), Rigidbody>();
@@ -43,15 +45,23 @@ namespace UnityEngine
             s_Ignored.Clear(); s_Touching.Clear(); s_Touched.Clear(); s_Inside.Clear(); s_WasInside.Clear();
         }
 
-        // The step begins: the enabled colliders of the loaded scenes' active objects.
+        // The step begins: the triggers and character controllers among the enabled colliders of the loaded scenes' active
+        // objects (the solids are gathered when a body first sweeps).
         internal static void Begin()
         {
-            s_Solids.Clear(); s_Balls.Clear(); s_Index.Clear(); s_Triggers.Clear(); s_Hits.Clear(); s_Movers.Clear();
-            Collider.s_All.RemoveAll(c => c.m_Destroyed);
+            s_Solids.Clear(); s_Balls.Clear(); s_Index.Clear(); s_Triggers.Clear(); s_Controllers.Clear(); s_Hits.Clear(); s_Movers.Clear();
+            s_Gathered = false;
             foreach (var c in Collider.s_All)
-                if (c.enabled && c.gameObject.activeInHierarchy && c.gameObject.InScene) (c.isTrigger ? s_Triggers : s_Solids).Add(c);
+                if ((c.isTrigger || c is CharacterController) && Live(c) && c.gameObject.InScene) (c.isTrigger ? s_Triggers : s_Controllers).Add(c);
             (s_Touched, s_Touching) = (s_Touching, s_Touched);
             s_Touching.Clear();
+        }
+        static void GatherSolids()
+        {
+            s_Gathered = true;
+            Collider.s_All.RemoveAll(c => c.m_Destroyed);
+            foreach (var c in Collider.s_All)
+                if (!c.isTrigger && Live(c) && c.gameObject.InScene) { s_Index[c] = s_Balls.Count; s_Solids.Add(c); s_Balls.Add(c.Ball()); }
         }
 
         // The body's solid colliders (its own and its children's that have no rigidbody of their own).
@@ -68,8 +78,7 @@ namespace UnityEngine
         {
             var own = body.detectCollisions && move != Vector3.zero ? Own(body) : null;
             if (own == null || own.Count == 0) { body.transform.position += move; return; }
-            if (s_Balls.Count == 0)
-                foreach (var c in s_Solids) { s_Index[c] = s_Balls.Count; s_Balls.Add(c.Ball()); }
+            if (!s_Gathered) GatherSolids();
             float len = move.magnitude, best = len;
             Collider hitOwn = null;
             var hit = default(RaycastHit);
@@ -142,7 +151,7 @@ namespace UnityEngine
         {
             (s_WasInside, s_Inside) = (s_Inside, s_WasInside);
             s_Inside.Clear();
-            foreach (var c in s_Solids) if (c is CharacterController) s_Movers.Add(c);
+            s_Movers.AddRange(s_Controllers);
             var triggerBodies = s_Triggers.ConvertAll(t => t.attachedRigidbody);
             foreach (var mover in s_Movers)
             {
