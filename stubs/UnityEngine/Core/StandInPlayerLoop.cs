@@ -7,6 +7,8 @@ namespace UnityEngine.StandIn
     {
         // Seconds of unscaled time one frame advances (default 0.02, same as Time.fixedDeltaTime, so one FixedUpdate per frame).
         public static float FrameStep { get; set; } = 0.02f;
+        // The image the cameras render (blank).
+        static readonly RenderTexture s_Image = new RenderTexture(2, 2, 0);
         // Exceptions thrown by game callbacks or coroutines since the last Reset (each is logged to stderr and the frame goes on).
         public static int ExceptionCount => Engine.ExceptionCount;
         // The last such exception, or null.
@@ -14,8 +16,9 @@ namespace UnityEngine.StandIn
         // Set by Application.Quit; the Player stops running frames when it sees it.
         public static bool QuitRequested { get; set; }
 
-        // One frame: time, scene loads, Start, FixedUpdate and the physics step, Update, coroutines, LateUpdate, the cameras'
-        // OnPreCull, OnGUI (one Repaint event), end-of-frame coroutines, destroys.
+        // One frame: time, scene loads, Start, FixedUpdate and the physics step, Update, coroutines, the animators' update (root
+        // motion), LateUpdate, the cameras' OnPreCull and OnRenderImage (a blank image, rendered to the screen), OnGUI (one
+        // Repaint event), end-of-frame coroutines, destroys.
         public static void RunFrame()
         {
             Time.Advance(FrameStep);
@@ -30,8 +33,10 @@ namespace UnityEngine.StandIn
             Engine.RunStarts();
             Engine.RunUpdates("Update");
             Engine.ResumeCoroutines(false);
+            Animator.UpdateAll(Time.deltaTime);
             Engine.RunUpdates("LateUpdate");
             Engine.RunCameraUpdates("OnPreCull");
+            Engine.RunCameraUpdates("OnRenderImage", s_Image, null);
             Event.current = new Event { type = EventType.Repaint };
             try { Engine.RunUpdates("OnGUI"); } finally { Event.current = null; }
             Engine.ResumeCoroutines(true);
@@ -47,7 +52,7 @@ namespace UnityEngine.StandIn
         {
             foreach (var go in Engine.Objects.ToArray())
                 if (!go.m_Destroyed && go.m_Transform.m_Parent == null) Engine.DestroyNow(go);
-            Engine.Objects.Clear(); Engine.Behaviours.Clear(); Engine.Coroutines.Clear(); Engine.PendingDestroy.Clear(); Collider.s_All.Clear();
+            Engine.Objects.Clear(); Engine.Behaviours.Clear(); Engine.Coroutines.Clear(); Engine.PendingDestroy.Clear(); Collider.s_All.Clear(); Contacts.Reset();
             Engine.ExceptionCount = 0; Engine.LastException = null;
             SceneManagement.SceneManager.Reset();
             SceneRegistry.Clear();

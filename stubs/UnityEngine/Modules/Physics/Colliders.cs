@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): colliders. Each holds its shape (sphere, capsule, box; a mesh collider is its
-// mesh's bounds) and answers the physics queries on it: a ray or a swept sphere against the shape, and overlap with a sphere.
+// mesh's bounds) and answers the physics queries on it: a ray or a swept sphere against the shape, and overlap with a sphere;
+// a moving rigidbody's collider is swept in the physics step as the sphere around its shape (Contacts.cs). A character
+// controller moves by its own sweeps and, in the physics step, enters and leaves trigger colliders.
 using System;
 using System.Collections.Generic;
 
@@ -21,6 +23,9 @@ namespace UnityEngine
 
         internal virtual Bounds LocalBounds => default;
         public Bounds bounds => Bounds.ToWorld(transform, LocalBounds);
+        // The sphere around the shape in world space, which the physics step sweeps; an upright shape's segment and radius.
+        internal virtual (Vector3 c, float r) Ball() => (transform.TransformPoint(LocalBounds.center), LocalBounds.extents.magnitude * MaxScale);
+        internal virtual void Segment(out Vector3 a, out Vector3 b, out float r) { (a, r) = Ball(); b = a; }
         public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
 
         // A ray against this collider alone (its layer and trigger flag don't matter); a ray starting inside misses it.
@@ -143,6 +148,7 @@ namespace UnityEngine
             return hit;
         }
         internal override bool Overlaps(Vector3 p, float r) => (transform.TransformPoint(center) - p).magnitude <= radius * MaxScale + r;
+        internal override (Vector3 c, float r) Ball() => (transform.TransformPoint(center), radius * MaxScale);
     }
 
     public class CapsuleCollider : Collider
@@ -158,6 +164,7 @@ namespace UnityEngine
         }
         // The capsule in world space: its segment's ends and radius.
         internal void World(out Vector3 a, out Vector3 b, out float r) => WorldCapsule(this, center, radius, height, direction, out a, out b, out r);
+        internal override void Segment(out Vector3 a, out Vector3 b, out float r) => World(out a, out b, out r);
         internal static void WorldCapsule(Collider c, Vector3 center, float radius, float height, int direction, out Vector3 a, out Vector3 b, out float r)
         {
             Vector3 sc = c.transform.lossyScale, axis = Vector3.zero;
@@ -222,10 +229,12 @@ namespace UnityEngine
             CapsuleCollider.WorldCapsule(this, center, radius, height, 1, out var a, out var b, out float cr);
             return (ClosestOnSegment(p, a, b) - p).magnitude <= cr + r;
         }
+        internal override void Segment(out Vector3 a, out Vector3 b, out float r) => CapsuleCollider.WorldCapsule(this, center, radius, height, 1, out a, out b, out r);
 
         // The controller moves by the motion and stops at the enabled solid colliders in its way (not its own object's): the
         // sideways part sweeps its capsule above the step offset (so it climbs what is lower) and slides along what it meets,
         // the upward part its top sphere, the downward part its bottom sphere; it stays the skin width off what it touches.
+        // A move only sideways ends by stepping down as far as the step offset onto what is under it (touching below).
         public CollisionFlags Move(Vector3 motion)
         {
             var flags = CollisionFlags.None;
@@ -247,6 +256,12 @@ namespace UnityEngine
                 n = new Vector3(n.x, 0f, n.z).normalized;
                 side = side.normalized * (side.magnitude - d);
                 side -= n * Vector3.Dot(side, n);
+            }
+            if (motion.y == 0f && (motion.x != 0f || motion.z != 0f))
+            {
+                CapsuleCollider.WorldCapsule(this, center, radius, height, 1, out var a, out _, out float r);
+                float d = Sweep(solids, a, r, Vector3.down * stepOffset, out _);
+                if (d < stepOffset) { flags |= CollisionFlags.Below; transform.position += Vector3.down * d; }
             }
             if (motion.y != 0f)
             {

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Physics scene queries. Rays, sphere casts and overlaps test the enabled
 // colliders of the loaded scenes' active objects on the layers of the mask (triggers too while queriesHitTriggers, as
-// Unity's default has it); a cast starting inside a collider does not hit it. Gravity is read by the rigidbodies' step.
+// Unity's default has it); a cast starting inside a collider does not hit it. Gravity is read by the rigidbodies' step,
+// whose contacts (Contacts.cs) skip the pairs of colliders IgnoreCollision is given.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -80,8 +81,8 @@ namespace UnityEngine
         public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers) => Colliders(layerMask).Any(c => c.Overlaps(position, radius));
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) => Colliders(layerMask).Where(c => c.Overlaps(position, radius)).ToArray();
 
-        // No collision is ever simulated, so there is nothing to ignore; transforms are read as they stand.
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true) { }
+        // The two colliders no longer meet in the physics step (Contacts.cs); transforms are read as they stand.
+        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true) => Contacts.Ignore(collider1, collider2, ignore);
         public static void SyncTransforms() { }
     }
 }
