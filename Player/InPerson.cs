@@ -29,10 +29,13 @@ namespace Player
 
         // The colonial hub's station, the level's teleporter location with its target, a resident of the hub standing five
         // paces ahead of the target, a shield generator to pick up five paces to its right and scrap five paces to its left;
-        // five paces behind it a battery input, with a battery lying to its left and a neural rewriter to its right.
+        // five paces behind it a battery input, with a battery lying to its left and a neural rewriter to its right. The
+        // station stands 1000 m below the level's origin, clear of the crew's ship, which comes into the level there
+        // (PLPersistantEncounterInstance.GetPlayerStartLoc), and of its interior 400 m below that (PLShipInfo.SetupInteriorPosition).
         static void HubResident()
         {
             var game = Built<PLGamePlanet>().gameObject;
+            game.transform.position = new Vector3(0f, -1000f, 0f);
             Add(game, typeof(PLTeleportationLocationInstance));
             Teleporter(game.GetComponent<PLTeleportationLocationInstance>());
             var resident = Child(game, "Resident", typeof(PLDialogueActorInstance)).GetComponent<PLDialogueActorInstance>();
