@@ -21,24 +21,34 @@ namespace Tests
         }
 
         [Fact]
-        public void ADroneTheGunnerHitsTurnsOnTheCrewsShipClosesInAndItsFireWearsDownTheShieldsThenTheHull()
+        public void DronesTheGunnerHitsTurnOnTheCrewsShipCloseInAndTheirFireWearsDownTheShieldsThenTheHull()
         {
-            // The crew's gunner, at the main turret of the running ship, hits a drone some 1500 m ahead: it turns hostile.
+            // The crew's gunner, at the main turret of the running ship, faces drones some 1500 m ahead, come in numbers as an
+            // encounter's drones come (two more spawned beside the first as it was): a lone drone can't outlast the shields'
+            // recharge (some 11 a second), as the game has it: from where it keeps (0.16 of its lasers' 6000 m reach,
+            // PLFlightAI_Attack) it leads the ship by its own speed, as if its beam flew (PLTurret.CalculateTargetPredictionPosition),
+            // 13 to 21 m, and its beams pass beside the ship's bubble (13 m round, the beam's sweep 3 m) as often as not; hot, it
+            // fires once in some 10 s. He hits each of them: each turns hostile.
             var (ship, drone, turret) = CombatTests.GunnerFacingADrone(1500f);
-            CombatTests.FireMainTurret(turret, drone);
-            Assert.Contains(ship.ShipID, drone.HostileShips);
+            var drones = new[] { drone }.Concat(new[] { 120f, -240f }.Select(x => PLEncounterManager.Instance.GetCPEI()
+                .SpawnEnemyShip(EShipType.E_WDDRONE1, null, ship.Exterior.transform.TransformPoint(new Vector3(x, 150f, 1500f))))).ToArray();
             float far = Vector3.Distance(drone.Exterior.transform.position, ship.Exterior.transform.position);
             float shields = ship.MyStats.ShieldsCurrent, hull = ship.MyStats.HullCurrent;
+            foreach (var hit in drones)
+            {
+                CombatTests.FireMainTurret(turret, hit);
+                Assert.Contains(ship.ShipID, hit.HostileShips);
+            }
 
-            // Its flight AI's tree picks the attack on the ship it now targets, and flies it in towards the ship, to its
-            // turrets' reach.
+            // Their flight AI's tree picks the attack on the ship they now target, and flies them in towards the ship, to
+            // their turrets' reach.
             Until(() => drone.TargetShip_ForAI == ship && drone.MyFlightAI.CurrentPriorityType == BLPilotAI.PriorityType.PT_SHOULD_ATTACK, "the drone's attack");
             Until(() => Vector3.Distance(drone.Exterior.transform.position, ship.Exterior.transform.position) < far - 300f, "the drone closing in");
-            // Its turrets turn on the ship and fire: the beams strike the shield bubble and the shields go down, the hull
+            // Their turrets turn on the ship and fire: the beams strike the shield bubble and the shields go down, the hull
             // whole; then, the shields spent, the beams strike the hull.
-            Until(() => ship.MyStats.ShieldsCurrent < shields, "the drone's fire on the shields");
+            Until(() => ship.MyStats.ShieldsCurrent < shields, "the drones' fire on the shields");
             Assert.Equal(hull, ship.MyStats.HullCurrent);
-            Until(() => ship.MyStats.HullCurrent < hull, "the drone's fire on the hull");
+            Until(() => ship.MyStats.HullCurrent < hull, "the drones' fire on the hull");
             Assert.True(ship.MyStats.ShieldsCurrent < shields * 0.5f);
         }
 
