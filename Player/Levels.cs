@@ -252,10 +252,13 @@ namespace Player
         // breaks off (PLWGVisualPart); the guardian's attacks come from the face beam on its head (fired ahead of it), the
         // energy projectiles (projectiles, which its own parts let through) from its right side, the cannon's missiles from
         // its left. The bubble's boundary is a sphere
-        // around the sector's middle, which the guardian's colliders pass through.
+        // around the sector's middle, which the guardian's colliders pass through. The guardian waits 500 m ahead of where the
+        // crew's ship comes out of its warp (the level's origin), as far as it keeps from the ship (PLWarpGuardian.FixedUpdate:
+        // 400 to 500 m), clear of the ship's way in.
         static void WarpGuardian()
         {
             var go = Obj("WarpGuardian", typeof(PhotonView), typeof(PLWarpGuardian));
+            go.transform.position = new Vector3(0f, 0f, 500f);
             go.GetComponent<PhotonView>().viewID = ++s_LevelViewID;
             var guardian = (PLWarpGuardian)Drone(go);
             var body = guardian.Exterior;
