@@ -74,18 +74,17 @@ namespace Tests
 
         // The crewman turns to face the place with the mouse and holds the forward key until he stands that near it.
         internal static void WalkUpTo(Transform place, float near) => WalkUpTo(place.position, near, place.name);
+        // The mouse's move this frame that turns him towards the place; true once he faces it.
+        internal static bool TurnTowards(Vector3 place)
+        {
+            var to = MyPawn.transform.InverseTransformDirection(place - MyPawn.transform.position);
+            float bearing = Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg;
+            InputState.SetValue(Mouse.current.delta.x, Mathf.Abs(bearing) > 1f ? Mathf.Clamp(bearing * 0.2f, -5f, 5f) : 0f);
+            return Mathf.Abs(bearing) <= 1f;
+        }
         static void WalkUpTo(Vector3 place, float near, string what)
         {
-            float Bearing()
-            {
-                var to = MyPawn.transform.InverseTransformDirection(place - MyPawn.transform.position);
-                return Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg;
-            }
-            for (int i = 0; i < 720 && Mathf.Abs(Bearing()) > 1f; i++)
-            {
-                InputState.SetValue(Mouse.current.delta.x, Mathf.Clamp(Bearing() * 0.2f, -5f, 5f));
-                Frames(1);
-            }
+            for (int i = 0; i < 720 && !TurnTowards(place); i++) Frames(1);
             InputState.SetValue(Mouse.current.delta.x, 0f);
             InputState.Press(KeyCode.W);
             Until(() => Vector3.ProjectOnPlane(place - MyPawn.transform.position, Vector3.up).magnitude < near, "the crewman near " + what);

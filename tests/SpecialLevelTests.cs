@@ -222,15 +222,16 @@ namespace Tests
             Assert.True(target.MyCharacterController.isGrounded);
             Assert.InRange(target.transform.position.y - pawn.transform.position.y, -0.2f, 0.2f);
 
-            // The captain takes his phase pistol in hand by its key, walks up to the bandit and shoots him down (the pistol
-            // fires while the "Item 2" key, 2, is held: PLPawnItem_PhasePistol.OnActive). With the wave's bandits down, the
-            // next wave comes.
+            // The captain takes his phase pistol in hand by its key, walks up to the bandit and shoots him down, turning with
+            // him as he moves (the pistol fires while the "Item 2" key, 2, is held: PLPawnItem_PhasePistol.OnActive). With the
+            // wave's bandits down, the next wave comes.
             var pistol = PLNetworkManager.Instance.LocalPlayer.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_PHASEPISTOL);
             Press(KeyCode.Alpha1 + pistol.EquipID);
             InPersonTests.WalkUpTo(target.transform, 10f);
             InputState.Press(KeyCode.Alpha2);
-            Until(() => target.IsDead, "the bandit shot down");
+            Until(() => { InPersonTests.TurnTowards(target.transform.position); return target.IsDead; }, "the bandit shot down");
             InputState.Release(KeyCode.Alpha2);
+            InputState.SetValue(Mouse.current.delta.x, 0f);
             Slowly(() => arena.WaveID == 1 && arena.SpawnedPawns.Count > 0, "the next wave");
             Assert.DoesNotContain(target, arena.SpawnedPawns);
         }
