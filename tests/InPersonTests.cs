@@ -182,8 +182,8 @@ namespace Tests
             Press(KeyCode.Alpha1 + launcher.EquipID);
             Assert.Same(launcher, Me.MyInventory.ActiveItem);
 
-            // He turns back to the resident, a step towards him, and fires: the grenade flies, falls to the station's floor and
-            // sticks where it lands.
+            // He turns back to the resident, some 8 m off, and fires: the grenade flies, falls to the station's floor and sticks
+            // where it lands.
             WalkUpTo(resident.transform, 8f);
             Press(KeyCode.Mouse0);
             var grenade = UnityEngine.Object.FindObjectOfType<PLHealGrenadeInstance>();

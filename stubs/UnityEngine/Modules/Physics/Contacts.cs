@@ -129,7 +129,8 @@ namespace UnityEngine
                 var (p, r) = own.Ball();
                 if (!other.Overlaps(p, r + 2f * Skin)) continue;
                 s_Touching[pair.Key] = body;
-                Collide("OnCollisionStay", body, own, other, other.ClosestPointOnBounds(p), (p - other.ClosestPointOnBounds(p)).normalized, body.velocity);
+                var point = other.ClosestPointOnBounds(p);
+                Collide("OnCollisionStay", body, own, other, point, (p - point).normalized, body.velocity);
             }
             if (s_Triggers.Count > 0 || s_WasInside.Count > 0) Triggers();
         }
