@@ -45,8 +45,12 @@ namespace Player
             Add(ship.Shield, typeof(SphereCollider));
             ship.Shield.GetComponent<SphereCollider>().radius = size.magnitude * 0.5f + 2f;
             TurretMounts(ship, size);
-            // A crew's research locker stands in its interior.
-            if (ship is PLShipInfo crewShip) crewShip.ResearchLockerCollider.transform.SetParent(crewShip.InteriorStatic.transform, false);
+            // A crew's research locker stands in its interior, on the deck of the systems' room, left of their terminals.
+            if (ship is PLShipInfo crewShip)
+            {
+                crewShip.ResearchLockerCollider.transform.SetParent(crewShip.InteriorStatic.transform, false);
+                crewShip.ResearchLockerCollider.transform.localPosition = new Vector3(-6f, 0f, 12f);
+            }
         }
 
         // The hulls that carry more turrets than the two most carry besides the main one (what their classes add).
