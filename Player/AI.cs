@@ -45,7 +45,8 @@ namespace Player
             {
                 ("Atrium", ship.GetComponentsInChildren<PLAtrium>(true).Select(a => a.transform).ToArray()),
                 ("Bridge", ship.Spawners.Cast<GameObject>().Select(s => s.transform).Concat(ship.MyTLI.AllTTIs.Select(t => t.transform))
-                    .Append(ship.StartupSwitchBoard.transform).ToArray()),
+                    .Append(ship.StartupSwitchBoard.transform)
+                    .Append(ship.PilotingSystem.ActivationPoint).ToArray()),
                 ("Systems", ship.RepairableSystemInstances.Select(s => s.transform).ToArray()),
                 ("TurretStations", ship.WeaponsSystem.RegularTurretStationTransforms.Prepend(ship.WeaponsSystem.MainTurretStationTransform).ToArray()),
             }.Where(r => r.Item2.Length > 0).ToArray();

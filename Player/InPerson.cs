@@ -2,9 +2,9 @@
 // colonial hub's station to talk to, a shield generator, scrap, a battery and a heal grenade launcher left lying there, a
 // battery input, a neural rewriter and its lift's trigger volume (the station is the hub level's teleporter location, which
 // a teleport lands on, and its planet root, whose pickups the level's encounter lists), and
-// aboard every crew's ship the captain's chair and the liar's dice table: the seats around it in the ship's interior, its
-// dice drawn with their two materials (the body and the pips the table tints), its states and score rows, its buttons
-// wired to the table's bidding.
+// aboard every crew's ship the pilot's seat, the captain's chair and the liar's dice table: the seats around it in the
+// ship's interior, its dice drawn with their two materials (the body and the pips the table tints), its states and score
+// rows, its buttons wired to the table's bidding.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
@@ -80,8 +80,12 @@ namespace Player
                 var ship = ((GameObject)Resources.Load("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(type))).GetComponent<PLShipInfo>();
                 var interior = ship.InteriorStatic;
                 foreach (GameObject spawner in ship.Spawners) spawner.transform.SetParent(interior.transform, false);
+                // The pilot's seat, facing the bow a pace aft of the screens' ring (where it opens), the captain's chair behind it.
+                var pilotSeat = ship.PilotingSystem.ActivationPoint;
+                pilotSeat.SetParent(interior.transform, false);
+                pilotSeat.localPosition = new Vector3(0f, 0f, -ScreenRange - 1f);
                 ship.CaptainsChairPivot.SetParent(interior.transform, false);
-                ship.CaptainsChairPivot.localPosition = new Vector3(0f, 0f, -4f);
+                ship.CaptainsChairPivot.localPosition = pilotSeat.localPosition + new Vector3(0f, 0f, -4f);
                 ship.PilotingHUD = Child(ship.gameObject, "PilotingHUD", typeof(PLPilotingHUD)).GetComponent<PLPilotingHUD>();
                 var root = Child(interior, "LiarsDiceRoot").transform;
                 root.localPosition = new Vector3(0f, 0f, 3f);

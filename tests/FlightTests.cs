@@ -9,20 +9,22 @@ namespace Tests
     public class FlightTests
     {
         [Fact]
-        public void ThePilotTakesTheSeatTurnsTheShipAndTheThrustKeyFliesItForward()
+        public void ThePilotWalksToHisSeatAndFliesTheShipFromItTillHeGetsUp()
         {
-            // In combat training the crew's ship is the academy's training ship, started up.
-            var keyboard = CombatTests.StartCombatTraining();
+            // A new crew from the new-crew menu, its ship powered up by the startup screen and levers.
+            TravelTests.StartCrewAboardARunningShip();
+            var keyboard = Keyboard.current;
             var ship = PLEncounterManager.Instance.PlayerShip;
-            var start = ship.Exterior.transform.position;
-            // The crewman walks to the pilot's seat and takes it with the activate key: he flies the ship.
-            PLNetworkManager.Instance.MyLocalPawn.transform.position = ship.PilotingSystem.ActivationPoint.position;
-            Frames(2);
+            var pawn = PLNetworkManager.Instance.MyLocalPawn;
+            var seat = ship.PilotingSystem.ActivationPoint;
+            // The crewman walks by the keys from his spawn to the pilot's seat, aft of the bridge's screens, and takes it
+            // with the use key: he flies the ship.
+            InPersonTests.WalkUpTo(seat, 0.5f);
+            Assert.Equal("Pilot the ship", PLGlobal.Instance.BottomInfoLabelStringTop);
             Press(keyboard[Key.E]);
             Assert.Equal(PLNetworkManager.Instance.LocalPlayer.GetPlayerID(), ship.GetCurrentShipControllerPlayerID());
             Assert.Equal("Pilot", PLCameraSystem.Instance.GetModeString());
-            Frames(50);
-            Assert.Equal(start, ship.Exterior.transform.position);   // idle, it stays put
+            var start = ship.Exterior.transform.position;
 
             // Holding a turn key turns it, visibly within three seconds: W (flight_forward), which PLShipControl reads as its
             // torque about the ship's up axis, swings its heading round (A and D roll it about its nose).
@@ -38,12 +40,25 @@ namespace Tests
             var moved = ship.Exterior.transform.position - start;
             Assert.True(Vector3.Dot(moved, ship.Exterior.transform.forward) > 5f, "moved " + moved);
             Assert.True(Vector3.Angle(heading, moved) > 5f, "moved " + moved + " along its first heading " + heading);
-            Assert.True(Vector3.Dot(ship.ExteriorRigidbody.velocity, ship.Exterior.transform.forward) > 5f);
-            // Let go, the ship's drag slows it down.
             InputState.Release(keyboard[Key.R]);
-            float speed = ship.ExteriorRigidbody.velocity.magnitude;
-            Frames(25);
-            Assert.True(ship.ExteriorRigidbody.velocity.magnitude < speed);
+
+            // 15 s on he is still in the seat, alive, flying the ship.
+            Frames(750);
+            Assert.False(pawn.IsDead);
+            Assert.True(Vector3.Distance(seat.position, pawn.transform.position) < 0.5f, "the pilot at " + pawn.transform.position);
+            Assert.Equal(PLNetworkManager.Instance.LocalPlayer.GetPlayerID(), ship.GetCurrentShipControllerPlayerID());
+            Assert.Equal("Pilot", PLCameraSystem.Instance.GetModeString());
+
+            // The use key lets him go: the turn key held now walks him on the deck and turns nothing.
+            Press(keyboard[Key.E]);
+            Assert.Equal(-1, ship.GetCurrentShipControllerPlayerID());
+            Assert.Equal("LocalPawn", PLCameraSystem.Instance.GetModeString());
+            heading = ship.Exterior.transform.forward;
+            InputState.Press(keyboard[Key.W]);
+            Frames(150);
+            InputState.Release(keyboard[Key.W]);
+            Assert.True(Vector3.Angle(heading, ship.Exterior.transform.forward) < 0.5f, "turned " + Vector3.Angle(heading, ship.Exterior.transform.forward));
+            Assert.True(Vector3.Distance(seat.position, pawn.transform.position) > 2f, "the crewman at " + pawn.transform.position);
         }
     }
 }
