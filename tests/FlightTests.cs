@@ -25,6 +25,8 @@ namespace Tests
             Assert.Equal(PLNetworkManager.Instance.LocalPlayer.GetPlayerID(), ship.GetCurrentShipControllerPlayerID());
             Assert.Equal("Pilot", PLCameraSystem.Instance.GetModeString());
             var start = ship.Exterior.transform.position;
+            Frames(50);
+            Assert.Equal(start, ship.Exterior.transform.position);   // idle, it stays put
 
             // Holding a turn key turns it, visibly within three seconds: W (flight_forward), which PLShipControl reads as its
             // torque about the ship's up axis, swings its heading round (A and D roll it about its nose).
@@ -40,7 +42,11 @@ namespace Tests
             var moved = ship.Exterior.transform.position - start;
             Assert.True(Vector3.Dot(moved, ship.Exterior.transform.forward) > 5f, "moved " + moved);
             Assert.True(Vector3.Angle(heading, moved) > 5f, "moved " + moved + " along its first heading " + heading);
+            // Let go, the ship's drag slows it down.
             InputState.Release(keyboard[Key.R]);
+            float speed = ship.ExteriorRigidbody.velocity.magnitude;
+            Frames(25);
+            Assert.True(ship.ExteriorRigidbody.velocity.magnitude < speed);
 
             // 15 s on he is still in the seat, alive, flying the ship.
             Frames(750);
