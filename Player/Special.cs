@@ -183,16 +183,17 @@ namespace Player
             // target, the arena's exit) are a pawn's height over it.
             Floor(surface, new Vector3(-26f, 0f, -6f), new Vector3(26f, 0f, 66f));
             tli.AllTTIs[0].transform.position = Vector3.up * StandHeight;
-            // The arena's screens.
+            // The arena's screens: a row at eye height 5 m before the teleporter's target, facing it, 1.5 m apart, the signup
+            // screen in the middle and the others by turns right and left of it.
             var hub = Child(surface, "ArenaScreenHub", typeof(PLScreenHubBase)).GetComponent<PLScreenHubBase>();
-            hub.transform.position = new Vector3(0f, 0f, 5f);
+            hub.transform.position = new Vector3(0f, StandHeight, 5f);
             hub.OptionalTLI = tli;
-            foreach (var type in new[] { typeof(PLBurrowArenaSignupScreen), typeof(PLBurrowArenaPlayersScreen), typeof(PLBurrowArenaScoreScreen),
-                typeof(PLBurrowArenaStatsScreen), typeof(PLBurrowArenaStatusScreen) })
+            var types = new[] { typeof(PLBurrowArenaSignupScreen), typeof(PLBurrowArenaPlayersScreen), typeof(PLBurrowArenaScoreScreen),
+                typeof(PLBurrowArenaStatsScreen), typeof(PLBurrowArenaStatusScreen) };
+            for (int i = 0; i < types.Length; i++)
             {
-                var screen = (PLUIScreen)Drawn(Child(hub.gameObject, type.Name, type)).GetComponent(type);
-                screen.MyScreenHubBase = hub;
-                type.GetField("MyArena").SetValue(screen, arena);
+                var screen = LevelScreen(hub, types[i], hub.transform.position + Vector3.right * ((i + 1) / 2 * (i % 2 == 1 ? 1.5f : -1.5f)));
+                types[i].GetField("MyArena").SetValue(screen, arena);
             }
             ActivateBuilt();
         }
@@ -234,11 +235,25 @@ namespace Player
             var hub = Child(garage.InteriorParent, "ScreenHub", typeof(PLScreenHubBase)).GetComponent<PLScreenHubBase>();
             hub.OptionalBSO = garage;
             hub.OptionalTLI = garage.MyTLI;
-            var screen = Drawn(Child(hub.gameObject, "PLRaceStartScreen", typeof(PLRaceStartScreen))).GetComponent<PLRaceStartScreen>();
-            ((PLUIScreen)screen).MyScreenHubBase = hub;
+            var screen = (PLRaceStartScreen)LevelScreen(hub, typeof(PLRaceStartScreen), garage.MyTTI.transform.position + new Vector3(0f, 0f, 3f));
             screen.MyRace = race;
-            screen.transform.position = garage.MyTTI.transform.position + new Vector3(0f, 0f, 3f);
+            // The garage's floor, under its teleporter's target and the start screen.
+            Floor(garage.InteriorParent, garage.MyTTI.transform.position - new Vector3(3f, StandHeight, 3f), garage.MyTTI.transform.position + new Vector3(3f, -StandHeight, 6f));
             ActivateBuilt();
+        }
+
+        // A screen of a level's screen hub, as a ship's bridge has its screens (Screen): a square panel at pos facing the way
+        // back (-z, where the crewman comes from), which his look hits (its mesh collider).
+        static PLUIScreen LevelScreen(PLScreenHubBase hub, Type type, Vector3 pos)
+        {
+            var go = Child(hub.gameObject, type.Name, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider), type);
+            go.GetComponent<MeshFilter>().sharedMesh = go.GetComponent<MeshCollider>().sharedMesh = ScreenMesh;
+            Drawn(go);
+            go.transform.position = pos;
+            go.transform.rotation = Quaternion.LookRotation(-Vector3.forward);
+            var screen = (PLUIScreen)go.GetComponent(type);
+            screen.MyScreenHubBase = hub;
+            return screen;
         }
 
         // A level's flat ground from x0..x1, z0..z1 as graph data (the A* stand-in's text): a node every step, each linked to

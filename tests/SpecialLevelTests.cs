@@ -95,19 +95,13 @@ namespace Tests
             Until(() => PLNetworkManager.Instance.LocalPlayer.OnPlanet, "the captain on the planet");
         }
 
-        // The captain clicks a button of an in-world screen: he walks up to the screen, points at the button and clicks.
-        // The special levels' screens have no collider a look hits (the ship's screens have theirs, ScreenTests.Point): the
-        // screen takes the mouse location that pointing at the button gives (the button's centre on the screen) as the mouse
-        // button comes up (PLUIScreen.DoInput).
+        // The captain clicks a button of an in-world screen: he walks up to the screen, looks at it, points at the button
+        // and clicks.
         static void ClickOnScreen(PLUIScreen screen, string button)
         {
-            WalkUpTo(screen.transform, 1.5f);
+            InPersonTests.WalkUpTo(screen.transform, 1.5f);
             Until(() => screen.MyRootPanel.gameObject.activeInHierarchy, "the screen lit");
-            InputState.PressMouse(0);
-            Frames(1);
-            InputState.ReleaseMouse(0);
-            screen.DoInput(ScreenTests.On(screen, ScreenTests.Widget(screen, button)), true, screen);
-            Frames(2);
+            ScreenTests.Click(screen, button);
         }
 
         // A node of the chair's puzzle screen the captain can click whose address shows twice (the match of the layer).
@@ -196,8 +190,15 @@ namespace Tests
             Frames(200);
             Assert.True(signup.UIIsSetup());
 
-            // Enter Tournament asks to confirm the payment; CONFIRM pays 100 credits and the arena takes the crew in: the
-            // captain stands at its start, held still for the first seconds.
+            // Where he arrives, 5 m before the signup screen, his look doesn't reach it: a click there starts nothing.
+            Assert.InRange(Vector3.Distance(pawn.transform.position, signup.transform.position), 4.8f, 5.2f);
+            ScreenTests.Face(signup.transform.position);
+            ScreenTests.Click();
+            Assert.False(signup.IsCapturingMouse);
+            Assert.Equal(0, signup.StepID);
+
+            // Up at the screen, Enter Tournament asks to confirm the payment; CONFIRM pays 100 credits and the arena takes the
+            // crew in: the captain stands at its start, held still for the first seconds.
             ClickOnScreen(signup, "Enter_Tournament");
             Assert.Equal(1, signup.StepID);
             Assert.False(arena.ArenaIsActive);
@@ -222,12 +223,13 @@ namespace Tests
             Assert.True(target.MyCharacterController.isGrounded);
             Assert.InRange(target.transform.position.y - pawn.transform.position.y, -0.2f, 0.2f);
 
-            // The captain takes his phase pistol in hand by its key, walks up to the bandit and shoots him down, turning with
-            // him as he moves (the pistol fires while the "Item 2" key, 2, is held: PLPawnItem_PhasePistol.OnActive). With the
-            // wave's bandits down, the next wave comes.
+            // The captain takes his phase pistol in hand by its key, walks up to the bandit, aims at him and shoots him down,
+            // turning with him as he moves (the pistol fires while the "Item 2" key, 2, is held: PLPawnItem_PhasePistol.OnActive).
+            // With the wave's bandits down, the next wave comes.
             var pistol = PLNetworkManager.Instance.LocalPlayer.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_PHASEPISTOL);
             Press(KeyCode.Alpha1 + pistol.EquipID);
             InPersonTests.WalkUpTo(target.transform, 10f);
+            ScreenTests.Face(target.transform.position);
             InputState.Press(KeyCode.Alpha2);
             Until(() => { InPersonTests.TurnTowards(target.transform.position); return target.IsDead; }, "the bandit shot down");
             InputState.Release(KeyCode.Alpha2);
