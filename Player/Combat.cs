@@ -1,7 +1,8 @@
 // Ship combat: the enemy drone the game spawns (PLPersistantEncounterInstance.SpawnEnemyShip by its prefab name), what a
 // destroyed ship leaves (explosion, scrap), the parts of a crew's ship that fighting works through (startup switchboard,
-// main turret station, atrium, the turrets' HUD) and combat training's: the drone spawn points (a drone comes out once
-// the player takes the training ship's main turret) and the startup screen that powers the training ship.
+// main turret station, atrium, the turrets' HUD, the outside view's ship and sector markers) and combat training's: the
+// drone spawn points (a drone comes out once the player takes the training ship's main turret) and the startup screen
+// that powers the training ship.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -48,6 +49,10 @@ namespace Player
             foreach (var part in new[] { "ShipName", "WarpCharge" }) Child(outside.ShipUIElement_Prefab, part, typeof(Text));
             foreach (var part in new[] { "LockIcon", "Distress1", "Distress2", "Distress3", "WarpIcon" }) Child(outside.ShipUIElement_Prefab, part, typeof(RawImage));
             for (int i = 0; i < 4; i++) Child(Child(outside.ShipUIElement_Prefab, "SystemLockOnIcon" + i, typeof(Image)), "Text", typeof(Text));
+            // The marker it shows on each sector in warp range while the pilot's sectors are shown (GetSectorUIElementForSector
+            // finds its parts by name): the sector's name, its icon and the backdrop.
+            Child(outside.SectorUIElement_Prefab, "Label", typeof(Text));
+            foreach (var part in new[] { "Image", "BG" }) Child(outside.SectorUIElement_Prefab, part, typeof(Image));
             // A turret shows its gunner the turret HUD.
             foreach (var turret in Turrets)
             {

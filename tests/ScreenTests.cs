@@ -211,9 +211,33 @@ namespace Tests
 
             Click(piloting, "PreciseThrust");
             Assert.Equal(1, Ship.FlightThrustMode);
-            bool shown = Ship.MyShipControl.ShowSectorsPilot;
-            Click(piloting, shown ? "Sectors_Disabled" : "Sectors_Enabled");
-            Assert.Equal(!shown, Ship.MyShipControl.ShowSectorsPilot);
+            Assert.False(Ship.MyShipControl.ShowSectorsPilot);
+            Click(piloting, "Sectors_Enabled");
+            Assert.True(Ship.MyShipControl.ShowSectorsPilot);
+
+            // Seated in his chair, the captain has the outside view: a marker on each sector in warp range (and, the hub being
+            // a station of the long-range warp network, on the network's others), labelled with its name, the one the ship
+            // points at (its warp target) in white.
+            var chair = Ship.MyStats.GetShipComponent<PLCaptainsChair>(ESlotType.E_COMP_CAPTAINS_CHAIR, false);
+            InPersonTests.WalkUpTo(chair.MyInstance.transform, 1f);
+            Game.Press(Keyboard.current[Key.E]);
+            Assert.True(PLNetworkManager.Instance.LocalPlayer.IsSittingInCaptainsChair());
+            var here = PLServer.GetCurrentSector();
+            var shown = PLGlobal.Instance.Galaxy.AllSectorInfos.Values.Where(s => s != here && PLStarmap.ShouldShowSectorBG(s)
+                && (s.IsThisSectorWithinPlayerWarpRange() || here.IsPartOfLongRangeWarpNetwork && s.IsPartOfLongRangeWarpNetwork)).ToArray();
+            var target = shown.First(s => here.Neighbors.Contains(s) && s.IsThisSectorWithinPlayerWarpRange());
+            TravelTests.PointShipAt(target);
+            Assert.Equal(target.ID, Ship.WarpTargetID);
+            var outside = PLUIOutsideWorldUI.Instance;
+            var labels = outside.SectorsRoot.GetComponentsInChildren<UnityEngine.UI.Text>().Where(l => l.name == "Label").ToArray();
+            Assert.Equal(shown.Select(s => s.Name).OrderBy(n => n), labels.Select(l => l.text).OrderBy(n => n));
+            Assert.Equal(Color.white, labels.Single(l => l.text == target.Name).color);
+
+            // The sectors key (N) in the chair turns them off: the markers go.
+            Game.Press(Keyboard.current[Key.N]);
+            Assert.False(Ship.MyShipControl.ShowSectorsPilot);
+            Frames(2);
+            Assert.Equal(0, outside.SectorsRoot.transform.childCount);
         }
 
         [Fact]
