@@ -78,6 +78,7 @@ namespace Player
             // The HUD shows the scanner's image with its group, a part of the HUD of its own (PLInGameUI.Update).
             var hud = Menu<PLInGameUI>();
             hud.ScannerImage.transform.SetParent(Child(hud.gameObject, "Scanner").transform, false);
+            BuildScanner(global);
             Menu<PLUIMainMenu>();
             Menu<PLUIInsideWorldUI>();
             Menu<PLUIOutsideWorldUI>();
@@ -107,6 +108,15 @@ namespace Player
             BuildIntroForGame();
             BuildButtons();
             ActivateBuilt();
+        }
+
+        // The handheld scanner's radar (PLScanner) under the root whose camera draws the HUD's scanner image: a blip from its
+        // target prefab (a texture over a faint one) for each thing it finds.
+        static void BuildScanner(PLGlobal global)
+        {
+            var scanner = Child(global.ScannerRootObject, "PLScanner", typeof(PLScanner)).GetComponent<PLScanner>();
+            Add(scanner.Target_Scanner_Prefab, typeof(UITexture));
+            Child(scanner.Target_Scanner_Prefab, "TargetBG", typeof(UITexture));
         }
 
         static void BuildMainMenu()

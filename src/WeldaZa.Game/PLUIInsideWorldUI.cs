@@ -493,6 +493,21 @@ public class PLUIInsideWorldUI : PLUIMenu
 					});
 				}
 			}
+			PLUIScreen plscientistSensorScreen = (currentShip != null && currentShip.MySensorDish != null && currentShip.MyScreenBase != null) ? currentShip.MyScreenBase.AllScreens.Find((PLUIScreen screen) => screen is PLScientistSensorScreen) : null;
+			if (plscientistSensorScreen != null && currentShip.SensorDishControllerPlayerID == -1 && Vector3.SqrMagnitude(plscientistSensorScreen.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < 4f)
+			{
+				PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize("use <", false) + currentShip.MySensorDish.GetItemName(false) + ">", "", "activate_station");
+				if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.activate_station) && !PLNetworkManager.Instance.IsTyping)
+				{
+					currentShip.SensorDishControllerPlayerID = PLNetworkManager.Instance.LocalPlayer.GetPlayerID();
+					currentShip.photonView.RPC("RequestSensorDishController", PhotonTargets.MasterClient, new object[]
+					{
+						PLNetworkManager.Instance.LocalPlayer.GetPlayerID()
+					});
+					currentShip.SensorDish_ControllerLocalChangeTime = Time.unscaledTime;
+					PLCameraSystem.Instance.ChangeCameraMode(new PLCameraMode_SensorDish(currentShip));
+				}
+			}
 			if (currentShip != null)
 			{
 				foreach (CargoObjectDisplay cargoObjectDisplay in currentShip.GetCODs())
