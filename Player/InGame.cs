@@ -125,6 +125,7 @@ namespace Player
             tab.BotInvLabels = Placeholders.Many<Text>(4, "BotInvLabel", tab);
             BuildShip(tab);
             BuildCrew(tab);
+            CloakingPanels();
             BuildAI(global);
         }
 

@@ -1,8 +1,10 @@
 // The screens of a crew's ship as its bridge holds them, in the ship's interior (which the ship moves to a place of its
 // own, where its crew spawns): a ring of drawn screens around the crew's spawn, each a square panel facing the spawn that
 // a crewman's look hits (its mesh collider), on the ship's screen hub; under the startup screen the startup switchboard's
-// three levers, the reactor safety lever and the warp fuel boost lever, each with the box collider a look hits.
+// three levers, the reactor safety lever and the warp fuel boost lever, each with the box collider a look hits; on the
+// ships whose class carries a cloaking system, its panel of two switches on the deck fore of the systems' terminals.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -135,6 +137,40 @@ namespace Player
             animation.clip = new AnimationClip { name = name + "Pull" };
             animation.AddClip(animation.clip, animation.clip.name);
             return go;
+        }
+
+        // The classes whose ships carry a cloaking system (their SetupShipStats add one).
+        static readonly Type[] CloakingShips = { typeof(PLStarGazerInfo), typeof(PLCarrierInfo), typeof(PLOldWarsShip_Sylvassi), typeof(PLAlchemistShipInfo) };
+
+        // The crews' ships of those classes each have the cloaking system's panel on the deck fore of the middle terminal, its
+        // two switches (each pulled by its look and the use input: its handle's box collider, drawn, and its pull animation)
+        // side by side, its lights, gate and particles blank; the interior leaves the ship (PLShipInfo.SetupInteriorPosition),
+        // so the panel finds its ship by the ship connection on it.
+        static void CloakingPanels()
+        {
+            foreach (var type in StartingShipClasses.Keys.Concat(MetShipClasses.Keys))
+                if (ShipPrefab(type).GetComponent<PLShipInfo>() is PLShipInfo ship && Array.IndexOf(CloakingShips, ship.GetType()) >= 0)
+                {
+                    var panel = Child(ship.InteriorStatic, "CloakingSystemPanel", typeof(PLShipConnection)).transform;
+                    panel.GetComponent<PLShipConnection>().MyShip = ship;
+                    panel.localPosition = new Vector3(0f, 0f, 12f);
+                    var switches = new Animation[2];
+                    for (int i = 0; i < 2; i++)
+                    {
+                        var handle = Drawn(Child(panel.gameObject, "CloakingSwitch" + (i + 1), typeof(BoxCollider), typeof(Animation)));
+                        handle.transform.localPosition = new Vector3(i == 0 ? -0.4f : 0.4f, 0f, 0f);
+                        handle.GetComponent<BoxCollider>().size = new Vector3(0.2f, 0.3f, 0.1f);
+                        switches[i] = handle.GetComponent<Animation>();
+                        switches[i].clip = new AnimationClip { name = handle.name + "Pull" };
+                        switches[i].AddClip(switches[i].clip, switches[i].clip.name);
+                    }
+                    var cloaking = panel.gameObject.AddComponent<PLCloakingSystemPanel>();
+                    cloaking.Switch1Animation = switches[0];
+                    cloaking.Switch2Animation = switches[1];
+                    cloaking.CloakingLights = (Renderer)Placeholders.Make(typeof(MeshRenderer), "CloakingLights", panel);
+                    cloaking.CoralRenderer = (Renderer)Placeholders.Make(typeof(MeshRenderer), "CoralRenderer", panel);
+                    Placeholders.Fill(cloaking);
+                }
         }
     }
 }

@@ -1,5 +1,6 @@
 // The ship's sensors in person: the sensor dish taken at the scientist's sensor screen by the use key (turned by the mouse
-// to a ship, which becomes its target, left by the camera key; the key out of reach takes nothing).
+// to a ship, which becomes its target, left by the camera key; the key out of reach takes nothing), and the Stargazer's
+// cloaking system panel, its two switches pulled by look and click.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -59,6 +60,55 @@ namespace Tests
             Press(keyboard[Key.C]);
             Assert.Equal(-1, Ship.SensorDishControllerPlayerID);
             Assert.Equal("LocalPawn", CameraMode);
+        }
+
+        // He walks by the keys through points of the ship's interior (its local coordinates), turning by the mouse to each.
+        static void WalkThrough(params Vector3[] points)
+        {
+            foreach (var local in points)
+            {
+                var point = Ship.InteriorStatic.transform.TransformPoint(local);
+                for (int i = 0; i < 720 && !InPersonTests.TurnTowards(point); i++) Frames(1);
+                InputState.SetValue(Mouse.current.delta.x, 0f);
+                InputState.Press(KeyCode.W);
+                Until(() => Vector3.ProjectOnPlane(point - PLNetworkManager.Instance.MyLocalPawn.transform.position, Vector3.up).magnitude < 0.5f, "the crewman at " + local);
+                InputState.Release(KeyCode.W);
+            }
+        }
+
+        // He looks at a switch of the cloaking system's panel and pulls it (the use input: a click).
+        static void Pull(PLCloakingSystemPanel panel, int switchNumber)
+        {
+            ScreenTests.Face(panel.transform.Find("CloakingSwitch" + switchNumber).position);
+            ScreenTests.Click();
+        }
+
+        [Fact]
+        public void ACrewmanPrimesTheStargazersCloakAtItsPanelAndTheSecondSwitchCancelsThePriming()
+        {
+            // A Stargazer crew (its class carries a cloaking system): the captain walks from the bridge, out of its ring of
+            // screens aft, round it to starboard and between the systems' terminals, to the panel fore of the middle one.
+            MainMenuUser.BootReturning();
+            LevelTests.StartCrewOf(2);
+            var panel = Ship.CloakingPanel;
+            Assert.NotNull(panel);
+            Assert.Same(Ship, panel.GetMyShip());
+            WalkThrough(new Vector3(1.5f, 0f, -4.8f), new Vector3(5.5f, 0f, -4.8f), new Vector3(6f, 0f, 10f));
+            InPersonTests.WalkUpTo(panel.transform, 1.5f);
+
+            // Switch two before switch one does nothing.
+            Pull(panel, 2);
+            Assert.False(Ship.GetIsCloakingSystemBeingPrimed());
+            Assert.False(Ship.GetIsCloakingSystemActive());
+            // Switch one primes the cloak.
+            Pull(panel, 1);
+            Assert.True(Ship.GetIsCloakingSystemBeingPrimed());
+            Assert.False(Ship.GetIsCloakingSystemActive());
+            // Switch two, with the prime short of 0.8 (the game's priming never raises it, PLShipInfo.UpdateCloakingShipScreen),
+            // cancels the priming rather than cloaking the ship.
+            Pull(panel, 2);
+            Assert.False(Ship.GetIsCloakingSystemBeingPrimed());
+            Assert.False(Ship.GetIsCloakingSystemActive());
         }
     }
 }

@@ -112,6 +112,16 @@ public partial class PLServer : PLServerBase
 	}
 
 	[PunRPC]
+	public void ActivateCloakingSystem(int shipID)
+	{
+		PLShipInfoBase shipFromID = PLEncounterManager.Instance.GetShipFromID(shipID);
+		if (shipFromID != null)
+		{
+			shipFromID.ActivateCloakingSystem();
+		}
+	}
+
+	[PunRPC]
 	public void SetStartupSwitchStatus(int shipID, int switchID, bool status, PhotonMessageInfo pmi)
 	{
 		if (pmi.sender != null || PhotonNetwork.isMasterClient)
