@@ -1,6 +1,7 @@
 // The ship's sensors in person: the sensor dish taken at the scientist's sensor screen by the use key (turned by the mouse
 // to a ship, which becomes its target, left by the camera key; the key out of reach takes nothing), and the Stargazer's
-// cloaking system panel, its two switches pulled by look and click.
+// cloaking system panel, its two switches pulled by look and click; the handheld scanner's radar, hidden from the HUD
+// with no scanner held.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -60,6 +61,27 @@ namespace Tests
             Press(keyboard[Key.C]);
             Assert.Equal(-1, Ship.SensorDishControllerPlayerID);
             Assert.Equal("LocalPawn", CameraMode);
+        }
+
+        [Fact]
+        public void TheScannersRadarFindsTheCrewAboardButTheHudHidesItWithNoScannerHeld()
+        {
+            // A new crew's captain (his class's locker gives him no scanner: the scientist's holds it) adds a bot to the crew.
+            ScreenTests.NewCrew();
+            CrewTests.OpenTabMenu();
+            PLTabMenu.Instance.PlayerInfoDisplays.SelectMany(r => r.Buttons).First(b => b.m_Label.gameObject.activeSelf && b.m_Label.text == "Add PiBot")
+                .GetComponent<PLUnityUIHoverButton>().OnPointerClick(null);
+            Press(KeyCode.Escape);
+            var bot = Assert.Single(PLServer.Instance.AllPlayers, p => p != null && p.IsBot);
+            Until(() => bot.GetPawn() != null, "the bot's pawn");
+            Until(() => Me.AttemptedToMoveDefaultItemsFromLocker, "the crewman's items from his class locker");
+            Assert.DoesNotContain(Me.MyInventory.AllItems, i => i.PawnItemType == EPawnItemType.E_SCANNER);
+
+            // The scanner's radar finds them both aboard (a blip each); with no scanner held the HUD's scanner group stays
+            // hidden.
+            Until(() => PLScanner.Instance.RadarBG.transform.childCount == 2, "the radar's blips");
+            Assert.Null(PLScanner.Instance.ActiveScanner);
+            Assert.False(PLInGameUI.Instance.ScannerImage.transform.parent.gameObject.activeSelf);
         }
 
         // He walks by the keys through points of the ship's interior (its local coordinates), turning by the mouse to each.
