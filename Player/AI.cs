@@ -47,7 +47,8 @@ namespace Player
                 ("Bridge", ship.Spawners.Cast<GameObject>().Select(s => s.transform).Concat(ship.MyTLI.AllTTIs.Select(t => t.transform))
                     .Append(ship.StartupSwitchBoard.transform)
                     .Append(ship.PilotingSystem.ActivationPoint).ToArray()),
-                ("Systems", ship.RepairableSystemInstances.Select(s => s.transform).ToArray()),
+                ("Systems", ship.RepairableSystemInstances.Select(s => s.transform)
+                    .Concat(ship.GetComponentsInChildren<PLCloakingSystemPanel>(true).Select(p => p.transform)).ToArray()),
                 ("TurretStations", ship.WeaponsSystem.RegularTurretStationTransforms.Prepend(ship.WeaponsSystem.MainTurretStationTransform).ToArray()),
             }.Where(r => r.Item2.Length > 0).ToArray();
             // The screens and the switchboard's levers stand on the bridge.
