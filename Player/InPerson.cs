@@ -80,12 +80,14 @@ namespace Player
                 var ship = ((GameObject)Resources.Load("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(type))).GetComponent<PLShipInfo>();
                 var interior = ship.InteriorStatic;
                 foreach (GameObject spawner in ship.Spawners) spawner.transform.SetParent(interior.transform, false);
-                // The pilot's seat, facing the bow a pace aft of the screens' ring (where it opens), the captain's chair behind it.
+                // The captain's chair aft of the screens' ring, where it opens (out of reach of the hold aft of it, Ship.cs), and
+                // four paces to port of it the pilot's seat, facing port, the chair behind it.
+                ship.CaptainsChairPivot.SetParent(interior.transform, false);
+                ship.CaptainsChairPivot.localPosition = new Vector3(0f, 0f, -4f);
                 var pilotSeat = ship.PilotingSystem.ActivationPoint;
                 pilotSeat.SetParent(interior.transform, false);
-                pilotSeat.localPosition = new Vector3(0f, 0f, -ScreenRange - 1f);
-                ship.CaptainsChairPivot.SetParent(interior.transform, false);
-                ship.CaptainsChairPivot.localPosition = pilotSeat.localPosition + new Vector3(0f, 0f, -4f);
+                pilotSeat.localPosition = ship.CaptainsChairPivot.localPosition + new Vector3(-4f, 0f, 0f);
+                pilotSeat.localRotation = Quaternion.LookRotation(Vector3.left);
                 ship.PilotingHUD = Child(ship.gameObject, "PilotingHUD", typeof(PLPilotingHUD)).GetComponent<PLPilotingHUD>();
                 var root = Child(interior, "LiarsDiceRoot").transform;
                 root.localPosition = new Vector3(0f, 0f, 3f);

@@ -17,8 +17,9 @@ namespace Tests
             var ship = PLEncounterManager.Instance.PlayerShip;
             var pawn = PLNetworkManager.Instance.MyLocalPawn;
             var seat = ship.PilotingSystem.ActivationPoint;
-            // The crewman walks by the keys from his spawn to the pilot's seat, aft of the bridge's screens, and takes it
-            // with the use key: he flies the ship.
+            // The crewman walks by the keys from his spawn aft out of the ring of the bridge's screens to the captain's chair,
+            // on to the pilot's seat four paces to port of it, and takes it with the use key: he flies the ship.
+            InPersonTests.WalkUpTo(((PLShipInfo)ship).CaptainsChairPivot, 0.25f);
             InPersonTests.WalkUpTo(seat, 0.5f);
             Assert.Equal("Pilot the ship", PLGlobal.Instance.BottomInfoLabelStringTop);
             Press(keyboard[Key.E]);
