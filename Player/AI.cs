@@ -34,10 +34,10 @@ namespace Player
 
         // A crew's ship's deck: its interior (which the ship moves to a place of its own, PLShipInfo.SetupInteriorPosition)
         // holds the parts its crew walks among, in rooms in a row from aft to fore: the atrium; the bridge, where the crew
-        // comes aboard (the classes' spawn points, the teleporter's target), with the startup switchboard, its levers and
-        // the screens; the systems' terminals; the turret stations. The graph has a node at each part, at each room's
-        // middle and at each doorway between two rooms, each part linked to its room's middle, each room's middle to its
-        // doorways.
+        // comes aboard (the classes' spawn points, the teleporter's target), with the startup switchboard, its levers,
+        // the screens and the pilot's seat; the systems' terminals; the turret stations. The graph has a node at each part,
+        // at each room's middle and at each doorway between two rooms, each part linked to its room's middle, each room's
+        // middle to its doorways.
         static void Deck(PLShipInfo ship)
         {
             var interior = ship.InteriorStatic.transform;

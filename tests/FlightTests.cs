@@ -56,16 +56,17 @@ namespace Tests
             Assert.Equal(PLNetworkManager.Instance.LocalPlayer.GetPlayerID(), ship.GetCurrentShipControllerPlayerID());
             Assert.Equal("Pilot", PLCameraSystem.Instance.GetModeString());
 
-            // The use key lets him go: the turn key held now walks him on the deck and turns nothing.
+            // The use key lets him go: the turn key held now walks him back over the deck and turns nothing (S, flight_back).
             Press(keyboard[Key.E]);
             Assert.Equal(-1, ship.GetCurrentShipControllerPlayerID());
             Assert.Equal("LocalPawn", PLCameraSystem.Instance.GetModeString());
             heading = ship.Exterior.transform.forward;
-            InputState.Press(keyboard[Key.W]);
-            Frames(150);
-            InputState.Release(keyboard[Key.W]);
+            InputState.Press(keyboard[Key.S]);
+            Frames(60);
+            InputState.Release(keyboard[Key.S]);
             Assert.True(Vector3.Angle(heading, ship.Exterior.transform.forward) < 0.5f, "turned " + Vector3.Angle(heading, ship.Exterior.transform.forward));
-            Assert.True(Vector3.Distance(seat.position, pawn.transform.position) > 2f, "the crewman at " + pawn.transform.position);
+            var at = seat.InverseTransformPoint(pawn.transform.position);
+            Assert.True(at.z < -2f && Mathf.Abs(at.y) < 0.1f, "the crewman at " + at + " from the seat");
         }
     }
 }
