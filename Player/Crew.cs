@@ -1,6 +1,6 @@
 // What a crewman does with his character and crew in game: his inventory and pawn holding items (the crewman and pawn
 // prefabs' links, the held items' prefabs), the tab menu's pages (the crew list with its row buttons, the inventory
-// page's slot and send menus) and the order menu.
+// page's slot and send menus, the container menu a locker opens) and the order menu.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -53,6 +53,10 @@ namespace Player
             // The inventory page's menus: to equip an item to a slot, to send it to a crewman.
             tab.Slots = Placeholders.Many<Text>(EquipmentSlots, "Slot", tab);
             tab.SendItem_Targets = Placeholders.Many<Text>(SendTargets, "SendItem_Target", tab);
+            // The container menu (PLTabMenu.UpdateContainerMenu, while a locker is open): the crewman's items and the
+            // container's, each a grid of buttons under its label, shown and hidden with it.
+            foreach (var part in new Component[] { tab.MyInvLabel, tab.MyInventoryGrid.transform, tab.ContainerLabel, tab.ContainerGrid.transform })
+                part.transform.SetParent(tab.ContainerMenu.transform, false);
             // The order menu (the order key held): a button (with its label) per equipment slot to take an item in hand, and a
             // button per captain's order, giving its order when clicked.
             tab.OrderDisplay_EquipmentButtons = Placeholders.Many<Button>(EquipmentSlots, "OrderDisplay_EquipmentButton", tab);

@@ -606,6 +606,31 @@ public class PLUIInsideWorldUI : PLUIMenu
 					break;
 				}
 			}
+			PLPawnInventoryBase plpawnInventoryBase = null;
+			if (currentShip != null && currentShip.ResearchLockerCollider != null && Vector3.SqrMagnitude(currentShip.ResearchLockerCollider.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < 4f)
+			{
+				plpawnInventoryBase = PLServer.Instance.ResearchLockerInventory;
+			}
+			foreach (PLLocker pllocker in (currentShip != null) ? currentShip.GetLockers() : new PLLocker[0])
+			{
+				if (pllocker != null && Vector3.SqrMagnitude(pllocker.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < 4f)
+				{
+					plpawnInventoryBase = PLServer.Instance.ClassInfos[pllocker.ClassID].ClassLockerInventory;
+					pllocker.LastIsCursorOverTime = Time.frameCount;
+				}
+			}
+			if (plpawnInventoryBase != null)
+			{
+				PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize("use <", false) + ((plpawnInventoryBase == PLServer.Instance.ResearchLockerInventory) ? PLLocalize.Localize("Research Locker", false) : plpawnInventoryBase.Name) + ">", "", "activate_station");
+				if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.activate_station) && !PLNetworkManager.Instance.IsTyping)
+				{
+					PLTabMenu.Instance.TargetContainer = ((PLTabMenu.Instance.TargetContainer == null) ? plpawnInventoryBase : null);
+				}
+			}
+			else
+			{
+				PLTabMenu.Instance.TargetContainer = null;
+			}
 			if (text2 != "")
 			{
 				PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize("pick up <", false) + text + ">", "", "pickup_item");
