@@ -191,9 +191,33 @@ namespace Player
             return pawn;
         }
 
-        // A teleporter location with its one target.
-        static void Teleporter(PLTeleportationLocationInstance tli) =>
+        // A teleporter location with its one target, named as the teleporter screens list them (a ship's location by the
+        // ship's name, its target "Teleporter").
+        static void Teleporter(PLTeleportationLocationInstance tli, string name = "")
+        {
+            tli.TeleporterLocationName = name;
             tli.AllTTIs = new[] { Child(tli.gameObject, "TeleporterTarget", typeof(PLTeleportationTargetInstance)).GetComponent<PLTeleportationTargetInstance>() };
+            tli.AllTTIs[0].TeleporterTargetName = name == "" ? "Teleporter" : name + " Teleporter";
+        }
+
+        // A place's teleporter screen, which lists the crew's ship (PLTeleportationScreen on a screen hub of the place's
+        // teleporter location): drawn under parent, ScreenRange metres from the location's target at the bearing (degrees
+        // from the place's +z), at eye height, facing it, with the mesh collider a look hits.
+        static PLTeleportationScreen TeleporterScreen(GameObject parent, PLTeleportationLocationInstance tli, float bearing)
+        {
+            var hub = Child(parent, "TeleporterScreenHub", typeof(PLScreenHubBase)).GetComponent<PLScreenHubBase>();
+            hub.OptionalTLI = tli;
+            var go = Child(hub.gameObject, "PLTeleportationScreen", typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider), typeof(PLTeleportationScreen));
+            go.GetComponent<MeshFilter>().sharedMesh = go.GetComponent<MeshCollider>().sharedMesh = ScreenMesh;
+            Drawn(go);
+            var towards = Quaternion.Euler(0f, bearing, 0f) * Vector3.forward;
+            go.transform.position = tli.AllTTIs[0].transform.position + towards * ScreenRange;
+            go.transform.rotation = Quaternion.LookRotation(-towards);
+            go.transform.localScale = Vector3.one * ScreenSize;
+            var screen = go.GetComponent<PLTeleportationScreen>();
+            screen.MyScreenHubBase = hub;
+            return screen;
+        }
 
         // A ship with the parts the code works through; a scene ship's view has the scene view id it is given.
         static PLShipInfo Ship(GameObject go, int sceneViewID = 0)

@@ -1,7 +1,7 @@
 // In person: the dialogue menu's choices (a button per line the crewman may say, wired to the choice), a resident of the
 // colonial hub's station to talk to, a shield generator, scrap, a battery and a heal grenade launcher left lying there, a
 // battery input, a neural rewriter and its lift's trigger volume (the station is the hub level's teleporter location, which
-// a teleport lands on, and its planet root, whose pickups the level's encounter lists), and
+// a teleport lands on and whose teleporter screen beams the crew back aboard, and its planet root, whose pickups the level's encounter lists), and
 // aboard every crew's ship the captain's chair and the liar's dice table: the seats around it in the ship's interior, its
 // dice drawn with their two materials (the body and the pips the table tints), its states and score rows, its buttons
 // wired to the table's bidding.
@@ -25,8 +25,11 @@ namespace Player
 
         // The battery input's scene view id in the colonial hub level.
         const int BatteryInputViewID = 3;
+        // The bearing of the station's teleporter screen from its target, clear of the ways to what lies round it.
+        const float TeleporterScreenBearing = 157.5f;
 
-        // The colonial hub's station, the level's teleporter location with its target, a resident of the hub standing five
+        // The colonial hub's station, the level's teleporter location with its target and, behind the target's right
+        // between the battery input and the neural rewriter, its teleporter screen; a resident of the hub standing five
         // paces ahead of the target, a shield generator to pick up five paces to its right and scrap five paces to its left;
         // five paces behind it a battery input, with a battery lying to its left and a neural rewriter to its right. The
         // station stands 1000 m below the level's origin, clear of the crew's ship, which comes into the level there
@@ -36,7 +39,9 @@ namespace Player
             var game = Built<PLGamePlanet>().gameObject;
             game.transform.position = new Vector3(0f, -1000f, 0f);
             Add(game, typeof(PLTeleportationLocationInstance));
-            Teleporter(game.GetComponent<PLTeleportationLocationInstance>());
+            var tli = game.GetComponent<PLTeleportationLocationInstance>();
+            Teleporter(tli, "Colonial Hub Station");
+            TeleporterScreen(game, tli, TeleporterScreenBearing);
             var resident = Child(game, "Resident", typeof(PLDialogueActorInstance)).GetComponent<PLDialogueActorInstance>();
             resident.transform.localPosition = new Vector3(0f, 0f, 5f);
             resident.ActorName = "ColonialHubResident";

@@ -2,7 +2,7 @@
 // gives each sector kind its encounter, whose LevelID (or its encounter's, from encounters.xml) is the scene it loads,
 // and PLNetworkManager.MasterClientPickStartingSpotFromShipType starts each starting ship in one of those sectors. By
 // kind: a level in space (its game a PLGameShip), a planet (its game a PLGamePlanet, whose surface is a teleporter
-// location, sub-hub 9001, the crew beams down to) and a station (a shop, warp gate or factory the crew hails from the
+// location, sub-hub 9001, the crew beams down to and back from by its teleporter screen) and a station (a shop, warp gate or factory the crew hails from the
 // comms, in space or on a planet). Each holds what its encounter's code finds or reads: objects by name, by tag or by
 // type, and the prefabs its encounter instantiates. The levels other parts build stand apart: 2 (Travel), 3, 120, 127
 // (InGame); 95, 104, 106, 107, 121, 133 and 136 are special levels of their own (Special).
@@ -37,6 +37,7 @@ namespace Player
         // phase starts with its parts worn): the bottom armor falls to two shots of a crew's main turret.
         const float WarpGuardianModuleHealth = 400f;
 
+        static readonly Vector3 SurfaceDepth = new Vector3(0f, -1000f, 0f);
         // The scene view id the next object of the level being built gets.
         static int s_LevelViewID;
 
@@ -152,14 +153,21 @@ namespace Player
             Child(outside.KeenUIElement_Prefab, "ShipName", typeof(Text));
         }
 
-        // A level of a kind (Space or Planet), holding what holds adds.
+        // A level of a kind (Space or Planet), holding what holds adds; a planet's surface is the ground round its
+        // teleporter target, a pawn's height under it, with the surface's teleporter screen behind the target, SurfaceDepth
+        // below the level's origin, where the crew's ship comes into the level (PLPersistantEncounterInstance.GetPlayerStartLoc),
+        // as the colonial hub's station is.
         static void Level(int id, string kind, Action holds) => SceneRegistry.Register(id, kind + id, () =>
         {
             s_LevelViewID = 0;
             if (kind == "Planet")
             {
                 var game = Obj("Game", typeof(PLGamePlanet), typeof(PLTeleportationLocationInstance));
-                Teleporter(game.GetComponent<PLTeleportationLocationInstance>());
+                game.transform.position = SurfaceDepth;
+                var tli = game.GetComponent<PLTeleportationLocationInstance>();
+                Teleporter(tli, "Planet Surface");
+                Floor(game, SurfaceDepth - new Vector3(10f, StandHeight, 10f), SurfaceDepth + new Vector3(10f, -StandHeight, 10f));
+                TeleporterScreen(game, tli, 180f);
             }
             else Obj("Game", typeof(PLGameShip));
             holds?.Invoke();

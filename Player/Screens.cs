@@ -19,7 +19,7 @@ namespace Player
             typeof(PLStartupScreen), typeof(PLWarpDriveScreen), typeof(PLCommsScreen), typeof(PLEngineerReactorScreen), typeof(PLCaptainScreen),
             typeof(PLEngineerCoolantScreen), typeof(PLScientistComputerScreen), typeof(PLUIPilotingScreen), typeof(PLScientistVirusScreen),
             typeof(PLScientistSensorScreen), typeof(PLLogScreen), typeof(PLEngineerAuxReactorScreen), typeof(PLSmallStarMapScreen),
-            typeof(PLMissileLauncherScreen), typeof(PLWeaponsNukeScreen),
+            typeof(PLMissileLauncherScreen), typeof(PLWeaponsNukeScreen), typeof(PLTeleportationScreen),
         };
         const float ScreenBearing = 20f, ScreenRange = 3.5f, ScreenSize = 1f;
         // The levers stand below the startup screen, LeverDrop metres under eye height, LeverBearing degrees apart.
@@ -80,12 +80,14 @@ namespace Player
 
         // A crew's ship's screens beside the pilot's warp drive screen and the engineer's reactor and coolant screens: the
         // bridge, the captain's, comms, log and small starmap screens, the pilot's, the auxiliary reactor, the scientist's
-        // computer, virus and sensor screens, the torpedo launcher and, on ships that carry nuclear devices, the nuke screen.
+        // computer, virus and sensor screens, the torpedo launcher, the teleporter screen and, on ships that carry nuclear
+        // devices, the nuke screen.
         static void CrewScreens(PLShipInfo ship)
         {
             Bridge(ship);
             foreach (var type in new[] { typeof(PLCaptainScreen), typeof(PLCommsScreen), typeof(PLLogScreen), typeof(PLSmallStarMapScreen), typeof(PLUIPilotingScreen),
-                typeof(PLEngineerAuxReactorScreen), typeof(PLScientistComputerScreen), typeof(PLScientistVirusScreen), typeof(PLScientistSensorScreen), typeof(PLMissileLauncherScreen) })
+                typeof(PLEngineerAuxReactorScreen), typeof(PLScientistComputerScreen), typeof(PLScientistVirusScreen), typeof(PLScientistSensorScreen), typeof(PLMissileLauncherScreen),
+                typeof(PLTeleportationScreen) })
                 Screen(ship, type);
             ship.GetComponentInChildren<PLLogScreen>().ScreenTitle = "Ship Log";
             if (Array.IndexOf(NoNuclearDevice, ship.GetType()) < 0)

@@ -1,7 +1,8 @@
 // The special levels: the abyss, where an abyss crew starts (its level manager, the three bosses' locks on the main door
 // and the spawners of the bosses it fights); the Lost Colony, where the captain's chair ends the game (its workstations,
 // the door they lock, the chair's puzzle screen and the ending videos); the level an ending leaves the crew in; the
-// desert hub's burrow arena; the racing sectors' races with their start screen and racers.
+// desert hub's burrow arena; the racing sectors' races with their start screen and racers. The Lost Colony, the desert
+// hub and the races' garages each have a teleporter screen by their teleporter target, which lists the crew's ship.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -115,14 +116,16 @@ namespace Player
             ActivateBuilt();
         }
 
-        // The Lost Colony: a planet level (its surface a teleporter location) with the captain's chair in its lab. The chair's
+        // The Lost Colony: a planet level (its surface a teleporter location, its teleporter screen left of the target) with the captain's chair in its lab. The chair's
         // workstations ring it; behind the door the three outer ones lock, the chair stands on its own (the crewman who comes
         // within reach of it triggers it). The chair shows its captain the puzzle screen.
         static void BuildLostColony()
         {
             var game = Obj("Game", typeof(PLGamePlanet), typeof(PLTeleportationLocationInstance));
-            Teleporter(game.GetComponent<PLTeleportationLocationInstance>());
+            var tli = game.GetComponent<PLTeleportationLocationInstance>();
+            Teleporter(tli, "Lost Colony");
             Floor(game, new Vector3(-10f, -StandHeight, -10f), new Vector3(10f, -StandHeight, 20f));
+            TeleporterScreen(game, tli, -90f);
             var chair = Obj("LCChair", typeof(PhotonView), typeof(Animator), typeof(PLLCChair)).GetComponent<PLLCChair>();
             chair.photonView.viewID = ChairViewID;
             chair.transform.position = new Vector3(0f, 0f, 10f);
@@ -153,7 +156,7 @@ namespace Player
         {
             var game = Obj("Game", typeof(PLGamePlanet), typeof(PLTeleportationLocationInstance));
             var tli = game.GetComponent<PLTeleportationLocationInstance>();
-            Teleporter(tli);
+            Teleporter(tli, "The Burrow");
             var surface = game.GetComponent<PLGamePlanet>().PlanetRoot;
             var arena = Child(surface, "BurrowArena", typeof(PhotonView), typeof(PLBurrowArena)).GetComponent<PLBurrowArena>();
             arena.GetComponent<PhotonView>().viewID = ArenaViewID;
@@ -183,6 +186,7 @@ namespace Player
             // target, the arena's exit) are a pawn's height over it.
             Floor(surface, new Vector3(-26f, 0f, -6f), new Vector3(26f, 0f, 66f));
             tli.AllTTIs[0].transform.position = Vector3.up * StandHeight;
+            TeleporterScreen(surface, tli, -90f);
             // The arena's screens.
             var hub = Child(surface, "ArenaScreenHub", typeof(PLScreenHubBase)).GetComponent<PLScreenHubBase>();
             hub.transform.position = new Vector3(0f, 0f, 5f);
@@ -229,8 +233,11 @@ namespace Player
             garage.MyTLI = garage.GetComponent<PLTeleportationLocationInstance>();
             garage.MyTLI.SubHubID = RaceGarageSubHubID;
             garage.MyTLI.MyBSO = garage;
-            Teleporter(garage.MyTLI);
+            Teleporter(garage.MyTLI, "Garage");
             garage.MyTTI = garage.MyTLI.AllTTIs[0];
+            // Its floor, a pawn's height under the target, and its teleporter screen left of the target.
+            Floor(garage.InteriorParent, garage.MyTTI.transform.position - new Vector3(5f, StandHeight, 5f), garage.MyTTI.transform.position + new Vector3(5f, -StandHeight, 5f));
+            TeleporterScreen(garage.InteriorParent, garage.MyTLI, -90f).MyScreenHubBase.OptionalBSO = garage;
             var hub = Child(garage.InteriorParent, "ScreenHub", typeof(PLScreenHubBase)).GetComponent<PLScreenHubBase>();
             hub.OptionalBSO = garage;
             hub.OptionalTLI = garage.MyTLI;

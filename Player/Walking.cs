@@ -1,6 +1,6 @@
-// Where pawns walk: the floor under a ship's deck, under the colonial hub's station and under the Lost Colony's lab, a
-// solid slab whose top is the ground the pawns' character controllers stand on; and how a pawn not steered by its user
-// walks: by its animator's root motion, which its locomotion controller gives.
+// Where pawns walk: the floor under a ship's deck, under the colonial hub's station, the Lost Colony's lab, a planet's
+// teleporter target and a race's garage, a solid slab whose top is the ground the pawns' character controllers stand on;
+// and how a pawn not steered by its user walks: by its animator's root motion, which its locomotion controller gives.
 using UnityEngine;
 
 namespace Player
