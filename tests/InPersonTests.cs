@@ -52,9 +52,7 @@ namespace Tests
             return keyboard;
         }
 
-        // The crewman teleports from his ship to the hub's station as the ship's teleporter screen sends him (its
-        // LoadingScreenExecute: the sub-hub, then the pawn onto the target); the screen itself isn't aboard the Player's
-        // ships yet, so its click is not made here.
+        // The crewman beams from his ship to the hub's station by the ship's teleporter screen.
         static PLDialogueActorInstance TeleportToTheHubStation()
         {
             TeleportTo(PLTeleportationLocationInstance.GetTLIWIthSubHubID(9001));
@@ -63,11 +61,11 @@ namespace Tests
             return resident;
         }
 
-        // The teleport to the location (a ship's interior or the hub's station), onto its target.
+        // The beam to the location (a ship's interior or the hub's station), onto its target, by the teleporter screen where
+        // the crewman is.
         static void TeleportTo(PLTeleportationLocationInstance location)
         {
-            Me.photonView.RPC("NetworkTeleportToSubHub", PhotonTargets.All, location.SubHubID, 0);
-            MyPawn.transform.position = location.AllTTIs[0].transform.position + Vector3.up * 0.2f;
+            TeleportTests.Beam(location);
             Frames(5);
             Assert.Same(location, Me.MyCurrentTLI);
         }

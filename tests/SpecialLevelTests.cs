@@ -56,8 +56,7 @@ namespace Tests
         // is jumps across the galaxy (for the Lost Colony, a campaign of its own: four fragments, the Grand Warp Gate, the warp
         // guardian), not played here: once the galaxy has the sector, the crew is sent on the warp the game begins for a jump
         // (NetworkBeginWarp, as the warp guardian's defeat sends it to the Lost Colony) and the warp is skipped
-        // (PLShipInfo.SkipWarp); the teleporter screen aboard isn't built, so the captain is sent down by its teleport
-        // (NetworkTeleportToSubHub to the planet's sub-hub).
+        // (PLShipInfo.SkipWarp); the captain beams down by the ship's teleporter screen.
         static void ComeToTheSectorOf(ESectorVisualIndication kind, int levelID, int seed = -1)
         {
             BootReturning();
@@ -91,7 +90,7 @@ namespace Tests
         static void ComeToThePlanetOf(ESectorVisualIndication kind, int levelID, int seed = -1)
         {
             ComeToTheSectorOf(kind, levelID, seed);
-            PLNetworkManager.Instance.LocalPlayer.photonView.RPC("NetworkTeleportToSubHub", PhotonTargets.All, 9001, 0);
+            TeleportTests.Beam(PLTeleportationLocationInstance.GetTLIWIthSubHubID(9001));
             Until(() => PLNetworkManager.Instance.LocalPlayer.OnPlanet, "the captain on the planet");
         }
 
@@ -244,9 +243,8 @@ namespace Tests
             var ship = PLEncounterManager.Instance.PlayerShip;
             Assert.Same(race, ship.CurrentRace);
             Assert.False(race.ReadyToStart);
-            // The captain goes over to the garage (teleported to its sub-hub, as the ship's teleporter sends him; the
-            // teleporter screen aboard isn't built) and clicks Enter Race on its start screen.
-            PLNetworkManager.Instance.LocalPlayer.photonView.RPC("NetworkTeleportToSubHub", PhotonTargets.All, 9100, 0);
+            // The captain beams over to the garage by the ship's teleporter screen and clicks Enter Race on its start screen.
+            TeleportTests.Beam(PLTeleportationLocationInstance.GetTLIWIthSubHubID(9100));
             var screen = UnityEngine.Object.FindObjectOfType<PLRaceStartScreen>();
             Until(() => screen.UIIsSetup(), "the start screen");
             ClickOnScreen(screen, "Enter_Race");
