@@ -146,6 +146,9 @@ namespace Player
             chair.FactionEndings = Placeholders.Many<VideoClip>(4, "FactionEnding");
             chair.FactionEndings_VP8 = Placeholders.Many<VideoClip>(4, "FactionEnding_VP8");
             BuildChairScreen();
+            // The surface and the lab lie SurfaceDepth below the crew's ship's way into the level, as a planet's surface does.
+            game.transform.position += SurfaceDepth;
+            chair.transform.position += SurfaceDepth;
             ActivateBuilt();
         }
 
