@@ -1,10 +1,10 @@
-// In person: the dialogue menu's choices (a button per line the crewman may say, wired to the choice), a resident of the
-// colonial hub's station to talk to, a shield generator, scrap, a battery and a heal grenade launcher left lying there, a
-// battery input, a neural rewriter and its lift's trigger volume (the station is the hub level's teleporter location, which
-// a teleport lands on and whose teleporter screen beams the crew back aboard, and its planet root, whose pickups the
-// level's encounter lists), and aboard every crew's ship the captain's chair and the liar's dice table: the seats around it in the ship's interior, its
-// dice drawn with their two materials (the body and the pips the table tints), its states and score rows, its buttons
-// wired to the table's bidding.
+// In person: the dialogue menu's choices (a button per line the crewman may say, wired to the choice), a resident of
+// the colonial hub's station to talk to, a shield generator, scrap, a battery and a heal grenade launcher left lying
+// there, a battery input, a neural rewriter and its lift's trigger volume (the station is the hub level's teleporter
+// location, which a teleport lands on and whose teleporter screen beams the crew back aboard, and its planet root,
+// whose pickups the level's encounter lists), and aboard every crew's ship the captain's chair and the liar's dice
+// table: the seats around it in the ship's interior, its dice drawn with their two materials (the body and the pips the
+// table tints), its states and score rows, its buttons wired to the table's bidding.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;

@@ -3,9 +3,10 @@
 // and PLNetworkManager.MasterClientPickStartingSpotFromShipType starts each starting ship in one of those sectors. By
 // kind: a level in space (its game a PLGameShip), a planet (its game a PLGamePlanet, whose surface is a teleporter
 // location, sub-hub 9001, the crew beams down to and back from by its teleporter screen) and a station (a shop, warp
-// gate or factory the crew hails from the comms, in space or on a planet). Each holds what its encounter's code finds or reads: objects by name, by tag or by
-// type, and the prefabs its encounter instantiates. The levels other parts build stand apart: 2 (Travel), 3, 120, 127
-// (InGame); 95, 104, 106, 107, 121, 133 and 136 are special levels of their own (Special).
+// gate or factory the crew hails from the comms, in space or on a planet). Each holds what its encounter's code finds
+// or reads: objects by name, by tag or by type, and the prefabs its encounter instantiates. The levels other parts
+// build stand apart: 2 (Travel), 3, 120, 127 (InGame); 95, 104, 106, 107, 121, 133 and 136 are special levels of their
+// own (Special).
 using System;
 using System.Linq;
 using UnityEngine;
