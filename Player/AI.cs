@@ -73,10 +73,11 @@ namespace Player
                 float wall = (ordered[i].Item2.Max(p => p.position.z) + ordered[i + 1].Item2.Min(p => p.position.z)) / 2f;
                 boxes[i].max.z = boxes[i + 1].min.z = wall;
             }
-            // The bridge's screens ring the spawn, open only aft (Screens.cs): its doorways are reached from a node a pace aft
-            // of the ring's gap, a doorway fore of it round the ring's right side, a pace clear of it (within the bridge).
+            // The bridge's screens ring the spawn, open only aft (Screens.cs): its doorways are reached from a node two paces aft
+            // of the ring's gap, a doorway fore of it round the ring's right side, two paces clear of it (within the bridge),
+            // wide of the screens a walker cuts the corners past.
             var spawn = ((GameObject)ship.Spawners[0]).transform.position;
-            float round = ScreenRange + 1f;
+            float round = ScreenRange + 2f;
             var gap = Node(spawn + new Vector3(0f, 0f, -round));
             var side = Node(spawn + new Vector3(round, 0f, -round));
             graph.Connect(gap, side);
