@@ -68,9 +68,10 @@ namespace Player
             // The biscuit bomb a Fluffy ship shows at its attach point while it carries one (PLFluffyShipInfo.Update): a
             // missile.
             Missile("NetworkPrefabs/BiscuitBomb_01", typeof(PLBiscuitBomb));
-            // The Outrider's lab: the research material pickups and the racks that rise as materials are collected.
+            // The Outrider's lab: the research material pickups, in a row on the deck of its interior beside the research
+            // locker, and the racks that rise as materials are collected.
             var outrider = ShipPrefab(EShipType.E_OUTRIDER).GetComponent<PLOutriderInfo>();
-            outrider.ResearchItemPickups = Enumerable.Range(0, ResearchPickups).Select(i => Child(outrider.gameObject, "ResearchItemPickup" + i, typeof(PLPickupObject)).GetComponent<PLPickupObject>()).ToArray();
+            outrider.ResearchItemPickups = Enumerable.Range(0, ResearchPickups).Select(i => At(Child(outrider.InteriorStatic, "ResearchItemPickup" + i, typeof(PLPickupObject)), -9f, 11f + 1.5f * i).GetComponent<PLPickupObject>()).ToArray();
             outrider.ResearchMaterialTransforms = Placeholders.Many<Transform>(ResearchMaterials, "ResearchMaterialRack", outrider);
             AbyssSubmersible(ShipPrefab(EShipType.E_ABYSS_PLAYERSHIP).GetComponent<PLAbyssShipInfo>());
         }
@@ -203,11 +204,11 @@ namespace Player
             EngineerScreens(ship);
         }
 
-        // Scene 0's ship parts: the research materials as they show lying about (an Outrider's pickups), the sparks and
-        // glow a deathseeker's blade throws.
+        // Scene 0's ship parts: the research materials as they show lying about (an Outrider's pickups), one a type, the
+        // sparks and glow a deathseeker's blade throws.
         static void BuildShips(PLGlobal global)
         {
-            global.ResearchMaterialsVisualPrefabs = Enumerable.Range(0, ResearchMaterials).Select(i => Drawn(Prefab("ResearchMaterialVisual" + i, typeof(BoxCollider)))).ToArray();
+            global.ResearchMaterialsVisualPrefabs = Enumerable.Range(0, (int)EResearchMaterialType.MAX).Select(i => Drawn(Prefab("ResearchMaterialVisual" + i, typeof(BoxCollider)))).ToArray();
             Add(global.BladeSparks, typeof(ParticleSystem), typeof(Light));
         }
 

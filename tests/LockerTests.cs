@@ -1,6 +1,7 @@
-// The ship's research locker, in person: a crewman opens it by the use key beside it (the tab menu's container menu),
-// clicks a research material across into it and closes it by the key; the atomizer's button turns what it holds into
-// the crew's research materials. The use key away from it opens nothing.
+// The ship's research locker, in person: an Outrider's crewman takes a research material from the lab's pickups, opens
+// the locker by the use key beside it (the tab menu's container menu), clicks the material across into it and closes it
+// by the key; the atomizer's button turns what it holds into the crew's research materials. The use key away from it
+// opens nothing.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -9,6 +10,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Tests.Game;
 using static Tests.MainMenuUser;
+using static Tests.OfflineGameTests;
 
 namespace Tests
 {
@@ -20,21 +22,19 @@ namespace Tests
         static PLPawnInventoryBase Locker => PLServer.Instance.ResearchLockerInventory;
         static PLShipInfo Ship => (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
 
-        // A new crew with a keyboard to play with.
-        static Keyboard StartCrew()
+        // A keyboard to play with.
+        static Keyboard AddKeyboard()
         {
-            BootReturning();
             var keyboard = new Keyboard();
             InputState.AddDevice(keyboard);
-            OfflineGameTests.StartNewCrew("Endeavour");
             return keyboard;
         }
 
-        // The crewman walks out of the screens' ring by its opening aft, round to port and fore to the research locker.
-        static void WalkToTheLocker()
+        // The crewman walks by the places in turn (interior x, z), each until he is within near of it.
+        static void Walk(params (float x, float z, float near)[] places)
         {
             var interior = Ship.InteriorStatic.transform;
-            foreach (var (x, z, near) in new[] { (0f, -3.2f, 0.5f), (-5.5f, -5f, 0.5f), (-6f, 10.8f, 0.4f) })
+            foreach (var (x, z, near) in places)
             {
                 var place = interior.TransformPoint(new Vector3(x, 0f, z));
                 for (int i = 0; i < 720 && !InPersonTests.TurnTowards(place); i++) Frames(1);
@@ -46,18 +46,50 @@ namespace Tests
             }
         }
 
+        // The ship warps to a neighbouring sector with no ships in it. The jump itself is not played here (TravelTests plays
+        // it): the server's calls begin the warp (NetworkBeginWarp, as the jump button does) and skip it once the sector's
+        // level has loaded (SkipWarp), as SpecialLevelTests sends its crews.
+        static void Warp()
+        {
+            var goal = CurrentSector.Neighbors.First(n => n.IsThisSectorWithinPlayerWarpRange() && !PLServer.Instance.AllPSIs.Any(p => p.MyCurrentSector == n));
+            int jumps = PLNetworkManager.Instance.NumJumps;
+            PLServer.Instance.photonView.RPC("NetworkBeginWarp", PhotonTargets.All, Ship.ShipID, goal.ID, PLServer.Instance.GetEstimatedServerMs(),
+                Me.GetPlayerID());
+            Until(() => PLNetworkManager.Instance.NumJumps == jumps + 1, "the level of sector " + goal.ID);
+            Frames(30);
+            Ship.photonView.RPC("SkipWarp", PhotonTargets.All);
+            Until(() => !Ship.InWarp, "the end of the warp");
+        }
+
         [Fact]
         public void AMaterialPutInTheResearchLockerIsAtomizedIntoTheCrewsResearchMaterials()
         {
-            var keyboard = StartCrew();
+            // An Outrider crew (its ship earned by a veteran's progress).
+            BootReturning(LevelTests.VeteranProgress);
+            var keyboard = AddKeyboard();
+            LevelTests.StartCrewOf(6);
             ScreenTests.PowerUp();
-            // The research material, as a lab pickup's handler puts it in his inventory (PLPlayer.AttemptToPickupObjectAtID):
-            // no pickup of one lies aboard the Player's ships yet.
-            Me.MyInventory.UpdateItem(PLServer.Instance.PawnInvItemIDCounter++, (int)EPawnItemType.E_RESEARCH_MAT, (int)EResearchMaterialType.SYLVASSI_STEMS, 0);
+            // Each warp the lab gains a material by an even chance (PLOutriderInfo.OnWarp). The random numbers start from
+            // the same seed each boot, so the runs go alike; and in ten warps the chance of none is one in a thousand.
+            var pickups = ((PLOutriderInfo)Ship).ResearchItemPickups;
+            for (int i = 0; i < 10 && pickups.All(p => p.PickedUp); i++)
+            {
+                Warp();
+                Frames(5);
+            }
+            var pickup = pickups.First(p => !p.PickedUp);
+            Until(() => PLGameStatic.Instance.m_AllPickupObjects.Contains(pickup), "the lab's pickup listed");
+            // He walks out of the screens' ring by its opening aft, round to port and fore to the lab's pickup, and takes it.
+            var at = Ship.InteriorStatic.transform.InverseTransformPoint(pickup.transform.position);
+            Walk((0f, -3.2f, 0.5f), (-5.5f, -5f, 0.5f), (-10f, 6f, 0.5f), (at.x, at.z, 0.8f));
+            Assert.Equal("pick up <" + pickup.GetItemName(false) + ">", PLGlobal.Instance.BottomInfoLabelStringTop);
+            Press(keyboard[Key.E]);
+            Assert.True(pickup.PickedUp);
             var material = (PLPawnItem_ResearchMaterial)Me.MyInventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_RESEARCH_MAT);
             int[] before = PLServer.Instance.ResearchMaterials.Select(m => (int)m).ToArray();
 
-            WalkToTheLocker();
+            // He walks to the research locker (by its aft side, clear of it) and opens it.
+            Walk((-7f, 9.5f, 0.5f), (-6f, 10.8f, 0.4f));
             Assert.Equal("use <Research Locker>", PLGlobal.Instance.BottomInfoLabelStringTop);
             Press(keyboard[Key.E]);
             Assert.Same(Locker, Tab.TargetContainer);
@@ -83,7 +115,9 @@ namespace Tests
         [Fact]
         public void TheUseKeyAwayFromTheResearchLockerOpensNothing()
         {
-            var keyboard = StartCrew();
+            BootReturning();
+            var keyboard = AddKeyboard();
+            StartNewCrew("Endeavour");
             Frames(3);
             Press(keyboard[Key.E]);
             Assert.Null(Tab.TargetContainer);
