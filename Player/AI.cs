@@ -46,7 +46,8 @@ namespace Player
                 ("Atrium", ship.GetComponentsInChildren<PLAtrium>(true).Select(a => a.transform).ToArray()),
                 ("Bridge", ship.Spawners.Cast<GameObject>().Select(s => s.transform).Concat(ship.MyTLI.AllTTIs.Select(t => t.transform))
                     .Append(ship.StartupSwitchBoard.transform).ToArray()),
-                ("Systems", ship.RepairableSystemInstances.Select(s => s.transform).ToArray()),
+                ("Systems", ship.RepairableSystemInstances.Select(s => s.transform)
+                    .Concat(ship.GetComponentsInChildren<PLNukeActivator>(true).Select(a => a.transform)).ToArray()),
                 ("TurretStations", ship.WeaponsSystem.RegularTurretStationTransforms.Prepend(ship.WeaponsSystem.MainTurretStationTransform).ToArray()),
             }.Where(r => r.Item2.Length > 0).ToArray();
             // The screens and the switchboard's levers stand on the bridge.

@@ -1,7 +1,8 @@
 // Ship combat: the enemy drone the game spawns (PLPersistantEncounterInstance.SpawnEnemyShip by its prefab name), what a
-// destroyed ship leaves (explosion, scrap), the parts of a crew's ship that fighting works through (startup switchboard,
-// main turret station, atrium, the turrets' HUD) and combat training's: the drone spawn points (a drone comes out once
-// the player takes the training ship's main turret) and the startup screen that powers the training ship.
+// destroyed ship leaves (explosion, scrap), the missiles and nukes ships launch, the parts of a crew's ship that fighting
+// works through (startup switchboard, main turret station, atrium, the turrets' HUD) and combat training's: the drone
+// spawn points (a drone comes out once the player takes the training ship's main turret) and the startup screen that
+// powers the training ship.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -13,6 +14,9 @@ namespace Player
     {
         // The number of ship explosions (PLShipInfoBase.ShipExplosionID runs up to the abyss boss's, 20).
         const int ShipExplosions = 21;
+        // The missiles' prefab names, by the PrefabID of the missiles a launcher fires (PLTrackerMissile: 0 to 7).
+        static readonly string[] TrackerMissiles = { "TrackerMissile", "WDSpecialMissile", "ShieldPiercerMissile", "StraightShotMissile",
+            "AcidMissile", "ArmorPiercingMissile", "SystemDamageMissile", "FBMissile" };
 
         static void BuildCombat(PLGlobal global)
         {
@@ -22,6 +26,14 @@ namespace Player
             Grenades();
             ResourceRegistry.Register("HullHit", Prefab("HullHit"));
             ResourceRegistry.Register("AbyssHullHit", Prefab("AbyssHullHit"));
+            // The missiles a turret's missile lock launches (PLTurret.ServerFireMissile, by the launcher's PrefabID) and the nuclear
+            // device a crew's ship launches (PLShipInfo.DoNukeLaunch), tagged as projectiles.
+            global.TrackerMissilePrefabNames = TrackerMissiles;
+            foreach (var path in TrackerMissiles.Select(n => "NetworkPrefabs/SpecialObjects/Missiles/" + n).Append("NetworkPrefabs/Nuke"))
+            {
+                Missile(path, path.EndsWith("Nuke") ? typeof(PLNuke) : typeof(PLMissle));
+                ((GameObject)Resources.Load(path)).tag = "Projectile";
+            }
             // The scrap a destroyed ship leaves in space, for a ship to fly by and collect.
             Add(global.ScrapPrefab, typeof(Rigidbody), typeof(PLSpaceScrap));
             global.ScrapPrefab.GetComponent<Rigidbody>().useGravity = false;
@@ -54,6 +66,8 @@ namespace Player
                 var instance = ((GameObject)Resources.Load("NetworkPrefabs/Component_Prefabs/" + turret)).GetComponent<PLTurretInstance>();
                 instance.TurretHUD = Child(instance.gameObject, "TurretHUD", typeof(PLTurretHUD)).GetComponent<PLTurretHUD>();
                 Barrel(instance);
+                // Its missiles leave from its barrel's joint too, the way the gunner aims (PLTurret.ServerFireMissile).
+                instance.OptionalSecondaryFiringLoc.SetParent(instance.RefJoint, false);
             }
         }
 

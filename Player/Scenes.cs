@@ -77,6 +77,7 @@ namespace Player
 
             // The HUD shows the scanner's image with its group, a part of the HUD of its own (PLInGameUI.Update).
             var hud = Menu<PLInGameUI>();
+            hud.SystemIconSprites = Placeholders.Many<Sprite>(4, "SystemIconSprite");   // the missile lock's icons of the systems it targets
             hud.ScannerImage.transform.SetParent(Child(hud.gameObject, "Scanner").transform, false);
             Menu<PLUIMainMenu>();
             Menu<PLUIInsideWorldUI>();

@@ -1,8 +1,10 @@
 // The screens of a crew's ship as its bridge holds them, in the ship's interior (which the ship moves to a place of its
 // own, where its crew spawns): a ring of drawn screens around the crew's spawn, each a square panel facing the spawn that
 // a crewman's look hits (its mesh collider), on the ship's screen hub; under the startup screen the startup switchboard's
-// three levers, the reactor safety lever and the warp fuel boost lever, each with the box collider a look hits.
+// three levers, the reactor safety lever and the warp fuel boost lever, each with the box collider a look hits; on the
+// deck fore of the bridge the nuke's arming station with its two switches.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -89,7 +91,33 @@ namespace Player
                 Screen(ship, type);
             ship.GetComponentInChildren<PLLogScreen>().ScreenTitle = "Ship Log";
             if (Array.IndexOf(NoNuclearDevice, ship.GetType()) < 0)
+            {
                 Screen<PLWeaponsNukeScreen>(ship);
+                NukeArmingStation(ship);
+            }
+        }
+
+        // The nuke's arming station (the ship's NukeActivator) on the deck fore of the bridge, starboard of the systems'
+        // terminals: its drawn body (the light that flashes while a device is armed is its fourth material) and its two
+        // switches, each with the box collider a look hits and its pull animation.
+        static void NukeArmingStation(PLShipInfo ship)
+        {
+            var station = At(Child(ship.InteriorStatic, "NukeActivator", typeof(MeshRenderer), typeof(PLNukeActivator)), 6f, 12f).GetComponent<PLNukeActivator>();
+            station.MainMesh = Drawn(station.gameObject).GetComponent<MeshRenderer>();
+            station.MainMesh.sharedMaterials = Placeholders.Many<Material>(4, "NukeActivatorMaterial");
+            station.AnimationName = "NukeSwitchPull";
+            var switches = Enumerable.Range(0, 2).Select(i =>
+            {
+                var handle = Child(station.gameObject, "NukeSwitch" + i, typeof(BoxCollider), typeof(Animation));
+                handle.transform.localPosition = new Vector3(i * 0.6f - 0.3f, 0f, 0f);
+                handle.GetComponent<BoxCollider>().size = new Vector3(0.2f, 0.3f, 0.1f);
+                handle.GetComponent<Animation>().AddClip(new AnimationClip { name = station.AnimationName }, station.AnimationName);
+                return handle;
+            }).ToArray();
+            station.SwitchColliders = switches.Select(s => (Collider)s.GetComponent<BoxCollider>()).ToArray();
+            station.SwitchAnimations = switches.Select(s => s.GetComponent<Animation>()).ToArray();
+            station.MyShipInfo = ship;
+            ship.NukeActivator = station;
         }
 
         // A crew's ship's bridge: the startup screen and, below it, the switchboard's three levers (ship power, warp core,

@@ -26,7 +26,7 @@ namespace Tests
 
         // Aboard a crew's ship he comes to a turret station: placed there, not walked (the bridge's screens and switchboard
         // around the crew's spawn stand in the straight way, Player/Screens.cs).
-        static void ComeToTurret(Transform station)
+        internal static void ComeToTurret(Transform station)
         {
             PLNetworkManager.Instance.MyLocalPawn.transform.position = station.position;
             Frames(2);
@@ -49,7 +49,7 @@ namespace Tests
 
         // A frame of the gunner's aim: he moves the mouse to turn the turret (the turret camera turns with it) toward the
         // target (a ship, a part of one); true if the turret pointed at it.
-        static bool AimStep(PLTurret turret, PLShipInfoBase target) => AimStep(turret, target.Exterior.transform);
+        internal static bool AimStep(PLTurret turret, PLShipInfoBase target) => AimStep(turret, target.Exterior.transform);
         static bool AimStep(PLTurret turret, Transform target)
         {
             var barrel = turret.TurretInstance.FiringLoc;
@@ -61,7 +61,7 @@ namespace Tests
         }
 
         // The gunner aims at the target until the turret holds on it.
-        static void AimAt(PLTurret turret, PLShipInfoBase target) => AimAt(turret, target.Exterior.transform);
+        internal static void AimAt(PLTurret turret, PLShipInfoBase target) => AimAt(turret, target.Exterior.transform);
         static void AimAt(PLTurret turret, Transform target)
         {
             for (int i = 0, steady = 0; i < 900 && steady < 10; i++) steady = AimStep(turret, target) ? steady + 1 : 0;
@@ -318,7 +318,7 @@ namespace Tests
         }
 
         // The crew and the drone, nobody at a turret yet.
-        static (PLShipInfo ship, PLShipInfoBase drone) DroneAhead(float away)
+        internal static (PLShipInfo ship, PLShipInfoBase drone) DroneAhead(float away)
         {
             TravelTests.StartCrewAboardARunningShip();
             var ship = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
