@@ -78,6 +78,7 @@ namespace Player
             // The HUD shows the scanner's image with its group, a part of the HUD of its own (PLInGameUI.Update).
             var hud = Menu<PLInGameUI>();
             hud.ScannerImage.transform.SetParent(Child(hud.gameObject, "Scanner").transform, false);
+            BuildHud(hud);
             Menu<PLUIMainMenu>();
             Menu<PLUIInsideWorldUI>();
             Menu<PLUIOutsideWorldUI>();
