@@ -82,7 +82,7 @@ namespace Tests
             InputState.SetValue(Mouse.current.delta.x, Mathf.Abs(bearing) > 1f ? Mathf.Clamp(bearing * 0.2f, -5f, 5f) : 0f);
             return Mathf.Abs(bearing) <= 1f;
         }
-        static void WalkUpTo(Vector3 place, float near, string what)
+        internal static void WalkUpTo(Vector3 place, float near, string what)
         {
             for (int i = 0; i < 720 && !TurnTowards(place); i++) Frames(1);
             InputState.SetValue(Mouse.current.delta.x, 0f);
