@@ -49,10 +49,10 @@ namespace Tests
         [Fact]
         public void TheSectorsPatrolsAreMetWithTheirDronesAndShips()
         {
-            // In the galaxy of seed 3, a neighbour of the colonial hub holds a W.D. patrol with a drone 2, and a sector in
+            // In the galaxy of seed 167, a neighbour of the colonial hub holds a W.D. patrol with a drone 2, and a sector in
             // range of it a patrol with a drone 3 and a Fluffy Biscuit ship.
             BootReturning();
-            UnityEngine.StandIn.Settings.SeedRandom(3);
+            UnityEngine.StandIn.Settings.SeedRandom(167);
             StartNewCrew("Endeavour");
             ScreenTests.PowerUp();
             var first = CurrentSector.Neighbors.First(n => n.IsThisSectorWithinPlayerWarpRange() && ShipTypesIn(n).Contains(EShipType.E_WDDRONE2));
