@@ -80,6 +80,7 @@ namespace Player
             hud.SystemIconSprites = Placeholders.Many<Sprite>(4, "SystemIconSprite");   // the missile lock's icons of the systems it targets
             hud.ScannerImage.transform.SetParent(Child(hud.gameObject, "Scanner").transform, false);
             BuildScanner(global);
+            BuildHud(hud);
             Menu<PLUIMainMenu>();
             Menu<PLUIInsideWorldUI>();
             Menu<PLUIOutsideWorldUI>();
