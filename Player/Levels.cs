@@ -258,7 +258,6 @@ namespace Player
         static void WarpGuardian()
         {
             var go = Obj("WarpGuardian", typeof(PhotonView), typeof(PLWarpGuardian));
-            go.transform.position = new Vector3(0f, 0f, 500f);
             go.GetComponent<PhotonView>().viewID = ++s_LevelViewID;
             var guardian = (PLWarpGuardian)Drone(go);
             var body = guardian.Exterior;
@@ -290,6 +289,8 @@ namespace Player
             boundary.isTrigger = true;
             boundary.radius = 3000f;
             guardian.IgnoredBoundaryCollider = boundary;
+            // Built at the origin, its spots set where they stand on its body; then it is moved out, they with it.
+            go.transform.position = new Vector3(0f, 0f, 500f);
         }
 
         // The guardian's modules (its fields) where they sit on its hull and the size of each: the head ahead, the weapons at
