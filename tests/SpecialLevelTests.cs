@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.InputSystem.Controls;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -58,7 +59,7 @@ namespace Tests
         // (NetworkBeginWarp, as the warp guardian's defeat sends it to the Lost Colony) and the warp is skipped
         // (PLShipInfo.SkipWarp); the teleporter screen aboard isn't built, so the captain is sent down by its teleport
         // (NetworkTeleportToSubHub to the planet's sub-hub).
-        static void ComeToTheSectorOf(ESectorVisualIndication kind, int levelID, int seed = -1)
+        static void ComeToTheSectorOf(ESectorVisualIndication kind, int levelID, int seed = -1, Action beforeTheWarp = null)
         {
             BootReturning();
             var menu = OpenNewCrewMenu();
@@ -79,6 +80,7 @@ namespace Tests
             CaptainReady();
             var galaxy = PLGlobal.Instance.Galaxy;
             Until(() => galaxy.GetSectorOfVisualIndication(kind) != null, "the sector " + kind);
+            beforeTheWarp?.Invoke();
             var ship = PLEncounterManager.Instance.PlayerShip;
             PLServer.Instance.photonView.RPC("NetworkBeginWarp", PhotonTargets.All, ship.ShipID, galaxy.GetSectorOfVisualIndication(kind).ID,
                 PLServer.Instance.GetEstimatedServerMs(), PLNetworkManager.Instance.LocalPlayer.GetPlayerID());
@@ -276,48 +278,83 @@ namespace Tests
             Assert.Equal(0, PLServer.Instance.RacesWonBitfield);
         }
 
-        [Fact]
-        public void TheGunnerShootsOffTheWarpGuardiansBottomArmorAndTheGuardiansRoutineTurnsItsWeaponsOnTheCrewsShip()
+        // A key held until done holds (at most 30 s).
+        static void Hold(ButtonControl key, Func<bool> done, string what)
         {
-            // The crew warps to the warp guardian's sector (the warp is begun and skipped as above; the guardian skips a long
-            // one itself): the guardian is there, its battle begun.
-            ComeToTheSectorOf(ESectorVisualIndication.LCWBATTLE, 126, LostColonySeed);
-            Assert.IsType<PLWarpBattleEncounter>(PLEncounterManager.Instance.GetCPEI());
+            InputState.Press(key);
+            Until(done, what);
+            InputState.Release(key);
+        }
+
+        [Fact]
+        public void ThePilotBanksTheShipsBackToTheWarpGuardianTheGunnerShootsOffItsBottomArmorAndItsWeaponsStrikeTheShipNotItself()
+        {
+            // The captain of a Lost Colony crew stands by the pilot's seat (walked there from his spawn) as the crew warps to
+            // the warp guardian's sector (the warp is begun and skipped by the server's RPCs, as above; the guardian skips a
+            // long one itself). The guardian comes in from ahead, its battle begun.
+            ComeToTheSectorOf(ESectorVisualIndication.LCWBATTLE, 126, LostColonySeed,
+                () => InPersonTests.WalkUpTo(PLEncounterManager.Instance.PlayerShip.PilotingSystem.ActivationPoint, 0.5f));
             var guardian = PLWarpGuardian.Instance;
-            Assert.NotNull(guardian);
             Assert.Equal(1, guardian.GetCurrentPhase());
             var ship = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
-            Assert.DoesNotContain(guardian.ShipID, ship.HostileShips);
-
-            // Its first phase starts with its parts worn and its core out of reach under the bottom armor. The captain takes
-            // the main turret; the pilot keeps the ship's back, where the turret stands, to the armor (what the ship's
-            // controls do in flight) and the gunner shoots at it until it breaks off.
+            var hull = ship.Exterior.transform;
+            var keyboard = Keyboard();
             var armor = guardian.BottomArmor;
-            Assert.False(guardian.Core.Damageable);
-            // (He is placed at the station, as CombatTests.GunnerFacingADrone places him.)
+            // How far (degrees) the guardian stands over the hull's plane, on the side of the ship's back, where the main
+            // turret stands and reaches.
+            Func<float> overHull = () => 90f - Vector3.Angle(hull.up, guardian.Exterior.transform.position - hull.position);
+
+            // He takes the seat. The guardian comes on along the ship's heading, level with its hull, at the edge of the
+            // turret's reach: the pilot swings the nose off it (W) and rolls the ship's back toward it (A) until it stands
+            // over the hull.
+            Press(keyboard[Key.E]);
+            Assert.Equal(PLNetworkManager.Instance.LocalPlayer.GetPlayerID(), ship.GetCurrentShipControllerPlayerID());
+            Assert.InRange(overHull(), -3f, 3f);
+            Hold(keyboard[Key.W], () => Vector3.Angle(hull.forward, guardian.Exterior.transform.position - hull.position) > 15f, "the nose off the guardian");
+            Hold(keyboard[Key.A], () => overHull() > 6f, "the ship's back to the guardian");
+
+            // He gets up and takes the main turret at its station (placed there, as CombatTests.ComeToTurret places him: the
+            // bridge's screens, the dice table and the terminals stand in the straight way from the seat). He fires at the
+            // bottom armor until it breaks: its health drops in the frame each shot of his fires.
+            Press(keyboard[Key.E]);
             PLNetworkManager.Instance.MyLocalPawn.transform.position = ship.WeaponsSystem.MainTurretStationTransform.position;
             Frames(2);
-            CombatTests.PressActivate(Keyboard());
+            CombatTests.PressActivate(keyboard);
             var turret = (PLMegaTurret)ship.MyStats.GetMainTurret();
-            float health = armor.Health;
-            for (int shot = 0; shot < 4 && !armor.Destroyed; shot++)
+            Assert.True(turret.IsCurrentlyControlledByHuman());
+            Assert.False(guardian.Core.Damageable);
+            for (int shot = 0; shot < 3 && !armor.Destroyed; shot++)
             {
-                var exterior = ship.Exterior.transform;
-                exterior.rotation = Quaternion.FromToRotation(exterior.up, armor.transform.position - exterior.position) * exterior.rotation;
+                float health = armor.Health;
                 CombatTests.FireMainTurret(turret, armor.transform);
-                Assert.True(armor.Health < health, "the armor hit");
-                health = armor.Health;
+                Assert.InRange(health - armor.Health, 1f, 400f);
+                Assert.InRange(Time.time - armor.LastDamageTakenTime, 0f, 0.1f);
             }
             Assert.True(armor.Destroyed);
-            Assert.False(armor.IsVisibleToPlayersInUI());
             Frames(2);
-            Assert.Same(guardian.transform, armor.transform.parent);
             Assert.True(guardian.Core.Damageable);
 
-            // The guardian's routine turns its weapons on the ship: their hits wear its shields and hull down.
-            float shields = ship.MyStats.ShieldsCurrent, hull = ship.MyStats.HullCurrent;
-            Slowly(() => ship.MyStats.ShieldsCurrent < shields || ship.MyStats.HullCurrent < hull, "the guardian's fire on the ship");
-            Assert.Contains(guardian.ShipID, ship.HostileShips);
+            // The guardian's routine turns its energy projectiles and its face beam on the ship: they wear its shields and
+            // hull down, and never its own modules, which lose health only while the crew's own turrets fire (its regular
+            // turrets fire on their own at what they can reach). (The lightning is its third phase's.)
+            var modules = guardian.GetComponentsInChildren<PLDamageableSpaceObject>();
+            bool struckByProjectile = false, struckByBeam = false;
+            var projectiles = new PLProjectile[0];
+            Func<bool> struck = () =>
+            {
+                float ship0 = ship.MyStats.ShieldsCurrent + ship.MyStats.HullCurrent, modules0 = modules.Sum(m => m.Health);
+                bool crewFiring = Enumerable.Range(0, ship.RegularTurretPoints.Length).Select(ship.MyStats.GetRegularTurretAtIndex).OfType<PLLaserTurret>().Any(t => t.IsBeamActive)
+                    || UnityEngine.Object.FindObjectsOfType<PLProjectile>().Any(p => p.OwnerShipID == ship.ShipID);
+                bool near = projectiles.Any(p => p != null && Vector3.Distance(p.transform.position, hull.position) < 50f);
+                Frames(1);
+                float loss = ship0 - ship.MyStats.ShieldsCurrent - ship.MyStats.HullCurrent;
+                struckByProjectile |= loss > 0f && near;
+                struckByBeam |= loss > 0f && guardian.FaceBeamActiveGO.activeSelf;
+                Assert.True(crewFiring || modules.Sum(m => m.Health) >= modules0, "the guardian's modules hit at " + Time.time);
+                projectiles = UnityEngine.Object.FindObjectsOfType<PLProjectile>().Where(p => p.OwnerShipID == guardian.ShipID).ToArray();
+                return struckByProjectile && struckByBeam;
+            };
+            Until(() => struck() || Time.time < 0f, "the guardian's projectiles and beam on the ship");
         }
 
         [Fact]
