@@ -249,12 +249,11 @@ namespace Player
         // The warp guardian (PLWarpGuardian), a ship of the level's own with its scene view: a drone's flying body whose
         // hull is clad in its eight modules, each a damageable part of it drawn with the clean material (which turns dirty
         // and back between its phases) and hit on its collider, which finds its part. Destroyed, a module stays visible and
-        // breaks off (PLWGVisualPart); the guardian's attacks come from the face beam on its head (fired ahead of it), the
-        // energy projectiles (projectiles, which its own parts let through) from its right side, the cannon's missiles from
-        // its left. The bubble's boundary is a sphere
-        // around the sector's middle, which the guardian's colliders pass through. The guardian waits 500 m ahead of where the
-        // crew's ship comes out of its warp (the level's origin), as far as it keeps from the ship (PLWarpGuardian.FixedUpdate:
-        // 400 to 500 m), clear of the ship's way in.
+        // breaks off (PLWGVisualPart); the guardian's attacks are fired ahead of it from the front of their modules: the face
+        // beam from its head, the energy projectiles (tagged as projectiles) from its right side weapon, the cannon's missiles
+        // from its left. The bubble's boundary is a sphere around the sector's middle, which the guardian's colliders pass
+        // through. The guardian waits 500 m ahead of where the crew's ship comes out of its warp (the level's origin), as far
+        // as it keeps from the ship (PLWarpGuardian.FixedUpdate: 400 to 500 m), clear of the ship's way in.
         static void WarpGuardian()
         {
             var go = Obj("WarpGuardian", typeof(PhotonView), typeof(PLWarpGuardian));
@@ -278,8 +277,8 @@ namespace Player
             }
             guardian.BeamFireLoc = Spot(guardian.HeadBeamWeapon.gameObject, "BeamFireLoc", new Vector3(0f, 10f, 60f));
             guardian.BeamObjects = Placeholders.Many<GameObject>(2, "BeamObject", guardian.FaceBeamActiveGO.transform);
-            guardian.SideEnergyProjFireLoc = Spot(guardian.SideEnergyProjWeapon.gameObject, "SideEnergyProjFireLoc", new Vector3(60f, 3f, 8f));
-            guardian.SideCannonFireLoc = Spot(guardian.SideCannonModule.gameObject, "SideCannonFireLoc", new Vector3(-60f, 3f, 8f));
+            guardian.SideEnergyProjFireLoc = Spot(guardian.SideEnergyProjWeapon.gameObject, "SideEnergyProjFireLoc", new Vector3(45f, 3f, 26f));
+            guardian.SideCannonFireLoc = Spot(guardian.SideCannonModule.gameObject, "SideCannonFireLoc", new Vector3(-45f, 3f, 26f));
             guardian.LightningSpawnPoints = Enumerable.Range(0, 4).Select(i => Spot(body, "LightningSpawnPoint" + i, Quaternion.Euler(0f, 90f * i, 0f) * Vector3.forward * 45f)).ToArray();
             guardian.StunnedPS = Placeholders.Many<ParticleSystem>(2, "StunnedPS", guardian);
             guardian.EnergyProjPrefab = Prefab("EnergyProjPrefab", typeof(Rigidbody), typeof(SphereCollider), typeof(PLCurvedProjectile));

@@ -337,24 +337,30 @@ namespace Tests
             // The guardian's routine turns its energy projectiles and its face beam on the ship: they wear its shields and
             // hull down, and never its own modules, which lose health only while the crew's own turrets fire (its regular
             // turrets fire on their own at what they can reach). (The lightning is its third phase's.)
-            var modules = guardian.GetComponentsInChildren<PLDamageableSpaceObject>();
+            // (What its beam meets first: the game's own sphere cast from its fire point; where its projectiles were last
+            // seen before they met something: the guardian's own, if within a step of one of its colliders' bounds and off the ship.)
+            var colliders = guardian.GetComponentsInChildren<Collider>();
+            Func<Vector3, bool> metTheGuardian = at => Vector3.Distance(at, hull.position) > 30f
+                && colliders.Any(c => new Bounds(c.bounds.center, c.bounds.size + Vector3.one * 20f).Contains(at));
             bool struckByProjectile = false, struckByBeam = false;
-            var projectiles = new PLProjectile[0];
-            Func<bool> struck = () =>
+            var projectiles = new (PLProjectile shot, Vector3 at)[0];
+            for (int frame = 0; frame < 2500 && !(struckByProjectile && struckByBeam); frame++)
             {
-                float ship0 = ship.MyStats.ShieldsCurrent + ship.MyStats.HullCurrent, modules0 = modules.Sum(m => m.Health);
-                bool crewFiring = Enumerable.Range(0, ship.RegularTurretPoints.Length).Select(ship.MyStats.GetRegularTurretAtIndex).OfType<PLLaserTurret>().Any(t => t.IsBeamActive)
-                    || UnityEngine.Object.FindObjectsOfType<PLProjectile>().Any(p => p.OwnerShipID == ship.ShipID);
-                bool near = projectiles.Any(p => p != null && Vector3.Distance(p.transform.position, hull.position) < 50f);
+                float ship0 = ship.MyStats.ShieldsCurrent + ship.MyStats.HullCurrent;
                 Frames(1);
-                float loss = ship0 - ship.MyStats.ShieldsCurrent - ship.MyStats.HullCurrent;
-                struckByProjectile |= loss > 0f && near;
-                struckByBeam |= loss > 0f && guardian.FaceBeamActiveGO.activeSelf;
-                Assert.True(crewFiring || modules.Sum(m => m.Health) >= modules0, "the guardian's modules hit at " + Time.time);
-                projectiles = UnityEngine.Object.FindObjectsOfType<PLProjectile>().Where(p => p.OwnerShipID == guardian.ShipID).ToArray();
-                return struckByProjectile && struckByBeam;
-            };
-            Until(() => struck() || Time.time < 0f, "the guardian's projectiles and beam on the ship");
+                bool lost = ship.MyStats.ShieldsCurrent + ship.MyStats.HullCurrent < ship0;
+                var gone = projectiles.Where(p => p.shot == null).Select(p => p.at).ToArray();
+                Assert.DoesNotContain(gone, at => metTheGuardian(at));
+                struckByProjectile |= lost && gone.Any(at => Vector3.Distance(at, hull.position) < 50f);
+                if (guardian.FaceBeamActiveGO.activeSelf && Physics.SphereCast(new Ray(guardian.BeamFireLoc.position, guardian.BeamFireLoc.forward), 7f, out var hit, 10000f, 524289))
+                {
+                    Assert.DoesNotContain(hit.collider, colliders);
+                    struckByBeam |= lost && hit.collider.GetComponentInParent<PLShipInfoBase>() == ship;
+                }
+                projectiles = UnityEngine.Object.FindObjectsOfType<PLProjectile>().Where(p => p.OwnerShipID == guardian.ShipID).Select(p => (p, p.transform.position)).ToArray();
+            }
+            Assert.True(struckByProjectile, "the ship struck by the guardian's projectiles");
+            Assert.True(struckByBeam, "the ship struck by the guardian's beam");
         }
 
         [Fact]
