@@ -58,7 +58,7 @@ namespace Tests
         // guardian), not played here: once the galaxy has the sector, the crew is sent on the warp the game begins for a jump
         // (NetworkBeginWarp, as the warp guardian's defeat sends it to the Lost Colony) and the warp is skipped
         // (PLShipInfo.SkipWarp); the teleporter screen aboard isn't built, so the captain is sent down by its teleport
-        // (NetworkTeleportToSubHub to the planet's sub-hub).
+        // (NetworkTeleportToSubHub to the planet's sub-hub). What the crew does aboard before the warp, beforeTheWarp does.
         static void ComeToTheSectorOf(ESectorVisualIndication kind, int levelID, int seed = -1, Action beforeTheWarp = null)
         {
             BootReturning();
@@ -334,11 +334,11 @@ namespace Tests
             Frames(2);
             Assert.True(guardian.Core.Damageable);
 
-            // The guardian's routine turns its energy projectiles and its face beam on the ship: they wear its shields and
-            // hull down, and never its own modules, which lose health only while the crew's own turrets fire (its regular
-            // turrets fire on their own at what they can reach). (The lightning is its third phase's.)
-            // (What its beam meets first: the game's own sphere cast from its fire point; where its projectiles were last
-            // seen before they met something: the guardian's own, if within a step of one of its colliders' bounds and off the ship.)
+            // The guardian's routine turns its energy projectiles and its face beam on the ship (its lightning is its third
+            // phase's; on its way to its spot on the ship's far side, toward the bubble's middle, it runs into the ship, its own
+            // steering): they strike the ship and never the guardian. What its beam meets first is the sphere cast its Update
+            // makes from its fire point; a projectile gone met what it last flew by, the guardian if within a frame's flight
+            // of one of its colliders and off the ship.
             var colliders = guardian.GetComponentsInChildren<Collider>();
             Func<Vector3, bool> metTheGuardian = at => Vector3.Distance(at, hull.position) > 30f
                 && colliders.Any(c => new Bounds(c.bounds.center, c.bounds.size + Vector3.one * 20f).Contains(at));
