@@ -17,8 +17,9 @@ namespace Tests
             var ship = PLEncounterManager.Instance.PlayerShip;
             var pawn = PLNetworkManager.Instance.MyLocalPawn;
             var seat = ship.PilotingSystem.ActivationPoint;
-            // The crewman walks by the keys from his spawn to the pilot's seat, aft of the bridge's screens, and takes it
-            // with the use key: he flies the ship.
+            // The crewman walks by the keys from his spawn aft out of the ring of the bridge's screens to the captain's chair,
+            // on to the pilot's seat four paces to port of it, and takes it with the use key: he flies the ship.
+            InPersonTests.WalkUpTo(((PLShipInfo)ship).CaptainsChairPivot, 0.25f);
             InPersonTests.WalkUpTo(seat, 0.5f);
             Assert.Equal("Pilot the ship", PLGlobal.Instance.BottomInfoLabelStringTop);
             Press(keyboard[Key.E]);
@@ -55,16 +56,17 @@ namespace Tests
             Assert.Equal(PLNetworkManager.Instance.LocalPlayer.GetPlayerID(), ship.GetCurrentShipControllerPlayerID());
             Assert.Equal("Pilot", PLCameraSystem.Instance.GetModeString());
 
-            // The use key lets him go: the turn key held now walks him on the deck and turns nothing.
+            // The use key lets him go: the turn key held now walks him back over the deck and turns nothing (S, flight_back).
             Press(keyboard[Key.E]);
             Assert.Equal(-1, ship.GetCurrentShipControllerPlayerID());
             Assert.Equal("LocalPawn", PLCameraSystem.Instance.GetModeString());
             heading = ship.Exterior.transform.forward;
-            InputState.Press(keyboard[Key.W]);
-            Frames(150);
-            InputState.Release(keyboard[Key.W]);
+            InputState.Press(keyboard[Key.S]);
+            Frames(60);
+            InputState.Release(keyboard[Key.S]);
             Assert.True(Vector3.Angle(heading, ship.Exterior.transform.forward) < 0.5f, "turned " + Vector3.Angle(heading, ship.Exterior.transform.forward));
-            Assert.True(Vector3.Distance(seat.position, pawn.transform.position) > 2f, "the crewman at " + pawn.transform.position);
+            var at = seat.InverseTransformPoint(pawn.transform.position);
+            Assert.True(at.z < -2f && Mathf.Abs(at.y) < 0.1f, "the crewman at " + at + " from the seat");
         }
     }
 }

@@ -493,6 +493,21 @@ public class PLUIInsideWorldUI : PLUIMenu
 					});
 				}
 			}
+			PLUIScreen plscientistSensorScreen = (currentShip != null && currentShip.MySensorDish != null && currentShip.MyScreenBase != null) ? currentShip.MyScreenBase.AllScreens.Find((PLUIScreen screen) => screen is PLScientistSensorScreen) : null;
+			if (plscientistSensorScreen != null && currentShip.SensorDishControllerPlayerID == -1 && Vector3.SqrMagnitude(plscientistSensorScreen.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < 4f)
+			{
+				PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize("use <", false) + currentShip.MySensorDish.GetItemName(false) + ">", "", "activate_station");
+				if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.activate_station) && !PLNetworkManager.Instance.IsTyping)
+				{
+					currentShip.SensorDishControllerPlayerID = PLNetworkManager.Instance.LocalPlayer.GetPlayerID();
+					currentShip.photonView.RPC("RequestSensorDishController", PhotonTargets.MasterClient, new object[]
+					{
+						PLNetworkManager.Instance.LocalPlayer.GetPlayerID()
+					});
+					currentShip.SensorDish_ControllerLocalChangeTime = Time.unscaledTime;
+					PLCameraSystem.Instance.ChangeCameraMode(new PLCameraMode_SensorDish(currentShip));
+				}
+			}
 			if (currentShip != null)
 			{
 				foreach (CargoObjectDisplay cargoObjectDisplay in currentShip.GetCODs())
@@ -605,6 +620,31 @@ public class PLUIInsideWorldUI : PLUIMenu
 					}
 					break;
 				}
+			}
+			PLPawnInventoryBase plpawnInventoryBase = null;
+			if (currentShip != null && currentShip.ResearchLockerCollider != null && Vector3.SqrMagnitude(currentShip.ResearchLockerCollider.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < 4f)
+			{
+				plpawnInventoryBase = PLServer.Instance.ResearchLockerInventory;
+			}
+			foreach (PLLocker pllocker in (currentShip != null) ? currentShip.GetLockers() : new PLLocker[0])
+			{
+				if (pllocker != null && Vector3.SqrMagnitude(pllocker.transform.position - PLNetworkManager.Instance.MyLocalPawn._transform.position) < 4f)
+				{
+					plpawnInventoryBase = PLServer.Instance.ClassInfos[pllocker.ClassID].ClassLockerInventory;
+					pllocker.LastIsCursorOverTime = Time.frameCount;
+				}
+			}
+			if (plpawnInventoryBase != null)
+			{
+				PLGlobal.Instance.SetBottomInfo("", PLLocalize.Localize("use <", false) + ((plpawnInventoryBase == PLServer.Instance.ResearchLockerInventory) ? PLLocalize.Localize("Research Locker", false) : plpawnInventoryBase.Name) + ">", "", "activate_station");
+				if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.activate_station) && !PLNetworkManager.Instance.IsTyping)
+				{
+					PLTabMenu.Instance.TargetContainer = ((PLTabMenu.Instance.TargetContainer == null) ? plpawnInventoryBase : null);
+				}
+			}
+			else
+			{
+				PLTabMenu.Instance.TargetContainer = null;
 			}
 			if (text2 != "")
 			{

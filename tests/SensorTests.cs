@@ -1,0 +1,136 @@
+// The ship's sensors in person: the sensor dish taken at the scientist's sensor screen by the use key (turned by the mouse
+// to a ship, which becomes its target, left by the camera key; the key out of reach takes nothing), and the Stargazer's
+// cloaking system panel, its two switches pulled by look and click; the handheld scanner's radar, hidden from the HUD
+// with no scanner held.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.StandIn;
+using Xunit;
+using static Tests.Game;
+
+namespace Tests
+{
+    public class SensorTests
+    {
+        static PLPlayer Me => PLNetworkManager.Instance.LocalPlayer;
+        static PLShipInfo Ship => (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+        static string CameraMode => PLCameraSystem.Instance.GetModeString();
+
+        // A frame of the dish's turn: the mouse moves it toward the ship; true once it points at it.
+        static bool TurnDishTowards(PLShipInfoBase target)
+        {
+            var to = Quaternion.Inverse(Ship.TractorBeamRotation) * (target.Exterior.transform.position - Ship.GetSensorDishPosition()).normalized;
+            InputState.SetValue(Mouse.current.delta.x, Mathf.Clamp(to.x * 20f, -5f, 5f));
+            InputState.SetValue(Mouse.current.delta.y, Mathf.Clamp(to.y * 20f, -5f, 5f));
+            Frames(1);
+            return to.z > 0.9995f;
+        }
+
+        [Fact]
+        public void TheCaptainTakesTheSensorDishAtTheSensorScreenTurnsItToADroneAndLeavesIt()
+        {
+            // A crew aboard its running Intrepid (it carries a dish), a drone spawned ahead of it as an encounter spawns one.
+            TravelTests.StartCrewAboardARunningShip();
+            var keyboard = Keyboard.current;
+            var drone = PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE1, null, Ship.Exterior.transform.TransformPoint(new Vector3(300f, 100f, 600f)));
+            var sensorScreen = ScreenTests.Screen<PLScientistSensorScreen>();
+            var far = ScreenTests.Screen<PLLogScreen>();
+
+            // At the log screen, across the bridge, the use key takes no dish.
+            InPersonTests.WalkUpTo(far.transform, 1.5f);
+            Press(keyboard[Key.E]);
+            Assert.Equal(-1, Ship.SensorDishControllerPlayerID);
+            Assert.Equal("LocalPawn", CameraMode);
+
+            InPersonTests.WalkUpTo(sensorScreen.transform, 1.5f);
+            Assert.Equal("use <Sensor Dish>", PLGlobal.Instance.BottomInfoLabelStringTop);
+            Press(keyboard[Key.E]);
+            Assert.Equal(Me.GetPlayerID(), Ship.SensorDishControllerPlayerID);
+            Assert.Equal("SensorDish", CameraMode);
+
+            // He turns the dish by the mouse to the drone: it becomes the dish's (its tractor beam's) target. (Its lock and its
+            // probes draw on the dish's capacitor, which the game charges on drones only, PLShipInfoBase.Update: not here.)
+            for (int i = 0; i < 600 && !TurnDishTowards(drone); i++) { }
+            InputState.SetValue(Mouse.current.delta.x, 0f);
+            InputState.SetValue(Mouse.current.delta.y, 0f);
+            Frames(2);
+            Assert.Same(drone, Ship.SensorDishCurrentTarget);
+
+            // The camera key gives the dish up.
+            Press(keyboard[Key.C]);
+            Assert.Equal(-1, Ship.SensorDishControllerPlayerID);
+            Assert.Equal("LocalPawn", CameraMode);
+        }
+
+        [Fact]
+        public void TheScannersRadarFindsTheCrewAboardButTheHudHidesItWithNoScannerHeld()
+        {
+            // A new crew's captain (his class's locker gives him no scanner: the scientist's holds it) adds a bot to the crew.
+            ScreenTests.NewCrew();
+            CrewTests.OpenTabMenu();
+            PLTabMenu.Instance.PlayerInfoDisplays.SelectMany(r => r.Buttons).First(b => b.m_Label.gameObject.activeSelf && b.m_Label.text == "Add PiBot")
+                .GetComponent<PLUnityUIHoverButton>().OnPointerClick(null);
+            Press(KeyCode.Escape);
+            var bot = Assert.Single(PLServer.Instance.AllPlayers, p => p != null && p.IsBot);
+            Until(() => bot.GetPawn() != null, "the bot's pawn");
+            Until(() => Me.AttemptedToMoveDefaultItemsFromLocker, "the crewman's items from his class locker");
+            Assert.DoesNotContain(Me.MyInventory.AllItems, i => i.PawnItemType == EPawnItemType.E_SCANNER);
+
+            // The scanner's radar finds them both aboard (a blip each); with no scanner held the HUD's scanner group stays
+            // hidden.
+            Until(() => PLScanner.Instance.RadarBG.transform.childCount == 2, "the radar's blips");
+            Assert.Null(PLScanner.Instance.ActiveScanner);
+            Assert.False(PLInGameUI.Instance.ScannerImage.transform.parent.gameObject.activeSelf);
+        }
+
+        // He walks by the keys through points of the ship's interior (its local coordinates), turning by the mouse to each.
+        static void WalkThrough(params Vector3[] points)
+        {
+            foreach (var local in points)
+            {
+                var point = Ship.InteriorStatic.transform.TransformPoint(local);
+                for (int i = 0; i < 720 && !InPersonTests.TurnTowards(point); i++) Frames(1);
+                InputState.SetValue(Mouse.current.delta.x, 0f);
+                InputState.Press(KeyCode.W);
+                Until(() => Vector3.ProjectOnPlane(point - PLNetworkManager.Instance.MyLocalPawn.transform.position, Vector3.up).magnitude < 0.5f, "the crewman at " + local);
+                InputState.Release(KeyCode.W);
+            }
+        }
+
+        // He looks at a switch of the cloaking system's panel and pulls it (the use input: a click).
+        static void Pull(PLCloakingSystemPanel panel, int switchNumber)
+        {
+            ScreenTests.Face(panel.transform.Find("CloakingSwitch" + switchNumber).position);
+            ScreenTests.Click();
+        }
+
+        [Fact]
+        public void ACrewmanPrimesTheStargazersCloakAtItsPanelAndTheSecondSwitchCancelsThePriming()
+        {
+            // A Stargazer crew (its class carries a cloaking system): the captain walks from the bridge, out of its ring of
+            // screens aft, round it to starboard and between the systems' terminals, to the panel fore of the middle one.
+            MainMenuUser.BootReturning();
+            LevelTests.StartCrewOf(2);
+            var panel = Ship.CloakingPanel;
+            Assert.NotNull(panel);
+            Assert.Same(Ship, panel.GetMyShip());
+            WalkThrough(new Vector3(1.5f, 0f, -4.8f), new Vector3(5.5f, 0f, -4.8f), new Vector3(6f, 0f, 10f));
+            InPersonTests.WalkUpTo(panel.transform, 1.5f);
+
+            // Switch two before switch one does nothing.
+            Pull(panel, 2);
+            Assert.False(Ship.GetIsCloakingSystemBeingPrimed());
+            Assert.False(Ship.GetIsCloakingSystemActive());
+            // Switch one primes the cloak.
+            Pull(panel, 1);
+            Assert.True(Ship.GetIsCloakingSystemBeingPrimed());
+            Assert.False(Ship.GetIsCloakingSystemActive());
+            // Switch two, with the prime short of 0.8 (the game's priming never raises it, PLShipInfo.UpdateCloakingShipScreen),
+            // cancels the priming rather than cloaking the ship.
+            Pull(panel, 2);
+            Assert.False(Ship.GetIsCloakingSystemBeingPrimed());
+            Assert.False(Ship.GetIsCloakingSystemActive());
+        }
+    }
+}
