@@ -291,11 +291,15 @@ namespace Tests
         [Fact]
         public void ThePilotBanksTheShipsBackToTheWarpGuardianTheGunnerShootsOffItsBottomArmorAndItsWeaponsStrikeTheShipNotItself()
         {
-            // The captain of a Lost Colony crew stands by the pilot's seat (walked there from his spawn) as the crew warps to
-            // the warp guardian's sector (the warp is begun and skipped by the server's RPCs, as above; the guardian skips a
-            // long one itself). The guardian comes in from ahead, its battle begun.
-            ComeToTheSectorOf(ESectorVisualIndication.LCWBATTLE, 126, LostColonySeed,
-                () => InPersonTests.WalkUpTo(PLEncounterManager.Instance.PlayerShip.PilotingSystem.ActivationPoint, 0.5f));
+            // The captain of a Lost Colony crew stands by the pilot's seat (walked there from his spawn, by the captain's
+            // chair, as FlightTests walks) as the crew warps to the warp guardian's sector (the warp is begun and skipped by the
+            // server's RPCs, as above; the guardian skips a long one itself). The guardian comes in from ahead, its battle begun.
+            ComeToTheSectorOf(ESectorVisualIndication.LCWBATTLE, 126, LostColonySeed, () =>
+            {
+                var aboard = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+                InPersonTests.WalkUpTo(aboard.CaptainsChairPivot, 0.25f);
+                InPersonTests.WalkUpTo(aboard.PilotingSystem.ActivationPoint, 0.5f);
+            });
             var guardian = PLWarpGuardian.Instance;
             Assert.Equal(1, guardian.GetCurrentPhase());
             var ship = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
