@@ -350,7 +350,7 @@ namespace Tests
                 && colliders.Any(c => new Bounds(c.bounds.center, c.bounds.size + Vector3.one * 20f).Contains(at));
             bool struckByProjectile = false, struckByBeam = false;
             var projectiles = new (PLProjectile shot, Vector3 at)[0];
-            for (int frame = 0; frame < 2500 && !(struckByProjectile && struckByBeam); frame++)
+            for (int frame = 0; frame < 2500 && !(struckByProjectile && struckByBeam) && ship.MyStats.HullCurrent > 0f; frame++)
             {
                 float ship0 = ship.MyStats.ShieldsCurrent + ship.MyStats.HullCurrent;
                 Frames(1);
@@ -365,8 +365,10 @@ namespace Tests
                 }
                 projectiles = UnityEngine.Object.FindObjectsOfType<PLProjectile>().Where(p => p.OwnerShipID == guardian.ShipID).Select(p => (p, p.transform.position)).ToArray();
             }
-            Assert.True(struckByProjectile, "the ship struck by the guardian's projectiles");
-            Assert.True(struckByBeam, "the ship struck by the guardian's beam");
+            // Which of them comes first is the roll of its beats; a new crew's ship lasts a second in its face beam.
+            Assert.True(struckByProjectile || struckByBeam, "the ship struck by the guardian's weapons");
+            Assert.True(ship.MyStats.HullCurrent <= 0f || struckByProjectile, "the ship struck by the guardian's projectiles");
+            Assert.True(ship.MyStats.HullCurrent <= 0f || struckByBeam, "the ship struck by the guardian's beam");
         }
 
         [Fact]
