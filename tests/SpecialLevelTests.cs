@@ -345,7 +345,8 @@ namespace Tests
             // steering): they strike the ship and never the guardian. What its beam meets first is the sphere cast its Update
             // makes from its fire point; a projectile gone met what it last flew by, the guardian if within a frame's flight
             // of one of its colliders and off the ship.
-            var colliders = guardian.GetComponentsInChildren<Collider>();
+            // (The broken-off armor drifts off ahead of it, PLWGVisualPart: not its body any more.)
+            var colliders = guardian.GetComponentsInChildren<Collider>().Where(c => c.GetComponentInParent<PLDamageableSpaceObject>() != armor).ToArray();
             Func<Vector3, bool> metTheGuardian = at => Vector3.Distance(at, hull.position) > 30f
                 && colliders.Any(c => new Bounds(c.bounds.center, c.bounds.size + Vector3.one * 20f).Contains(at));
             bool struckByProjectile = false, struckByBeam = false;
