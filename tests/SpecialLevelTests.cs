@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.InputSystem.Controls;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -56,8 +57,9 @@ namespace Tests
         // is jumps across the galaxy (for the Lost Colony, a campaign of its own: four fragments, the Grand Warp Gate, the warp
         // guardian), not played here: once the galaxy has the sector, the crew is sent on the warp the game begins for a jump
         // (NetworkBeginWarp, as the warp guardian's defeat sends it to the Lost Colony) and the warp is skipped
-        // (PLShipInfo.SkipWarp); the captain beams down by the ship's teleporter screen.
-        static void ComeToTheSectorOf(ESectorVisualIndication kind, int levelID, int seed = -1)
+        // (PLShipInfo.SkipWarp); the captain beams down by the ship's teleporter screen. What the crew does aboard before the
+        // warp, beforeTheWarp does.
+        static void ComeToTheSectorOf(ESectorVisualIndication kind, int levelID, int seed = -1, Action beforeTheWarp = null)
         {
             BootReturning();
             var menu = OpenNewCrewMenu();
@@ -78,6 +80,7 @@ namespace Tests
             CaptainReady();
             var galaxy = PLGlobal.Instance.Galaxy;
             Until(() => galaxy.GetSectorOfVisualIndication(kind) != null, "the sector " + kind);
+            beforeTheWarp?.Invoke();
             var ship = PLEncounterManager.Instance.PlayerShip;
             PLServer.Instance.photonView.RPC("NetworkBeginWarp", PhotonTargets.All, ship.ShipID, galaxy.GetSectorOfVisualIndication(kind).ID,
                 PLServer.Instance.GetEstimatedServerMs(), PLNetworkManager.Instance.LocalPlayer.GetPlayerID());
@@ -276,48 +279,96 @@ namespace Tests
             Assert.Equal(0, PLServer.Instance.RacesWonBitfield);
         }
 
-        [Fact]
-        public void TheGunnerShootsOffTheWarpGuardiansBottomArmorAndTheGuardiansRoutineTurnsItsWeaponsOnTheCrewsShip()
+        // A key held until done holds (at most 30 s).
+        static void Hold(ButtonControl key, Func<bool> done, string what)
         {
-            // The crew warps to the warp guardian's sector (the warp is begun and skipped as above; the guardian skips a long
-            // one itself): the guardian is there, its battle begun.
-            ComeToTheSectorOf(ESectorVisualIndication.LCWBATTLE, 126, LostColonySeed);
-            Assert.IsType<PLWarpBattleEncounter>(PLEncounterManager.Instance.GetCPEI());
+            InputState.Press(key);
+            Until(done, what);
+            InputState.Release(key);
+        }
+
+        [Fact]
+        public void ThePilotBanksTheShipsBackToTheWarpGuardianTheGunnerShootsOffItsBottomArmorAndItsWeaponsStrikeTheShipNotItself()
+        {
+            // The captain of a Lost Colony crew stands by the pilot's seat (walked there from his spawn, by the captain's
+            // chair, as FlightTests walks) as the crew warps to the warp guardian's sector (the warp is begun and skipped by the
+            // server's RPCs, as above; the guardian skips a long one itself). The guardian comes in from ahead, its battle begun.
+            ComeToTheSectorOf(ESectorVisualIndication.LCWBATTLE, 126, LostColonySeed, () =>
+            {
+                var aboard = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+                InPersonTests.WalkUpTo(aboard.CaptainsChairPivot, 0.25f);
+                InPersonTests.WalkUpTo(aboard.PilotingSystem.ActivationPoint, 0.5f);
+            });
             var guardian = PLWarpGuardian.Instance;
-            Assert.NotNull(guardian);
             Assert.Equal(1, guardian.GetCurrentPhase());
             var ship = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
-            Assert.DoesNotContain(guardian.ShipID, ship.HostileShips);
-
-            // Its first phase starts with its parts worn and its core out of reach under the bottom armor. The captain takes
-            // the main turret; the pilot keeps the ship's back, where the turret stands, to the armor (what the ship's
-            // controls do in flight) and the gunner shoots at it until it breaks off.
+            var hull = ship.Exterior.transform;
+            var keyboard = Keyboard();
             var armor = guardian.BottomArmor;
-            Assert.False(guardian.Core.Damageable);
-            // (He is placed at the station, as CombatTests.GunnerFacingADrone places him.)
+            // How far (degrees) the guardian stands over the hull's plane, on the side of the ship's back, where the main
+            // turret stands and reaches.
+            Func<float> overHull = () => 90f - Vector3.Angle(hull.up, guardian.Exterior.transform.position - hull.position);
+
+            // He takes the seat. The guardian comes on along the ship's heading, level with its hull, at the edge of the
+            // turret's reach: the pilot swings the nose off it (W) and rolls the ship's back toward it (A) until it stands
+            // over the hull.
+            Press(keyboard[Key.E]);
+            Assert.Equal(PLNetworkManager.Instance.LocalPlayer.GetPlayerID(), ship.GetCurrentShipControllerPlayerID());
+            Assert.InRange(overHull(), -3f, 3f);
+            Hold(keyboard[Key.W], () => Vector3.Angle(hull.forward, guardian.Exterior.transform.position - hull.position) > 15f, "the nose off the guardian");
+            Hold(keyboard[Key.A], () => overHull() > 6f, "the ship's back to the guardian");
+
+            // He gets up and takes the main turret at its station (placed there, as CombatTests.ComeToTurret places him: the
+            // bridge's screens, the dice table and the terminals stand in the straight way from the seat). He fires at the
+            // bottom armor until it breaks: its health drops in the frame each shot of his fires.
+            Press(keyboard[Key.E]);
             PLNetworkManager.Instance.MyLocalPawn.transform.position = ship.WeaponsSystem.MainTurretStationTransform.position;
             Frames(2);
-            CombatTests.PressActivate(Keyboard());
+            CombatTests.PressActivate(keyboard);
             var turret = (PLMegaTurret)ship.MyStats.GetMainTurret();
-            float health = armor.Health;
-            for (int shot = 0; shot < 4 && !armor.Destroyed; shot++)
+            Assert.True(turret.IsCurrentlyControlledByHuman());
+            Assert.False(guardian.Core.Damageable);
+            for (int shot = 0; shot < 3 && !armor.Destroyed; shot++)
             {
-                var exterior = ship.Exterior.transform;
-                exterior.rotation = Quaternion.FromToRotation(exterior.up, armor.transform.position - exterior.position) * exterior.rotation;
+                float health = armor.Health;
                 CombatTests.FireMainTurret(turret, armor.transform);
-                Assert.True(armor.Health < health, "the armor hit");
-                health = armor.Health;
+                Assert.InRange(health - armor.Health, 1f, 400f);
+                Assert.InRange(Time.time - armor.LastDamageTakenTime, 0f, 0.1f);
             }
             Assert.True(armor.Destroyed);
-            Assert.False(armor.IsVisibleToPlayersInUI());
             Frames(2);
-            Assert.Same(guardian.transform, armor.transform.parent);
             Assert.True(guardian.Core.Damageable);
 
-            // The guardian's routine turns its weapons on the ship: their hits wear its shields and hull down.
-            float shields = ship.MyStats.ShieldsCurrent, hull = ship.MyStats.HullCurrent;
-            Slowly(() => ship.MyStats.ShieldsCurrent < shields || ship.MyStats.HullCurrent < hull, "the guardian's fire on the ship");
-            Assert.Contains(guardian.ShipID, ship.HostileShips);
+            // The guardian's routine turns its energy projectiles and its face beam on the ship (its lightning is its third
+            // phase's; on its way to its spot on the ship's far side, toward the bubble's middle, it runs into the ship, its own
+            // steering): they strike the ship and never the guardian. What its beam meets first is the sphere cast its Update
+            // makes from its fire point; a projectile gone met what it last flew by, the guardian if within a frame's flight
+            // of one of its colliders and off the ship.
+            // (The broken-off armor drifts off ahead of it, PLWGVisualPart: not its body any more.)
+            var colliders = guardian.GetComponentsInChildren<Collider>().Where(c => c.GetComponentInParent<PLDamageableSpaceObject>() != armor).ToArray();
+            Func<Vector3, bool> metTheGuardian = at => Vector3.Distance(at, hull.position) > 30f
+                && colliders.Any(c => new Bounds(c.bounds.center, c.bounds.size + Vector3.one * 20f).Contains(at));
+            bool struckByProjectile = false, struckByBeam = false;
+            var projectiles = new (PLProjectile shot, Vector3 at)[0];
+            for (int frame = 0; frame < 2500 && !(struckByProjectile && struckByBeam) && ship.MyStats.HullCurrent > 0f; frame++)
+            {
+                float ship0 = ship.MyStats.ShieldsCurrent + ship.MyStats.HullCurrent;
+                Frames(1);
+                bool lost = ship.MyStats.ShieldsCurrent + ship.MyStats.HullCurrent < ship0;
+                var gone = projectiles.Where(p => p.shot == null).Select(p => p.at).ToArray();
+                Assert.DoesNotContain(gone, at => metTheGuardian(at));
+                struckByProjectile |= lost && gone.Any(at => Vector3.Distance(at, hull.position) < 50f);
+                if (guardian.FaceBeamActiveGO.activeSelf && Physics.SphereCast(new Ray(guardian.BeamFireLoc.position, guardian.BeamFireLoc.forward), 7f, out var hit, 10000f, 524289))
+                {
+                    Assert.DoesNotContain(hit.collider, colliders);
+                    struckByBeam |= lost && hit.collider.GetComponentInParent<PLShipInfoBase>() == ship;
+                }
+                projectiles = UnityEngine.Object.FindObjectsOfType<PLProjectile>().Where(p => p.OwnerShipID == guardian.ShipID).Select(p => (p, p.transform.position)).ToArray();
+            }
+            // Which of them comes first is the roll of its beats; a new crew's ship lasts a second in its face beam.
+            Assert.True(struckByProjectile || struckByBeam, "the ship struck by the guardian's weapons");
+            Assert.True(ship.MyStats.HullCurrent <= 0f || struckByProjectile, "the ship struck by the guardian's projectiles");
+            Assert.True(ship.MyStats.HullCurrent <= 0f || struckByBeam, "the ship struck by the guardian's beam");
         }
 
         [Fact]
