@@ -53,7 +53,7 @@ namespace Tests
             var fire = Assert.Single(ship.AllFires.Values);
             int health = Health;
             Assert.Equal(health, Mathf.RoundToInt(PLNetworkManager.Instance.MyLocalPawn.Health));
-            InPersonTests.WalkUpTo(ship.InteriorStatic.transform.TransformPoint(new Vector3(-5.5f, 0f, -4.5f)), 1f, "the ring's left");
+            InPersonTests.WalkUpTo(ship.InteriorStatic.transform.TransformPoint(new Vector3(-6.5f, 0f, -2f)), 1f, "the ring's left");
             Frames(12);
             Assert.Equal("", Hud.BottomInfoLabelTop.text);
             InPersonTests.WalkUpTo(fire.transform, 1f);
