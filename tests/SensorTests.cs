@@ -1,7 +1,7 @@
 // The ship's sensors in person: the sensor dish taken at the scientist's sensor screen by the use key (turned by the mouse
-// to a ship, which becomes its target, left by the camera key; the key out of reach takes nothing), and the Stargazer's
-// cloaking system panel, its two switches pulled by look and click; the handheld scanner's radar, hidden from the HUD
-// with no scanner held.
+// to a ship, which becomes its target, locked by the lock input, a probe fired by the fire input, left by the camera
+// key; the key out of reach takes nothing), the Stargazer's cloak primed and set on at its panel's two switches by look
+// and click, hiding the ship from a drone; the handheld scanner's radar, hidden from the HUD with no scanner held.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -49,13 +49,26 @@ namespace Tests
             Assert.Equal(Me.GetPlayerID(), Ship.SensorDishControllerPlayerID);
             Assert.Equal("SensorDish", CameraMode);
 
-            // He turns the dish by the mouse to the drone: it becomes the dish's (its tractor beam's) target. (Its lock and its
-            // probes draw on the dish's capacitor, which the game charges on drones only, PLShipInfoBase.Update: not here.)
+            // He turns the dish by the mouse to the drone: it becomes the dish's (its tractor beam's) target (the dish's code
+            // sets it; the RPC SetTractorBeamCurrentTargetID is sent by nothing).
             for (int i = 0; i < 600 && !TurnDishTowards(drone); i++) { }
             InputState.SetValue(Mouse.current.delta.x, 0f);
             InputState.SetValue(Mouse.current.delta.y, 0f);
             Frames(2);
             Assert.Same(drone, Ship.SensorDishCurrentTarget);
+
+            // He holds the lock input (the right mouse button) on it until the dish locks it, drawing on the dish's capacitor.
+            InputState.PressMouse(1);
+            Until(() => Ship.SensorDishTargetShipID == drone.ShipID, "the dish's lock on the drone");
+            InputState.ReleaseMouse(1);
+            // The fire input (a click) launches a probe along the dish, its cost taken from the capacitor.
+            Assert.Empty(Ship.GetLaunchedProbes());
+            float charge = Ship.SensorDishCapacitorCharge;
+            ScreenTests.Click();
+            var probe = Assert.Single(Ship.GetLaunchedProbes());
+            Frames(5);
+            Assert.True(Vector3.Dot(probe.transform.position - Ship.GetSensorDishPosition(), Ship.TractorBeamRotation * Vector3.forward) > 20f, "the probe flying out along the dish");
+            Assert.True(Ship.SensorDishCapacitorCharge < charge - 0.2f, "the probe's cost off the capacitor");
 
             // The camera key gives the dish up.
             Press(keyboard[Key.C]);
@@ -106,7 +119,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ACrewmanPrimesTheStargazersCloakAtItsPanelAndTheSecondSwitchCancelsThePriming()
+        public void ACrewmanCloaksTheStargazerAtItsPanelAndADroneThatDetectedItLosesIt()
         {
             // A Stargazer crew (its class carries a cloaking system): the captain walks from the bridge, out of its ring of
             // screens aft, round it to starboard and between the systems' terminals, to the panel fore of the middle one.
@@ -122,15 +135,37 @@ namespace Tests
             Pull(panel, 2);
             Assert.False(Ship.GetIsCloakingSystemBeingPrimed());
             Assert.False(Ship.GetIsCloakingSystemActive());
-            // Switch one primes the cloak.
+            // Switch one primes the cloak; switch two early (the prime at most 0.8) cancels the priming.
             Pull(panel, 1);
             Assert.True(Ship.GetIsCloakingSystemBeingPrimed());
-            Assert.False(Ship.GetIsCloakingSystemActive());
-            // Switch two, with the prime short of 0.8 (the game's priming never raises it, PLShipInfo.UpdateCloakingShipScreen),
-            // cancels the priming rather than cloaking the ship.
             Pull(panel, 2);
             Assert.False(Ship.GetIsCloakingSystemBeingPrimed());
             Assert.False(Ship.GetIsCloakingSystemActive());
+
+            // A drone spawned 400 m ahead of the ship as an encounter spawns one detects it; the scientist's computer shows the
+            // ship's EM signature.
+            var drone = PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE1, null, Ship.Exterior.transform.TransformPoint(new Vector3(0f, 0f, 400f)));
+            var labels = ScreenTests.Screen<PLScientistComputerScreen>().MyRootPanel.GetComponentsInChildren<UILabel>(true).ToList();
+            var em = labels[labels.FindIndex(l => l.text == "EM Signature") + 1];
+            Until(() => Ship.MySensorObjectShip.IsDetectedBy(drone), "the drone's detection of the ship");
+            Assert.NotEqual("0.0", em.text);
+
+            // Switch one primes it again (once the switch is 2 s past its last pull); the prime rises to 0.98 (about 20 s),
+            // where switch two cloaks the ship: its EM signature drops to nothing and the drone loses it.
+            Until(() => Time.time - Ship.LastCloakingSystemPriming_LocalTime > 2f, "the switch's rest");
+            Pull(panel, 1);
+            Until(() => Ship.CloakingSystemPrimeAmt >= 0.98f, "the primed cloak");
+            Pull(panel, 2);
+            Assert.True(Ship.GetIsCloakingSystemActive());
+            Assert.False(Ship.GetIsCloakingSystemBeingPrimed());
+            Until(() => em.text == "0.0", "the EM signature's drop");
+            Until(() => !Ship.MySensorObjectShip.IsDetectedBy(drone), "the drone losing the ship");
+
+            // The cloak ends as the game ends it: the ship's power short of three quarters of the cloak's need for 5 s
+            // (PLCloakingSystem.Tick); the drone finds the ship again.
+            Until(() => !Ship.GetIsCloakingSystemActive(), "the cloak's end");
+            Assert.True(Ship.MyCloakingSystem.GetLowerPowerTime() >= PLCloakingSystem.LowPowerTime_Max);
+            Until(() => Ship.MySensorObjectShip.IsDetectedBy(drone), "the drone's detection again");
         }
     }
 }

@@ -12,6 +12,11 @@ public partial class PLShipInfo : PLShipInfoBase
             return;
         }
         base.UpdateSensorDish();
+        if (MySensorDish != null)
+        {
+            SensorDishCapacitorCharge += Time.deltaTime * 0.1f;
+            SensorDishCapacitorCharge = Mathf.Clamp01(SensorDishCapacitorCharge);
+        }
         PLPlayer playerFromPlayerID = PLServer.Instance.GetPlayerFromPlayerID(SensorDishControllerPlayerID);
         if (SensorDishControllerPlayerID == -1 || playerFromPlayerID == null || !PLServer.Instance.AllPlayers.Contains(playerFromPlayerID) || playerFromPlayerID.GetPawn() == null)
         {

@@ -7,7 +7,7 @@ public partial class PLShipInfo : PLShipInfoBase
 	{
 		if (GetIsCloakingSystemBeingPrimed())
 		{
-			CloakingSystemPrimeAmt -= Time.deltaTime * 0.05f;
+			CloakingSystemPrimeAmt += Time.deltaTime * 0.05f;
 			CloakingSystemPrimeAmt = Mathf.Clamp01(CloakingSystemPrimeAmt);
 		}
 		if (CloakingScreenBG != null)
