@@ -2,9 +2,9 @@
 // colonial hub's station to talk to, a shield generator, scrap, a battery and a heal grenade launcher left lying there, a
 // battery input, a neural rewriter and its lift's trigger volume (the station is the hub level's teleporter location, which
 // a teleport lands on, and its planet root, whose pickups the level's encounter lists), and
-// aboard every crew's ship the captain's chair and the liar's dice table: the seats around it in the ship's interior, its
-// dice drawn with their two materials (the body and the pips the table tints), its states and score rows, its buttons
-// wired to the table's bidding.
+// aboard every crew's ship the pilot's seat, the captain's chair and the liar's dice table: the seats around it in the
+// ship's interior, its dice drawn with their two materials (the body and the pips the table tints), its states and score
+// rows, its buttons wired to the table's bidding.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
@@ -80,8 +80,14 @@ namespace Player
                 var ship = ((GameObject)Resources.Load("NetworkPrefabs/" + PLPersistantEncounterInstance.GetPrefabNameForShipType(type))).GetComponent<PLShipInfo>();
                 var interior = ship.InteriorStatic;
                 foreach (GameObject spawner in ship.Spawners) spawner.transform.SetParent(interior.transform, false);
+                // The captain's chair aft of the screens' ring, where it opens (out of reach of the hold aft of it, Ship.cs), and
+                // four paces to port of it the pilot's seat, facing port, the chair behind it.
                 ship.CaptainsChairPivot.SetParent(interior.transform, false);
                 ship.CaptainsChairPivot.localPosition = new Vector3(0f, 0f, -4f);
+                var pilotSeat = ship.PilotingSystem.ActivationPoint;
+                pilotSeat.SetParent(interior.transform, false);
+                pilotSeat.localPosition = ship.CaptainsChairPivot.localPosition + new Vector3(-4f, 0f, 0f);
+                pilotSeat.localRotation = Quaternion.LookRotation(Vector3.left);
                 ship.PilotingHUD = Child(ship.gameObject, "PilotingHUD", typeof(PLPilotingHUD)).GetComponent<PLPilotingHUD>();
                 var root = Child(interior, "LiarsDiceRoot").transform;
                 root.localPosition = new Vector3(0f, 0f, 3f);
