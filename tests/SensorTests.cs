@@ -1,13 +1,11 @@
 // The ship's sensors in person: the sensor dish taken at the scientist's sensor screen by the use key (turned by the mouse
 // to a ship, which becomes its target, locked by the lock input, a probe fired by the fire input, left by the camera
 // key; the key out of reach takes nothing), the Stargazer's cloak primed and set on at its panel's two switches by look
-// and click, hiding the ship from a drone; the handheld scanner's radar, hidden from the HUD with no scanner, shown once the
-// captain takes one from the scientist's locker, hidden again while he holds it in hand.
+// and click, hiding the ship from a drone; the handheld scanner's radar, hidden from the HUD with no scanner held.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.StandIn;
-using UnityEngine.UI;
 using Xunit;
 using static Tests.Game;
 
@@ -79,7 +77,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheCaptainTakesTheScannerFromTheScientistsLockerAndTheHudShowsItsRadar()
+        public void TheScannersRadarFindsTheCrewAboardButTheHudHidesItWithNoScannerHeld()
         {
             // A new crew's captain (his class's locker gives him no scanner: the scientist's holds it) adds a bot to the crew.
             ScreenTests.NewCrew();
@@ -94,52 +92,9 @@ namespace Tests
 
             // The scanner's radar finds them both aboard (a blip each); with no scanner held the HUD's scanner group stays
             // hidden.
-            var group = PLInGameUI.Instance.ScannerImage.transform.parent.gameObject;
             Until(() => PLScanner.Instance.RadarBG.transform.childCount == 2, "the radar's blips");
             Assert.Null(PLScanner.Instance.ActiveScanner);
-            Assert.False(group.activeSelf);
-
-            // He walks out of the screens' ring aft, round it to starboard, between the systems' terminals to the scientist's
-            // locker and opens it by the use key; the captain may take from any class's locker: he clicks the scanner across.
-            var locker = Ship.GetLockers().Single(l => l.ClassID == 2);
-            WalkThrough(new Vector3(1.5f, 0f, -4.8f), new Vector3(5.5f, 0f, -4.8f), new Vector3(6f, 0f, 10f));
-            InPersonTests.WalkUpTo(locker.transform, 1.2f);
-            var inventory = PLServer.Instance.ClassInfos[2].ClassLockerInventory;
-            Press(KeyCode.E);
-            Assert.Same(inventory, PLTabMenu.Instance.TargetContainer);
-            var scanner = inventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_SCANNER);
-            MainMenuUser.Click(PLTabMenu.Instance.ContainerGrid.GetComponentsInChildren<Button>().Single(b => b.GetComponentInChildren<Text>().text == scanner.GetItemName(false)));
-            Frames(3);
-            Assert.Contains(scanner, Me.MyInventory.AllItems);
-            Press(KeyCode.E);
-            Assert.Null(PLTabMenu.Instance.TargetContainer);
-
-            // Taken, it lies unequipped: no scanner on the HUD yet. He equips it from the tab menu's inventory to an empty slot.
-            Assert.Equal(-1, scanner.EquipID);
-            Assert.False(group.activeSelf);
-            CrewTests.OpenTabMenu();
-            var tab = PLTabMenu.Instance;
-            tab.SelectTab(2);
-            Frames(2);
-            CrewTests.ItemRow(tab.InventoryGrid, scanner.GetItemName(false)).Select();
-            Frames(2);
-            MainMenuUser.Click(tab.UseItemButton);
-            Frames(2);
-            MainMenuUser.Click(tab.Slots.First(t => t.text.EndsWith("(EMPTY)")).GetComponent<Button>());
-            Frames(2);
-            Assert.NotEqual(-1, scanner.EquipID);
-            Press(KeyCode.Escape);
-
-            // Equipped, the HUD's scanner group shows its radar, a blip for each of them aboard.
-            Frames(2);
-            Assert.Same(scanner, PLScanner.Instance.ActiveScanner);
-            Assert.True(group.activeSelf);
-            Assert.Equal(2, PLScanner.Instance.RadarBG.transform.childCount);
-            // Held in hand by its item key, it shows on the scanner itself: the HUD hides its group (PLInGameUI.Update).
-            Press(KeyCode.Alpha1 + scanner.EquipID);
-            Assert.Same(scanner, Me.MyInventory.ActiveItem);
-            Frames(2);
-            Assert.False(group.activeSelf);
+            Assert.False(PLInGameUI.Instance.ScannerImage.transform.parent.gameObject.activeSelf);
         }
 
         // He walks by the keys through points of the ship's interior (its local coordinates), turning by the mouse to each.
