@@ -60,5 +60,85 @@ namespace Tests
             Assert.Equal(ammo - 1, (int)missile.SubTypeData);
             Assert.True(Object.FindObjectOfType<PLMissle>() == null);
         }
+
+        [Fact]
+        public void TheCrewLoadsTheNuclearDeviceItBoughtArmsItAtTheStationsLeversAndLaunchesItAtTheDrone()
+        {
+            // The crew (the galaxy of one random seed, whose colonial hub sells a Tactical Nuke) buys it at the trading station
+            // hailed from the comms and installs it from the cargo on the tab menu's ship page.
+            MainMenuUser.BootReturning();
+            Settings.SeedRandom(1);
+            OfflineGameTests.StartNewCrew("Endeavour");
+            var keyboard = Keyboard.current;
+            var ship = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
+            ScreenTests.Hail(Object.FindObjectOfType<PLHailTarget_CustomGeneralShop>());
+            EconomyTests.ChooseOnComms("Browse Goods");
+            var shop = PLTabMenu.Instance.ItemShopMenu;
+            Until(() => shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().Any(w => w.MyWare is PLNuclearDevice), "the nuclear device for sale");
+            shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().First(w => !w.IsSellView && w.MyWare is PLNuclearDevice).BuySellButton.onClick.Invoke();
+            Frames(60);
+            var device = ship.MyStats.GetCargo().OfType<PLNuclearDevice>().Single();
+            ScreenTests.PressTab();   // the tab menu closes the shop
+            PLTabMenu.Instance.SelectTab(1);
+            Frames(3);
+            PLTabMenu.Instance.allSCDs.Single(d => d.Component == device).Button.Select();
+            Frames(2);
+            PLTabMenu.Instance.SHIP_EquipButton.OnPointerClick(null);
+            Frames(3);
+            ScreenTests.PressTab();
+            ScreenTests.PowerUp();
+            var drone = PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE1, null, ship.Exterior.transform.TransformPoint(new Vector3(-60f, 150f, 400f)));
+
+            // On the nuke screen he clicks the device: the chamber loaded.
+            var screen = ScreenTests.Screen<PLWeaponsNukeScreen>();
+            UISprite Entry() => screen.MyRootPanel.GetComponentsInChildren<UISprite>(true).FirstOrDefault(s => s.spriteName == "small_button" && s.transform.parent.name == "RootPanel_NuclearDevice");
+            Until(() => Entry() != null, "the device on the nuke screen");
+            ScreenTests.Click(screen, Entry());
+            Until(() => ship.NuclearLaunchStage == 1, "the chamber loaded");
+
+            // The gunner takes the main turret (set at its station as the combat tests set him) and hits the drone: the captain's
+            // automatic target picks it.
+            CombatTests.ComeToTurret(ship.WeaponsSystem.MainTurretStationTransform);
+            CombatTests.PressActivate(keyboard);
+            CombatTests.FireMainTurret((PLMegaTurret)ship.MyStats.GetMainTurret(), drone);
+            CombatTests.PressActivate(keyboard);
+            Until(() => ship.TargetShip_ForAI == drone, "the drone targeted");
+
+            // He walks to the arming station and pulls its two levers one after the other: the device armed.
+            Walk(ship, (6f, 14f, 0.5f));
+            foreach (var lever in ship.NukeActivator.SwitchColliders) ScreenTests.Pull(lever);
+            Until(() => ship.NuclearLaunchStage == 2, "the device armed");
+
+            // Back on the bridge he launches it from the nuke screen: the nuke leaves the ship for the drone.
+            Walk(ship, (10f, 6f, 0.5f), (5.5f, -5f, 0.5f), (0f, -3.2f, 0.5f), (0f, 0f, 0.5f));
+            Until(() => ship.TargetShip_ForAI == drone, "the drone still targeted");
+            ScreenTests.Click(screen, "BeginLaunchSequence");
+            PLNuke nuke = null;
+            Until(() => (nuke = Object.FindObjectOfType<PLNuke>()) != null, "the nuke launched");
+            Assert.Equal(3, ship.NuclearLaunchStage);
+            Assert.Equal(drone.ShipID, nuke.TargetShipID);
+            float away = Vector3.Distance(nuke.transform.position, drone.Exterior.transform.position);
+            Frames(30);
+            Assert.True(Vector3.Distance(nuke.transform.position, drone.Exterior.transform.position) < away - 10f, "the nuke flying at the drone");
+            // Three seconds out he detonates it from the screen (PLNuke.Explode): the device spent leaves the ship.
+            Frames(150);
+            ScreenTests.Click(screen, "DetonateDevice");
+            Until(() => !ship.MyStats.AllComponents.Contains(device), "the device spent");
+        }
+
+        // The crewman walks by the places in turn (interior x, z), each until he is within near of it.
+        static void Walk(PLShipInfo ship, params (float x, float z, float near)[] places)
+        {
+            foreach (var (x, z, near) in places)
+            {
+                var place = ship.InteriorStatic.transform.TransformPoint(new Vector3(x, 0f, z));
+                for (int i = 0; i < 720 && !InPersonTests.TurnTowards(place); i++) Frames(1);
+                InputState.SetValue(Mouse.current.delta.x, 0f);
+                InputState.Press(KeyCode.W);
+                Until(() => Vector3.ProjectOnPlane(place - PLNetworkManager.Instance.MyLocalPawn.transform.position, Vector3.up).magnitude < near, "the crewman near " + place);
+                InputState.Release(KeyCode.W);
+                Frames(3);
+            }
+        }
     }
 }

@@ -269,7 +269,7 @@ namespace Tests
         }
 
         // The Tab key (the tab menu opens or closes).
-        static void PressTab()
+        internal static void PressTab()
         {
             InputState.Press(KeyCode.Tab);
             Frames(1);
