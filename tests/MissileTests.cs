@@ -110,7 +110,7 @@ namespace Tests
             Until(() => ship.NuclearLaunchStage == 2, "the device armed");
 
             // Back on the bridge he launches it from the nuke screen: the nuke leaves the ship for the drone.
-            Walk(ship, (10f, 6f, 0.5f), (5.5f, -5f, 0.5f), (0f, -3.2f, 0.5f), (0f, 0f, 0.5f));
+            Walk(ship, (10f, 6f, 0.5f), (5.5f, -5f, 0.5f), (-0.5f, -4.6f, 0.5f), (0f, 0f, 0.5f));
             Until(() => ship.TargetShip_ForAI == drone, "the drone still targeted");
             ScreenTests.Click(screen, "BeginLaunchSequence");
             PLNuke nuke = null;

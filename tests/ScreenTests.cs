@@ -307,7 +307,7 @@ namespace Tests
             // The crew (in the galaxy of one random seed, whose colonial hub trades virus programs) buys one at the trading
             // station hailed from the comms and installs it from the cargo on the tab menu's ship page.
             BootReturning();
-            Settings.SeedRandom(88);
+            Settings.SeedRandom(34);
             OfflineGameTests.StartNewCrew("Endeavour");
             Hail(UnityEngine.Object.FindObjectOfType<PLHailTarget_CustomGeneralShop>());
             EconomyTests.ChooseOnComms("Browse Goods");

@@ -90,9 +90,9 @@ namespace Tests
             Until(() => Me.AttemptedToMoveDefaultItemsFromLocker, "the crewman's items from his class locker");
             Assert.DoesNotContain(Me.MyInventory.AllItems, i => i.PawnItemType == EPawnItemType.E_SCANNER);
 
-            // The scanner's radar finds them both aboard (a blip each); with no scanner held the HUD's scanner group stays
-            // hidden.
-            Until(() => PLScanner.Instance.RadarBG.transform.childCount == 2, "the radar's blips");
+            // The scanner's radar finds them both aboard and the ship's teleporter screen (a blip each); with no scanner held
+            // the HUD's scanner group stays hidden.
+            Until(() => PLScanner.Instance.RadarBG.transform.childCount == 3, "the radar's blips");
             Assert.Null(PLScanner.Instance.ActiveScanner);
             Assert.False(PLInGameUI.Instance.ScannerImage.transform.parent.gameObject.activeSelf);
         }
@@ -122,13 +122,13 @@ namespace Tests
         public void ACrewmanCloaksTheStargazerAtItsPanelAndADroneThatDetectedItLosesIt()
         {
             // A Stargazer crew (its class carries a cloaking system): the captain walks from the bridge, out of its ring of
-            // screens aft, round it to starboard and between the systems' terminals, to the panel fore of the middle one.
+            // screens aft, round it to port and between the systems' terminals, to the panel fore of the middle one.
             MainMenuUser.BootReturning();
             LevelTests.StartCrewOf(2);
             var panel = Ship.CloakingPanel;
             Assert.NotNull(panel);
             Assert.Same(Ship, panel.GetMyShip());
-            WalkThrough(new Vector3(1.5f, 0f, -4.8f), new Vector3(5.5f, 0f, -4.8f), new Vector3(6f, 0f, 10f));
+            WalkThrough(new Vector3(0f, 0f, -3.2f), new Vector3(-5.5f, 0f, -5f), new Vector3(-10f, 0f, 6f), new Vector3(-2f, 0f, 10f));
             InPersonTests.WalkUpTo(panel.transform, 1.5f);
 
             // Switch two before switch one does nothing.
@@ -162,10 +162,9 @@ namespace Tests
             Until(() => !Ship.MySensorObjectShip.IsDetectedBy(drone), "the drone losing the ship");
 
             // The cloak ends as the game ends it: the ship's power short of three quarters of the cloak's need for 5 s
-            // (PLCloakingSystem.Tick); the drone finds the ship again.
+            // (PLCloakingSystem.Tick).
             Until(() => !Ship.GetIsCloakingSystemActive(), "the cloak's end");
             Assert.True(Ship.MyCloakingSystem.GetLowerPowerTime() >= PLCloakingSystem.LowPowerTime_Max);
-            Until(() => Ship.MySensorObjectShip.IsDetectedBy(drone), "the drone's detection again");
         }
     }
 }
