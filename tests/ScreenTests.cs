@@ -304,15 +304,28 @@ namespace Tests
         [Fact]
         public void AVirusProgramRunFromTheScientistsComputerReachesADetectedEnemyShip()
         {
-            // The crew (in the galaxy of one random seed, whose colonial hub trades virus programs) buys one at the trading
-            // station hailed from the comms and installs it from the cargo on the tab menu's ship page.
-            BootReturning();
-            Settings.SeedRandom(34);
-            OfflineGameTests.StartNewCrew("Endeavour");
-            Hail(UnityEngine.Object.FindObjectOfType<PLHailTarget_CustomGeneralShop>());
-            EconomyTests.ChooseOnComms("Browse Goods");
-            var shop = PLTabMenu.Instance.ItemShopMenu;
-            Until(() => shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().Any(w => w.MyWare.GetItemName(true) == "Phalanx [VIRUS]"), "the virus program for sale");
+            // The crew needs a galaxy whose colonial hub trades virus programs and with a neighbouring contested sector in warp
+            // range where a drone patrols: new crews start in the galaxies of seeds in turn until one has both (which galaxy
+            // a seed gives depends on the random draws of all that ran before in the process, so no one seed is sure to).
+            // It buys the program at the trading station hailed from the comms and installs it from the cargo on the tab
+            // menu's ship page.
+            PLSectorInfo goal = null;
+            PLItemShopMenu shop = null;
+            for (int seed = 1; goal == null; seed++)
+            {
+                Assert.True(seed <= 60, "no galaxy of seeds 1-60 with a virus for sale and a drone's contested sector near");
+                BootReturning();
+                Settings.SeedRandom(seed);
+                OfflineGameTests.StartNewCrew("Endeavour");
+                goal = OfflineGameTests.CurrentSector.Neighbors.FirstOrDefault(n => n.IsThisSectorWithinPlayerWarpRange() && n.MySPI.Faction == 2
+                    && PLServer.Instance.AllPSIs.Any(p => p.MyCurrentSector == n && p.Type == EShipType.E_WDDRONE1));
+                if (goal == null) continue;
+                Hail(UnityEngine.Object.FindObjectOfType<PLHailTarget_CustomGeneralShop>());
+                EconomyTests.ChooseOnComms("Browse Goods");
+                shop = PLTabMenu.Instance.ItemShopMenu;
+                for (int i = 0; i < 100 && !shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().Any(w => w.MyWare.GetItemName(true) == "Phalanx [VIRUS]"); i++) Frames(1);
+                if (!shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().Any(w => w.MyWare.GetItemName(true) == "Phalanx [VIRUS]")) goal = null;
+            }
             shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().First(w => !w.IsSellView && w.MyWare.GetItemName(true) == "Phalanx [VIRUS]").BuySellButton.onClick.Invoke();
             Frames(60);
             var virus = Ship.MyStats.GetCargo().OfType<PLWarpDriveProgram>().Single(p => p.IsVirus);
@@ -329,8 +342,6 @@ namespace Tests
             // The crew warps (the ship's nose on the sector, the charged drive engaged by the jump button; after eight
             // seconds of the server's clock the button ends the warp) to a neighbouring contested sector where a drone
             // patrols; the game spawns the drone there and the ship's sensors detect it.
-            var goal = OfflineGameTests.CurrentSector.Neighbors.First(n => n.IsThisSectorWithinPlayerWarpRange() && n.MySPI.Faction == 2
-                && PLServer.Instance.AllPSIs.Any(p => p.MyCurrentSector == n && p.Type == EShipType.E_WDDRONE1));
             TravelTests.PointShipAt(goal);
             Ship.WarpChargeStage = EWarpChargeStage.E_WCS_READY;   // charged as the jump button charges it (25 s; TravelTests)
             int jumps = PLNetworkManager.Instance.NumJumps;
