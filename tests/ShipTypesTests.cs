@@ -24,6 +24,13 @@ namespace Tests
 
         static PLShipInfo Ship => (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
 
+        // Whether a sector is within the ship's warp range of another (PLSectorInfo.IsThisSectorWithinPlayerWarpRange's rule).
+        static bool InRange(PLSectorInfo from, PLSectorInfo to)
+        {
+            var d = to.Position - from.Position;
+            d.z = 0f;
+            return d.sqrMagnitude < Ship.MyStats.WarpRange * Ship.MyStats.WarpRange;
+        }
         // The ship types the sector's ships are of (as the galaxy's generation put them there).
         static EShipType[] ShipTypesIn(PLSectorInfo sector) => PLServer.Instance.AllPSIs.Where(p => p.MyCurrentSector == sector).Select(p => p.Type).ToArray();
 
@@ -49,17 +56,24 @@ namespace Tests
         [Fact]
         public void TheSectorsPatrolsAreMetWithTheirDronesAndShips()
         {
-            // In the galaxy of seed 167, a neighbour of the colonial hub holds a W.D. patrol with a drone 2, and a sector in
-            // range of it a patrol with a drone 3 and a Fluffy Biscuit ship.
-            BootReturning();
-            UnityEngine.StandIn.Settings.SeedRandom(167);
-            StartNewCrew("Endeavour");
+            // A galaxy where a neighbour of the colonial hub holds a W.D. patrol with a drone 2, and a sector in range of it a
+            // patrol with a drone 3 and a Fluffy Biscuit ship: new crews start in the galaxies of seeds in turn until one has
+            // them (which galaxy a seed gives depends on the random draws of all that ran before in the process).
+            PLSectorInfo first = null, second = null;
+            for (int seed = 1; second == null; seed++)
+            {
+                Assert.True(seed <= 400, "no galaxy of seeds 1-400 with the patrols");
+                BootReturning();
+                UnityEngine.StandIn.Settings.SeedRandom(seed);
+                StartNewCrew("Endeavour");
+                first = CurrentSector.Neighbors.FirstOrDefault(n => n.IsThisSectorWithinPlayerWarpRange() && ShipTypesIn(n).Contains(EShipType.E_WDDRONE2));
+                second = first == null ? null : PLGlobal.Instance.Galaxy.AllSectorInfos.Values.FirstOrDefault(s => s != first && InRange(first, s)
+                    && ShipTypesIn(s).Contains(EShipType.E_WDDRONE3) && ShipTypesIn(s).Contains(EShipType.E_FLUFFY_RIVAL_GENERIC));
+            }
             ScreenTests.PowerUp();
-            var first = CurrentSector.Neighbors.First(n => n.IsThisSectorWithinPlayerWarpRange() && ShipTypesIn(n).Contains(EShipType.E_WDDRONE2));
             var met = WarpTo(first);
             Assert.IsType<PLWDDroneInfo02>(met.Single(s => s.ShipTypeID == EShipType.E_WDDRONE2));
-            var second = PLGlobal.Instance.Galaxy.AllSectorInfos.Values.First(s => s.IsThisSectorWithinPlayerWarpRange() && s != first
-                && ShipTypesIn(s).Contains(EShipType.E_WDDRONE3) && ShipTypesIn(s).Contains(EShipType.E_FLUFFY_RIVAL_GENERIC));
+            Assert.True(second.IsThisSectorWithinPlayerWarpRange());
             met = WarpTo(second);
             var drone3 = Assert.IsType<PLWDDroneInfo03>(met.Single(s => s.ShipTypeID == EShipType.E_WDDRONE3));
             var fluffy = Assert.IsType<PLFluffyShipInfo>(met.Single(s => s.ShipTypeID == EShipType.E_FLUFFY_RIVAL_GENERIC));
