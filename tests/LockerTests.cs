@@ -31,7 +31,7 @@ namespace Tests
         }
 
         // The crewman walks by the places in turn (interior x, z), each until he is within near of it.
-        static void Walk(params (float x, float z, float near)[] places)
+        internal static void Walk(params (float x, float z, float near)[] places)
         {
             var interior = Ship.InteriorStatic.transform;
             foreach (var (x, z, near) in places)

@@ -105,12 +105,12 @@ namespace Tests
             Until(() => ship.TargetShip_ForAI == drone, "the drone targeted");
 
             // He walks to the arming station and pulls its two levers one after the other: the device armed.
-            Walk(ship, (6f, 14f, 0.5f));
+            LockerTests.Walk((6f, 14f, 0.5f));
             foreach (var lever in ship.NukeActivator.SwitchColliders) ScreenTests.Pull(lever);
             Until(() => ship.NuclearLaunchStage == 2, "the device armed");
 
             // Back on the bridge he launches it from the nuke screen: the nuke leaves the ship for the drone.
-            Walk(ship, (10f, 6f, 0.5f), (5.5f, -5f, 0.5f), (-0.5f, -4.6f, 0.5f), (0f, 0f, 0.5f));
+            LockerTests.Walk((10f, 6f, 0.5f), (5.5f, -5f, 0.5f), (-0.5f, -4.6f, 0.5f), (0f, 0f, 0.5f));
             Until(() => ship.TargetShip_ForAI == drone, "the drone still targeted");
             ScreenTests.Click(screen, "BeginLaunchSequence");
             PLNuke nuke = null;
@@ -124,21 +124,6 @@ namespace Tests
             Frames(150);
             ScreenTests.Click(screen, "DetonateDevice");
             Until(() => !ship.MyStats.AllComponents.Contains(device), "the device spent");
-        }
-
-        // The crewman walks by the places in turn (interior x, z), each until he is within near of it.
-        static void Walk(PLShipInfo ship, params (float x, float z, float near)[] places)
-        {
-            foreach (var (x, z, near) in places)
-            {
-                var place = ship.InteriorStatic.transform.TransformPoint(new Vector3(x, 0f, z));
-                for (int i = 0; i < 720 && !InPersonTests.TurnTowards(place); i++) Frames(1);
-                InputState.SetValue(Mouse.current.delta.x, 0f);
-                InputState.Press(KeyCode.W);
-                Until(() => Vector3.ProjectOnPlane(place - PLNetworkManager.Instance.MyLocalPawn.transform.position, Vector3.up).magnitude < near, "the crewman near " + place);
-                InputState.Release(KeyCode.W);
-                Frames(3);
-            }
         }
     }
 }
