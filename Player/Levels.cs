@@ -37,6 +37,9 @@ namespace Player
         // The health of each of the warp guardian's modules (four times that at most once the battle begins; its first
         // phase starts with its parts worn): the bottom armor falls to two shots of a crew's main turret.
         const float WarpGuardianModuleHealth = 400f;
+        // What a point of the guardian's lightning takes off the ship it strikes, and how hard it steers toward it: its way
+        // turns a quarter toward the ship each fixed step (PLDriftTowardPlayerShip: by 4 steps' time times this over 1250).
+        const float LightningDamage = 200f, LightningSteering = 3900f;
 
         static readonly Vector3 SurfaceDepth = new Vector3(0f, -1000f, 0f);
         // The scene view id the next object of the level being built gets.
@@ -81,7 +84,16 @@ namespace Player
             Missile("NetworkPrefabs/Nuke_WG", typeof(PLNuke));
             ((GameObject)Resources.Load("NetworkPrefabs/Nuke_WG")).tag = "Projectile";
             NetworkPrefab("NetworkPrefabs/Infected_Spider_WG", typeof(Pathfinding.Seeker), typeof(PLInfectedSpider_WG));
-            NetworkPrefab("NetworkPrefabs/LightningPoint");
+            // A point of its lightning is flung off the guardian by the force it is sent with and drifts to the crew's ship,
+            // steering its way toward it (PLDriftTowardPlayerShip); a projectile of lightning, it strikes what it meets
+            // (PLShipControl.OnCollisionEnter explodes it on the ship).
+            var lightning = NetworkPrefab("NetworkPrefabs/LightningPoint", typeof(Rigidbody), typeof(SphereCollider), typeof(PLProjectile), typeof(PLDriftTowardPlayerShip));
+            lightning.tag = "Projectile";
+            lightning.GetComponent<Rigidbody>().useGravity = false;
+            lightning.GetComponent<PLProjectile>().MyDamageType = EDamageType.E_LIGHTNING;
+            lightning.GetComponent<PLProjectile>().Damage = LightningDamage;
+            lightning.GetComponent<PLDriftTowardPlayerShip>().MaintainVelocity = true;
+            lightning.GetComponent<PLDriftTowardPlayerShip>().ForceScale = LightningSteering;
             // The unseen mothership's battlefield (PLUnseenMSEncounter): the debris kept ahead of the ship and the ambience.
             Level(134, "Space", () =>
             {
@@ -260,7 +272,8 @@ namespace Player
         // and back between its phases) and hit on its collider, which finds its part. Destroyed, a module stays visible and
         // breaks off (PLWGVisualPart); the guardian's attacks are fired ahead of it from the front of their modules: the face
         // beam from its head, the energy projectiles (tagged as projectiles) from its right side weapon, the cannon's missiles
-        // from its left. The bubble's boundary is a sphere around the sector's middle, which the guardian's colliders pass
+        // from its left; its lightning from a row over its back, which it turns up toward the ship for it
+        // (PLWarpGuardian.LightningRotOffset). The bubble's boundary is a sphere around the sector's middle, which the guardian's colliders pass
         // through. The guardian waits 500 m ahead of where the crew's ship comes out of its warp (the level's origin), as far
         // as it keeps from the ship (PLWarpGuardian.FixedUpdate: 400 to 500 m), clear of the ship's way in.
         static void WarpGuardian()
@@ -288,7 +301,7 @@ namespace Player
             guardian.BeamObjects = Placeholders.Many<GameObject>(2, "BeamObject", guardian.FaceBeamActiveGO.transform);
             guardian.SideEnergyProjFireLoc = Spot(guardian.SideEnergyProjWeapon.gameObject, "SideEnergyProjFireLoc", new Vector3(45f, 3f, 26f));
             guardian.SideCannonFireLoc = Spot(guardian.SideCannonModule.gameObject, "SideCannonFireLoc", new Vector3(-45f, 3f, 26f));
-            guardian.LightningSpawnPoints = Enumerable.Range(0, 4).Select(i => Spot(body, "LightningSpawnPoint" + i, Quaternion.Euler(0f, 90f * i, 0f) * Vector3.forward * 45f)).ToArray();
+            guardian.LightningSpawnPoints = Enumerable.Range(0, 4).Select(i => Spot(body, "LightningSpawnPoint" + i, new Vector3(24f * i - 36f, 35f, -55f))).ToArray();
             guardian.StunnedPS = Placeholders.Many<ParticleSystem>(2, "StunnedPS", guardian);
             guardian.EnergyProjPrefab = Prefab("EnergyProjPrefab", typeof(Rigidbody), typeof(SphereCollider), typeof(PLCurvedProjectile));
             guardian.EnergyProjPrefab.GetComponent<Rigidbody>().useGravity = false;
