@@ -318,8 +318,9 @@ namespace Tests
             Hold(keyboard[Key.W], () => Vector3.Angle(hull.forward, guardian.Exterior.transform.position - hull.position) > 15f, "the nose off the guardian");
             Hold(keyboard[Key.A], () => overHull() > 6f, "the ship's back to the guardian");
 
-            // He gets up and takes the main turret at its station (placed there, as CombatTests.ComeToTurret places him: the
-            // bridge's screens, the dice table and the terminals stand in the straight way from the seat). He fires at the
+            // He gets up and takes the main turret at its station (placed there, as CombatTests.ComeToTurret places him: walked
+            // by keys, running outside the ring of screens and round the terminals' port side, he comes some 12 s later, after
+            // the guardian has run into the ship, its own steering, and his shots then no longer hit the armor). He fires at the
             // bottom armor until it breaks: its health drops in the frame each shot of his fires.
             Press(keyboard[Key.E]);
             PLNetworkManager.Instance.MyLocalPawn.transform.position = ship.WeaponsSystem.MainTurretStationTransform.position;
@@ -340,7 +341,7 @@ namespace Tests
             Assert.True(guardian.Core.Damageable);
 
             // The guardian's routine turns its energy projectiles and its face beam on the ship (its lightning is its third
-            // phase's; on its way to its spot on the ship's far side, toward the bubble's middle, it runs into the ship, its own
+            // phase's, which comes only after all its modules but one are down and a reflection: not reached here; on its way to its spot on the ship's far side, toward the bubble's middle, it runs into the ship, its own
             // steering): they strike the ship and never the guardian. What its beam meets first is the sphere cast its Update
             // makes from its fire point; a projectile gone met what it last flew by, the guardian if within a frame's flight
             // of one of its colliders and off the ship.
