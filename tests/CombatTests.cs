@@ -60,11 +60,12 @@ namespace Tests
             return to.z > 0.9999f;
         }
 
-        // The gunner aims at the target until the turret holds on it.
+        // The gunner aims at the target until the turret holds on it; a ship flown out of the turret's reach (a drone hit
+        // turns and flies off) he follows until it comes back into it.
         internal static void AimAt(PLTurret turret, PLShipInfoBase target) => AimAt(turret, target.Exterior.transform);
         static void AimAt(PLTurret turret, Transform target)
         {
-            for (int i = 0, steady = 0; i < 900 && steady < 10; i++) steady = AimStep(turret, target) ? steady + 1 : 0;
+            for (int i = 0, steady = 0; i < 6000 && steady < 10; i++) steady = AimStep(turret, target) ? steady + 1 : 0;
             Assert.True(AimStep(turret, target), "the turret aimed at " + target.name);
         }
 
