@@ -2,9 +2,10 @@
 // the colonial hub's station to talk to, a shield generator, scrap, a battery and a heal grenade launcher left lying
 // there, a battery input, a neural rewriter and its lift's trigger volume (the station is the hub level's teleporter
 // location, which a teleport lands on and whose teleporter screen beams the crew back aboard, and its planet root,
-// whose pickups the level's encounter lists), and aboard every crew's ship the pilot's seat, the captain's chair and
-// the liar's dice table: the seats around it in the ship's interior, its dice drawn with their two materials (the body
-// and the pips the table tints), its states and score rows, its buttons wired to the table's bidding.
+// whose pickups the level's encounter lists), and aboard every crew's ship the pilot's seat, the captain's chair, the
+// class lockers in a row along the port side of the systems' room (each a box collider with its door drawn) and the
+// liar's dice table: the seats around it in the ship's interior, its dice drawn with their two materials (the body and
+// the pips the table tints), its states and score rows, its buttons wired to the table's bidding.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
@@ -94,6 +95,7 @@ namespace Player
                 pilotSeat.localPosition = ship.CaptainsChairPivot.localPosition + new Vector3(-4f, 0f, 0f);
                 pilotSeat.localRotation = Quaternion.LookRotation(Vector3.left);
                 ship.PilotingHUD = Child(ship.gameObject, "PilotingHUD", typeof(PLPilotingHUD)).GetComponent<PLPilotingHUD>();
+                ClassLockers(interior);
                 var root = Child(interior, "LiarsDiceRoot").transform;
                 root.localPosition = new Vector3(0f, 0f, 3f);
                 for (int i = 0; i < Classes; i++)
@@ -118,6 +120,24 @@ namespace Player
             WirePrefab(dice.PreviewFaceButtonImage_Down, dice.RaiseDieFace_Down);
             WirePrefab(dice.RaiseButtonImage, dice.SendRaiseMessage);
             WirePrefab(dice.CallBluffButtonImage, dice.SendCallBluffMessage);
+        }
+
+        // A locker per class (PLShipInfo finds them in its interior), in a row along the port side of the systems' room, wide
+        // of its ways (on the middle line a locker would bar the walk to the turret stations), the captain's aft, each
+        // facing starboard: its base a box collider behind where one stands to use it, its door drawn (the locker swings it).
+        static void ClassLockers(GameObject interior)
+        {
+            for (int i = 0; i < Classes; i++)
+            {
+                var locker = Child(interior, "ClassLocker" + i, typeof(BoxCollider), typeof(PLLocker)).GetComponent<PLLocker>();
+                locker.transform.localPosition = new Vector3(-12f, 0f, 8f + 2f * i);
+                locker.transform.localRotation = Quaternion.LookRotation(Vector3.right);
+                locker.ClassID = i;
+                locker.Base = locker.GetComponent<BoxCollider>();
+                locker.Base.center = new Vector3(0f, 1f, -0.3f);
+                locker.Base.size = new Vector3(1f, 2f, 0.4f);
+                locker.Door = Drawn(Child(locker.gameObject, "Door")).GetComponent<MeshRenderer>();
+            }
         }
 
         // A die, drawn with its body and its pips.

@@ -1,11 +1,13 @@
 // The ship's sensors in person: the sensor dish taken at the scientist's sensor screen by the use key (turned by the mouse
 // to a ship, which becomes its target, locked by the lock input, a probe fired by the fire input, left by the camera
 // key; the key out of reach takes nothing), the Stargazer's cloak primed and set on at its panel's two switches by look
-// and click, hiding the ship from a drone; the handheld scanner's radar, hidden from the HUD with no scanner held.
+// and click, hiding the ship from a drone; the handheld scanner's radar, hidden from the HUD with no scanner, shown once the
+// captain takes one from the scientist's locker and equips it, hidden again while he holds it in hand.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 using static Tests.Game;
 
@@ -77,7 +79,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheScannersRadarFindsTheCrewAboardButTheHudHidesItWithNoScannerHeld()
+        public void TheCaptainTakesTheScannerFromTheScientistsLockerAndTheHudShowsItsRadar()
         {
             // A new crew's captain (his class's locker gives him no scanner: the scientist's holds it) adds a bot to the crew.
             ScreenTests.NewCrew();
@@ -92,23 +94,51 @@ namespace Tests
 
             // The scanner's radar finds them both aboard and the ship's teleporter screen (a blip each); with no scanner held
             // the HUD's scanner group stays hidden.
+            var group = PLInGameUI.Instance.ScannerImage.transform.parent.gameObject;
             Until(() => PLScanner.Instance.RadarBG.transform.childCount == 3, "the radar's blips");
             Assert.Null(PLScanner.Instance.ActiveScanner);
-            Assert.False(PLInGameUI.Instance.ScannerImage.transform.parent.gameObject.activeSelf);
-        }
+            Assert.False(group.activeSelf);
 
-        // He walks by the keys through points of the ship's interior (its local coordinates), turning by the mouse to each.
-        static void WalkThrough(params Vector3[] points)
-        {
-            foreach (var local in points)
-            {
-                var point = Ship.InteriorStatic.transform.TransformPoint(local);
-                for (int i = 0; i < 720 && !InPersonTests.TurnTowards(point); i++) Frames(1);
-                InputState.SetValue(Mouse.current.delta.x, 0f);
-                InputState.Press(KeyCode.W);
-                Until(() => Vector3.ProjectOnPlane(point - PLNetworkManager.Instance.MyLocalPawn.transform.position, Vector3.up).magnitude < 0.5f, "the crewman at " + local);
-                InputState.Release(KeyCode.W);
-            }
+            // He walks out of the screens' ring aft, round it to port, up the systems' room's port side to the scientist's
+            // locker and opens it by the use key; the captain may take from any class's locker: he clicks the scanner across.
+            var locker = Ship.GetLockers().Single(l => l.ClassID == 2);
+            LockerTests.Walk((0f, -3.2f, 0.5f), (-5.5f, -5f, 0.5f), (-10f, 6f, 0.5f), (-10.6f, 12f, 0.4f));
+            var inventory = PLServer.Instance.ClassInfos[2].ClassLockerInventory;
+            Press(KeyCode.E);
+            Assert.Same(inventory, PLTabMenu.Instance.TargetContainer);
+            var scanner = inventory.AllItems.Single(i => i.PawnItemType == EPawnItemType.E_SCANNER);
+            MainMenuUser.Click(PLTabMenu.Instance.ContainerGrid.GetComponentsInChildren<Button>().Single(b => b.GetComponentInChildren<Text>().text == scanner.GetItemName(false)));
+            Frames(3);
+            Assert.Contains(scanner, Me.MyInventory.AllItems);
+            Press(KeyCode.E);
+            Assert.Null(PLTabMenu.Instance.TargetContainer);
+
+            // Taken, it lies unequipped: no scanner on the HUD yet. He equips it from the tab menu's inventory to an empty slot.
+            Assert.Equal(-1, scanner.EquipID);
+            Assert.False(group.activeSelf);
+            CrewTests.OpenTabMenu();
+            var tab = PLTabMenu.Instance;
+            tab.SelectTab(2);
+            Frames(2);
+            CrewTests.ItemRow(tab.InventoryGrid, scanner.GetItemName(false)).Select();
+            Frames(2);
+            MainMenuUser.Click(tab.UseItemButton);
+            Frames(2);
+            MainMenuUser.Click(tab.Slots.First(t => t.text.EndsWith("(EMPTY)")).GetComponent<Button>());
+            Frames(2);
+            Assert.NotEqual(-1, scanner.EquipID);
+            Press(KeyCode.Escape);
+
+            // Equipped, the HUD's scanner group shows its radar, a blip for each of the three near him.
+            Frames(2);
+            Assert.Same(scanner, PLScanner.Instance.ActiveScanner);
+            Assert.True(group.activeSelf);
+            Assert.Equal(3, PLScanner.Instance.RadarBG.transform.childCount);
+            // Held in hand by its item key, it shows on the scanner itself: the HUD hides its group (PLInGameUI.Update).
+            Press(KeyCode.Alpha1 + scanner.EquipID);
+            Assert.Same(scanner, Me.MyInventory.ActiveItem);
+            Frames(2);
+            Assert.False(group.activeSelf);
         }
 
         // He looks at a switch of the cloaking system's panel and pulls it (the use input: a click).
@@ -128,7 +158,7 @@ namespace Tests
             var panel = Ship.CloakingPanel;
             Assert.NotNull(panel);
             Assert.Same(Ship, panel.GetMyShip());
-            WalkThrough(new Vector3(0f, 0f, -3.2f), new Vector3(-5.5f, 0f, -5f), new Vector3(-10f, 0f, 6f), new Vector3(-2f, 0f, 10f));
+            LockerTests.Walk((0f, -3.2f, 0.5f), (-5.5f, -5f, 0.5f), (-10f, 6f, 0.5f), (-2f, 10f, 0.5f));
             InPersonTests.WalkUpTo(panel.transform, 1.5f);
 
             // Switch two before switch one does nothing.
