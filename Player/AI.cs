@@ -49,8 +49,7 @@ namespace Player
                     .Append(ship.PilotingSystem.ActivationPoint).ToArray()),
                 ("Systems", ship.RepairableSystemInstances.Select(s => s.transform)
                     .Concat(ship.GetComponentsInChildren<PLCloakingSystemPanel>(true).Select(p => p.transform))
-                    .Concat(ship.GetComponentsInChildren<PLNukeActivator>(true).Select(a => a.transform))
-                    .Concat(ship.GetComponentsInChildren<PLLocker>(true).Select(l => l.transform)).ToArray()),
+                    .Concat(ship.GetComponentsInChildren<PLNukeActivator>(true).Select(a => a.transform)).ToArray()),
                 ("TurretStations", ship.WeaponsSystem.RegularTurretStationTransforms.Prepend(ship.WeaponsSystem.MainTurretStationTransform).ToArray()),
             }.Where(r => r.Item2.Length > 0).ToArray();
             // The screens and the switchboard's levers stand on the bridge.
