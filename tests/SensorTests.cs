@@ -192,9 +192,13 @@ namespace Tests
             Until(() => !Ship.MySensorObjectShip.IsDetectedBy(drone), "the drone losing the ship");
 
             // The cloak ends as the game ends it: the ship's power short of three quarters of the cloak's need for 5 s
-            // (PLCloakingSystem.Tick).
+            // (PLCloakingSystem.Tick); the scientist's computer shows the EM signature again. The drone, no foe of the neutral
+            // Stargazer, patrols off on random 800 m hops (PLFlightAI_Patrol); at the signature the ship keeps without the
+            // cloak's draw (0.5) its sensors find the ship only within about 435 m (PLSensorObject.GetDetectionSignal), so
+            // whether it finds the ship again rests on where its patrol has taken it, and no wait is made for that.
             Until(() => !Ship.GetIsCloakingSystemActive(), "the cloak's end");
             Assert.True(Ship.MyCloakingSystem.GetLowerPowerTime() >= PLCloakingSystem.LowPowerTime_Max);
+            Until(() => em.text != "0.0", "the EM signature's return");
         }
     }
 }
