@@ -311,6 +311,7 @@ namespace Tests
             // menu's ship page.
             PLSectorInfo goal = null;
             PLItemShopMenu shop = null;
+            Func<PLShopItemDisplay_Ware, bool> virusWare = w => w.MyWare.GetItemName(true) == "Phalanx [VIRUS]";
             for (int seed = 1; goal == null; seed++)
             {
                 Assert.True(seed <= 60, "no galaxy of seeds 1-60 with a virus for sale and a drone's contested sector near");
@@ -323,10 +324,10 @@ namespace Tests
                 Hail(UnityEngine.Object.FindObjectOfType<PLHailTarget_CustomGeneralShop>());
                 EconomyTests.ChooseOnComms("Browse Goods");
                 shop = PLTabMenu.Instance.ItemShopMenu;
-                for (int i = 0; i < 100 && !shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().Any(w => w.MyWare.GetItemName(true) == "Phalanx [VIRUS]"); i++) Frames(1);
-                if (!shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().Any(w => w.MyWare.GetItemName(true) == "Phalanx [VIRUS]")) goal = null;
+                for (int i = 0; i < 100 && !shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().Any(virusWare); i++) Frames(1);
+                if (!shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().Any(virusWare)) goal = null;
             }
-            shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().First(w => !w.IsSellView && w.MyWare.GetItemName(true) == "Phalanx [VIRUS]").BuySellButton.onClick.Invoke();
+            shop.AllSIDs.OfType<PLShopItemDisplay_Ware>().First(w => !w.IsSellView && virusWare(w)).BuySellButton.onClick.Invoke();
             Frames(60);
             var virus = Ship.MyStats.GetCargo().OfType<PLWarpDriveProgram>().Single(p => p.IsVirus);
             PressTab();   // the tab menu closes the shop
