@@ -318,10 +318,16 @@ namespace Tests
             Hold(keyboard[Key.W], () => Vector3.Angle(hull.forward, guardian.Exterior.transform.position - hull.position) > 15f, "the nose off the guardian");
             Hold(keyboard[Key.A], () => overHull() > 6f, "the ship's back to the guardian");
 
-            // He gets up and takes the main turret at its station (placed there, as CombatTests.ComeToTurret places him: walked
-            // by keys, running outside the ring of screens and round the terminals' port side, he comes some 12 s later, after
-            // the guardian has run into the ship, its own steering, and his shots then no longer hit the armor). He fires at the
-            // bottom armor until it breaks: its health drops in the frame each shot of his fires.
+            // He gets up and takes the main turret at its station (placed there, as CombatTests.ComeToTurret places him). Walked
+            // by keys (port of the ring of screens, between the terminals) he takes it 11 s later, and the turret, which draws
+            // no power while nobody mans it (PLTurret.UpdatePowerUsage), charges 6 s more: his first shot comes as the guardian
+            // runs into the ship (its own steering, toward its spot on the ship's far side), the blow alone knocking 500 off the
+            // armor (PLDamageableSpaceObject.OnCollisionEnter; a shot does at most 350); then, slid under the hull, it makes
+            // for that spot, behind the ship and over 10 degrees below its hull's plane, lower than the turret reaches
+            // (PLTurret.maximumY), till its face beam ends the ship. He fires at the bottom armor until it breaks: its health
+            // drops in the frame each shot of his fires. A shot can be spent on the way: the ship's unmanned turret fires at
+            // the guardian by itself (PLTurret's auto aim) from beside the main one, and the beam ends on the first thing it
+            // meets, one of those projectiles too (PLMegaTurret.ChargeComplete: the ship's own, left whole).
             Press(keyboard[Key.E]);
             PLNetworkManager.Instance.MyLocalPawn.transform.position = ship.WeaponsSystem.MainTurretStationTransform.position;
             Frames(2);
@@ -329,10 +335,14 @@ namespace Tests
             var turret = (PLMegaTurret)ship.MyStats.GetMainTurret();
             Assert.True(turret.IsCurrentlyControlledByHuman());
             Assert.False(guardian.Core.Damageable);
-            for (int shot = 0; shot < 3 && !armor.Destroyed; shot++)
+            for (int shot = 0; shot < 4 && !armor.Destroyed; shot++)
             {
                 float health = armor.Health;
                 CombatTests.FireMainTurret(turret, armor.transform);
+                var barrel = turret.TurretInstance.FiringLoc;
+                if (armor.Health == health && UnityEngine.Object.FindObjectsOfType<PLProjectile>().Any(p => p.OwnerShipID == ship.ShipID
+                    && Vector3.Distance(p.transform.position, barrel.position) < 150f && Vector3.Cross(barrel.forward, p.transform.position - barrel.position).magnitude < 10f))
+                    continue;
                 Assert.InRange(health - armor.Health, 1f, 400f);
                 Assert.InRange(Time.time - armor.LastDamageTakenTime, 0f, 0.1f);
             }
