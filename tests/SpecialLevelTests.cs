@@ -324,7 +324,7 @@ namespace Tests
             // runs into the ship (its own steering, toward its spot on the ship's far side), the blow alone knocking 500 off the
             // armor (PLDamageableSpaceObject.OnCollisionEnter; a shot does at most 350); then, slid under the hull, it makes
             // for that spot, behind the ship and over 10 degrees below its hull's plane, lower than the turret reaches
-            // (PLTurret.maximumY), till its face beam ends the ship. He fires at the bottom armor until it breaks: its health
+            // (PLTurret.maximumY), till its weapons end the ship. He fires at the bottom armor until it breaks: its health
             // drops in the frame each shot of his fires. A shot can be spent on the way: the ship's unmanned turret fires at
             // the guardian by itself (PLTurret's auto aim) from beside the main one, and the beam ends on the first thing it
             // meets, one of those projectiles too (PLMegaTurret.ChargeComplete: the ship's own, left whole).
