@@ -41,6 +41,12 @@ namespace Player
         // turns a quarter toward the ship each fixed step (PLDriftTowardPlayerShip: by 4 steps' time times this over 1250).
         const float LightningDamage = 200f, LightningSteering = 3900f;
 
+        // The lightning point's projectile id, drawn from the server's counter as each point is made.
+        class LightningPointID : MonoBehaviour
+        {
+            void Awake() => GetComponent<PLProjectile>().ProjID = PLServer.Instance.ServerProjIDCounter++;
+        }
+
         static readonly Vector3 SurfaceDepth = new Vector3(0f, -1000f, 0f);
         // The scene view id the next object of the level being built gets.
         static int s_LevelViewID;
@@ -94,6 +100,9 @@ namespace Player
             lightning.GetComponent<PLProjectile>().Damage = LightningDamage;
             lightning.GetComponent<PLDriftTowardPlayerShip>().MaintainVelocity = true;
             lightning.GetComponent<PLDriftTowardPlayerShip>().ForceScale = LightningSteering;
+            // Each point strikes with a projectile id of its own (the server takes an id's damage once), drawn as it is made
+            // as the missiles the game sends draw theirs (PLTurret.ServerFireMissile): the guardian gives the points none.
+            lightning.AddComponent<LightningPointID>();
             // The unseen mothership's battlefield (PLUnseenMSEncounter): the debris kept ahead of the ship and the ambience.
             Level(134, "Space", () =>
             {
