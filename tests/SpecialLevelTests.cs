@@ -383,6 +383,26 @@ namespace Tests
         }
 
         [Fact]
+        public void EachPointOfTheWarpGuardiansLightningTakesItsDamageOffTheShipItStrikes()
+        {
+            BootReturning();
+            StartNewCrew("Endeavour");
+            var ship = PLEncounterManager.Instance.PlayerShip;
+            var hull = ship.Exterior.transform;
+            // Set-up in the guardian's stead (its lightning is its third phase's, not reached in play): a point is sent as its
+            // Update sends one, from over its back (here 300 m off the ship's nose) with the force that flings it off its body
+            // (here upward), and drifts to the ship; the first two each take their damage off it.
+            for (int point = 0; point < 2; point++)
+            {
+                float health = ship.MyStats.ShieldsCurrent + ship.MyStats.HullCurrent;
+                var sent = PhotonNetwork.Instantiate("NetworkPrefabs/LightningPoint", hull.position + hull.forward * 300f, Quaternion.identity, 0,
+                    new object[] { Vector3.up * 60000f });
+                Until(() => sent == null, "the point's strike");
+                Assert.True(ship.MyStats.ShieldsCurrent + ship.MyStats.HullCurrent < health, "point " + point + " took nothing off the ship");
+            }
+        }
+
+        [Fact]
         public void AnAbyssCrewStartsInTheAbyss()
         {
             BootReturning();
