@@ -32,9 +32,9 @@ namespace Player
             Obj("PLGameProgressManager", typeof(PLGameProgressManager), typeof(PLDontDestroyOnLoad));
 
             // PLGlobal keeps its root objects itself (they are roots), the galaxy is the galaxy root's component,
-            // and the per-class colours are indexed by class.
+            // and the per-class colours are indexed by class (src reads them as 0..4): plain colours, each its own and none black.
             var global = Obj("PLGlobal", typeof(PLGlobal)).GetComponent<PLGlobal>();
-            global.ClassColors = new Color[Classes];
+            global.ClassColors = new[] { Color.cyan, Color.yellow, Color.green, Color.red, Color.magenta };
             global.StarmapRootObject = Obj("StarmapRoot");
             global.ScannerRootObject = Obj("ScannerRoot");
             global.GalaxyRootObject = Obj("GalaxyRoot", typeof(PLGalaxy));
