@@ -216,8 +216,9 @@ namespace Tests
             Assert.True(Ship.MyShipControl.ShowSectorsPilot);
 
             // Seated in his chair, the captain has the outside view: a marker on each sector in warp range (and, the hub being
-            // a station of the long-range warp network, on the network's others), labelled with its name, the one the ship
-            // points at (its warp target) in white.
+            // a station of the long-range warp network, on the network's others), labelled with its name; the one the ship
+            // points at (its warp target) stands out by its background, pulsing from black toward the first class's colour
+            // (never all the way back to black), where every other marker's is black.
             var chair = Ship.MyStats.GetShipComponent<PLCaptainsChair>(ESlotType.E_COMP_CAPTAINS_CHAIR, false);
             InPersonTests.WalkUpTo(chair.MyInstance.transform, 1f);
             Game.Press(Keyboard.current[Key.E]);
@@ -231,7 +232,8 @@ namespace Tests
             var outside = PLUIOutsideWorldUI.Instance;
             var labels = outside.SectorsRoot.GetComponentsInChildren<UnityEngine.UI.Text>().Where(l => l.name == "Label").ToArray();
             Assert.Equal(shown.Select(s => s.Name).OrderBy(n => n), labels.Select(l => l.text).OrderBy(n => n));
-            Assert.Equal(Color.white, labels.Single(l => l.text == target.Name).color);
+            var coloured = labels.Where(l => PLInGameUI.FromAlpha(l.transform.parent.Find("BG").GetComponent<UnityEngine.UI.Image>().color, 1f) != Color.black);
+            Assert.Equal(new[] { target.Name }, coloured.Select(l => l.text));
 
             // The sectors key (N) in the chair turns them off: the markers go.
             Game.Press(Keyboard.current[Key.N]);
