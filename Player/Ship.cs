@@ -52,6 +52,11 @@ namespace Player
             var refill = At(Child(interior, "AmmoRefill", typeof(PLAmmoRefill)), -2.5f, -8f).GetComponent<PLAmmoRefill>();
             refill.ClipVisual = null;   // the clip it shows is the refill's own to make
             ship.WeapUpgradeUIWorldRoot = At(Child(interior, "WeapUpgradeUIWorldRoot"), -2.5f, -12f).transform;
+            // The research locker's atomizer panel stands at the locker (Physics.cs), in the systems' room: drawn on the ship's
+            // canvas (a fiftieth) at fifty times its root's scale, a root of a hundredth makes it 1.6 m across, its button 0.3 m
+            // under the locker's middle.
+            ship.ResearchLockerWorldRoot = At(Child(interior, "ResearchLockerWorldRoot"), -6f, 12f).transform;
+            ship.ResearchLockerWorldRoot.localScale = Vector3.one * 0.01f;
             if (ship is PLOldWarsShip_Human || ship is PLAbyssShipInfo)
             {
                 var heal = Child(interior, "HullHealSwitch", ship is PLAbyssShipInfo ? typeof(PLAbyssHullRepairModule) : typeof(PLHullHealSwitch));
