@@ -105,8 +105,12 @@ namespace Tests
             Assert.Null(Tab.TargetContainer);
             Assert.False(Tab.ContainerMenu.activeSelf);
 
-            // The atomizer's button, shown while the locker holds something, turns its contents into research materials.
+            // The atomizer's button, on its panel at the locker (shown with the locker's room) while the locker holds something,
+            // turns its contents into research materials.
             var atomize = Ship.worldUiCanvas.GetComponentsInChildren<Button>().Single(b => b.name == "ResearchProcessLockerButton");
+            var locker = Ship.ResearchLockerCollider.transform.position;
+            Assert.True(Vector3.Distance(atomize.transform.position, locker) < 2f, "the atomizer's button at " + atomize.transform.position + ", the locker at " + locker);
+            Assert.True(Ship.ResearchLockerWorldRoot_RoomArea.Contains(locker), "the atomizer shown with " + Ship.ResearchLockerWorldRoot_RoomArea.name);
             Click(atomize);
             Until(() => Locker.AllItems.Count == 0, "the locker emptied");
             Assert.Equal(before.Zip(material.ResearchResult, (a, b) => a + b), PLServer.Instance.ResearchMaterials.Select(m => (int)m));
@@ -119,6 +123,10 @@ namespace Tests
             var keyboard = AddKeyboard();
             StartNewCrew("Endeavour");
             Frames(3);
+            // He walks out of the screens' ring by its opening aft and to starboard of it, clear of the dice table, the
+            // captain's chair and the hold, where the key offers nothing.
+            Walk((0f, -4.6f, 0.5f), (5.5f, -5f, 0.5f));
+            Assert.Equal("", PLGlobal.Instance.BottomInfoLabelStringTop);
             Press(keyboard[Key.E]);
             Assert.Null(Tab.TargetContainer);
             Assert.False(Tab.ContainerMenu.activeSelf);
