@@ -145,7 +145,17 @@ namespace Tests
             Frames(30);
             Assert.Same(ship, MyPawn.CurrentShip);
             Assert.InRange(Vector3.Distance(MyPawn.transform.position, pilot.GetPawn().transform.position), 0f, 5f);
-            Assert.InRange(Below(MyPawn.transform.position), 0f, 2f);
+            // Three seconds on, and after a step forward, he stands on the deck (his feet a pawn's height under him) and lives.
+            Frames(150);
+            var landed = MyPawn.transform.position;
+            InputState.Press(KeyCode.W);
+            Frames(25);
+            InputState.Release(KeyCode.W);
+            Frames(10);
+            Assert.InRange(Vector3.ProjectOnPlane(MyPawn.transform.position - landed, Vector3.up).magnitude, 0.3f, 5f);
+            Assert.True(MyPawn.MyCharacterController.isGrounded);
+            Assert.InRange(Below(MyPawn.transform.position), 0.95f, 2f);
+            Assert.False(MyPawn.IsDead);
         }
     }
 }

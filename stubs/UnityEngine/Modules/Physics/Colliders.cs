@@ -241,6 +241,23 @@ namespace UnityEngine
             var solids = new System.Collections.Generic.List<Collider>();
             foreach (var c in Physics.Colliders(Physics.AllLayers))
                 if (!c.isTrigger && !c.transform.IsChildOf(transform)) solids.Add(c);
+            // Started in a static solid (no rigidbody, not a controller: put there, or the solid came to it), it is first pushed
+            // out of it the shortest way along the axes (how far each end sphere is in, swept back from beyond the solid), as
+            // Unity's controller recovers from overlaps with static colliders.
+            foreach (var c in solids)
+            {
+                CapsuleCollider.WorldCapsule(this, center, radius, height, 1, out var a, out var b, out float r);
+                if (!c.Overlaps(a, r) && !c.Overlaps(b, r) || c is CharacterController || c.attachedRigidbody != null) continue;
+                float far = c.bounds.size.magnitude + (b - a).magnitude + 2f * r, least = float.MaxValue;
+                float In(Vector3 p, Vector3 dir) => c.Cast(new Ray(p + dir * far, -dir), r, far, out var hit) ? far - hit.distance : 0f;
+                Vector3 way = Vector3.up;
+                foreach (var dir in new[] { Vector3.up, Vector3.down, Vector3.left, Vector3.right, Vector3.forward, -Vector3.forward })
+                {
+                    float d = Math.Max(In(a, dir), In(b, dir));
+                    if (d < least) { least = d; way = dir; }
+                }
+                transform.position += way * (least + skinWidth);
+            }
             // Sideways it slides along what stops it, with what is left of the motion.
             Vector3 side = new Vector3(motion.x, 0f, motion.z);
             for (int i = 0; i < 3 && side.sqrMagnitude > 1e-10f; i++)
