@@ -169,8 +169,11 @@ namespace Player
             arena.PlayerSpawnLoc = Spot(arena.gameObject, "PlayerSpawnLoc", arena.transform.position);
             arena.PlayerExitLoc = Spot(surface, "PlayerExitLoc", new Vector3(0f, StandHeight, 20f));
             arena.PlayerStartPlatform = Drawn(Child(arena.gameObject, "PlayerStartPlatform")).GetComponent<MeshRenderer>();
+            // The obstacle layouts, of which a wave's rises out of the ground (PLBurrowArena): a block each, off the start and
+            // the spawn points' ways to it.
             arena.ObstacleLayouts = Enumerable.Range(0, ArenaObstacleLayouts).Select(i => new PLBurrowArena.ObstacleLayout
                 { Root = Child(arena.gameObject, "ObstacleLayout" + i, typeof(BoxCollider)).transform }).ToList();
+            arena.ObstacleLayouts.ForEach(l => l.Root.position += Quaternion.Euler(0f, 45f, 0f) * Vector3.forward * 8f);
             var waves = Enumerable.Range(0, ArenaWaves).Select(i => new PLBurrowArena.Wave
             {
                 ObstacleLayoutID = i % ArenaObstacleLayouts,
