@@ -51,6 +51,7 @@ namespace Tests
         // level has loaded (SkipWarp), as SpecialLevelTests sends its crews.
         static void Warp()
         {
+            Until(() => CurrentSector.Neighbors.Count > 0 && !PLServer.Instance.GalaxyPathing_InProgress, "the sectors' neighbours");
             var goal = CurrentSector.Neighbors.First(n => n.IsThisSectorWithinPlayerWarpRange() && !PLServer.Instance.AllPSIs.Any(p => p.MyCurrentSector == n));
             int jumps = PLNetworkManager.Instance.NumJumps;
             PLServer.Instance.photonView.RPC("NetworkBeginWarp", PhotonTargets.All, Ship.ShipID, goal.ID, PLServer.Instance.GetEstimatedServerMs(),
