@@ -140,8 +140,11 @@ namespace Tests
             StartCrewAboardARunningShip();
             var start = CurrentSector;
             Ship.WarpChargeStage = EWarpChargeStage.E_WCS_READY;
-            // Pointed at a neighbour beyond the warp range, the ship has no target; the jump button does nothing.
-            PointShipAt(CurrentSector.Neighbors.First(n => !n.IsThisSectorWithinPlayerWarpRange()));
+            // Pointed at a neighbour beyond the warp range, none in range within its nose's 5 degrees (where the ship takes a
+            // sector in range as its target, PLShipInfo.Update), the ship has no target; the jump button does nothing.
+            Vector3 Way(PLSectorInfo sector) => PLGlobal.GetRelPos_PlayerToSector(sector, CurrentSector);
+            PointShipAt(CurrentSector.Neighbors.First(n => !n.IsThisSectorWithinPlayerWarpRange()
+                && !CurrentSector.Neighbors.Any(o => o.IsThisSectorWithinPlayerWarpRange() && Vector3.Angle(Way(n), Way(o)) < 6f)));
             Assert.Equal(-1, Ship.WarpTargetID);
             ClickJump();
             Assert.False(Ship.InWarp);
