@@ -87,7 +87,10 @@ namespace Tests
             Frames(3);
             ScreenTests.PressTab();
             ScreenTests.PowerUp();
-            var drone = PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE1, null, ship.Exterior.transform.TransformPoint(new Vector3(-60f, 150f, 400f)));
+            // The target is the heavy security drone (a hull of 1760, not the light drone's 400): all the time the gunner walks,
+            // the ship's unmanned turret fires at the captain's target by itself (PLTurret's auto-aim) and ended the light
+            // drone before the launch about one run in six; the heavy one kept over 1400 of its hull in every run measured.
+            var drone = PLEncounterManager.Instance.GetCPEI().SpawnEnemyShip(EShipType.E_WDDRONE3, null, ship.Exterior.transform.TransformPoint(new Vector3(-60f, 150f, 400f)));
 
             // On the nuke screen he clicks the device: the chamber loaded.
             var screen = ScreenTests.Screen<PLWeaponsNukeScreen>();
@@ -111,7 +114,8 @@ namespace Tests
 
             // Back on the bridge he launches it from the nuke screen: the nuke leaves the ship for the drone.
             LockerTests.Walk((10f, 6f, 0.5f), (5.5f, -5f, 0.5f), (-0.5f, -4.6f, 0.5f), (0f, 0f, 0.5f));
-            Until(() => ship.TargetShip_ForAI == drone, "the drone still targeted");
+            // (alive: a destroyed drone compares equal to the lost target of a ship, null)
+            Until(() => drone != null && !drone.HasBeenDestroyed && ship.TargetShip_ForAI == drone, "the drone alive and still targeted");
             ScreenTests.Click(screen, "BeginLaunchSequence");
             PLNuke nuke = null;
             Until(() => (nuke = Object.FindObjectOfType<PLNuke>()) != null, "the nuke launched");
