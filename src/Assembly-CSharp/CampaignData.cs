@@ -395,9 +395,9 @@ public class LineRequirementData
 						int temp = aPSIs.IndexOf(fbRival);
 						if(temp != -1)
 						{
-							float fPercentAsZeroToOne = (float)(aPSIs.Count - temp) / (float)aPSIs.Count;
+							float fPercentAsZeroToOne = (float)temp / (float)aPSIs.Count;
 							float curVal = (float)intParam * 0.01f;
-							return fPercentAsZeroToOne >= curVal;
+							return fPercentAsZeroToOne < curVal;
 						}
 					}
 				}
@@ -503,7 +503,7 @@ public class LineData
 		int startIndex = inText.IndexOf(startFind);
 		while(startIndex != -1)
 		{
-			int endIndex = inText.IndexOf(endFind);
+			int endIndex = inText.IndexOf(endFind, startIndex);
 			if(endIndex != -1)
 			{
 				string inputActionName = inText.Substring(startIndex + startFind.Length, endIndex - (startIndex + startFind.Length));
@@ -514,7 +514,7 @@ public class LineData
 					inText = inText.Replace(fullVariable, "[" + PLInput.Instance.GetPrimaryKeyStringForAction((PLInputBase.EInputActionName)enumVal, true) + "]");
 				}
 			}
-			startIndex = inText.IndexOf(startFind); // do again, in case multiple exist
+			startIndex = inText.IndexOf(startFind, startIndex + 1); // do again, in case multiple exist
 		}
 		return inText;
 	}
