@@ -9,8 +9,8 @@ public class PLCachedFormatString<T>
 	private string cachedString = "";
 	
 	public PLCachedFormatString() {}
-	public PLCachedFormatString(string inFormat) {format = inFormat;}
-	public PLCachedFormatString(string inFormat, T inObj) {format = inFormat;obj = inObj;}
+	public PLCachedFormatString(string inFormat) {format = inFormat; cachedString = string.Format(format, obj);}
+	public PLCachedFormatString(string inFormat, T inObj) {format = inFormat;obj = inObj; cachedString = string.Format(format, obj);}
 	public string Format
 	{
 		get
@@ -79,8 +79,8 @@ public class PLCachedFormatString<T1, T2>
 	private string format = "";
 	private string cachedString = "";
 	public PLCachedFormatString() {}
-	public PLCachedFormatString(string inFormat) {format = inFormat;}
-	public PLCachedFormatString(string inFormat, T1 inObj1, T2 inObj2) {format = inFormat; obj1 = inObj1; obj2 = inObj2;}
+	public PLCachedFormatString(string inFormat) {format = inFormat; cachedString = string.Format(format, obj1, obj2);}
+	public PLCachedFormatString(string inFormat, T1 inObj1, T2 inObj2) {format = inFormat; obj1 = inObj1; obj2 = inObj2; cachedString = string.Format(format, obj1, obj2);}
 	public string Format
 	{
 		get
@@ -159,8 +159,8 @@ public class PLCachedFormatString<T1, T2, T3>
 	private string format = "";
 	private string cachedString = "";
 	public PLCachedFormatString() {}
-	public PLCachedFormatString(string inFormat) {format = inFormat;}
-	public PLCachedFormatString(string inFormat, T1 inObj1, T2 inObj2, T3 inObj3) {format = inFormat; obj1 = inObj1; obj2 = inObj2; obj3 = inObj3;}
+	public PLCachedFormatString(string inFormat) {format = inFormat; cachedString = string.Format(format, obj1, obj2, obj3);}
+	public PLCachedFormatString(string inFormat, T1 inObj1, T2 inObj2, T3 inObj3) {format = inFormat; obj1 = inObj1; obj2 = inObj2; obj3 = inObj3; cachedString = string.Format(format, obj1, obj2, obj3);}
 	public string Format
 	{
 		get
@@ -227,8 +227,8 @@ public class PLCachedFormatString<T1, T2, T3, T4>
 	private string format = "";
 	private string cachedString = "";
 	public PLCachedFormatString() {}
-	public PLCachedFormatString(string inFormat) {format = inFormat;}
-	public PLCachedFormatString(string inFormat, T1 inObj1, T2 inObj2, T3 inObj3, T4 inObj4) {format = inFormat; obj1 = inObj1; obj2 = inObj2; obj3 = inObj3; obj4 = inObj4;}
+	public PLCachedFormatString(string inFormat) {format = inFormat; cachedString = string.Format(format, obj1, obj2, obj3, obj4);}
+	public PLCachedFormatString(string inFormat, T1 inObj1, T2 inObj2, T3 inObj3, T4 inObj4) {format = inFormat; obj1 = inObj1; obj2 = inObj2; obj3 = inObj3; obj4 = inObj4; cachedString = string.Format(format, obj1, obj2, obj3, obj4);}
 	public string Format
 	{
 		get
