@@ -680,6 +680,10 @@ public partial class PLCombatTarget : PLMonoBehaviour
 					{
 						CurrentShip = PLEncounterManager.Instance.GetShipFromID(serverShipID) as PLShipInfo;
 					}
+					else
+					{
+						CurrentShip = null;
+					}
 				}
 
 				int serverMyCurrentTLI = (int)stream.ReceiveNext();
