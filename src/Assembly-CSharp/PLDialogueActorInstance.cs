@@ -154,7 +154,7 @@ public class PLDialogueActorInstance : MonoBehaviour
 			}
 			else
 			{
-				if (text2[num4 - 1] != ' ' && num5 != -1 && num5 < num4)
+				if (num5 != -1 && num5 < num4)
 				{
 					num4 = Mathf.Min(num4, num5);
 					flag = true;
