@@ -1905,7 +1905,7 @@ public partial class PLPlayer : PLMonoBehaviour
                 {
                     PLMusic.PostEvent("play_sx_ship_generic_external_weapon_rocket_locking", playerMainTurret.TurretInstance.gameObject);
                 }
-                else
+                else if (playerMainTurret != null && playerMainTurret.TurretInstance != null)
                 {
                     PLMusic.PostEvent("stop_sx_ship_generic_external_weapon_rocket_locking", playerMainTurret.TurretInstance.gameObject);
                 }
