@@ -265,6 +265,7 @@ public class PLPawnInventoryBase : PLMonoBehaviour {
         var item = GetItemAtNetID(inNetID);
         for (int loops = 0; (item == null) && (loops < 6); loops++) {
             yield return new WaitForSeconds(0.5f);
+            item = GetItemAtNetID(inNetID);
         }
 
         if (item != null) {
@@ -293,6 +294,7 @@ public class PLPawnInventoryBase : PLMonoBehaviour {
         var item = GetItemAtNetID(inNetID);
         for (int loops = 0; (item == null) && (loops < 6); loops++) {
             yield return new WaitForSeconds(0.5f);
+            item = GetItemAtNetID(inNetID);
         }
 
         if (item != null) {
