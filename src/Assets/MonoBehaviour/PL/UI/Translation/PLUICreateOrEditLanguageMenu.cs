@@ -68,6 +68,12 @@ public class PLUICreateOrEditLanguageMenu : PLUIMenu
 
 	public void PerformLangFileUpdate()
 	{
+		if (LanguageToEdit.Local)
+		{
+			UpdateLocalLang(LanguageToEdit);
+			PLGlobal.SafeGameObjectSetActive(UpgradeLanguageFilesBtn, false);
+			return;
+		}
 		EItemState itemState = (EItemState)SteamUGC.GetItemState(LanguageToEdit.m_nPublishedFileId);
 		if (itemState.HasFlag(EItemState.k_EItemStateInstalled))
 		{
