@@ -130,6 +130,10 @@ public class PLHailTarget_Ship : PLHailTarget
 	public void NewClientInitialSync_Ship(PhotonMessageInfo pmi)
 	{
 		base.GetComponent<PhotonView>().RPC("ResetDialogue_Ship", pmi.sender, new object[0]);
+		if (this.DialogueActorInstance == null)
+		{
+			return;
+		}
 		base.GetComponent<PhotonView>().RPC("ClientGetCurrentLine_Ship", pmi.sender, new object[]
 		{
 			this.DialogueActorInstance.GetIDOfLine(this.DialogueActorInstance.GetCurrentLine())
