@@ -120,7 +120,7 @@ public class PLNuke : PLMissle
 			}
 			else
 			{
-				photonView.RPC("NetworkExplode", PhotonTargets.Others);
+				photonView.RPC("NetworkExplode", PhotonTargets.Others, -1, pos, norm);
 			}
 			Exploded = true;
 		}
