@@ -80,9 +80,17 @@ public class PLCaptainScreen : PLUIScreen
 
 	private PLShipInfoBase[] cached_DisplayedShip = new PLShipInfoBase[2];
 
-	private PLCaptainScreen.StsRightMode qtShieldLabelMode = PLCaptainScreen.StsRightMode.MAX;
+	private PLCaptainScreen.StsRightMode[] qtShieldLabelModes = new PLCaptainScreen.StsRightMode[]
+	{
+		PLCaptainScreen.StsRightMode.MAX,
+		PLCaptainScreen.StsRightMode.MAX
+	};
 
-	private PLCaptainScreen.StsRightMode reacLabelMode = PLCaptainScreen.StsRightMode.MAX;
+	private PLCaptainScreen.StsRightMode[] reacLabelModes = new PLCaptainScreen.StsRightMode[]
+	{
+		PLCaptainScreen.StsRightMode.MAX,
+		PLCaptainScreen.StsRightMode.MAX
+	};
 
 	private PLCachedFormatString<int, int> cHullRight = new PLCachedFormatString<int, int>("{0} / {1}");
 
@@ -527,68 +535,68 @@ public class PLCaptainScreen : PLUIScreen
 				}
 				if (plshipInfoBase2.IsInfected)
 				{
-					if (this.qtShieldLabelMode != PLCaptainScreen.StsRightMode.INFECTED || this.firstFrame)
+					if (this.qtShieldLabelModes[i] != PLCaptainScreen.StsRightMode.INFECTED || this.firstFrame)
 					{
-						this.qtShieldLabelMode = PLCaptainScreen.StsRightMode.INFECTED;
+						this.qtShieldLabelModes[i] = PLCaptainScreen.StsRightMode.INFECTED;
 						this.QtShldRight[i].text = "[AAAAAA]" + PLLocalize.Localize("N/A", false) + "[-]";
 					}
 				}
 				else if (plshipInfoBase2.IsQuantumShieldActive || this.firstFrame)
 				{
-					if (this.qtShieldLabelMode != PLCaptainScreen.StsRightMode.QUANTUM_SHD_ACTIVE)
+					if (this.qtShieldLabelModes[i] != PLCaptainScreen.StsRightMode.QUANTUM_SHD_ACTIVE)
 					{
-						this.qtShieldLabelMode = PLCaptainScreen.StsRightMode.QUANTUM_SHD_ACTIVE;
+						this.qtShieldLabelModes[i] = PLCaptainScreen.StsRightMode.QUANTUM_SHD_ACTIVE;
 						this.QtShldRight[i].text = "[00FF00]" + PLLocalize.Localize("ONLINE", false) + "[-]";
 					}
 				}
-				else if (this.qtShieldLabelMode != PLCaptainScreen.StsRightMode.OTHER || this.firstFrame)
+				else if (this.qtShieldLabelModes[i] != PLCaptainScreen.StsRightMode.OTHER || this.firstFrame)
 				{
-					this.qtShieldLabelMode = PLCaptainScreen.StsRightMode.OTHER;
+					this.qtShieldLabelModes[i] = PLCaptainScreen.StsRightMode.OTHER;
 					this.QtShldRight[i].text = "[FF0000]" + PLLocalize.Localize("OFFLINE", false) + "[-]";
 				}
 				if (plshipInfoBase2.IsInfected)
 				{
-					if (this.reacLabelMode != PLCaptainScreen.StsRightMode.INFECTED || this.firstFrame)
+					if (this.reacLabelModes[i] != PLCaptainScreen.StsRightMode.INFECTED || this.firstFrame)
 					{
-						this.reacLabelMode = PLCaptainScreen.StsRightMode.INFECTED;
+						this.reacLabelModes[i] = PLCaptainScreen.StsRightMode.INFECTED;
 						this.ReacStsRight[i].text = "[AAAAAA]" + PLLocalize.Localize("N/A", false) + "[-]";
 					}
 				}
 				else if (plshipInfoBase2.IsReactorInMeltdown())
 				{
-					if (this.reacLabelMode != PLCaptainScreen.StsRightMode.REACTOR_MELTDOWN || this.firstFrame)
+					if (this.reacLabelModes[i] != PLCaptainScreen.StsRightMode.REACTOR_MELTDOWN || this.firstFrame)
 					{
-						this.reacLabelMode = PLCaptainScreen.StsRightMode.REACTOR_MELTDOWN;
+						this.reacLabelModes[i] = PLCaptainScreen.StsRightMode.REACTOR_MELTDOWN;
 						this.ReacStsRight[i].text = "[FF0000]" + PLLocalize.Localize("IN MELTDOWN!", false) + "[-]";
 					}
 				}
 				else if (plshipInfoBase2.IsReactorTempCritical())
 				{
-					if (this.reacLabelMode != PLCaptainScreen.StsRightMode.REACTOR_TEMP_CRITICAL || this.firstFrame)
+					if (this.reacLabelModes[i] != PLCaptainScreen.StsRightMode.REACTOR_TEMP_CRITICAL || this.firstFrame)
 					{
-						this.reacLabelMode = PLCaptainScreen.StsRightMode.REACTOR_TEMP_CRITICAL;
+						this.reacLabelModes[i] = PLCaptainScreen.StsRightMode.REACTOR_TEMP_CRITICAL;
 						this.ReacStsRight[i].text = "[FF0000]" + PLLocalize.Localize("CRITICAL!", false) + "[-]";
 					}
 				}
 				else if (plshipInfoBase2.IsReactorOverheated())
 				{
-					if (this.reacLabelMode != PLCaptainScreen.StsRightMode.REACTOR_OVERHEATED || this.firstFrame)
+					if (this.reacLabelModes[i] != PLCaptainScreen.StsRightMode.REACTOR_OVERHEATED || this.firstFrame)
 					{
-						this.reacLabelMode = PLCaptainScreen.StsRightMode.REACTOR_OVERHEATED;
+						this.reacLabelModes[i] = PLCaptainScreen.StsRightMode.REACTOR_OVERHEATED;
 						this.ReacStsRight[i].text = "[FF0000]" + PLLocalize.Localize("OFFLINE", false) + "[-]";
 					}
 				}
 				else if (plshipInfoBase2.MyStats.ReactorTempCurrent / plshipInfoBase2.MyStats.ReactorTempMax >= 0.75f)
 				{
-					if (this.reacLabelMode != PLCaptainScreen.StsRightMode.REACTOR_HIGH_TEMP || this.firstFrame)
+					if (this.reacLabelModes[i] != PLCaptainScreen.StsRightMode.REACTOR_HIGH_TEMP || this.firstFrame)
 					{
-						this.reacLabelMode = PLCaptainScreen.StsRightMode.REACTOR_HIGH_TEMP;
+						this.reacLabelModes[i] = PLCaptainScreen.StsRightMode.REACTOR_HIGH_TEMP;
 						this.ReacStsRight[i].text = "[FF0000]" + PLLocalize.Localize("TEMP HIGH", false) + "[-]";
 					}
 				}
-				else if (this.reacLabelMode != PLCaptainScreen.StsRightMode.OTHER || this.firstFrame)
+				else if (this.reacLabelModes[i] != PLCaptainScreen.StsRightMode.OTHER || this.firstFrame)
 				{
-					this.reacLabelMode = PLCaptainScreen.StsRightMode.OTHER;
+					this.reacLabelModes[i] = PLCaptainScreen.StsRightMode.OTHER;
 					this.ReacStsRight[i].text = "[00FF00]" + PLLocalize.Localize("OK", false) + "[-]";
 				}
 			}
