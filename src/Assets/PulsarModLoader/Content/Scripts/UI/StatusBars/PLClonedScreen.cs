@@ -139,15 +139,15 @@ public class PLClonedScreen : PLUIScreen
 					base.transform.localRotation = Quaternion.Euler(eulerAngles);
 				}
 			}
-			if (this.MyScreenHubBase.HorizontalMouseLine != null && !this.MyScreenHubBase.HorizontalMouseLine.gameObject.activeSelf)
+			if (this.MyScreenHubBase != null && this.MyScreenHubBase.HorizontalMouseLine != null && !this.MyScreenHubBase.HorizontalMouseLine.gameObject.activeSelf)
 			{
 				this.MyScreenHubBase.HorizontalMouseLine.gameObject.SetActive(true);
 			}
-			if (this.MyScreenHubBase.VerticalMouseLine != null && !this.MyScreenHubBase.VerticalMouseLine.gameObject.activeSelf)
+			if (this.MyScreenHubBase != null && this.MyScreenHubBase.VerticalMouseLine != null && !this.MyScreenHubBase.VerticalMouseLine.gameObject.activeSelf)
 			{
 				this.MyScreenHubBase.VerticalMouseLine.gameObject.SetActive(true);
 			}
-			if (UnityEngine.Random.Range(0, 100) == 0)
+			if (this.MyScreenHubBase != null && UnityEngine.Random.Range(0, 100) == 0)
 			{
 				foreach (UISprite uisprite in this.AllStylizedElements)
 				{
