@@ -87,12 +87,17 @@ namespace Tests
         }
 
         [Fact]
-        public void TheNewCrewMenuRefusesALockedShipAndAnEmptyShipName()
+        public void TheNewCrewMenuRefusesALockedShipTheAbyssShipOutsideItsCampaignAndAnEmptyShipName()
         {
             BootReturning();
             var menu = OpenNewCrewMenu();
             Click(menu.ShipSelectionButtons[6]);   // the Outrider is earned with 20 levels aligned with the Colonial Union
             Assert.Equal("Ship is locked!", PLTabMenu.Instance.TimedErrorMsg);
+            // The Abyss campaign's picture chooses its ship; the main campaign's picture then goes back to the first ship.
+            Click(menu.AbyssCampaignImageRoot.GetComponent<Button>());
+            Assert.Equal("URV-500", menu.ShipTypeName.text);
+            Click(menu.LCCampaignImageRoot.GetComponent<Button>());
+            Assert.Equal("Intrepid", menu.ShipTypeName.text);
             Click(menu.ShipSelectionButtons[1]);
             menu.ShipNameField.text = "";
             Click(menu.Visuals, "Engage");

@@ -285,7 +285,7 @@ public class PLUICreateGameMenu : PLUIMenu
 		}
 		if (this.CampaignMode == ECampaignMode.LOST_COLONY)
 		{
-			if (this.CurrentSelectedShipIndex == 12)
+			if (this.CurrentSelectedShipIndex == 12 || this.CurrentSelectedShipIndex == 14)
 			{
 				this.ChooseShip(0);
 			}
