@@ -64,7 +64,7 @@ public partial class PLAIPriorityOverride : PLBinarySerializable
 	{
 		uint typeFromHash = PLAIPriorityOverride.GetTypeFromHash(hash);
 		uint subTypeFromHash = PLAIPriorityOverride.GetSubTypeFromHash(hash);
-		return new PLAIPriorityOverride((EPriorityOverrideType)typeFromHash, checked((int)subTypeFromHash), priorityLevel, false, 50);
+		return new PLAIPriorityOverride((EPriorityOverrideType)typeFromHash, checked((int)subTypeFromHash), priorityLevel, inverted, data);
 	}
 
 	public static bool HasDataField(EPriorityOverrideType OverrideType, int OverrideSubID)
@@ -123,6 +123,9 @@ public partial class PLAIPriorityOverride : PLBinarySerializable
 			case 88:
 			case 89:
 			case 94:
+			case 100:
+			case 101:
+			case 102:
 				flag = true;
 				break;
 			}
