@@ -90,7 +90,7 @@ public class PLAtrium : MonoBehaviour
 							this.AllRPIs.Add(respawningPlayerInfo);
 						}
 					}
-					if (plplayer.GetPawn() != null && this.MyShipInfo.IsAuxSystemActive(0) && !plplayer.GetPawn().IsDead && Vector3.SqrMagnitude(base.transform.position - plplayer.GetPawn().transform.position) < 8f && plplayer.GetPawn().photonView.isMine && plplayer.GetPawn().CurrentShip != null && this.MyShipInfo != null && (plplayer.Talents[32] > 0 || this.MyShipInfo.TeamID == (int)plplayer.TeamID) && (Time.time - this.LastHealPawnFrame > 1f || this.healPawnFrame))
+					if (plplayer.GetPawn() != null && this.MyShipInfo != null && this.MyShipInfo.IsAuxSystemActive(0) && !plplayer.GetPawn().IsDead && Vector3.SqrMagnitude(base.transform.position - plplayer.GetPawn().transform.position) < 8f && plplayer.GetPawn().photonView.isMine && plplayer.GetPawn().CurrentShip != null && this.MyShipInfo != null && (plplayer.Talents[32] > 0 || this.MyShipInfo.TeamID == (int)plplayer.TeamID) && (Time.time - this.LastHealPawnFrame > 1f || this.healPawnFrame))
 					{
 						this.healPawnFrame = true;
 						if (!PLGlobal.FloatEquality(plplayer.GetPawn().MaxHealth, plplayer.GetPawn().Health, 0.1f))
