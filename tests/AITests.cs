@@ -71,13 +71,19 @@ namespace Tests
             return bot;
         }
 
-        // Runs frames until done holds, the pawn on its feet all the while: no step of a frame longer than a walk's.
+        // Runs frames until done holds, the pawn on its feet all the while: no step of a frame longer than a walk's, but for
+        // the game's unstuck teleport (PLBotController: a bot that seems stuck far from its target, seen by no one, is put
+        // down on the deck near that target).
         static void WalkingUntil(PLPawn pawn, Func<bool> done, string what)
         {
             var last = pawn.transform.position;
             Until(() =>
             {
-                Assert.InRange(Vector3.Distance(pawn.transform.position, last), 0f, 0.1f);
+                var target = ((PLBotController)pawn.MyController).GetAssignedAITargetPos();
+                if (pawn.TimeSinceLastTeleport() == 0f)
+                    Assert.True(Vector3.Distance(pawn.transform.position, target) < Vector3.Distance(last, target), "a teleport away from the target");
+                else
+                    Assert.InRange(Vector3.Distance(pawn.transform.position, last), 0f, 0.1f);
                 last = pawn.transform.position;
                 return done();
             }, what);

@@ -403,7 +403,7 @@ public class PLBotController : PLController
 				{
 					flag = true;
 				}
-				if (flag && MyPawn.TimeSinceLastTeleport() > 1f)
+				if (flag && MyPawn.TimeSinceLastTeleport() < 1f)
 				{
 					flag = false;
 				}
