@@ -102,7 +102,7 @@ public class PLCameraMode_Turret : PLCameraMode_Exterior
 		if (this.m_ShipInfo != null)
 		{
 			PLTurret turretAtID = this.m_ShipInfo.GetTurretAtID(this.m_TurretID);
-			if (turretAtID != null)
+			if (turretAtID != null && turretAtID.TurretInstance != null)
 			{
 				turretAtID.TurretInstance.TurretHUD.enabled = false;
 			}
