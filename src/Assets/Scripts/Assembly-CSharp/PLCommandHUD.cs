@@ -66,11 +66,11 @@ public class PLCommandHUD : MonoBehaviour
 		{
 			DrawCommands(MyGame.LookingAtPawn.MyController.GetSecondaryCommands());
 		}
-		else if (MyGame.LookingAtPawn != null && Input.GetMouseButtonUp(0))
+		else if (MyGame.LookingAtPawn != null && Input.GetMouseButtonUp(0) && Event.current.type == EventType.Repaint)
 		{
 			MyGame.LookingAtPawn.MyController.AddCommand(MyGame.LookingAtPawn.MyController.GetPrimaryCommands()[currentSelection]);
 		}
-		else if (MyGame.LookingAtPawn != null && Input.GetMouseButtonUp(1))
+		else if (MyGame.LookingAtPawn != null && Input.GetMouseButtonUp(1) && Event.current.type == EventType.Repaint)
 		{
 			MyGame.LookingAtPawn.MyController.AddCommand(MyGame.LookingAtPawn.MyController.GetSecondaryCommands()[currentSelection]);
 		}
