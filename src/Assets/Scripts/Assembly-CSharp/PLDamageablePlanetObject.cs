@@ -159,6 +159,10 @@ public class PLDamageablePlanetObject : PLCombatTarget
 				ShowingDamageEffectThisFrame = true;
 				for (int j = 0; j < Visuals.Length; j++)
 				{
+					if (VisualCachedInfos[j].MeshRenderer == null)
+					{
+						continue;
+					}
 					Material[] materials = VisualCachedInfos[j].MeshRenderer.materials;
 					foreach (Material material in materials)
 					{
@@ -174,6 +178,10 @@ public class PLDamageablePlanetObject : PLCombatTarget
 			ShowingDamageEffectThisFrame = false;
 			for (int l = 0; l < Visuals.Length; l++)
 			{
+				if (VisualCachedInfos[l].MeshRenderer == null)
+				{
+					continue;
+				}
 				for (int m = 0; m < VisualCachedInfos[l].MeshRenderer.materials.Length; m++)
 				{
 					VisualCachedInfos[l].MeshRenderer.materials[m].color = VisualCachedInfos[l].OriginalMaterialColors[m];
@@ -189,7 +197,7 @@ public class PLDamageablePlanetObject : PLCombatTarget
 				}
 			}
 		}
-		if (Repairable && Health >= 0.9999f && !sentRepairedObjectiveMessage)
+		if (Repairable && (float)Health / (float)MaxHealth >= 0.9999f && !sentRepairedObjectiveMessage)
 		{
 			sentRepairedObjectiveMessage = true;
 			PLMissionObjective_RepairPlanetObject.OnPlanetObjectRepaired(this);
