@@ -322,7 +322,7 @@ public class PLFluffyRankingUI : PLMonoBehaviour
                 }
 
                 //Update the rank-change indicator (the green/red arrow and number)
-                int index = item.PSI != null ? System.Array.IndexOf(cachedRivalOrder, item.PSI) : -1;
+                int index = item.PSI != null && cachedRivalOrder != null ? System.Array.IndexOf(cachedRivalOrder, item.PSI) : -1;
                 if (item.PSI != null && !item.PSI.IsShipDestroyed && index != -1)
                 {
                     int deltaRank = index - item.Rank;
