@@ -1196,7 +1196,7 @@ public partial class PLGameProgressManager : MonoBehaviour
 			int num2 = binaryReader.ReadInt32();
 			if (num2 >= 1)
 			{
-				CompletedFBCampaign = binaryReader.ReadBoolean();
+				binaryReader.ReadBoolean();
 			}
 			if (num2 >= 2)
 			{
