@@ -162,7 +162,10 @@ public class PLGroundTurret : PLCombatTarget
 		if (Target != null)
 		{
 			Spotlight.enabled = true;
-			MyProFlare.enabled = true;
+			if (MyProFlare != null)
+			{
+				MyProFlare.enabled = true;
+			}
 			if (!PlayTargetSFX)
 			{
 				PLMusic.PostEvent("play_npc_groundturret_targetting", base.gameObject);
@@ -172,7 +175,10 @@ public class PLGroundTurret : PLCombatTarget
 		else
 		{
 			Spotlight.enabled = false;
-			MyProFlare.enabled = false;
+			if (MyProFlare != null)
+			{
+				MyProFlare.enabled = false;
+			}
 			PlayTargetSFX = false;
 		}
 		if (PhotonNetwork.isMasterClient)
