@@ -22,7 +22,7 @@ public class PLGroundTurretTargeting_FactionGuardian : PLGroundTurretTargeting
 				continue;
 			}
 			bool flag = false;
-			if (OnlyTargetPlayers && allPawnBase.MyPlayer != null && (int)allPawnBase.MyPlayer.GetClassID() != -1 && (int)allPawnBase.MyPlayer.TeamID == 0)
+			if (OnlyTargetPlayers && !(allPawnBase.MyPlayer != null && (int)allPawnBase.MyPlayer.GetClassID() != -1 && (int)allPawnBase.MyPlayer.TeamID == 0))
 			{
 				continue;
 			}
