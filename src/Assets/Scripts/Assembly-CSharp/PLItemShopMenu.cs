@@ -1295,6 +1295,7 @@ public class PLItemShopMenu : MonoBehaviour
 			}
 			else
 			{
+				dSIDsToRemove.Clear();
 				dSIDsToRemove.AddRange(this.AllSIDs);
 			}
 			foreach (PLShopItemDisplay sidToRemove in dSIDsToRemove)
