@@ -165,7 +165,7 @@ public class PLPathNetwork : PLMonoBehaviour
                         node2.Category = NodeCategory.NODE_OPEN;
                         node2.SearchParentNode = node1;
                         float num2 = this.Heuristic(node2, GoalNode);
-                        node2.GCost = node1.GCost + num2 * this.HWeight;
+                        node2.GCost = node1.GCost + num1 * this.HWeight;
                         node2.HCost = num2 * this.HWeight;
                         node2.FCost = node2.GCost + node2.HCost * this.HWeight;
                         this.SortOpenList();
