@@ -13,7 +13,7 @@ public class PLPlaySFXOnTrigger : MonoBehaviour
 		if (this.collider != null)
 		{
 			this.collider.enabled = !this.IsCollide;
-			this.collider.isTrigger = this.IsCollide;
+			this.collider.isTrigger = !this.IsCollide;
 		}
 	}
 
