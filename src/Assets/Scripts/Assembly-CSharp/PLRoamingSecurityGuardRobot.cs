@@ -123,7 +123,7 @@ public class PLRoamingSecurityGuardRobot : PLCombatTarget
 				NNInfoInternal nearest2 = plpathfinderGraphEntity.Graph.GetNearest(base.transform.position, constraint);
 				this.PositionToPatrolTo = nearest.clampedPosition;
 				this.PositionToPatrolFrom = nearest2.clampedPosition;
-				if (nearest.node.Area == nearest2.node.Area)
+				if (nearest.node != null && nearest2.node != null && nearest.node.Area == nearest2.node.Area)
 				{
 					this.targetPos = this.PositionToPatrolTo;
 					this.currentPath = null;
