@@ -273,11 +273,13 @@ namespace Tests
             {
                 WriteSaveHeader(Path.Combine(data, "Saves", "old.plsave"), 27);
                 WriteSaveHeader(Path.Combine(data, "Saves", "cut.plsave"), 60);
+                // An empty save (as a crash while saving leaves it) is listed with the others, of no version.
+                File.WriteAllBytes(Path.Combine(data, "Saves", "empty.plsave"), new byte[0]);
             });
             ClickMainMenu("Load Game");
             Frames(3);
             var rows = SaveRows().ToDictionary(RowLabel);
-            Assert.Equal(new[] { "cut.plsave", "old.plsave     (OUTDATED VERSION)" }, rows.Keys.OrderBy(k => k));
+            Assert.Equal(new[] { "cut.plsave", "empty.plsave     (OUTDATED VERSION)", "old.plsave     (OUTDATED VERSION)" }, rows.Keys.OrderBy(k => k));
 
             // An outdated format is refused with a message.
             rows["old.plsave     (OUTDATED VERSION)"].onClick.Invoke();

@@ -391,6 +391,7 @@ public class PLSaveGameIO : MonoBehaviour
 						}
 						catch (ArgumentNullException)
 						{
+							binaryWriter.Write(string.Empty);
 							Debug.DebugBreak();
 						}
 					}
@@ -1745,10 +1746,10 @@ public class PLSaveGameIO : MonoBehaviour
 				saveGameDataBasic.LocalSave = inLocalSaveDir;
 				if (fileStream != null && fileStream.CanRead && binaryReader != null)
 				{
-					saveGameDataBasic.SaveVerID = binaryReader.ReadInt32();
 					saveGameDataBasic.FileName = filePath;
 					try
 					{
+						saveGameDataBasic.SaveVerID = binaryReader.ReadInt32();
 						saveGameDataBasic.GalaxySaveVerID = binaryReader.ReadInt32();
 						saveGameDataBasic.HasGalaxyInfo = this.CheckVersionOfGalaxySaveData(saveGameDataBasic);
 						saveGameDataBasic.SavedDateTime = DateTime.FromBinary(binaryReader.ReadInt64());
