@@ -1427,7 +1427,7 @@ public class PLShipControl : PLMonoBehaviour
 			float mineRatio = mineSqDist / (proximityMine.Range * proximityMine.Range);
 			if (mineRatio < 4f)
 			{
-				AI_CollisionAvoidance_OverrideFactor += Time.fixedTime * (4f - mineRatio);
+				AI_CollisionAvoidance_OverrideFactor += Time.fixedDeltaTime * (4f - mineRatio);
 				AI_CollisionAvoidance_NewVelocity = Vector3.Lerp(AI_CollisionAvoidance_NewVelocity, awayFromMine, 0.4f);
 				AI_Throttle = Mathf.Lerp(AI_Throttle, Vector3.Dot(AI_CollisionAvoidance_NewVelocity, ShipInfo.Exterior.transform.forward), Time.fixedDeltaTime);
 			}
@@ -1441,7 +1441,7 @@ public class PLShipControl : PLMonoBehaviour
 				float nullpointRatio = nullpointSqDist / 108900f;
 				if (nullpointRatio < 4f)
 				{
-					AI_CollisionAvoidance_OverrideFactor += Time.fixedTime * (4f - nullpointRatio);
+					AI_CollisionAvoidance_OverrideFactor += Time.fixedDeltaTime * (4f - nullpointRatio);
 					AI_CollisionAvoidance_NewVelocity = Vector3.Lerp(AI_CollisionAvoidance_NewVelocity, awayFromNullpoint, 0.4f);
 					AI_Throttle = Mathf.Lerp(AI_Throttle, Vector3.Dot(AI_CollisionAvoidance_NewVelocity, ShipInfo.Exterior.transform.forward), Time.fixedDeltaTime);
 				}
@@ -1461,7 +1461,7 @@ public class PLShipControl : PLMonoBehaviour
 						float heatRatio = heatSqDist / (radius * radius);
 						if (heatRatio < 4f)
 						{
-							AI_CollisionAvoidance_OverrideFactor += Time.fixedTime * (4f - heatRatio);
+							AI_CollisionAvoidance_OverrideFactor += Time.fixedDeltaTime * (4f - heatRatio);
 							AI_CollisionAvoidance_NewVelocity = Vector3.Lerp(AI_CollisionAvoidance_NewVelocity, awayFromHeat, 0.4f);
 							AI_Throttle = Mathf.Lerp(AI_Throttle, Vector3.Dot(AI_CollisionAvoidance_NewVelocity, ShipInfo.Exterior.transform.forward), Time.fixedDeltaTime);
 						}
