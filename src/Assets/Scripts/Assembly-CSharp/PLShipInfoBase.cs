@@ -524,7 +524,11 @@ public partial class PLShipInfoBase : PLSpaceTarget
 		PLPlayer playerFromPlayerID = PLServer.Instance.GetPlayerFromPlayerID(this.GetCurrentTurretControllerPlayerID(TurretID));
 		if (playerFromPlayerID == null || playerFromPlayerID.IsBot || PlayerID == -1)
 		{
-            this.SetTurretControllerID(TurretID, PlayerID);
+			this.photonView.RPC("NewTurretController", PhotonTargets.All, new object[]
+			{
+				TurretID,
+				PlayerID
+			});
 		}
 	}
 
