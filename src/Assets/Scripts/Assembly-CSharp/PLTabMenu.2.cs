@@ -508,13 +508,13 @@ public partial class PLTabMenu : MonoBehaviour
 					SHIP_ComponentCategoryIndex--;
 					if (SHIP_ComponentCategoryIndex < 0)
 					{
-						SHIP_ComponentCategoryIndex = 3;
+						SHIP_ComponentCategoryIndex = 4;
 					}
 				}
 				if (PLInput.Instance.GetButtonDown(PLInputBase.EInputActionName.action_physical_follow10))
 				{
 					SHIP_ComponentCategoryIndex++;
-					if (SHIP_ComponentCategoryIndex >= 4)
+					if (SHIP_ComponentCategoryIndex >= 5)
 					{
 						SHIP_ComponentCategoryIndex = 0;
 					}
