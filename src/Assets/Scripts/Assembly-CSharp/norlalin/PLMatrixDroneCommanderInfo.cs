@@ -148,15 +148,15 @@ public class PLMatrixDroneCommanderInfo : PLMatrixDroneInfo
 			float healthAlpha = this.MyStats.HullCurrent / this.MyStats.HullMax;
 			if (this.HealthAlpha_ProcessedForRecharges != healthAlpha)
 			{
-				if (healthAlpha < 0.75f && this.HealthAlpha_ProcessedForRecharges >= 0.75f)
+				if (PhotonNetwork.isMasterClient && healthAlpha < 0.75f && this.HealthAlpha_ProcessedForRecharges >= 0.75f)
 				{
 					this.photonView.RPC("Recharge", PhotonTargets.All, new object[0]);
 				}
-				if (healthAlpha < 0.5f && this.HealthAlpha_ProcessedForRecharges >= 0.5f)
+				if (PhotonNetwork.isMasterClient && healthAlpha < 0.5f && this.HealthAlpha_ProcessedForRecharges >= 0.5f)
 				{
 					this.photonView.RPC("Recharge", PhotonTargets.All, new object[0]);
 				}
-				if (healthAlpha < 0.25f && this.HealthAlpha_ProcessedForRecharges >= 0.25f)
+				if (PhotonNetwork.isMasterClient && healthAlpha < 0.25f && this.HealthAlpha_ProcessedForRecharges >= 0.25f)
 				{
 					this.photonView.RPC("Recharge", PhotonTargets.All, new object[0]);
 				}
