@@ -59,9 +59,10 @@ public class PLBGShip : PLSpaceTarget
 	{
 		for (int i = 0; i < 50; i++)
 		{
-			if (!Physics.CheckSphere(GetRandomTargetPos(), 150f, 1))
+			Vector3 candidatePos = GetRandomTargetPos();
+			if (!Physics.CheckSphere(candidatePos, 150f, 1))
 			{
-				base.transform.position = GetRandomTargetPos();
+				base.transform.position = candidatePos;
 				base.transform.rotation = Quaternion.Euler(Random.Range(-5f, 5f), Random.Range(-180f, 180f), Random.Range(-5f, 5f));
 				break;
 			}
