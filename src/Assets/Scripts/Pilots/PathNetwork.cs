@@ -91,7 +91,7 @@ public class PathNetwork
                         pathNode3.Category = NodeCategory.NODE_OPEN;
                         pathNode3.SearchParentNode = pathNode2;
                         float num = this.Heuristic(pathNode3, GoalNode);
-                        pathNode3.GCost = pathNode2.GCost + num * this.HWeight;
+                        pathNode3.GCost = pathNode2.GCost + g * this.HWeight;
                         pathNode3.HCost = num * this.HWeight;
                         pathNode3.FCost = pathNode3.GCost + pathNode3.HCost * this.HWeight;
                         this.SortOpenList();
