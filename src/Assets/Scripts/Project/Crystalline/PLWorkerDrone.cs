@@ -78,7 +78,7 @@ public class PLWorkerDrone : MonoBehaviour
 				Gizmos.color = Color.white;
 			}
 			Gizmos.DrawWireSphere(base.transform.TransformPoint(workerDrone_KeyFrame.Pos), 1f);
-			Gizmos.matrix = Matrix4x4.TRS(base.transform.TransformPoint(workerDrone_KeyFrame.Pos), workerDrone_KeyFrame.Rot * base.transform.rotation, Vector3.one);
+			Gizmos.matrix = Matrix4x4.TRS(base.transform.TransformPoint(workerDrone_KeyFrame.Pos), base.transform.rotation * workerDrone_KeyFrame.Rot, Vector3.one);
 			Gizmos.DrawFrustum(base.transform.TransformPoint(workerDrone_KeyFrame.Pos), 70f, 4f, 1f, 1f);
 			Gizmos.matrix = Matrix4x4.identity;
 			Gizmos.color = Color.white;
@@ -156,11 +156,11 @@ public class PLWorkerDrone : MonoBehaviour
 			if (this.Cycle_UseSlerp)
 			{
 				this.VisualTransform.position = Vector3.Slerp(base.transform.TransformPoint(currentKeyFrame.Pos), base.transform.TransformPoint(workerDrone_KeyFrame.Pos), f2);
-				this.VisualTransform.rotation = Quaternion.Slerp(currentKeyFrame.Rot * base.transform.rotation, workerDrone_KeyFrame.Rot * base.transform.rotation, f2);
+				this.VisualTransform.rotation = Quaternion.Slerp(base.transform.rotation * currentKeyFrame.Rot, base.transform.rotation * workerDrone_KeyFrame.Rot, f2);
 				return;
 			}
 			this.VisualTransform.position = Vector3.Lerp(base.transform.TransformPoint(currentKeyFrame.Pos), base.transform.TransformPoint(workerDrone_KeyFrame.Pos), f2);
-			this.VisualTransform.rotation = Quaternion.Lerp(currentKeyFrame.Rot * base.transform.rotation, workerDrone_KeyFrame.Rot * base.transform.rotation, f2);
+			this.VisualTransform.rotation = Quaternion.Lerp(base.transform.rotation * currentKeyFrame.Rot, base.transform.rotation * workerDrone_KeyFrame.Rot, f2);
 		}
 	}
 
