@@ -34,6 +34,7 @@ public class PLProjectileBeam : PLMonoBehaviour
             {
                 this.Sparks.transform.position = raycastHit.point + raycastHit.normal * 2f;
                 this.Sparks.transform.rotation = Quaternion.LookRotation(raycastHit.normal);
+                this.Sparks.SetActive(true);
 
                 float magnitude = (this._transform.position - raycastHit.point).magnitude;
                 this._transform.localScale = new Vector3(this._transform.localScale.x, this._transform.localScale.y, magnitude);
