@@ -38,6 +38,7 @@ public partial class PLShipInfoBase : PLSpaceTarget
 							if (flag2)
 							{
 								PLServer.Instance.AddToShipLog_OneString("INFO", "[STR0] appears to have been important!", Color.white, false, PLReadableStringManager.Instance.GetFormattedResultFromInputString(this.ShipNameValue), null, null, -1, 0);
+								repLevels[factionID] -= 1;
 								PLServer.Instance.AddToShipLog_OneStringLocalized("REP", "Additional -1 Rep for [STR0] (due to attacking ship)", Color.white, false, PLGlobal.GetFactionTextForFactionID(this.FactionID), null, null, -1, 0);
 							}
 						}
@@ -164,6 +165,7 @@ public partial class PLShipInfoBase : PLSpaceTarget
 			int shipID = attackingShip.ShipID;
 			incomingDmg_ByShipID[shipID] += dmg;
 		}
+		num4 = dmg;
 		if (this.ShieldIsActive)
 		{
 			float num5 = 1f;
