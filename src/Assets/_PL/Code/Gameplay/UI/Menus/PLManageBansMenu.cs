@@ -24,6 +24,7 @@ public class PLManageBansMenu : PLMenu
 	{
 		base.OnEnter();
 		PLUIDynamicBasicMenu.Instance.Enter();
+		ClearDisplayedBannedPlayers();
 		PLUIDynamicBasicMenu.Instance.ClearCommands();
 		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Image(new Rect(new Vector2(0f, 0f), new Vector2(600f, 800f)), Color.black, PLUIDynamicBasicMenu.Instance.TabMenuFill, Image.Type.Sliced));
 		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Image(new Rect(new Vector2(0f, 335f), new Vector2(600f, 135f)), new Color(0.25f, 0.25f, 0.25f), PLUIDynamicBasicMenu.Instance.TabMenuFill, Image.Type.Sliced));
