@@ -207,6 +207,14 @@ public class PLManualMenu : PLMenu
 		base.OnEnter();
 		PLUIDynamicBasicMenu.Instance.Enter();
 		PLUIDynamicBasicMenu.Instance.ClearCommands();
+		foreach (PLManualCategory manualCategory in ManualCategorys)
+		{
+			manualCategory.Command = null;
+		}
+		foreach (PLManualObject manualObject in ManualObjs)
+		{
+			manualObject.Command = null;
+		}
 		PLUIDynamicBasicMenu.Instance.AddCommand(new DBM_Button(new Rect(-810f, 400f, 250f, 50f), Color.red, PLLocalize.Localize("Back"), CloseMenu, PLUIDynamicBasicMenu.Instance.DefaultButtonColorBlock));
 	}
 
