@@ -660,7 +660,7 @@ public partial class PLShipInfoBase : PLSpaceTarget
 			{
 				location2 = this.CurrentRace.Locations[0];
 			}
-			float percentCompletedOfLocation = this.GetPercentCompletedOfLocation(location2);
+			float percentCompletedOfLocation = this.GetPercentCompletedOfLocationIndex(lastReachedRaceLocationIndex + 1);
 			float num5 = Vector3.Magnitude(location.transform.position - this.Exterior.transform.position);
 			float num6 = Vector3.Magnitude(location2.transform.position - this.Exterior.transform.position);
 			float t = num5 / (num5 + num6);
