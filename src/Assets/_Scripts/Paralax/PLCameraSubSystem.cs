@@ -356,8 +356,8 @@ public class PLCameraSubSystem : MonoBehaviour
 			}
 			if (PLSteamVR_AllPlatforms.XRSettingsenabled && (bool)PLNetworkManager.Instance.MyLocalPawn && PLXMLOptionsIO.Instance.CurrentOptions.GetStringValue("MotionVignette") == "1")
 			{
-				float num7 = (PLCameraSystem.Instance.CurrentSubSystem.LocalPawnCameraOffset.position - lastCameraPosition).magnitude / Time.smoothDeltaTime;
-				float num8 = Quaternion.Angle(PLCameraSystem.Instance.CurrentSubSystem.LocalPawnCameraOffset.rotation, lastCameraRotation) / Time.smoothDeltaTime;
+				float num7 = (Time.smoothDeltaTime > 0f) ? ((PLCameraSystem.Instance.CurrentSubSystem.LocalPawnCameraOffset.position - lastCameraPosition).magnitude / Time.smoothDeltaTime) : 0f;
+				float num8 = (Time.smoothDeltaTime > 0f) ? (Quaternion.Angle(PLCameraSystem.Instance.CurrentSubSystem.LocalPawnCameraOffset.rotation, lastCameraRotation) / Time.smoothDeltaTime) : 0f;
 				float num9 = Mathf.Clamp01(num7 * 0.3f + num8 * 0.100000001f);
 				value -= num9;
 				value4 += num9;
