@@ -239,6 +239,7 @@ public class PLLCChair : PLMonoBehaviour, IPlanetFireManager
         InjectionPayloadContainer = gameObject.AddComponent<PLPawnInventoryBase>();
 
         Canvas endingCanvas = endingUICanvasGO.GetComponent<Canvas>();
+        endingCanvas.renderMode = RenderMode.WorldSpace;
         endingCanvas.sortingOrder = 1;
 
         PLGraphicRaycaster ringCanvasPLRaycaster = endingUICanvasGO.GetComponent<PLGraphicRaycaster>();
@@ -877,7 +878,7 @@ public class PLLCChair : PLMonoBehaviour, IPlanetFireManager
 
     public static int GetNumPlayersForDifficulty_ExcludeCaptain()
     {
-        return Mathf.Max(1, GetNumPlayersForDifficulty() - 2);
+        return Mathf.Max(1, GetNumPlayersForDifficulty() - 1);
     }
 
     [PunRPC]
