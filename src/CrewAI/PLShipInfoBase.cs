@@ -405,6 +405,7 @@ public partial class PLShipInfoBase : PLSpaceTarget
                                     if (isReputable)
                                     {
                                         PLServer.Instance.AddToShipLog_OneString("INFO", "[STR0] appears to have been important!", Color.white, false, PLReadableStringManager.Instance.GetFormattedResultFromInputString(this.ShipNameValue), null, null, -1, 0);
+                                        PLServer.Instance.RepLevels[this.FactionID] -= 2;
                                         PLServer.Instance.AddToShipLog_OneStringLocalized("REP", "Additional -2 Rep for [STR0] (due to destroying ship)", Color.white, false, PLGlobal.GetFactionTextForFactionID(this.FactionID), null, null, -1, 0);
                                     }
                                 }
