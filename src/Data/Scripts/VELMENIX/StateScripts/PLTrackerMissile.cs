@@ -112,7 +112,7 @@ public class PLTrackerMissile : PLShipComponent
         }
 
         this.Name = GetNameFromSubtype(inType);
-        if (PhotonNetwork.isMasterClient)
+        if (PhotonNetwork.isMasterClient && inSubTypeData == 0)
         {
             this.SubTypeData = (short)this.AmmoCapacity;
             return;
