@@ -54,7 +54,7 @@ public class PLLCLabEnemy : PLCreature
 				{
 					this.inRunAwayState = true;
 				}
-				if (!this.pathRequestInProgress && (Time.time - this.LastTime_StartCalculatingAttackPath > 4f || !this.HasValidPathWithStepsToFollow()))
+				if (!this.pathRequestInProgress && pgefortliAndTransform != null && (Time.time - this.LastTime_StartCalculatingAttackPath > 4f || !this.HasValidPathWithStepsToFollow()))
 				{
 					this.myPGEConstraint.constrainArea = true;
 					this.myPGEConstraint.area = (int)this.AreaIndex;
