@@ -292,6 +292,7 @@ public class PLTraderInfo : PLMonoBehaviour
             PLPawnItem itemAtNetID = playerFromPlayerID.MyInventory.GetItemAtNetID(inNetID);
             if (itemAtNetID != null)
             {
+                inPrice = Mathf.Clamp(inPrice, 0, this.GetWarePrice(true, itemAtNetID));
                 playerFromPlayerID.MyInventory.photonView.RPC("RemoveItemByNetID", PhotonTargets.Others, new object[]
                 {
                     itemAtNetID.NetID
@@ -339,6 +340,7 @@ public class PLTraderInfo : PLMonoBehaviour
                 PLShipInfoBase shipFromID = PLEncounterManager.Instance.GetShipFromID(inShipID);
                 if (PLServer.Instance != null && shipFromID != null && shipFromID.MyStats != null && shipFromID.MyStats.ComponentIDMap != null && shipFromID.MyStats.ComponentIDMap.ContainsKey(inNetID))
                 {
+                    inPrice = Mathf.Clamp(inPrice, 0, this.GetWarePrice(true, shipFromID.MyStats.ComponentIDMap[inNetID]));
                     this.ServerAddWare(1, (int)shipFromID.MyStats.ComponentIDMap[inNetID].getHash());
                     PLServer.Instance.SpentCredits(-inPrice);
                     PLServer.Instance.CurrentCrewCredits += inPrice;
