@@ -608,6 +608,23 @@ public class PLInput : PLInputBase
                             XmlAttribute offset = xmlDoc.CreateAttribute("offset");
                             offset.Value = axis.Offset.ToString(CultureInfo.InvariantCulture);
                             axisNode.Attributes.Append(offset);
+
+                            if (axis.AxisKeys != null)
+                            {
+                                foreach (PLAxisKey axisKey in axis.AxisKeys)
+                                {
+                                    XmlNode axisKeyNode = xmlDoc.CreateElement("axiskey");
+                                    axisNode.AppendChild(axisKeyNode);
+
+                                    XmlAttribute axisKeyKey = xmlDoc.CreateAttribute("key");
+                                    axisKeyKey.Value = axisKey.Key;
+                                    axisKeyNode.Attributes.Append(axisKeyKey);
+
+                                    XmlAttribute axisKeyType = xmlDoc.CreateAttribute("type");
+                                    axisKeyType.Value = axisKey.Type;
+                                    axisKeyNode.Attributes.Append(axisKeyType);
+                                }
+                            }
                         }
                     }
                 }
@@ -3361,7 +3378,7 @@ public class PLInput : PLInputBase
             }
 
             UnityEngine.InputSystem.Key parsedKey;
-            if (key.OptionalKeyControl != null && System.Enum.TryParse<UnityEngine.InputSystem.Key>(GetKeyCode_NewKeyStringEquivalent(key), true, out parsedKey) && parsedKey != UnityEngine.InputSystem.Key.None)
+            if (key.OptionalKeyControl == null && System.Enum.TryParse<UnityEngine.InputSystem.Key>(GetKeyCode_NewKeyStringEquivalent(key), true, out parsedKey) && parsedKey != UnityEngine.InputSystem.Key.None)
             {
                 try
                 {
