@@ -2046,9 +2046,9 @@ public class PLStarmap : MonoBehaviour
 				displayDistressSignal.Texture2.color = PLInGameUI.FromAlpha(displayDistressSignal.Texture.color, (0.5f - Mathf.Abs(num6 - 0.5f)) * 0.5f);
 				if (displayDistressSignal.MarkedForDel && displayDistressSignal.Texture2.color.a < 2f * Time.deltaTime)
 				{
-					Object.Destroy(displayDistressSignal.Texture);
-					Object.Destroy(displayDistressSignal.Texture1);
-					Object.Destroy(displayDistressSignal.Texture2);
+					Object.Destroy(displayDistressSignal.Texture.gameObject);
+					Object.Destroy(displayDistressSignal.Texture1.gameObject);
+					Object.Destroy(displayDistressSignal.Texture2.gameObject);
 					AllDistressPrefabs.RemoveAt(i2);
 					i2--;
 				}
