@@ -526,6 +526,8 @@ public partial class PLPawnBase : PLCombatTarget
 						if (list.Count != clmiforRenderer.MyCachedMaterials.Length)
 						{
 							this.CreateMaterialEntryForDefaultColors(renderer);
+							list = this.AllMaterialEmissiveColorsOriginal[renderer];
+							list2 = this.AllMaterialEmissiveColorsOriginal_LastColorSent[renderer];
 						}
 						int num2 = 0;
 						for (int i = 0; i < clmiforRenderer.MyCachedMaterials.Length; i++)
@@ -579,11 +581,11 @@ public partial class PLPawnBase : PLCombatTarget
 		if (this.AllMaterialEmissiveColorsOriginal.ContainsKey(renderer))
 		{
 			this.AllMaterialEmissiveColorsOriginal[renderer] = list;
-			this.AllMaterialEmissiveColorsOriginal_LastColorSent[renderer] = list;
+			this.AllMaterialEmissiveColorsOriginal_LastColorSent[renderer] = new List<Color>(list);
 			return;
 		}
 		this.AllMaterialEmissiveColorsOriginal.Add(renderer, list);
-		this.AllMaterialEmissiveColorsOriginal_LastColorSent.Add(renderer, list);
+		this.AllMaterialEmissiveColorsOriginal_LastColorSent.Add(renderer, new List<Color>(list));
 	}
 
 	private void UpdateFootstepSurfaceType()
