@@ -37,11 +37,12 @@ public class PLWarpStation : PLMonoBehaviour
 		if (inSectorID != -1 && inShouldPay)
 		{
 			int price = GetPriceForSectorID(inSectorID);
-			if (PLServer.Instance.CurrentCrewCredits < price)
+			int refund = RefundAvailable ? PaidAmount : 0;
+			if (PLServer.Instance.CurrentCrewCredits + refund < price)
 			{
 				return;
 			}
-			PLServer.Instance.CurrentCrewCredits -= price;
+			PLServer.Instance.CurrentCrewCredits += refund - price;
 			PaidAmount = price;
 		}
 		else
