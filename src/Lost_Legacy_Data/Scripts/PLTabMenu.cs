@@ -669,8 +669,8 @@ public partial class PLTabMenu : MonoBehaviour
 						num5++;
 					}
 					programMetadataDisplay.Root.transform.localPosition = new Vector3((num6 == 0) ? -230f : 230f, 270f - 70f * num5, 0f);
-					PLPriorityMetadata_ProgramPriorityArray priorityMetadata_ScientistPrograms = playerFromPlayerID.priorityMetadata_ScientistPrograms;
-					for (int k = 0; k < programMetadataDisplay.PriorityBtns.Length; k++)
+					PLPriorityMetadata_ProgramPriorityArray priorityMetadata_ScientistPrograms = (playerFromPlayerID != null) ? playerFromPlayerID.priorityMetadata_ScientistPrograms : null;
+					for (int k = 0; priorityMetadata_ScientistPrograms != null && k < programMetadataDisplay.PriorityBtns.Length; k++)
 					{
 						if (k > priorityMetadata_ScientistPrograms.SafeGetDataElement(program))
 						{
