@@ -517,7 +517,7 @@ public partial class PLEncounterManager : PLLevelSync
 			}
 			if (flag != this.m_IsPlayingSpaceAmbience || this.m_SpaceAmbienceSFX != this.CurrentPersistantEncounterInstance.SpaceAmbienceSFX)
 			{
-				if (this.m_IsPlayingSpaceAmbience && this.CurrentPersistantEncounterInstance.SpaceAmbienceSFX != "")
+				if (this.m_IsPlayingSpaceAmbience && this.m_SpaceAmbienceSFX != "")
 				{
 					PLMusic.PostEvent("stop_" + this.m_SpaceAmbienceSFX, base.gameObject);
 				}
