@@ -299,11 +299,11 @@ public class PLDamageableSpaceObject : PLSpaceTarget
 		}
 		if (this.m_MyRenderer != null)
 		{
-			this.m_MyRenderer.enabled = (!this.m_Destroyed && !this.StayVisibleWhenDestroyed && !this.HideVisuals);
+			this.m_MyRenderer.enabled = ((!this.m_Destroyed || this.StayVisibleWhenDestroyed) && !this.HideVisuals);
 		}
 		if (this.m_MyCollider != null)
 		{
-			this.m_MyCollider.enabled = (!this.m_Destroyed && !this.StayVisibleWhenDestroyed && !this.HideVisuals);
+			this.m_MyCollider.enabled = ((!this.m_Destroyed || this.StayVisibleWhenDestroyed) && !this.HideVisuals);
 		}
 		if (this.DSOPersistantData != null)
 		{
