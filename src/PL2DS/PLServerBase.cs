@@ -44,13 +44,13 @@ public class PLServerBase : PLMonoBehaviour
         {
             int hashTableSubCapacityIndex = m_HashTableSubCapacityIndex[capacity];
             ++hashTableSubCapacityIndex;
-            hashTableSubCapacityIndex %= capacity;
+            hashTableSubCapacityIndex %= m_AllHashTables[capacity].Count;
             m_HashTableSubCapacityIndex[capacity] = hashTableSubCapacityIndex;
 
             Hashtable hashTable;
             try
             {
-                hashTable = m_AllHashTables[capacity][0];
+                hashTable = m_AllHashTables[capacity][hashTableSubCapacityIndex];
                 hashTable.Clear();
             }
             catch
