@@ -50,6 +50,7 @@ public class PLAbyssBomb : PLDamageableSpaceObject
 		this.Health = 0f;
 		this.LastDestroyedTime = Time.time;
 		this.CurrentTarget = null;
+		this.TimeInRange = 0f;
 		this.ExplosionPS.Play();
 		foreach (PLSpaceTarget spaceTarget in PLEncounterManager.Instance.AllSpaceTargets.Values)
 		{
