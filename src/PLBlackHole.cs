@@ -58,6 +58,7 @@ public class PLBlackHole : MonoBehaviour
 				this.AsteroidRBs.Remove(current);
 				UnityEngine.Object.Destroy(current.gameObject);
 			}
+			bool flag = Time.time - this.LastDamageTime > 1f;
 			foreach (PLShipInfoBase current2 in PLEncounterManager.Instance.AllShips.Values)
 			{
 				if (current2 != null && !current2.InWarp && current2.ExteriorRigidbody != null)
@@ -66,7 +67,7 @@ public class PLBlackHole : MonoBehaviour
 					current2.ExteriorRigidbody.AddForce(normalized * Mathf.Clamp(300f * current2.MyShipControl.TimeSinceWarp, 1000f, 30000f));
 					float num2 = (base.transform.position - current2.Exterior.transform.position).magnitude;
 					float num3 = 9000f;
-					if (num2 < num3 && Time.time - this.LastDamageTime > 1f)
+					if (num2 < num3 && flag)
 					{
 						this.LastDamageTime = Time.time;
 						float num4 = Mathf.Pow((num3 - num2) / num3, 1.65f) * 260f;
