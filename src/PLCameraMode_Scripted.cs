@@ -78,13 +78,13 @@ public class PLCameraMode_Scripted : PLCameraMode_GameBase
 	public override void UpdateCameraSystem(PLCameraSystem inSys)
 	{
 		inSys.CurrentTransformNear = null;
-		if (PLNetworkManager.Instance.ViewedPawn != PLNetworkManager.Instance.MyLocalPawn && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null)
+		if (PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn != PLNetworkManager.Instance.MyLocalPawn && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null)
 		{
 			PLGlobal.Instance.SetBottomInfo("spectating " + PLNetworkManager.Instance.ViewedPawn.GetPlayer().GetPlayerName(false), "", "", "");
 		}
 		inSys.SetCurrentTransformPositionOffsetBoth(this.CurrentPos);
 		inSys.SetCurrentTransformRotationOffsetBoth(this.CurrentRot);
-		if (PLNetworkManager.Instance.ViewedPawn.CurrentShip != null)
+		if (PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.CurrentShip != null)
 		{
 			inSys.CurrentTransformFar = PLNetworkManager.Instance.ViewedPawn.CurrentShip.Exterior.transform;
 			Vector3 currentTransformPositionOffsetFar = PLNetworkManager.Instance.ViewedPawn.CurrentShip.InteriorDynamic.transform.InverseTransformPoint(this.CurrentPos);
