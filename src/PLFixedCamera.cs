@@ -14,6 +14,7 @@ public class PLFixedCamera : MonoBehaviour
 				base.transform.position += base.transform.rotation * vector * this.FreeCameraSpeed * Time.deltaTime;
 				return;
 			}
+			base.GetComponent<Camera>().enabled = false;
 		}
 		else
 		{
