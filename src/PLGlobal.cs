@@ -1220,12 +1220,12 @@ public class PLGlobal : MonoBehaviour
     public static void ulong_to_ints(ulong inUInt, out int int0, out int int1)
     {
         int0 = (int)(inUInt & 16777215UL);
-        int1 = (int)((inUInt >> 64 - 1 & 16777215UL));
+        int1 = (int)((inUInt >> 32 & 16777215UL));
     }
 
     public static ulong ints_to_ulong(int int0, int int1)
     {
-        return (ulong)int0 | (ulong)((long)(int1 << 64 - 1));
+        return (ulong)(uint)int0 | ((ulong)(uint)int1 << 32);
     }
 
     private void CreateGeneralInfoFromXMLNode(XmlNode inNode)
@@ -3481,11 +3481,16 @@ public class PLGlobal : MonoBehaviour
     {
         Vector3 vector = start - end;
         float num = 0f;
-        float num2 = -4f * (Vector3.Dot(Vector3.zero, vector) * vel * vel);
+        float num2 = -4f * (Vector3.Dot(Vector3.zero, vector) + vel * vel);
         float num3 = Vector3.Dot(vector, vector) * 4f;
         if (4f * num * num3 > num2 * num2)
         {
             return Vector3.zero;
+        }
+        if (num == 0f)
+        {
+            float num7 = Mathf.Sqrt(-num3 / num2);
+            return (2f * vector - Vector3.zero * num7 * num7) / (2f * vel * num7);
         }
         float num4 = Mathf.Sqrt((-num2 + Mathf.Sqrt(num2 * num2 - 4f * num * num3)) / (2f * num));
         float num5 = Mathf.Sqrt((-num2 - Mathf.Sqrt(num2 * num2 - 4f * num * num3)) / (2f * num));
