@@ -37,9 +37,9 @@ public class PLMissionObjective_DestroySpaceObject : PLMissionObjective
 					PLMissionObjective_DestroySpaceObject destroyObjective = objective as PLMissionObjective_DestroySpaceObject;
 					if (destroyObjective != null)
 					{
-						if (destroyObjective.VisualName != "")
+						if (destroyObjective.TargetName != "")
 						{
-							if (destroyObjective.VisualName == inDSO.ScriptName)
+							if (destroyObjective.TargetName == inDSO.ScriptName)
 							{
 								destroyObjective.AmountCompleted++;
 							}
