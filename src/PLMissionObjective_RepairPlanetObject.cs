@@ -35,7 +35,7 @@ public class PLMissionObjective_RepairPlanetObject : PLMissionObjective
 				if (objective != null && !objective.IsCompleted)
 				{
 					PLMissionObjective_RepairPlanetObject repairObjective = objective as PLMissionObjective_RepairPlanetObject;
-					if (repairObjective != null && repairObjective.VisualName == inDPO.ScriptName)
+					if (repairObjective != null && repairObjective.TargetName == inDPO.ScriptName)
 					{
 						repairObjective.AmountCompleted++;
 					}
