@@ -70,6 +70,10 @@ public class PLMultiMap<V>
     public PLMultiMap (PLMultiMap<V> copy) 
     {
         _dictionary = new Dictionary<int, List<V>>(copy.RawDictionary);
+        foreach (KeyValuePair<int, List<V>> pair in copy.RawDictionary)
+        {
+            _dictionary[pair.Key] = pair.Value == null ? null : new List<V>(pair.Value);
+        }
     }
 
     public PLMultiMap()
