@@ -8,6 +8,10 @@ using UnityEngine;
 
 public partial class PLNetworkManager : MonoBehaviour
 {
+	private int prevResentReliableCommandsTotal;
+
+	private int prevSentReliableCommandsTotal;
+
 	private void OutputShipLayoutInfos()
 	{
 		PLShipStats plshipStats = new PLShipStats(null);
@@ -190,8 +194,10 @@ public partial class PLNetworkManager : MonoBehaviour
 			if (Time.time - this.LastResentReliableCommandsCheckTime > 10f)
 			{
 				this.LastResentReliableCommandsCheckTime = Time.time;
-				this.LastResentReliableCommands = PhotonNetwork.networkingPeer.ResentReliableCommands - this.LastResentReliableCommands;
-				this.LastSentReliableCommands = PhotonNetwork.networkingPeer.TrafficStatsOutgoing.ReliableCommandCount - this.LastSentReliableCommands;
+				this.LastResentReliableCommands = PhotonNetwork.networkingPeer.ResentReliableCommands - this.prevResentReliableCommandsTotal;
+				this.LastSentReliableCommands = PhotonNetwork.networkingPeer.TrafficStatsOutgoing.ReliableCommandCount - this.prevSentReliableCommandsTotal;
+				this.prevResentReliableCommandsTotal = PhotonNetwork.networkingPeer.ResentReliableCommands;
+				this.prevSentReliableCommandsTotal = PhotonNetwork.networkingPeer.TrafficStatsOutgoing.ReliableCommandCount;
 			}
 			if (!PhotonNetwork.offlineMode)
 			{
@@ -673,7 +679,7 @@ public partial class PLNetworkManager : MonoBehaviour
 				int num2 = 0;
 				foreach (PLSectorInfo otherSectorInfo in PLGlobal.Instance.Galaxy.AllSectorInfos.Values)
 				{
-					if (sectorInfo != null && sectorInfo.MySPI.Faction == inFactionID && Vector3.SqrMagnitude(sectorInfo.Position - otherSectorInfo.Position) < 0.065f)
+					if (otherSectorInfo != null && otherSectorInfo.MySPI.Faction == inFactionID && Vector3.SqrMagnitude(sectorInfo.Position - otherSectorInfo.Position) < 0.065f)
 					{
 						num2++;
 					}
