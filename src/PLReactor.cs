@@ -266,7 +266,7 @@ public class PLReactor : PLShipComponent
 				}
 			}
 			float powerScale = 1f;
-			if (requestedPower > outputMax * inShipInfo.ReactorTotalPowerLimitPercent)
+			if (requestedPower > inShipInfo.MyStats.ReactorBoostedOutputMax * inShipInfo.ReactorTotalPowerLimitPercent)
 			{
 				powerScale = Mathf.Clamp01(inShipInfo.MyStats.ReactorBoostedOutputMax * inShipInfo.ReactorTotalPowerLimitPercent / requestedPower);
 			}
