@@ -14,6 +14,10 @@ public partial class PLServer : PLServerBase
 		{
 			foreach (RequirementData inReq in inReqList)
 			{
+				if (!AllMustBeTrue)
+				{
+					result = true;
+				}
 				switch (inReq.ReqType)
 				{
 				case 1:
@@ -340,7 +344,7 @@ public partial class PLServer : PLServerBase
 				int keeperCount = 0;
 				foreach (PLPersistantShipInfo psi in AllPSIs)
 				{
-					if (psi != null && psi.Type == EShipType.E_SWARM_KEEPER && !psi.IsShipDestroyed)
+					if (psi != null && psi.Type == EShipType.E_SWARM_KEEPER && !psi.IsShipDestroyed && psi.MyCurrentSector != null)
 					{
 						keeperCount++;
 					}
