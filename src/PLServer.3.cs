@@ -25,8 +25,6 @@ public partial class PLServer : PLServerBase
 		PLShipInfoBase bottomShip = PLEncounterManager.Instance.GetShipFromID(inShipID);
 		PLShipInfo bottomShipInfo = bottomShip as PLShipInfo;
 
-		PLEncounterManager.Instance.PlayerShip.TakeDamage((PLEncounterManager.Instance.PlayerShip.MyStats.HullCurrent + PLEncounterManager.Instance.PlayerShip.MyStats.ShieldsCurrent) * UnityEngine.Random.Range(0.8f, 1.25f) * UnityEngine.Random.Range(0.4f, 1f) * UnityEngine.Random.Range(0.5f, 1f) + 100f + PLEncounterManager.Instance.PlayerShip.MyStats.HullArmor * 190f, false, EDamageType.E_PHYSICAL, UnityEngine.Random.Range(0f, 1f), -1, null, -1);
-
 		if (bottomShip == null)
 		{	
 			// where'd he go?!
@@ -37,6 +35,11 @@ public partial class PLServer : PLServerBase
 		{
 			// already is warping
 			return;
+		}
+
+		if (bottomShip == PLEncounterManager.Instance.PlayerShip)
+		{
+			PLEncounterManager.Instance.PlayerShip.TakeDamage((PLEncounterManager.Instance.PlayerShip.MyStats.HullCurrent + PLEncounterManager.Instance.PlayerShip.MyStats.ShieldsCurrent) * UnityEngine.Random.Range(0.8f, 1.25f) * UnityEngine.Random.Range(0.4f, 1f) * UnityEngine.Random.Range(0.5f, 1f) + 100f + PLEncounterManager.Instance.PlayerShip.MyStats.HullArmor * 190f, false, EDamageType.E_PHYSICAL, UnityEngine.Random.Range(0f, 1f), -1, null, -1);
 		}
 
 

@@ -23,7 +23,7 @@ namespace Tests
         // object on joining), asks to be verified (a public crew: no password), logs in once verified (the master
         // creates his crewman), and once his crewman is there picks a class with the player id the master gave him and
         // tells the crew his voice chat runs. Nothing of his own play is run.
-        static PhotonPlayer JoinCrewmate(string name, int classID)
+        internal static PhotonPlayer JoinCrewmate(string name, int classID)
         {
             var him = RemoteClients.Join(name);
             RemoteClients.Instantiate(him, "NetworkPrefabs/PlayerVoice", Vector3.zero, Quaternion.identity);

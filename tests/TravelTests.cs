@@ -161,6 +161,7 @@ namespace Tests
         public void TheCaptainUnlocksTheBlindJumpWhichWarpsTheShipWithoutATargetAtACost()
         {
             StartCrewAboardARunningShip();
+            var ann = NetworkTests.JoinCrewmate("Ann", 1);
             var button = WarpScreen.MyRootPanel.GetComponentsInChildren<UIWidget>(true).Single(w => w.name == "BlindJump");
             var label = button.GetComponentInChildren<UILabel>();
             Assert.Equal("CLICK TO UNLOCK", label.text);
@@ -178,6 +179,13 @@ namespace Tests
             Assert.True(Ship.MyStats.HullCurrent < hull);
             Assert.Equal(fuel - 1, Ship.NumberOfFuelCapsules);
             Assert.False(Ship.BlindJumpUnlocked);
+
+            // Ann clicked BLIND JUMP too: her client hears of the warp a round trip late, so her screen still showed it
+            // and her click (what her screen sends) reaches the captain's side with the ship in warp. It costs no hull.
+            hull = Ship.MyStats.HullCurrent;
+            RemoteClients.Rpc(ann, PLServer.Instance.photonView.viewID, "AttemptBlindJump", PhotonTargets.MasterClient, Ship.ShipID, PLServer.GetPlayerForPhotonPlayer(ann).GetPlayerID());
+            Frames(12);
+            Assert.Equal(hull, Ship.MyStats.HullCurrent);
         }
     }
 }
