@@ -405,7 +405,7 @@ public partial class PLServer : PLServerBase
 	{
 		if (PLEncounterManager.Instance != null)
 		{
-			int num = int.MinValue;
+			int num = -1;
 			foreach (var pair in PLEncounterManager.Instance.AllShips)
 			{
 				var si = pair.Value;
