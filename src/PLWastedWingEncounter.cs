@@ -115,7 +115,7 @@ public class PLWastedWingEncounter : PLPersistantPlanetEncounterInstance {
             InfoBox = UnityEngine.Object.FindObjectOfType<PLWastedWingInfoBox>();
         }
 
-        if (TheSource != null && TheSource.IsDead && !WinCinematicVolume.GetIsTriggered()) {
+        if (TheSource != null && TheSource.IsDead && WinCinematicVolume != null && !WinCinematicVolume.GetIsTriggered()) {
             WinCinematicVolume.photonView.RPC("OnTriggered", PhotonTargets.All);
         }
 
