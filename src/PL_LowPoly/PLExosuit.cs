@@ -157,7 +157,10 @@ public class PLExosuit : MonoBehaviour
 				float glassAlpha = 1f - Mathf.Clamp01((temperature + 0.5f));
 					
 				this.InteriorHelmetGlassMat.SetColor("_Color", PLInGameUI.FromAlpha(UnityEngine.Color.grey, glassAlpha));
-				this.ExteriorHelmetGlassMat.SetColor("_Color", PLInGameUI.FromAlpha(UnityEngine.Color.grey, glassAlpha));
+				if (this.ExteriorHelmetGlassMat != null)
+				{
+					this.ExteriorHelmetGlassMat.SetColor("_Color", PLInGameUI.FromAlpha(UnityEngine.Color.grey, glassAlpha));
+				}
 			}
 			if (this.MyPawn.MySkinnedMeshRenderer != null)
 			{
@@ -173,7 +176,10 @@ public class PLExosuit : MonoBehaviour
 					{
 						this.InteriorHelmet.gameObject.layer = this.MyPawn.MySkinnedMeshRenderer.gameObject.layer;
 						this.InteriorHelmetGlass.gameObject.layer = this.MyPawn.MySkinnedMeshRenderer.gameObject.layer;
-						this.HelmetUI.gameObject.layer = this.MyPawn.MySkinnedMeshRenderer.gameObject.layer;
+						if (this.HelmetUI != null)
+						{
+							this.HelmetUI.gameObject.layer = this.MyPawn.MySkinnedMeshRenderer.gameObject.layer;
+						}
 					}
 
 					foreach (Light light in this.ExteriorHelmet_Lights)
