@@ -8,17 +8,17 @@ public class PLWFURule
 		int result = -1;
 		for (int i = 0; i < this.RulesForMatch.Count; i++)
 		{
-			foreach (int index in matches)
+			int index = matches[i];
 			{
 				if (this.RulesForMatch[i].Left == variableType)
 				{
 					result = graph.Relations[index].Left;
-					break;
+					continue;
 				}
 				if (this.RulesForMatch[i].Right == variableType)
 				{
 					result = graph.Relations[index].Right;
-					break;
+					continue;
 				}
 			}
 		}
