@@ -186,7 +186,7 @@ public class PLSwarmCommanderInfo : PLShipInfoBase
                     this.masterClient_KeeperSectors.Add(plsectorInfo);
                 }
             }
-            if (this.Client_KeeperSectorIDs.Length != this.masterClient_KeeperSectors.Count)
+            if (this.Client_KeeperSectorIDs.Length < this.masterClient_KeeperSectors.Count)
             {
                 this.Client_KeeperSectorIDs = new int[this.masterClient_KeeperSectors.Count];
             }
@@ -240,8 +240,8 @@ public class PLSwarmCommanderInfo : PLShipInfoBase
                     beamInfo.HitFlare.GlobalScale = beamInfo.HitAlpha * 500f;
                     beamInfo.HitAlpha -= Time.deltaTime * 3f;
                     beamInfo.HitAlpha = Mathf.Clamp01(beamInfo.HitAlpha);
-                    beamIndex++;
                 }
+                beamIndex++;
             }
         }
         if (global::PhotonNetwork.isMasterClient)
