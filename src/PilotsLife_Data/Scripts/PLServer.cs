@@ -668,7 +668,6 @@ public partial class PLServer : PLServerBase
                 {
                     PickupMissionData pickupMissionData2 = list[UnityEngine.Random.Range(0, list.Count)];
                     base.StartCoroutine(this.SafeStartPickupMission(pickupMissionData2, true));
-                    this.StartPickupMission(pickupMissionData2.MissionID, false);
                 }
             }
         }
