@@ -419,7 +419,7 @@ public partial class PLServer : PLServerBase
 		foreach (PLShipComponent componentsOfType in pLShipInfo.MyStats.GetComponentsOfType(ESlotType.E_COMP_VIRUS, false))
 		{
 			PLVirus infectingVirus = componentsOfType as PLVirus;
-			if (infectingVirus == null)
+			if (infectingVirus == null || infectingVirus.Sender == null)
 			{
 				continue;
 			}
