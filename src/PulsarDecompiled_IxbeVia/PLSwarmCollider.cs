@@ -36,26 +36,33 @@ public class PLSwarmCollider : MonoBehaviour
 
 	private void AttemptToCreateHitEffect(PLShipInfoBase target, bool enableFull)
 	{
+		bool showEffects = PLXMLOptionsIO.Instance.CurrentOptions.GetStringValueAsInt("QualityLevel") > 0;
 		if (target != null)
 		{
 			if (target.ShieldIsActive)
 			{
 				Ray randomRayAtShip = this.GetRandomRayAtShip(target);
 				RaycastHit raycastHit;
-				if (target.GetExteriorMeshCollider().Raycast(randomRayAtShip, out raycastHit, 3000f))
+				if (showEffects && target.GetExteriorMeshCollider().Raycast(randomRayAtShip, out raycastHit, 3000f))
 				{
 					GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.SwarmCommanderInfo.SwarmColliderShieldHitPrefab, raycastHit.point, Quaternion.identity);
 					gameObject.SetActive(true);
 					gameObject.transform.SetParent(base.transform, true);
 				}
-				PLGlobal.Instance.CreateShieldEffectLight(target.ExteriorRigidbody.transform.position + UnityEngine.Random.onUnitSphere * UnityEngine.Random.Range(2f, 8f), target.Exterior.transform, 1f, target).Lifetime = 0.2f;
-				this.MyShipInfo.TakeDamage(1f, true, EDamageType.E_ENERGY, UnityEngine.Random.value, -1, null, -1);
+				if (showEffects)
+				{
+					PLGlobal.Instance.CreateShieldEffectLight(target.ExteriorRigidbody.transform.position + UnityEngine.Random.onUnitSphere * UnityEngine.Random.Range(2f, 8f), target.Exterior.transform, 1f, target).Lifetime = 0.2f;
+				}
+				if (enableFull)
+				{
+					this.MyShipInfo.TakeDamage(1f, true, EDamageType.E_ENERGY, UnityEngine.Random.value, -1, null, -1);
+				}
 			}
 			else
 			{
 				Ray randomRayAtShip2 = this.GetRandomRayAtShip(target);
 				RaycastHit raycastHit2;
-				if (target.GetExteriorMeshCollider().Raycast(randomRayAtShip2, out raycastHit2, 3000f))
+				if (showEffects && target.GetExteriorMeshCollider().Raycast(randomRayAtShip2, out raycastHit2, 3000f))
 				{
 					GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this.SwarmCommanderInfo.SwarmColliderHullHitPrefab, raycastHit2.point, Quaternion.identity);
 					gameObject2.SetActive(true);
@@ -94,9 +101,9 @@ public class PLSwarmCollider : MonoBehaviour
 					float num3 = Vector3.SqrMagnitude(plshipInfoBase.Exterior.transform.position - base.transform.position);
 					if (num3 < this.ColliderRadius * this.ColliderRadius * 0.66f)
 					{
+						this.AttemptToCreateHitEffect(plshipInfoBase, true);
 						if (num > 0)
 						{
-							this.AttemptToCreateHitEffect(plshipInfoBase, true);
 							if (num > 1)
 							{
 								this.AttemptToCreateHitEffect(plshipInfoBase, false);
@@ -111,9 +118,9 @@ public class PLSwarmCollider : MonoBehaviour
 					}
 					else if (num3 < this.ColliderRadius * this.ColliderRadius)
 					{
+						this.AttemptToCreateHitEffect(plshipInfoBase, true);
 						if (num > 0)
 						{
-							this.AttemptToCreateHitEffect(plshipInfoBase, true);
 							if (num > 1)
 							{
 								this.AttemptToCreateHitEffect(plshipInfoBase, false);
