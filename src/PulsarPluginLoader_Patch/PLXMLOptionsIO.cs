@@ -214,7 +214,7 @@ public class PLXMLOptionsIO : MonoBehaviour
         {
             m_CurrentOptions.SetStringValue("PilotControlMode", "1");
         }
-        if (m_CurrentOptions.GetStringValueAsInt("LeftHanded") == -1)
+        if (!m_CurrentOptions.HasStringValue("LeftHanded"))
         {
             m_CurrentOptions.SetStringValue("LeftHanded", "false");
         }
@@ -318,7 +318,7 @@ public class PLXMLOptionsIO : MonoBehaviour
 		{
 			m_CurrentOptions.SetFloatValue("Brightness", 0);
 		}
-        if (m_CurrentOptions.GetStringValueAsInt("StatsConsent") == -1)
+        if (!m_CurrentOptions.HasStringValue("StatsConsent"))
         {
             m_CurrentOptions.SetStringValue("StatsConsent", "false");
         }
