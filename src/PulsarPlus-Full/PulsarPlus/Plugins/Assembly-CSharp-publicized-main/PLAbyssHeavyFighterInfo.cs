@@ -99,6 +99,7 @@ public class PLAbyssHeavyFighterInfo : PLAbyssFighterInfo
             }
             else
             {
+                PLGlobal.SafeGameObjectSetActive(this.BeamWindUpRoot, false);
                 this.photonView.RPC("CancelledAttack", PhotonTargets.All, new object[0]);
             }
         }
