@@ -55,8 +55,6 @@ public class PLSpawner : MonoBehaviour
     {
         if (!PhotonNetwork.isMasterClient)
             return;
-        if (!ShouldRespawnEnemy)
-            return;
         if (!HasSpawnedEnemyBeenSetup)
         {
             if ((UnityEngine.Object) SpawnOnlyWhenPlayersInVolume != (UnityEngine.Object) null && PLEncounterManager.Instance.GetCPEI() != null && PLEncounterManager.Instance.GetCPEI().GetTimePlayerInEncounter() > 5f && IsAPlayerInsideSpawnVolume())
@@ -64,6 +62,8 @@ public class PLSpawner : MonoBehaviour
             if ((UnityEngine.Object) MySpawnedEnemy != (UnityEngine.Object) null)
                 HasSpawnedEnemyBeenSetup = true;
         }
+        if (!ShouldRespawnEnemy)
+            return;
         if (HasSpawnedEnemyBeenSetup && (UnityEngine.Object) MySpawnedEnemy == (UnityEngine.Object) null)
             TimeWithoutSpawnedEnemy += Time.deltaTime;
         else
@@ -929,7 +929,7 @@ public class PLSpawner : MonoBehaviour
         if ((UnityEngine.Object) spawner != (UnityEngine.Object) null)
         {
             if (spawner.HasParameterValue("MeleeDamage"))
-                scientist.MeleeDamage = float.Parse(spawner.GetParameterValue("MeleeDamage"));
+                scientist.MeleeDamage = float.Parse(spawner.GetParameterValue("MeleeDamage"), System.Globalization.CultureInfo.InvariantCulture);
         }
         else if ((UnityEngine.Object) combatTargetWhoSpawnedMe != (UnityEngine.Object) null)
         {
