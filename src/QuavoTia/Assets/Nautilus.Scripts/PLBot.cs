@@ -191,7 +191,7 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 				}
 			}
 		}
-		for (int i = 0; i < 32; i++)
+		for (int i = 0; i < this.PriorityTimingModifiers.Length; i++)
 		{
 			this.PriorityTimingModifiers[i] = Mathf.Lerp(this.PriorityTimingModifiers[i], 1f, Time.deltaTime * 0.2f);
 		}
@@ -3064,11 +3064,11 @@ public class PLBot : BACrewAILibrary_CrewBlueprint
 		return BehaveResult.Success;
 	}
 
-	private float[] PriorityRequestPercents = new float[32];
+	private float[] PriorityRequestPercents = new float[83];
 
-	private float[] PriorityResultImportances = new float[32];
+	private float[] PriorityResultImportances = new float[83];
 
-	private float[] PriorityTimingModifiers = new float[32];
+	private float[] PriorityTimingModifiers = new float[83];
 
 	public float LastExecutedProgramTime = float.MinValue;
 
