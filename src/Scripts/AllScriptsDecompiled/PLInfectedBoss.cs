@@ -142,7 +142,7 @@ public class PLInfectedBoss : PLPawnBase
 				}
 			}
 			bool moveToward = false;
-			if (setupAreaIndex && lastTarget != null)
+			if (setupAreaIndex && lastTarget != null && graphEntity != null)
 			{
 				float distToTarget = Vector3.Distance(lastTarget.transform.position, base.transform.position);
 				bool chaseTarget = Health > (float)MaxHealth * 0.45f;
