@@ -296,7 +296,7 @@ public partial class PLServer : PLServerBase
 			}
 			foreach (PLPlayer enemyPlayer in this.AllPlayers)
 			{
-				if (enemyPlayer != null && enemyPlayer.StartingShip == currentShip)
+				if (enemyPlayer != null && currentShip != null && enemyPlayer.StartingShip == currentShip)
 				{
 					enemyPlayer.StartingShip = stolenShip;
 				}
