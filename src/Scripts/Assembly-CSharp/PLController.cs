@@ -604,7 +604,7 @@ public partial class PLController : Photon.MonoBehaviour
 			relDist = Vector3.Exclude(UpDir, myPos - inPos).magnitude;
 			relInitAngle = SignedAngleBetween(rTDir, Vector3.forward, -UpDir);
 			ourRelRotX = SignedAngleBetween(fwDir, Vector3.forward, -UpDir);
-			ourRelRotY = MyPawn.VerticalMouseLook.RotationY * Mathf.Rad2Deg;
+			ourRelRotY = MyPawn.VerticalMouseLook.RotationY;
 		}
 		else
 		{
@@ -632,7 +632,7 @@ public partial class PLController : Photon.MonoBehaviour
 			relDist = Vector3.Exclude(UpDir, inTargetLoc - inPos).magnitude;
 			relInitAngle = SignedAngleBetween(rTDir, Vector3.forward, -UpDir);
 			ourRelRotX = SignedAngleBetween(fwDir, Vector3.forward, -UpDir);
-			ourRelRotY = MyPawn.VerticalMouseLook.RotationY * Mathf.Rad2Deg;
+			ourRelRotY = MyPawn.VerticalMouseLook.RotationY;
 		}
 		else
 		{
