@@ -202,7 +202,7 @@ public class PLPersistantPlanetEncounterInstance : PLPersistantEncounterInstance
 
 	public override Vector3 GetFogColorDir(bool isLateFog)
 	{
-		if (!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet)
+		if (!isLateFog && PLNetworkManager.Instance != null && PLNetworkManager.Instance.ViewedPawn != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer() != null && PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null)
 		{
 			if (PLNetworkManager.Instance.CurrentGame.Alt_DirFog_OverrideDirection && PLNetworkManager.Instance.ViewedPawn.GetPlayer().OnPlanet && PLNetworkManager.Instance.CurrentGame != null)
 			{
