@@ -75,7 +75,7 @@ public class PLRaptor : PLCreature
                 }
             }
             bool fleeFromDamage = false;
-            if (setupAreaIndex && lastTarget != null)
+            if (setupAreaIndex && lastTarget != null && entityForTLIAndTransform != null)
             {
                 float distToTarget = Vector3.Distance(lastTarget.transform.position, base.transform.position);
                 bool chaseTarget = (float)Health > (float)MaxHealth * 0.45f;
