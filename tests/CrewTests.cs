@@ -349,6 +349,14 @@ namespace Tests
             Frames(2);
             Assert.Equal(0, hands.EquipID);
             Assert.Equal(2, repairGun.EquipID);
+            // Equipped in slot 1, the hands' other button reads Unequip, not Drop: they are not dropped, nor do they leave it.
+            ItemRow(Tab.EquipmentGrid, "Hands").Select();
+            Frames(2);
+            Assert.Equal("Unequip", Tab.DiscardItemText.text);
+            Click(Tab.DiscardItemButton);
+            Frames(5);
+            Assert.Contains(hands, Me.MyInventory.AllItems);
+            Assert.Equal(0, hands.EquipID);
         }
     }
 }

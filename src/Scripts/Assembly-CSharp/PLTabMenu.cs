@@ -243,7 +243,7 @@ public partial class PLTabMenu : MonoBehaviour
 		{
 			if (this.prevSelectedPID.Item.CanBeEquipped)
 			{
-				if (this.prevSelectedPID.Item.EquipID > 0)
+				if (this.prevSelectedPID.Item.EquipID >= 0)
 				{
 					this.UseItemText.text = PLLocalize.Localize("Change Slot", false);
 				}
@@ -263,7 +263,7 @@ public partial class PLTabMenu : MonoBehaviour
 				this.UseItemText.text = "";
 				this.UseItemText.gameObject.SetActive(false);
 			}
-			if (this.prevSelectedPID.Item.EquipID > 0)
+			if (this.prevSelectedPID.Item.EquipID >= 0)
 			{
 				this.DiscardItemText.text = PLLocalize.Localize("Unequip", false);
 			}
@@ -459,7 +459,7 @@ public partial class PLTabMenu : MonoBehaviour
 	{
 		if (this.prevSelectedPID != null && this.TargetPlayerInventory != null && this.prevSelectedPID.Item != null && !this.prevSelectedPID.Item.ImportantItem)
 		{
-			if (this.prevSelectedPID.Item.EquipID > 0)
+			if (this.prevSelectedPID.Item.EquipID >= 0)
 			{
 				this.TargetPlayerInventory.MyInventory.photonView.RPC("ServerEquip", PhotonTargets.All, new object[]
 				{
