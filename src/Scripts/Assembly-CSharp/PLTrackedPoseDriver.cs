@@ -38,6 +38,10 @@ public class PLTrackedPoseDriver : TrackedPoseDriver
                 camera.transform.localPosition = base.gameObject.transform.localPosition;
                 this.HandleSwapStereoMatrices(camera);
             }
+            if (PLServer.Instance == null || !PLServer.Instance.IsReflection_FlipIsActiveLocal)
+            {
+                this.stereoViewMatricesOveridden = false;
+            }
         }
     }
 
@@ -73,7 +77,6 @@ public class PLTrackedPoseDriver : TrackedPoseDriver
         }
         if (this.stereoViewMatricesOveridden)
         {
-            this.stereoViewMatricesOveridden = false;
             this.UndoSwapLeftRightStereoCameraMatrices(camera);
         }
     }
