@@ -154,6 +154,7 @@ public class PLWarpDriveProgram : PLShipComponent
 			this.MaxLevelCharges = 4;
 			this.ShortName = "F5";
 			this.IsVirus = true;
+			this.VirusType = EVirusType.RAND_LARGE;
 			this.m_MarketPrice = 7500;
 			this.CargoVisualPrefabID = 38;
 			break;
