@@ -53,7 +53,7 @@ public class PLPoweredStation : PLMonoBehaviour
 		}
 		try
 		{
-			IsPowered = (bool)stream.ReceiveNext();
+			m_IsPowered = (bool)stream.ReceiveNext();
 		}
 		catch (InvalidCastException)
 		{
