@@ -185,7 +185,7 @@ public class PLEditComponentMenu : PLMenu
                             if (!PhotonNetwork.isMasterClient)
                                 PLServer.Instance.photonView.RPC("CaptainChangeItemSortID", PhotonTargets.MasterClient, (object)this.Ship.ShipID, (object)this.DraggingComponent.NetID, (object)this.DraggingComponent.SortID);
                         }
-                        else if (this.DraggingComponent.ActualSlotType != this.DraggingComponent.VisualSlotType && this.HoverSlot.Type == ESlotType.E_COMP_AIRLOCK)
+                        else if (this.DraggingComponent.ActualSlotType != this.DraggingComponent.VisualSlotType && this.HoverSlot.Type == ESlotType.E_COMP_AIRLOCK && this.CanEdit)
                             PLServer.Instance.photonView.RPC("CaptainFlushAirlockComponent", PhotonTargets.MasterClient, (object)this.Ship.ShipID, (object)this.DraggingComponent.NetID);
                     }
                 }
