@@ -123,7 +123,7 @@ public class PLRobotWalker : PLCreature
 						combatTarget.TakeDamage(this.BeamBaseDamage + (float)PLServer.Instance.ChaosLevel * 3f, true, this.CombatTargetID);
 						PLGlobal.SendNetworkMessageIfNotLocal("TakeDamage", combatTarget.photonView, new object[]
 						{
-							60f,
+							this.BeamBaseDamage + (float)PLServer.Instance.ChaosLevel * 3f,
 							true,
 							this.CombatTargetID
 						});
