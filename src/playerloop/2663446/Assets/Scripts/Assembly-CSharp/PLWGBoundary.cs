@@ -50,7 +50,7 @@ public class PLWGBoundary : MonoBehaviour
 			{
 				PLServer.Instance.photonView.RPC("ClientShipTakeDamage", PhotonTargets.All, new object[]
 				{
-					PLEncounterManager.Instance.PlayerShip.ShipID,
+					this.ShipExitingBoundary.ShipID,
 					10000000f,
 					false,
 					7,
