@@ -21,13 +21,13 @@ public class PLHullHealSwitch : MonoBehaviour
 
 	protected virtual void Update()
 	{
-		if (this.ProcessedScrapText != null)
+		if (this.ProcessedScrapText != null && PLServer.Instance != null)
 		{
 			this.ProcessedScrapText.text = PLServer.Instance.CurrentUpgradeMats.ToString();
 		}
 		if (PLServer.Instance != null && PLServer.Instance.CurrentUpgradeMats > 0)
 		{
-			if (Time.time - this.OptionalShipInfo.LastHullHealAttemptFailedTime < 1.5f)
+			if (this.OptionalShipInfo != null && Time.time - this.OptionalShipInfo.LastHullHealAttemptFailedTime < 1.5f)
 			{
 				this.MyLight.color = ((Time.time % 1f < 0.5f) ? Color.red : Color.white);
 				if (this.ProcessedScrapText != null)
@@ -61,7 +61,7 @@ public class PLHullHealSwitch : MonoBehaviour
 		}
 		else
 		{
-			if (Time.time - this.OptionalShipInfo.LastHullHealAttemptSuccessTime < 2f)
+			if (this.OptionalShipInfo != null && Time.time - this.OptionalShipInfo.LastHullHealAttemptSuccessTime < 2f)
 			{
 				this.MyLight.color = Color.white;
 				if (this.ProcessedScrapText != null)
@@ -79,7 +79,7 @@ public class PLHullHealSwitch : MonoBehaviour
 			}
 			foreach (Light light2 in this.SideLights)
 			{
-				if (Time.time - this.OptionalShipInfo.LastHullHealAttemptSuccessTime < 2f)
+				if (this.OptionalShipInfo != null && Time.time - this.OptionalShipInfo.LastHullHealAttemptSuccessTime < 2f)
 				{
 					light2.color = ((Time.time % 1f < 0.5f) ? Color.blue : Color.cyan);
 				}
