@@ -451,7 +451,7 @@ public class PLGalaxy : PLMonoBehaviour
 							plsectorInfo4.Category = NodeCategory.NODE_OPEN;
 							plsectorInfo4.SearchParentNode = plsectorInfo3;
 							float num6 = this.Heuristic(plsectorInfo4, inEndSector);
-							plsectorInfo4.GCost = plsectorInfo3.GCost + num6 * this.HWeight;
+							plsectorInfo4.GCost = plsectorInfo3.GCost + num5 * this.HWeight;
 							plsectorInfo4.HCost = num6 * this.HWeight;
 							plsectorInfo4.FCost = plsectorInfo4.GCost + plsectorInfo4.HCost * this.HWeight;
 							this.SortOpenList(ref list);
@@ -555,7 +555,7 @@ public class PLGalaxy : PLMonoBehaviour
 							plsectorInfo3.Category = NodeCategory.NODE_OPEN;
 							plsectorInfo3.SearchParentNode = plsectorInfo2;
 							float num5 = this.Heuristic(plsectorInfo3, inEndSector);
-							plsectorInfo3.GCost = plsectorInfo2.GCost + num5 * this.HWeight;
+							plsectorInfo3.GCost = plsectorInfo2.GCost + num4 * this.HWeight;
 							plsectorInfo3.HCost = num5 * this.HWeight;
 							plsectorInfo3.FCost = plsectorInfo3.GCost + plsectorInfo3.HCost * this.HWeight;
 							this.SortOpenList(ref list);
