@@ -267,7 +267,7 @@ public class PLBolt : MonoBehaviour
 			}
 			this.LastFrameEnd = vector2;
 		}
-		if (flag)
+		if (flag && !this.IsExploded)
 		{
 			Vector3 vector3 = this.DestPosition + this.DestNormal * 0.05f;
 			Vector3 dir = -this.DestNormal;
