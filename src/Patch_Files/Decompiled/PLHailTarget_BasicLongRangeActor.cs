@@ -74,6 +74,10 @@ public class PLHailTarget_BasicLongRangeActor : PLHailTarget
 	public void NewClientInitialSync(PhotonMessageInfo pmi)
 	{
 		base.GetComponent<PhotonView>().RPC("ResetDialogue", pmi.sender, new object[0]);
+		if (this.DialogueActorInstance == null)
+		{
+			return;
+		}
 		base.GetComponent<PhotonView>().RPC("ClientGetCurrentLine", pmi.sender, new object[]
 		{
 			this.DialogueActorInstance.GetIDOfLine(this.DialogueActorInstance.GetCurrentLine())
