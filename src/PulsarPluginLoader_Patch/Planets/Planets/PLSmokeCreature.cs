@@ -98,7 +98,7 @@ public class PLSmokeCreature : PLMonoBehaviour
 				this.PositionToPatrolTo = val.clampedPosition;
 				this.PositionToPatrolFrom = tg.clampedPosition;
 
-				if (val.node.Area == tg.node.Area)
+				if (val.node != null && tg.node != null && val.node.Area == tg.node.Area)
 				{
 					this.TargetNode = val.node;
 					this.currentPath = null;
