@@ -87,12 +87,17 @@ namespace Tests
         }
 
         [Fact]
-        public void TheNewCrewMenuRefusesALockedShipAndAnEmptyShipName()
+        public void TheNewCrewMenuRefusesALockedShipTheAbyssShipOutsideItsCampaignAndAnEmptyShipName()
         {
             BootReturning();
             var menu = OpenNewCrewMenu();
             Click(menu.ShipSelectionButtons[6]);   // the Outrider is earned with 20 levels aligned with the Colonial Union
             Assert.Equal("Ship is locked!", PLTabMenu.Instance.TimedErrorMsg);
+            // The Abyss campaign's picture chooses its ship; the main campaign's picture then goes back to the first ship.
+            Click(menu.AbyssCampaignImageRoot.GetComponent<Button>());
+            Assert.Equal("URV-500", menu.ShipTypeName.text);
+            Click(menu.LCCampaignImageRoot.GetComponent<Button>());
+            Assert.Equal("Intrepid", menu.ShipTypeName.text);
             Click(menu.ShipSelectionButtons[1]);
             menu.ShipNameField.text = "";
             Click(menu.Visuals, "Engage");
@@ -268,11 +273,13 @@ namespace Tests
             {
                 WriteSaveHeader(Path.Combine(data, "Saves", "old.plsave"), 27);
                 WriteSaveHeader(Path.Combine(data, "Saves", "cut.plsave"), 60);
+                // An empty save (as a crash while saving leaves it) is listed with the others, of no version.
+                File.WriteAllBytes(Path.Combine(data, "Saves", "empty.plsave"), new byte[0]);
             });
             ClickMainMenu("Load Game");
             Frames(3);
             var rows = SaveRows().ToDictionary(RowLabel);
-            Assert.Equal(new[] { "cut.plsave", "old.plsave     (OUTDATED VERSION)" }, rows.Keys.OrderBy(k => k));
+            Assert.Equal(new[] { "cut.plsave", "empty.plsave     (OUTDATED VERSION)", "old.plsave     (OUTDATED VERSION)" }, rows.Keys.OrderBy(k => k));
 
             // An outdated format is refused with a message.
             rows["old.plsave     (OUTDATED VERSION)"].onClick.Invoke();
