@@ -2381,7 +2381,7 @@ public partial class PLPawn : PLPawnBase
             }
 		}
 
-		Vector3 vrajd = UnityEngine.Random.insideUnitSphere;
+		Vector3 shakeDirection = UnityEngine.Random.insideUnitSphere;
 
 		//AIR RECYCLER
 		if (MyPlayer != null && MyPlayer.OnPlanet == false && PawnType == EPawnType.E_CREWMAN && MyPlayer.RaceID == EPlayerRace.HUMAN && PhotonNetwork.isMasterClient)
@@ -2495,8 +2495,8 @@ public partial class PLPawn : PLPawnBase
 
 		if (PawnCamera != null)
 		{
-			PawnCamera.transform.localPosition = Vector3.Lerp(PawnCamera.transform.localPosition, LocalCameraOffsetForAnimation + OriginalCameraLocalPosition + vrajd * Mathf.Clamp(CameraShake * CameraShake * 0.04f * CameraShakeMulti, 0f, 0.35f), Mathf.Clamp01(Time.deltaTime * 16f));
-			PawnCamera.transform.localRotation = Quaternion.Lerp(PawnCamera.transform.localRotation, OriginalCameraLocalRotation * Quaternion.Euler(vrajd * Mathf.Clamp(CameraShake * CameraShake * CameraShakeMulti, 0f, 5f)), Mathf.Clamp01(Time.deltaTime * 6f));
+			PawnCamera.transform.localPosition = Vector3.Lerp(PawnCamera.transform.localPosition, LocalCameraOffsetForAnimation + OriginalCameraLocalPosition + shakeDirection * Mathf.Clamp(CameraShake * CameraShake * 0.04f * CameraShakeMulti, 0f, 0.35f), Mathf.Clamp01(Time.deltaTime * 16f));
+			PawnCamera.transform.localRotation = Quaternion.Lerp(PawnCamera.transform.localRotation, OriginalCameraLocalRotation * Quaternion.Euler(shakeDirection * Mathf.Clamp(CameraShake * CameraShake * CameraShakeMulti, 0f, 5f)), Mathf.Clamp01(Time.deltaTime * 6f));
 		}
 
 		if (GetPlayer() != null)
