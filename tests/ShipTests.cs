@@ -57,7 +57,7 @@ namespace Tests
         }
 
         static PLShieldGenerator Shield => Stats.GetShipComponent<PLShieldGenerator>(ESlotType.E_COMP_SHLD);
-        static PLShieldGenerator Shield2(PLShieldGenerator like, int level) => (PLShieldGenerator)PLShipComponent.CreateShipComponentFromHash(
+        static PLShieldGenerator ShieldLike(PLShieldGenerator like, int level) => (PLShieldGenerator)PLShipComponent.CreateShipComponentFromHash(
             (int)PLShipComponent.createHashFromInfo((int)ESlotType.E_COMP_SHLD, like.SubType, level, 0, (int)ESlotType.E_COMP_CARGO));
 
         // An engineer's screen aboard the ship, once its UI is set up; its widgets and texts.
@@ -203,7 +203,7 @@ namespace Tests
         {
             OpenShipPage();
             var installed = Shield;
-            var better = InCargo(Shield2(installed, 5));
+            var better = InCargo(ShieldLike(installed, 5));
             float shields = Stats.ShieldsMax;
             // The captain holds the mouse button on the cargo slot, drags it over the shield slot and lets go.
             InputState.PressMouse(0);
@@ -225,7 +225,7 @@ namespace Tests
         public void DiscardingAComponentFlushesItOutOfTheAirlock()
         {
             OpenShipPage();
-            var spare = InCargo(Shield2(Shield, 0));
+            var spare = InCargo(ShieldLike(Shield, 0));
             Select(spare);
             Assert.True(Tab.SHIP_DiscardButton.gameObject.activeInHierarchy);
             Tab.SHIP_DiscardButton.OnPointerClick(null);
@@ -336,7 +336,7 @@ namespace Tests
         {
             OpenShipPage();
             // The one shield slot is taken: a second shield stays in cargo.
-            var spare = InCargo(Shield2(Shield, 0));
+            var spare = InCargo(ShieldLike(Shield, 0));
             Select(spare);
             Tab.SHIP_EquipButton.OnPointerClick(null);
             Frames(3);
@@ -344,7 +344,7 @@ namespace Tests
             Assert.True(spare.InCargoSlot());
 
             // With the hold full, the installed shield can't be moved to cargo.
-            while (Stats.GetSlot(ESlotType.E_COMP_CARGO).Count < Stats.GetSlot(ESlotType.E_COMP_CARGO).MaxItems) InCargo(Shield2(Shield, 0));
+            while (Stats.GetSlot(ESlotType.E_COMP_CARGO).Count < Stats.GetSlot(ESlotType.E_COMP_CARGO).MaxItems) InCargo(ShieldLike(Shield, 0));
             Tab.TimedErrorMsg = "";
             var shield = Shield;
             Select(shield);
