@@ -118,7 +118,7 @@ public class PLInertiaThruster : PLPoweredShipComponent
 	{
 		if (PLServer.Instance != null && this.ShipStats.Ship != null)
 		{
-			PLPlayer cachedFriendlyPlayerOfClass = PLServer.Instance.GetCachedFriendlyPlayerOfClass(PLNetworkManager.PlayerClassType.EngineerCM, this.ShipStats.Ship);
+			PLPlayer cachedFriendlyPlayerOfClass = PLServer.Instance.GetCachedFriendlyPlayerOfClass(PLNetworkManager.PlayerClassType.Pilot, this.ShipStats.Ship);
 			if (cachedFriendlyPlayerOfClass != null)
 			{
 				return this.m_CurrentOutput * (1f + (float)cachedFriendlyPlayerOfClass.Talents[8] * 0.05f);

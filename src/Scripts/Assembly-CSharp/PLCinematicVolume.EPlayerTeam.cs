@@ -2,6 +2,6 @@ public partial class PLCinematicVolume
 {
 	public static class EPlayerTeam
 	{
-		public const int Team1 = 0;
+		public const int Team0 = 0;
 	}
 }

@@ -23,7 +23,7 @@ public partial class PLCinematicVolume : PLMonoBehaviour
 		{
 			foreach (PLPawn plpawn in PLGameStatic.Instance.AllPawns)
 			{
-				if (plpawn != null && plpawn.MyPlayer != null && !plpawn.MyPlayer.IsBot && plpawn.MyPlayer.TeamID == EPlayerTeam.Team1 && this.AABB.Contains(plpawn.transform.position, 1f))
+				if (plpawn != null && plpawn.MyPlayer != null && !plpawn.MyPlayer.IsBot && plpawn.MyPlayer.TeamID == EPlayerTeam.Team0 && this.AABB.Contains(plpawn.transform.position, 1f))
 				{
 					base.photonView.RPC("OnTriggered", PhotonTargets.All, new object[0]);
 					break;

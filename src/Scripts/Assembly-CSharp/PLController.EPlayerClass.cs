@@ -2,6 +2,6 @@ public partial class PLController
 {
 	public static class EPlayerClass
 	{
-		public const int Space_Cadet = 0;
+		public const int Captain = 0;
 	}
 }

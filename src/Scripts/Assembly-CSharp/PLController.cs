@@ -287,7 +287,7 @@ public partial class PLController : Photon.MonoBehaviour
 
 			if (PLServer.Instance != null && MyPawn.MyPlayer != null)
 			{
-				PLPlayer cachedFriendlyPlayerOfClass = PLServer.Instance.GetCachedFriendlyPlayerOfClass(EPlayerClass.Space_Cadet, MyPawn.MyPlayer.StartingShip);
+				PLPlayer cachedFriendlyPlayerOfClass = PLServer.Instance.GetCachedFriendlyPlayerOfClass(EPlayerClass.Captain, MyPawn.MyPlayer.StartingShip);
 				if (MyPawn.GetPlayer() != null && cachedFriendlyPlayerOfClass != null)
 				{
 					PawnSpeedModifier = 0.9f + (int)cachedFriendlyPlayerOfClass.Talents[(int)ESpaceCadetTalents.Speed] * 0.06f;

@@ -1034,7 +1034,7 @@ public partial class PLAIPriorityOverride : PLBinarySerializable
 					}
 					case 61:
 						flag2 = true;
-						flag = (playerContext != null && playerContext.TeamID == 0 && PLServer.Instance.CrewFactionID == ServerCrewManager.ECrewFactionID.FRIENDLY && playerContext.FBSellAttemptsLeft > 0L);
+						flag = (playerContext != null && playerContext.TeamID == 0 && PLServer.Instance.CrewFactionID == ServerCrewManager.ECrewFactionID.FLUFFY_BISCUIT && playerContext.FBSellAttemptsLeft > 0L);
 						break;
 					case 62:
 						flag2 = (playerContext != null && playerContext.GetPawn() != null && playerContext.GetPawn().CurrentShip != null);

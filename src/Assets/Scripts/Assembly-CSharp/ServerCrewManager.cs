@@ -2,6 +2,6 @@ public class ServerCrewManager
 {
 	public static class ECrewFactionID
 	{
-		public const int FRIENDLY = 3;
+		public const int FLUFFY_BISCUIT = 3;
 	}
 }

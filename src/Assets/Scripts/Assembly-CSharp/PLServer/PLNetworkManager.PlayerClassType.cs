@@ -2,6 +2,6 @@ public partial class PLNetworkManager
 {
 	public static class PlayerClassType
 	{
-		public const int EngineerCM = 1;
+		public const int Pilot = 1;
 	}
 }
