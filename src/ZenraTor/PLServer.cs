@@ -616,7 +616,7 @@ public partial class PLServer : PLServerBase
             yield return new WaitForEndOfFrame();
         }
         yield return new WaitForSeconds(8f);
-        while (CrewFactionID != 3)
+        while (CrewFactionID != ServerCrewManager.ECrewFactionID.FLUFFY_BISCUIT)
         {
             yield return 0;
         }
@@ -624,7 +624,7 @@ public partial class PLServer : PLServerBase
         int loops = 0;
         Dictionary<int, int> lastSentValuesToPlayer = new Dictionary<int, int>();
         List<PLSectorInfo> epLSI = new List<PLSectorInfo>(PLGlobal.Instance.Galaxy.AllSectorInfos.Values);
-        if (CrewFactionID == 3)
+        if (CrewFactionID == ServerCrewManager.ECrewFactionID.FLUFFY_BISCUIT)
         {
             foreach (PLSectorInfo plsi in epLSI)
             {
@@ -651,7 +651,7 @@ public partial class PLServer : PLServerBase
         }
         while (Application.isPlaying)
         {
-            if (loops > 10 && CrewFactionID == 3)
+            if (loops > 10 && CrewFactionID == ServerCrewManager.ECrewFactionID.FLUFFY_BISCUIT)
             {
                 epLSI = null;
                 epLSI = new List<PLSectorInfo>(PLGlobal.Instance.Galaxy.AllSectorInfos.Values);

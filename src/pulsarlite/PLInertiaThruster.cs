@@ -121,7 +121,7 @@ public class PLInertiaThruster : PLPoweredShipComponent
 			PLPlayer cachedFriendlyPlayerOfClass = PLServer.Instance.GetCachedFriendlyPlayerOfClass(PLNetworkManager.PlayerClassType.Pilot, this.ShipStats.Ship);
 			if (cachedFriendlyPlayerOfClass != null)
 			{
-				return this.m_CurrentOutput * (1f + (float)cachedFriendlyPlayerOfClass.Talents[8] * 0.05f);
+				return this.m_CurrentOutput * (1f + (float)cachedFriendlyPlayerOfClass.Talents[(int)ETalents.PIL_SHIP_SPEED] * 0.05f);
 			}
 		}
 		return this.m_CurrentOutput;

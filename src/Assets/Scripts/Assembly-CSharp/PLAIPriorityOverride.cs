@@ -572,7 +572,7 @@ public partial class PLAIPriorityOverride : PLBinarySerializable
 		{
 			foreach (PLPlayer plplayer2 in PLServer.Instance.AllPlayers)
 			{
-				if (plplayer2 != null && plplayer2.GetClassID() == 0 && plplayer2.TeamID == playerContext.TeamID)
+				if (plplayer2 != null && plplayer2.GetClassID() == EClassSelection.E_CAPTAIN && plplayer2.TeamID == playerContext.TeamID)
 				{
 					plplayer = plplayer2;
 				}

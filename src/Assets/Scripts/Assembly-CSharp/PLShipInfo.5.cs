@@ -253,7 +253,7 @@ public partial class PLShipInfo : PLShipInfoBase
 		PLPlayer plplayer = PLServer.Instance.GetCachedFriendlyPlayerOfClass(2, ship);
 		if (plplayer != null)
 		{
-			num -= plplayer.Talents[28];
+			num -= plplayer.Talents[(int)ETalents.SCI_RESEARCH_SPECIALTY];
 		}
 		return num;
 	}
