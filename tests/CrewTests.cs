@@ -349,7 +349,7 @@ namespace Tests
             Frames(2);
             Assert.Equal(0, hands.EquipID);
             Assert.Equal(2, repairGun.EquipID);
-            // Equipped in slot 1, the hands' other button reads Unequip, not Drop: they are not dropped, nor do they leave it.
+            // Equipped in slot 1, the hands' other button reads Unequip, not Drop: they are not dropped and keep their slot.
             ItemRow(Tab.EquipmentGrid, "Hands").Select();
             Frames(2);
             Assert.Equal("Unequip", Tab.DiscardItemText.text);
