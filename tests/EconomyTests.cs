@@ -219,6 +219,11 @@ namespace Tests
             var objective = Assert.Single(Mission(7001).Objectives);
             Assert.False(objective.IsCompleted);
             Assert.EndsWith("Good. Load the cargo and report back.", transmission.GetCurrentDialogueText());
+            // The bridge's dialogue shows the transmission's two lines in order, each on its own line: a blank line
+            // between them, none above the first.
+            Text left = Ship.InteriorStatic.GetComponentsInChildren<Text>().Single(t => t.name == "DialogueText");
+            Until(() => left.text.Contains("Good. Load the cargo and report back."), "the reply on the bridge's dialogue");
+            Assert.Equal(new[] { "Can you hear us? We need a courier.", "", "Good. Load the cargo and report back.", "" }, left.text.Split('\n'));
             ChooseOnComms("The cargo is aboard.");
             Assert.True(objective.IsCompleted);
             ChooseOnComms("Pay us.");

@@ -548,19 +548,19 @@ public partial class PLShipInfo : PLShipInfoBase
 					int maxLines = 19;
 					for (int leftIndex = Mathf.Max(0, leftLines.Length - maxLines); leftIndex < leftLines.Length; leftIndex++)
 					{
+						this.newDialogueTextLeft.Append(leftLines[leftIndex]);
 						if (leftIndex < leftLines.Length - 1)
 						{
 							this.newDialogueTextLeft.Append("\n");
 						}
-						this.newDialogueTextLeft.Append(leftLines[leftIndex]);
 					}
 					for (int rightIndex = Mathf.Max(0, rightLines.Length - maxLines); rightIndex < rightLines.Length; rightIndex++)
 					{
+						this.newDialogueTextRight.Append(rightLines[rightIndex]);
 						if (rightIndex < rightLines.Length - 1)
 						{
 							this.newDialogueTextRight.Append("\n");
 						}
-						this.newDialogueTextRight.Append(rightLines[rightIndex]);
 					}
 					this.lastDisplayedDialogueLeftCache = this.newDialogueTextLeft.ToString();
 					this.lastDisplayedDialogueRightCache = this.newDialogueTextRight.ToString();
