@@ -139,9 +139,9 @@ public class PLAbyssHullScreen : PLUIScreen
                 if (pressure_Danger || firstFrameForText)
                 {
                     pressure_Danger = false;
-                    DepthValue.text = (PLAbyssShipInfo.Instance.GetDepth() * -0.001f).ToString("0.0") + PLLocalize.Localize(" km", false);
                 }
 
+                DepthValue.text = (PLAbyssShipInfo.Instance.GetDepth() * -0.001f).ToString("0.0") + PLLocalize.Localize(" km", false);
                 DepthValue.color = UI_White;
             }
 
