@@ -124,8 +124,16 @@ namespace Tests
             float away = Vector3.Distance(nuke.transform.position, drone.Exterior.transform.position);
             Frames(30);
             Assert.True(Vector3.Distance(nuke.transform.position, drone.Exterior.transform.position) < away - 10f, "the nuke flying at the drone");
+            // Closing on it from afar, it thrusts the less the faster it gains on it (PLMissle.FixedUpdate): it has its cruising
+            // speed a second out and holds it two seconds more, not gathering speed all the way.
+            var body = nuke.GetComponent<Rigidbody>();
+            Frames(20);
+            float cruise = body.velocity.magnitude;
+            Frames(100);
+            Assert.True(Vector3.Distance(nuke.transform.position, drone.Exterior.transform.position) > 80f, "the nuke still far off");
+            Assert.InRange(body.velocity.magnitude, cruise * 0.9f, cruise * 1.1f);
             // Three seconds out he detonates it from the screen (PLNuke.Explode): the device spent leaves the ship.
-            Frames(150);
+            Frames(30);
             ScreenTests.Click(screen, "DetonateDevice");
             Until(() => !ship.MyStats.AllComponents.Contains(device), "the device spent");
         }

@@ -581,8 +581,8 @@ using UnityEngine;
 				else
 				{
 					toTarget = this.TargetShip.Exterior.transform.position - base.transform.position;
-					toTarget = toTarget.normalized;
 					distToTarget = toTarget.magnitude;
+					toTarget = toTarget.normalized;
 				}
 			}
 			if (this.photonView != null)
