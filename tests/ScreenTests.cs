@@ -147,7 +147,7 @@ namespace Tests
 
         // Runs frames until done holds, for at most 20 s of real time (the ship's OS boots and its warp core primes on
         // the server's clock, which is the machine's).
-        static void UntilRealTime(Func<bool> done, string what)
+        internal static void UntilRealTime(Func<bool> done, string what)
         {
             var watch = Stopwatch.StartNew();
             while (!done() && watch.Elapsed.TotalSeconds < 20)

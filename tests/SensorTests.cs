@@ -68,8 +68,8 @@ namespace Tests
             float charge = Ship.SensorDishCapacitorCharge;
             ScreenTests.Click();
             var probe = Assert.Single(Ship.GetLaunchedProbes());
-            Frames(5);
-            Assert.True(Vector3.Dot(probe.transform.position - Ship.GetSensorDishPosition(), Ship.TractorBeamRotation * Vector3.forward) > 20f, "the probe flying out along the dish");
+            // (it flies on the server's clock, which is the machine's)
+            ScreenTests.UntilRealTime(() => Vector3.Dot(probe.transform.position - Ship.GetSensorDishPosition(), Ship.TractorBeamRotation * Vector3.forward) > 20f, "the probe flying out along the dish");
             Assert.True(Ship.SensorDishCapacitorCharge < charge - 0.2f, "the probe's cost off the capacitor");
 
             // The camera key gives the dish up.
