@@ -327,7 +327,9 @@ namespace Tests
             // (PLTurret.maximumY), till its weapons end the ship. He fires at the bottom armor until it breaks: its health
             // drops in the frame each shot of his fires. A shot can be spent on the way: the ship's unmanned turret fires at
             // the guardian by itself (PLTurret's auto aim) from beside the main one, and the beam ends on the first thing it
-            // meets, one of those projectiles too (PLMegaTurret.ChargeComplete: the ship's own, left whole).
+            // meets, one of those projectiles too (PLMegaTurret.ChargeComplete: the ship's own, left whole). A shot's hit is
+            // the armor's damage in its frame: its health also drops as the guardian spreads what its hull takes over its
+            // modules (PLWarpGuardian.Update, which leaves their time of damage as it was) and as other fire meets it.
             Press(keyboard[Key.E]);
             PLNetworkManager.Instance.MyLocalPawn.transform.position = ship.WeaponsSystem.MainTurretStationTransform.position;
             Frames(2);
@@ -340,7 +342,7 @@ namespace Tests
                 float health = armor.Health;
                 CombatTests.FireMainTurret(turret, armor.transform);
                 var barrel = turret.TurretInstance.FiringLoc;
-                if (armor.Health == health && UnityEngine.Object.FindObjectsOfType<PLProjectile>().Any(p => p.OwnerShipID == ship.ShipID
+                if (Time.time - armor.LastDamageTakenTime > 0.1f && UnityEngine.Object.FindObjectsOfType<PLProjectile>().Any(p => p.OwnerShipID == ship.ShipID
                     && Vector3.Distance(p.transform.position, barrel.position) < 150f && Vector3.Cross(barrel.forward, p.transform.position - barrel.position).magnitude < 10f))
                     continue;
                 Assert.InRange(health - armor.Health, 1f, 400f);
