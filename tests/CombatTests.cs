@@ -72,7 +72,9 @@ namespace Tests
         // A shot of the main turret at the target (a ship, a part of one), the gunner keeping his aim on it: once the turret
         // has charged (and cooled down from the last shot), he holds the fire button while the shot's charge bar fills and lets
         // go at its mark (the best-timed shot does the most damage); the beam fires when the shot has charged (on the server
-        // clock, which is the machine's: real time).
+        // clock, which is the machine's: real time). From his press on, each frame takes its time on that clock too, as an
+        // engine's frames do: the beam fires as long after the press in the game as on the clock, the target where it has got
+        // to by then (frames run as fast as the machine goes would bring it seconds further).
         internal static void FireMainTurret(PLMegaTurret turret, PLShipInfoBase target) => FireMainTurret(turret, target.Exterior.transform);
         internal static void FireMainTurret(PLMegaTurret turret, Transform target)
         {
@@ -80,16 +82,19 @@ namespace Tests
             for (int i = 0; i < 3000 && (turret.ChargeAmount < 1f || turret.IsOverheated); i++) AimStep(turret, target);
             Assert.True(turret.ChargeAmount >= 1f && !turret.IsOverheated, "the main turret charged and cooled down");
             InputState.PressMouse(0);
-            for (int i = 0; i < 100 && !turret.IsCharging; i++) AimStep(turret, target);
-            Assert.True(turret.IsCharging, "the main turret's shot charging");
-            while (turret.IsCharging && turret.VisibleChargeLevel < 0.96f) AimStep(turret, target);
-            InputState.ReleaseMouse(0);
+            float pressed = Time.time;
             var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (turret.IsCharging && watch.Elapsed.TotalSeconds < 20)
+            void Step()
             {
                 AimStep(turret, target);
-                System.Threading.Thread.Sleep(5);
+                var ahead = TimeSpan.FromSeconds(Time.time - pressed) - watch.Elapsed;
+                if (ahead > TimeSpan.Zero) System.Threading.Thread.Sleep(ahead);
             }
+            for (int i = 0; i < 100 && !turret.IsCharging; i++) Step();
+            Assert.True(turret.IsCharging, "the main turret's shot charging");
+            while (turret.IsCharging && turret.VisibleChargeLevel < 0.96f) Step();
+            InputState.ReleaseMouse(0);
+            while (turret.IsCharging && watch.Elapsed.TotalSeconds < 20) Step();
             Assert.False(turret.IsCharging, "the shot fired");
             InputState.SetValue(Mouse.current.delta.x, 0f);
             InputState.SetValue(Mouse.current.delta.y, 0f);
