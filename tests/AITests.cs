@@ -30,8 +30,10 @@ namespace Tests
             // 13 to 21 m, and its beams pass beside the ship's bubble (13 m round, the beam's sweep 3 m) as often as not; hot, it
             // fires once in some 10 s. He hits each of them: each turns hostile.
             var (ship, drone, turret) = CombatTests.GunnerFacingADrone(1500f);
+            // The two more stand a little higher (200 m up to the first's 150): each shot's kick tips the ship's nose up some
+            // 3° (PLMegaTurret.ChargeComplete) and the turret aims no lower than its mount's horizon (PLTurret.ClampVector).
             var drones = new[] { drone }.Concat(new[] { 120f, -240f }.Select(x => PLEncounterManager.Instance.GetCPEI()
-                .SpawnEnemyShip(EShipType.E_WDDRONE1, null, ship.Exterior.transform.TransformPoint(new Vector3(x, 150f, 1500f))))).ToArray();
+                .SpawnEnemyShip(EShipType.E_WDDRONE1, null, ship.Exterior.transform.TransformPoint(new Vector3(x, 200f, 1500f))))).ToArray();
             float far = Vector3.Distance(drone.Exterior.transform.position, ship.Exterior.transform.position);
             float shields = ship.MyStats.ShieldsCurrent, hull = ship.MyStats.HullCurrent;
             foreach (var hit in drones)
