@@ -19,6 +19,7 @@ namespace Tests
         // files prepared this is a first launch.
         public static string Boot(Action<string> prepare = null)
         {
+            clock = null;
             if (PLServer.Instance != null) PLNetworkManager.Instance.GameOver(true);
             PlayerLoop.Reset();
             PhotonNetwork.isMessageQueueRunning = true;
@@ -37,7 +38,20 @@ namespace Tests
         {
             PlayerLoop.RunFrames(n);
             Assert.Equal(0, PlayerLoop.ExceptionCount);
+            if (clock == null) return;
+            var ahead = TimeSpan.FromSeconds(Time.time - clockStart) - clock.Elapsed;
+            if (ahead > TimeSpan.Zero) System.Threading.Thread.Sleep(ahead);
         }
+
+        // From now on till the next boot each frame takes its time on the machine's clock, as an engine's frames do: for a
+        // run that rests on the server clock, which in an offline game is the machine's (PLServer.GetEstimatedServerMs).
+        public static void KeepToTheClock()
+        {
+            clock = System.Diagnostics.Stopwatch.StartNew();
+            clockStart = Time.time;
+        }
+        static System.Diagnostics.Stopwatch clock;
+        static float clockStart;
 
         // Runs frames until done holds (at most 30 s of game time); fails naming what it waited for.
         public static void Until(Func<bool> done, string what = "the condition")

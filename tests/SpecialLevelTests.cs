@@ -298,6 +298,9 @@ namespace Tests
                 var aboard = (PLShipInfo)PLEncounterManager.Instance.PlayerShip;
                 InPersonTests.WalkUpTo(aboard.CaptainsChairPivot, 0.25f);
                 InPersonTests.WalkUpTo(aboard.PilotingSystem.ActivationPoint, 0.5f);
+                // From the warp on, the frames keep to the machine's clock: the warp's end (on the server clock) sets how near
+                // the guardian has come, and the gunner's shots fire on it.
+                KeepToTheClock();
             });
             var guardian = PLWarpGuardian.Instance;
             Assert.Equal(1, guardian.GetCurrentPhase());
