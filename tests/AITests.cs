@@ -50,7 +50,10 @@ namespace Tests
             // whole; then, the shields spent, the beams strike the hull.
             Until(() => ship.MyStats.ShieldsCurrent < shields, "the drones' fire on the shields");
             Assert.Equal(hull, ship.MyStats.HullCurrent);
-            Until(() => ship.MyStats.HullCurrent < hull, "the drones' fire on the hull");
+            // Three only just outpace the recharge: the shields last some 17 s of their fire on the mean, at times more than the
+            // 30 s Until waits, so the wait is for 60 s.
+            for (int i = 0; i < 3000 && ship.MyStats.HullCurrent >= hull; i++) Frames(1);
+            Assert.True(ship.MyStats.HullCurrent < hull, "waited in vain for the drones' fire on the hull");
             Assert.True(ship.MyStats.ShieldsCurrent < shields * 0.5f);
         }
 
