@@ -87,8 +87,7 @@ namespace Tests
             void Step()
             {
                 AimStep(turret, target);
-                var ahead = TimeSpan.FromSeconds(Time.time - pressed) - watch.Elapsed;
-                if (ahead > TimeSpan.Zero) System.Threading.Thread.Sleep(ahead);
+                WaitForTheClock(watch, pressed);
             }
             for (int i = 0; i < 100 && !turret.IsCharging; i++) Step();
             Assert.True(turret.IsCharging, "the main turret's shot charging");

@@ -38,8 +38,13 @@ namespace Tests
         {
             PlayerLoop.RunFrames(n);
             Assert.Equal(0, PlayerLoop.ExceptionCount);
-            if (clock == null) return;
-            var ahead = TimeSpan.FromSeconds(Time.time - clockStart) - clock.Elapsed;
+            if (clock != null) WaitForTheClock(clock, clockStart);
+        }
+
+        // Sleeps while the game's time since the given moment runs ahead of the machine's on the watch.
+        internal static void WaitForTheClock(System.Diagnostics.Stopwatch watch, float since)
+        {
+            var ahead = TimeSpan.FromSeconds(Time.time - since) - watch.Elapsed;
             if (ahead > TimeSpan.Zero) System.Threading.Thread.Sleep(ahead);
         }
 
